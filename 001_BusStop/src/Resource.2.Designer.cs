@@ -1,0 +1,13 @@
+namespace BusStop {
+	public partial class Resource {
+		public partial class Style {
+
+			static Style() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+
+			private Style() {
+			}
+		}
+	}
+}

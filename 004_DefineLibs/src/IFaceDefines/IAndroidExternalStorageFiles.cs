@@ -1,0 +1,109 @@
+using DefineLibs.EnumDefines;
+
+namespace DefineLibs.IFaceDefines {
+    /// <summary>
+    /// A contract only; every behavior, including failure handling, is up to the implementer. Each
+    /// operation is offered twice, once taking an AndroidFolderFlags value and once taking a
+    /// directory string.
+    /// </summary>
+    public interface IAndroidExternalStorageFiles {
+        /// <summary>
+        /// The root that the external folder helpers resolve against.
+        /// </summary>
+        string ExternalStorageDirectory { get; }
+
+        /// <summary>
+        /// 使用 folder enums
+        /// </summary>
+        string ToFolder(AndroidFolderFlags folder);
+
+        /// <summary>
+        /// 使用 DIRECTORY stirngs
+        /// </summary>
+        string CombineExternalFolder(AndroidFolderFlags folder);
+        /// <summary>
+        /// 使用 DIRECTORY stirngs
+        /// </summary>
+        string CombineExternalFolder(string dirName);
+        /// <summary>
+        /// 使用 folder enums
+        /// </summary>
+        Task<bool> IsFileExist(AndroidFolderFlags folder, string filename);
+        /// <summary>
+        /// 使用 folder enums
+        /// </summary>
+        Task SaveFile(AndroidFolderFlags folder, string filename, string data);
+        /// <summary>
+        /// 使用 folder enums
+        /// </summary>
+        Task<string> ReadFile(AndroidFolderFlags folder, string filename);
+        /// <summary>
+        /// 使用 folder enums
+        /// </summary>
+        Task<string> ReadTextFile(AndroidFolderFlags folder, string filename);
+        /// <summary>
+        /// 使用 folder enums
+        /// </summary>
+        Task SaveTextFile(AndroidFolderFlags folder, string filename, string data);
+        /// <summary>
+        /// 使用 folder enums
+        /// </summary>
+        string CombineDirectory(AndroidFolderFlags folder, string directoryName);
+        /// <summary>
+        /// 使用 folder enums
+        /// </summary>
+        bool IsDirectoryExist(AndroidFolderFlags folder, string directoryName);
+        /// <summary>
+        /// 使用 folder enums
+        /// </summary>
+        string CreateDirectory(AndroidFolderFlags folder, string directoryName);
+        /// <summary>
+        /// 使用 folder enums
+        /// </summary>
+        void RemoveDirectory(AndroidFolderFlags folder, string directoryName);
+        /// <summary>
+        /// 使用 folder enums
+        /// </summary>
+        string RenameDirectory(AndroidFolderFlags folder, string oldDirectoryName, string newDirectoryName);
+        /// <summary>
+        /// 使用 DIRECTORY strings
+        /// </summary>
+        Task<bool> IsFileExist(string folder, string filename);
+        /// <summary>
+        /// 使用 DIRECTORY strings
+        /// </summary>
+        Task SaveFile(string folder, string filename, string data);
+        /// <summary>
+        /// 使用 DIRECTORY strings
+        /// </summary>
+        Task<string> ReadFile(string folder, string filename);
+        /// <summary>
+        /// 使用 DIRECTORY strings
+        /// </summary>
+        Task<string> ReadTextFile(string folder, string filename);
+        /// <summary>
+        /// 使用 DIRECTORY strings
+        /// </summary>
+        Task SaveTextFile(string folder, string filename, string data);
+        /// <summary>
+        /// 使用 DIRECTORY strings
+        /// </summary>
+        string CombineDirectory(string folder, string directoryName);
+        /// <summary>
+        /// 使用 DIRECTORY strings
+        /// </summary>
+        bool IsDirectoryExist(string folder, string directoryName);
+        /// <summary>
+        /// 使用 DIRECTORY strings
+        /// </summary>
+        string CreateDirectory(string folder, string directoryName);
+        /// <summary>
+        /// 使用 DIRECTORY strings
+        /// </summary>
+        void RemoveDirectory(string folder, string directoryName);
+        /// <summary>
+        /// 使用 DIRECTORY strings
+        /// </summary>
+        string RenameDirectory(string folder, string oldDirectoryName, string newDirectoryName);
+    }
+}

@@ -1,0 +1,17 @@
+using STraffic.STrafficLibs.MtrLibs.ContentManagers.STrafficContentManagers;
+using STraffic.STrafficLibs.MtrLibs.LRT;
+using GuiView.Libs.ViewModels;
+
+namespace GuiView.Libs.Views;
+
+public partial class LrtTimeContent : ContentView {
+
+	/// <summary>
+	/// Bindings resolve against a Route set as BindingContext, per x:DataType.
+	/// </summary>
+	public LrtTimeContent() {
+
+		// Loads the XAML card; the row stays hidden until Time is non-empty.
+		InitializeComponent();
+	}
+}

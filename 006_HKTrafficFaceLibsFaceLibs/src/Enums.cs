@@ -1,0 +1,49 @@
+using System;
+
+namespace HKTrafficFaceLibs.FaceLibs
+{
+    public enum MapPageTypes
+    {
+        Map, Route, Stop,
+    }
+    /// <summary>
+    /// Text resource keys; the member names are the lookup keys, so renaming a member changes the
+    /// key.
+    /// </summary>
+    public enum ResKey
+    {
+        ReadTime, DestTerminal,
+        NormalStation, Dai, Zone, Arrival, Departure, ArrivalOrDeparture,
+        CargoPlane, Numbering, Code, Newest, Status,
+        MondaysToSaturdaysExceptHolidays, OnlySaturdaysExceptHolidays, SundayAndHolidays,
+        LicensedFerryService, KaitoService, Aberdeen, SokKwuWan,
+        Bus, EVCS,
+        District,
+    }
+    /// <summary>
+    /// Text keys for bus and station pages; also holds the EV field labels and provider names.
+    /// </summary>
+    public enum BusLang
+    {
+        nothing_internet_connected,
+        Time, inbound, outbound, Search, Load,
+        Company, Direction, Route,
+        Stop, Reading, ReadingError, ErrorNoResult,
+        Show, Hide,
+        From, To,
+        RouteDataLabel, CantReadTheData,
+        SearchResult, NoItems,
+        Goto,
+
+        NoArrivalTime,
+        StartingPoint, EndPoint,
+        Schedule, Or, CircularLine,
+        Numbering, Name, Area, Address, Provider, ParkingNo, Type,
+        HKE, CLP, Others,
+        OrigStation, DestTerminal, StopsCode,
+
+        YourLocation,
+
+        NumberOfPages,
+    }
+}

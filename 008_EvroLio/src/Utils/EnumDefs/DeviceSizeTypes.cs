@@ -1,0 +1,9 @@
+using System.Security.Cryptography;
+
+namespace EvroLio.Utils.EnumDefs
+{
+    /// <summary>
+    /// Unknown is zero, so a new field reads as unknown until a size is set.
+    /// </summary>
+    public enum DeviceSizeTypes { Unknown = 0, Compact = 1, Medium = 2, Expanded = 3}
+}
