@@ -11,6 +11,8 @@ namespace DefineLibs.EnumDefines {
         OK,
         Failed,
         Error,
-        GpsClosed
+        GpsClosed,
+        Success = OK,
+        Succeed = OK
     }
 }

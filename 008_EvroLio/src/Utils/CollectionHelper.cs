@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 #if NETCOREAPP3_0_OR_GREATER
-using static EvroLio.Utils.EnumDefs;
+using EvroLio.Utils.EnumDefs;
 #else
 using EvroLio.Utils;
 #endif

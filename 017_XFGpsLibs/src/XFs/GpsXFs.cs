@@ -1,4 +1,3 @@
-using DefineLibs.IDefines;
 using DefineLibs.IFaceDefines;
 using DefineLibs.Classes;
 using DefineLibs.EnumDefines;

@@ -277,7 +277,7 @@ namespace EvroLio.Utils.IOs
                 try
                 {
                     byte[]? data = null;
-                    data = FileSpecialHelperBase.Read(f);
+                    data = Read(f);
                     if (data != null)
                     {
                         // A zero-length part writes nothing; if it is first, the next part appends

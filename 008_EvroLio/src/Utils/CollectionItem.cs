@@ -1,0 +1,16 @@
+namespace EvroLio.Utils
+{
+    /// <summary> List&lt;T&gt; 與 List&lt;object&gt; 互轉 </summary>
+    public static class CollectionItem<T>
+    {
+        public static List<object> ConvertTo(List<T> src) => src == null ? new List<object>() : src.Cast<object>().ToList();
+
+        public static List<T> ToList(List<object> src) => src.Cast<T>().ToList();
+    }
+
+    /// <summary> CollectionHelper 的延伸方法形式 </summary>
+    public static class CollectionExtensions
+    {
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> src) => CollectionHelper.IsNullOrEmpty(src);
+    }
+}

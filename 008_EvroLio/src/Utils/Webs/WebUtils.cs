@@ -1,0 +1,59 @@
+using System.Net.NetworkInformation;
+using System.Text;
+
+namespace EvroLio.Utils.Webs;
+
+/// <summary> 網路連線基本工具 </summary>
+public class WebUtilsBase
+{
+    public static bool IsNetworkAvailable() => NetworkInterface.GetIsNetworkAvailable();
+}
+
+/// <summary> 讀取結果, Content 為內文 </summary>
+public class HttpStringResult
+{
+    public string Content { get; set; } = string.Empty;
+}
+
+/// <summary> 以 HttpClient 進行 Get / Post </summary>
+public class HttpClientAsyncs : WebUtilsBase
+{
+    protected static HttpClient Client { get; } = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+
+    /// <summary> Http Get; 失敗時 Content 為空字串 </summary>
+    public async Task<HttpStringResult> GetStringAsync(string url)
+    {
+        var result = new HttpStringResult();
+        try
+        {
+            result.Content = await Client.GetStringAsync(url);
+        }
+        catch (Exception ex)
+        {
+            DebugGeter.Get.WriteLine(ex.Message);
+        }
+        return result;
+    }
+
+    /// <summary> 以 application/json 內文 Http Post; 失敗時傳回空字串 </summary>
+    public async Task<string> PostJsonAsync(string url, string jsonContent = null)
+    {
+        try
+        {
+            using var content = new StringContent(jsonContent ?? string.Empty, Encoding.UTF8, "application/json");
+            using var response = await Client.PostAsync(url, content);
+            return await response.Content.ReadAsStringAsync();
+        }
+        catch (Exception ex)
+        {
+            DebugGeter.Get.WriteLine(ex.Message);
+            return string.Empty;
+        }
+    }
+}
+
+/// <summary> 讀取網址內文 </summary>
+public class WebUtils : HttpClientAsyncs
+{
+    public async Task<string> ReadStringAsync(string url) => (await GetStringAsync(url)).Content;
+}

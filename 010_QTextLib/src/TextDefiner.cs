@@ -1,0 +1,6 @@
+namespace QTextLib
+{
+    public class TextDefiner
+    {
+    }
+}
