@@ -1,4 +1,3 @@
-using QLibUI.Utils.Effects;
 using QLibUI.Utils.UIs;
 using System;
 

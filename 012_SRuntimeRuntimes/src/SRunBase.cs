@@ -3,7 +3,6 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
 using EvroLio.Utils;
-using QLibUI.Utils.Effects;
 using QLibUI.Utils.UIs;
 using System;
 using System.Linq;

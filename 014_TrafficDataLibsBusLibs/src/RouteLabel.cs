@@ -1,4 +1,3 @@
-using EvroLio.Interface;
 using EvroLio.Utils;
 using System;
 

@@ -12,5 +12,10 @@ namespace DefineLibs.EnumDefines {
         /// Push page 切換頁面; New pages are going to be pushed at the top of the stack one at a time.
         /// </summary>
         NavigationStack,
+
+        // Other names the files use for the same two.
+        Modal = ModalStack,
+        Navigation = NavigationStack,
+        NavigationStackAsync = NavigationStack,
     }
 }

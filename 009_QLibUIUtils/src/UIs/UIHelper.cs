@@ -11,7 +11,7 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Graphics;
 using EvroLio.Utils;
-using AppHelper = QLibUI.Utils.Helpers.AppHelper;
+using AppHelper = QLibUI.Utils.UIs.AppHelper;
 
 namespace QLibUI.Utils.UIs;
 

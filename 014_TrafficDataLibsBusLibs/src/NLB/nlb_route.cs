@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using EvroLio.Utils;
 
 using System;
+using static TrafficDataLibs.BusLibs.BusConstants;
 using System.Collections.Generic;
 
 

@@ -5,5 +5,8 @@ namespace EvroLio.Utils.EnumDefs
     /// <summary>
     /// Unknown is zero, so a new field reads as unknown until a size is set.
     /// </summary>
-    public enum DeviceSizeTypes { Unknown = 0, Compact = 1, Medium = 2, Expanded = 3}
+    public enum DeviceSizeTypes { Unknown = 0, Compact = 1, Medium = 2, Expanded = 3,
+        // Other names the files use for the same sizes.
+        Unknow = Unknown, None = Unknown, Phone = Compact, Small = Compact, Mobie = Compact,
+        SevenInch = Medium, SmallLarge = Medium, Pad = Medium, TenInchAndOver = Expanded, Large = Expanded, Tv = Expanded }
 }
