@@ -12,5 +12,13 @@ public enum TrimFlag : int
     /// <summary> 起始位置 </summary>
     Start = 1,
     /// <summary> 最後位置 </summary>
-    End = 2
+    End = 2,
+    /// <summary> 兩端 (same as Normal, which trims both ends) </summary>
+    Trim = Normal,
+    /// <summary> 兩端 (same as Normal, which trims both ends) </summary>
+    All = Normal,
+    /// <summary> 起始位置 (same as Start) </summary>
+    TrimStart = Start,
+    /// <summary> 最後位置 (same as End) </summary>
+    TrimEnd = End
 }
