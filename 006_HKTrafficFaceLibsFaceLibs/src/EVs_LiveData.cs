@@ -1,6 +1,5 @@
 using ClassLibs.ClassLib;
 using HKTrafficFaceLibs.FaceLibs.Faces;
-using TrafficDataLibs.StationLibs;
 
 namespace HKTrafficFaceLibs.FaceLibs
 {

@@ -1,4 +1,5 @@
 using HKTrafficFaceLibs.FaceLibs.MtrLibs;
+using MTR = HKTrafficFaceLibs.FaceLibs.MtrLibs.MTR;
 using QLibUI.Utils.UIs;
 using SRuntime.Runtimes;
 using System.Globalization;

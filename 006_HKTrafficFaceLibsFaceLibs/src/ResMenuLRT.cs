@@ -21,6 +21,7 @@ namespace HKTrafficFaceLibs.FaceLibs
     public enum PointColorType
     {
         Normal, Start, End, Selected, Marked,
+        Silver = Normal,
     }
 
     /// <summary>

@@ -176,7 +176,7 @@ public class SRun : SRunBase
                     }
 #pragma warning restore IDE0066 // 轉換為 switch 陳述式
                 }
-                else if (AppHelper.Platforms.iOS)
+                else if (AppHelper.Platforms.IOS)
                 {
 #pragma warning disable IDE0066 // 轉換為 switch 陳述式
                     switch (uiCulture)
@@ -225,7 +225,7 @@ public class SRun : SRunBase
                     }
 #pragma warning restore IDE0066 // 轉換為 switch 陳述式
                 }
-                else if (AppHelper.Platforms.iOS)
+                else if (AppHelper.Platforms.IOS)
                 {
 #pragma warning disable IDE0066 // 轉換為 switch 陳述式
                     switch (uiCulture)
@@ -275,7 +275,7 @@ public class SRun : SRunBase
                     }
 #pragma warning restore IDE0066 // 轉換為 switch 陳述式
                 }
-                else if (AppHelper.Platforms.iOS)
+                else if (AppHelper.Platforms.IOS)
                 {
 #pragma warning disable IDE0066 // 轉換為 switch 陳述式
                     switch (uiCulture)
@@ -325,7 +325,7 @@ public class SRun : SRunBase
                     }
 #pragma warning restore IDE0066 // 轉換為 switch 陳述式
                 }
-                else if (AppHelper.Platforms.iOS)
+                else if (AppHelper.Platforms.IOS)
                 {
 #pragma warning disable IDE0066 // 轉換為 switch 陳述式
                     switch (uiCulture)

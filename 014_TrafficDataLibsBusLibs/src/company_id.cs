@@ -11,5 +11,12 @@ namespace TrafficDataLibs.BusLibs {
 		LWB = 0b_00000000_00000000_00000001_00000000,
 		NLB = 0b_00000000_00000000_00000001_01100000,
 
+		// Companies with no reader here; their names serve as resource keys.
+		NWFB = 0b_00000000_00000000_00000010_00000000,
+		SUNB = 0b_00000000_00000000_00000100_00000000,
+
+		// Other names the files use for None.
+		NONE = None, none = None, Null = None, NULL = None, Unknown = None,
+
 	};
 }

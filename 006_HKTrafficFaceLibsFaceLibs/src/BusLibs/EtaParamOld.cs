@@ -1,9 +1,6 @@
 using ClassLibs.ClassLib;
 using HKTrafficFaceLibs.FaceLibs.BusLibs;
 using TrafficDataLibs.BusLibs;
-using TrafficDataLibs.BusLibs.CTB;
-using TrafficDataLibs.BusLibs.ETA;
-using TrafficDataLibs.BusLibs.KMB;
 using TrafficDataLibs.BusLibs.NLB;
 
 namespace HKTrafficFaceLibs.FaceLibs.BusLibs

@@ -485,7 +485,7 @@ namespace HKTrafficFaceLibs.FaceLibs.EvcsLibs
         /// Returns copies of the stations whose Area equals the given district name, with Provider
         /// mapped through res, so the source stations are never changed.
         /// </summary>
-        public static IList<Station> ParseStations(StationArea SArea,string districtType, Faces.RTRes res)
+        public static IList<Station> ParseStations(StationArea SArea,string districtType, RTRes res)
         {
             IList<Station> result = new ObservableCollection<Station>();
             if (res == null)

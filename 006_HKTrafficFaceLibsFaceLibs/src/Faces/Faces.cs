@@ -1,6 +1,4 @@
 using Microsoft.Maui.Controls.PlatformConfiguration;
-using QCoordLibs;
-using QCoordLibs.QCoordHK;
 using SRuntime.Runtimes;
 using System;
 using System.Collections;
@@ -8,7 +6,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading;
 using System.Threading.Tasks;
-using static ClassLibs.ClassLib;
+using ClassLibs.ClassLib;
 using static System.Runtime.InteropServices.Marshal;
 
 namespace HKTrafficFaceLibs.FaceLibs.Faces;

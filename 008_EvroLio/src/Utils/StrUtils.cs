@@ -21,19 +21,22 @@ namespace EvroLio.Utils
         public static bool IsNullOrEmptyLengthLessThan(string src, int length) => src == null || src.Length < length;
 
         /// <summary> 分成多行; bTrimLineOrRemoveRN 為 true 時每行去頭尾空白 </summary>
-        public static List<string> ToList(this string src, bool bTrimLineOrRemoveRN)
+        public static List<string> ToList(this string src, bool bTrimLineOrRemoveRN = false)
         {
             var result = new List<string>();
             if (src == null) return result;
-            foreach (var line in src.Replace("\r\n", "\n").Split('\n', '\r'))
+            var lines = src.Replace("\r\n", "\n").Split('\n', '\r');
+            // A newline at the end closes the last line; it does not open another one.
+            var count = lines.Length > 1 && lines[^1].Length == 0 ? lines.Length - 1 : lines.Length;
+            for (int i = 0; i < count; i++)
             {
-                result.Add(bTrimLineOrRemoveRN ? line.Trim() : line);
+                result.Add(bTrimLineOrRemoveRN ? lines[i].Trim() : lines[i]);
             }
             return result;
         }
 
         /// <summary> 分成多行, 移除沒有文字的行 </summary>
-        public static List<string> ToListRemoveNoTextLine(this string src, bool bTrimLineOrRemoveRN)
+        public static List<string> ToListRemoveNoTextLine(this string src, bool bTrimLineOrRemoveRN = false)
         {
             return ToList(src, bTrimLineOrRemoveRN).Where(line => !string.IsNullOrWhiteSpace(line)).ToList();
         }
@@ -47,6 +50,10 @@ namespace EvroLio.Utils
         public static long ToInt64(string src) => long.TryParse(src, NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : 0;
 
         public static uint ToUInt32(string src) => uint.TryParse(src, NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : 0;
+
+        public static bool IsDecimal(this string src) => double.TryParse(src, NumberStyles.Float, CultureInfo.InvariantCulture, out _);
+
+        public static double ToDouble(this string src) => ToDoubleTry(src);
 
         public static double ToDoubleTry(string src) => double.TryParse(src, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : 0;
 

@@ -1,14 +1,7 @@
-using TrafficDataLibs.MTRRTS;
 using System.Runtime.CompilerServices;
 using ClassLibs;
-using static ClassLibs.ClassLib.DateTimeLib;
-using static TrafficDataLibs.OpenDatas;
 using TrafficDataLibs;
-using QCoordLibs.QCoordHK;
-using QCoordLibs;
-using TrafficDataLibs.LrtLibs;
 using System.Linq.Expressions;
-using QCoordLibs.QCoordHKs.HKTraffic.FacesHKTraffic;
 using System.Diagnostics.CodeAnalysis;
 
 namespace HKTrafficFaceLibs.FaceLibs.MtrLibs.MTR
