@@ -1,10 +1,7 @@
-using ClassLibs.ConsoleLibs;
-using ClassLibs.Utils;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using TrafficDataLibs.BusLibs;
 using TrafficLibs.BusLibs;
-using static ClassLibs.Utils.UtilClass;
 namespace TrafficLibs.BusLibs
 {
 	public enum DataFileType {
