@@ -32,5 +32,8 @@ namespace TrafficDataLibs.BusLibs {
 		/// </summary>
 		outbound,
 
+		// Other names the files use for None.
+		NULL = None, NONE = None, none = None, Error = None,
+
 	};
 }

@@ -26,7 +26,7 @@ namespace TrafficLibs.BusLibs
                             Filename = string.Empty + cid + a + dir + a + fileType + x;
                             break;
 
-                        case company_id.CityBus:
+                        case company_id.CTB:
                             {
                                 // CityBus always uses outbound in its name, so both directions map
                                 // to one file.

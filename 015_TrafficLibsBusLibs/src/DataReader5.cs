@@ -251,7 +251,7 @@ namespace TrafficLibs.BusLibs {
                                 string name = null;
                                 // Only Inbound gives an inbound label. Every other direction is
                                 // labelled as outbound.
-                                if (direction == TrafficDataLibs.BusLibs.direction.Inbound) {
+                                if (direction == TrafficDataLibs.BusLibs.direction.inbound) {
                                     name = route.ToLabelStringV2(isInbound: true);
                                 }
                                 else {
@@ -379,7 +379,7 @@ namespace TrafficLibs.BusLibs {
                                 foreach (var routeData in allRouteList) {
                                     if (routeData != null) {
                                         string name = null;
-                                        if (direction == TrafficDataLibs.BusLibs.direction.Inbound) {
+                                        if (direction == TrafficDataLibs.BusLibs.direction.inbound) {
                                             name = routeData.ToLabelStringV2CHT(isInbound: true);
                                         }
                                         else {
@@ -396,7 +396,7 @@ namespace TrafficLibs.BusLibs {
                                 foreach (var routeData in allRouteList) {
                                     if (routeData != null) {
                                         string name = null;
-                                        if (direction == TrafficDataLibs.BusLibs.direction.Inbound) {
+                                        if (direction == TrafficDataLibs.BusLibs.direction.inbound) {
                                             name = routeData.ToLabelStringV2CHS(isInbound: true);
                                         }
                                         else {
@@ -413,7 +413,7 @@ namespace TrafficLibs.BusLibs {
                                 foreach (var routeData in allRouteList) {
                                     if (routeData != null) {
                                         string name = null;
-                                        if (direction == TrafficDataLibs.BusLibs.direction.Inbound) {
+                                        if (direction == TrafficDataLibs.BusLibs.direction.inbound) {
                                             name = routeData.ToLabelStringV2ENG(isInbound: true);
                                         }
                                         else {
@@ -2022,7 +2022,7 @@ namespace TrafficLibs.BusLibs {
             // NWFB2022 gets no stops file, and the empty list is returned at once.
             if (cid == TrafficDataLibs.BusLibs.company_id.NONE ||
                 dir == TrafficDataLibs.BusLibs.direction.None ||
-                cid == TrafficDataLibs.BusLibs.company_id.NWFB2022) {
+                cid == TrafficDataLibs.BusLibs.company_id.NWFB) {
                 return AllStopFileList;
             }
 
@@ -2141,7 +2141,7 @@ namespace TrafficLibs.BusLibs {
             var AllStopFileList = new List<TrafficDataLibs.BusLibs.StopDataAdvance>();
             if (cid == TrafficDataLibs.BusLibs.company_id.NONE ||
                 dir == TrafficDataLibs.BusLibs.direction.None ||
-                cid == TrafficDataLibs.BusLibs.company_id.NWFB2022)
+                cid == TrafficDataLibs.BusLibs.company_id.NWFB)
                 return AllStopFileList;
 
             var param = new TrafficDataLibs.BusLibs.BusResult(
@@ -2228,7 +2228,7 @@ namespace TrafficLibs.BusLibs {
             bool configAwait) {
             if (cid == TrafficDataLibs.BusLibs.company_id.NONE ||
                 dir == TrafficDataLibs.BusLibs.direction.None ||
-                cid == TrafficDataLibs.BusLibs.company_id.NWFB2022) {
+                cid == TrafficDataLibs.BusLibs.company_id.NWFB) {
                 return;
             }
 

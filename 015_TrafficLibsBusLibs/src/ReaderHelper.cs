@@ -65,8 +65,8 @@ namespace TrafficLibs.BusLibs
                 return result;
             }
 
-            result = str == "I" ? direction.I : result;
-            result = str == "O" ? direction.O : result;
+            result = str == "I" ? direction.inbound : result;
+            result = str == "O" ? direction.outbound : result;
 
             return result;
         }
@@ -85,19 +85,19 @@ namespace TrafficLibs.BusLibs
             {
                 switch (cid)
                 {
-                    case company_id.GMBC:
+                    case company_id.GMB:
 
                         routeStops = src.Where(x => StrToDir(x.dir) != direction.NULL && StrToDir(x.dir) == dir).ToArray();
 
                         break;
 
-                    case company_id.KMBC:
+                    case company_id.KMB:
 
                         routeStops = src.Where(x => StrToDir(x.bound) != direction.NULL && StrToDir(x.bound) == dir).ToArray();
 
                         break;
 
-                    case company_id.LWBC:
+                    case company_id.LWB:
 
                         routeStops = src.Where(x => StrToDir(x.bound) != direction.NULL && StrToDir(x.bound) == dir).ToArray();
 
@@ -114,19 +114,19 @@ namespace TrafficLibs.BusLibs
 
             switch (cid)
             {
-                case company_id.GMBC:
+                case company_id.GMB:
 
                     routeStops = src.Where(x => StrToDir(x.dir) != direction.NULL && StrToDir(x.dir) != dir);
 
                     break;
 
-                case company_id.KMBC:
+                case company_id.KMB:
 
                     routeStops = src.Where(x => StrToDir(x.bound) != direction.NULL && StrToDir(x.bound) != dir);
 
                     break;
 
-                case company_id.LWBC:
+                case company_id.LWB:
 
                     routeStops = src.Where(x => StrToDir(x.bound) != direction.NULL && StrToDir(x.bound) != dir);
 
@@ -382,13 +382,13 @@ namespace TrafficLibs.BusLibs
                     dirOutSymbol = "O";
                 }
 
-                if (dir == direction.I)
+                if (dir == direction.inbound)
                 {
                     if (!string.IsNullOrWhiteSpace(d.bound))
                     {
                         if (d.bound.ToUpper().Trim() == dirInSymbol)
                         {
-                            if (cid == company_id.KMBC)
+                            if (cid == company_id.KMB)
                             {
                                 str = d.ToLabelStringV2(true);
                             }
@@ -412,7 +412,7 @@ namespace TrafficLibs.BusLibs
                     {
                         if (d.bound.ToUpper().Trim() == dirOutSymbol)
                         {
-                            if (cid == company_id.KMBC)
+                            if (cid == company_id.KMB)
                             {
                                 str = d.ToLabelStringV2(false);
                             }
@@ -455,7 +455,7 @@ namespace TrafficLibs.BusLibs
         internal static void CastRouteStopDatasKmbLwb(direction dir, IList<RouteStopData> src, List<RouteStopData> result)
         {
             IEnumerable<RouteStopData> y;
-            if (dir == direction.I)
+            if (dir == direction.inbound)
             {
                 y = src.Where(x => (x is not null) && (string.Empty + x.bound).Trim().ToUpper() == "I").Cast<RouteStopData>();
             }
@@ -480,7 +480,7 @@ namespace TrafficLibs.BusLibs
         {
             List<RouteData> result = new();
 
-            if (cid == company_id.KMBC)
+            if (cid == company_id.KMB)
             {
                 var routes = src.Select(x => src.Any() && !string.IsNullOrWhiteSpace(x.route));
 
@@ -494,7 +494,7 @@ namespace TrafficLibs.BusLibs
                     }
                 }
             }
-            else if (cid == company_id.LWBC)
+            else if (cid == company_id.LWB)
             {
                 var routes = src.Select(x => src.Any() && !string.IsNullOrWhiteSpace(x.route));
 
@@ -521,7 +521,7 @@ namespace TrafficLibs.BusLibs
         {
             List<RouteStopData> result = new();
 
-            if (cid == company_id.KMBC)
+            if (cid == company_id.KMB)
             {
                 IEnumerable<RouteStopData> routeStopDatas = src.Cast<RouteStopData>().Where(x => src.Any() && !RouteNumbersLWB.Contains(x.route));
 
@@ -530,7 +530,7 @@ namespace TrafficLibs.BusLibs
                     result.AddRange(routeStopDatas);
                 }
             }
-            else if (cid == company_id.LWBC)
+            else if (cid == company_id.LWB)
             {
                 IEnumerable<RouteStopData> routeStopDatas = src.Cast<RouteStopData>().Where(x => src.Any() && RouteNumbersLWB.Contains(x.route));
 
@@ -553,13 +553,13 @@ namespace TrafficLibs.BusLibs
 
             switch (cid)
             {
-                case company_id.GMBC:
+                case company_id.GMB:
 
                     dir = routeStop.Dir;
 
                     break;
 
-                case company_id.KMBC:
+                case company_id.KMB:
 
                     dir = routeStop.Dir;
 
@@ -570,7 +570,7 @@ namespace TrafficLibs.BusLibs
 
                     break;
 
-                case company_id.LWBC:
+                case company_id.LWB:
 
                     dir = routeStop.Dir;
 
@@ -893,7 +893,7 @@ namespace TrafficLibs.BusLibs
                 return result;
             }
 
-            if (cid == company_id.KMBC)
+            if (cid == company_id.KMB)
             {
                 IEnumerable<RouteData> routeDatas = src.Where(x => src.Any() && !string.IsNullOrWhiteSpace(x.route) && !RouteNumbersLWB.Contains(x.route));
 
@@ -911,7 +911,7 @@ namespace TrafficLibs.BusLibs
                     result.AddRange(src);
                 }
             }
-            else if (cid == company_id.LWBC)
+            else if (cid == company_id.LWB)
             {
                 IEnumerable<RouteData> routeDatas = src.Where(x => src.Any() && !string.IsNullOrWhiteSpace(x.route) && RouteNumbersLWB.Contains(x.route));
 
@@ -963,13 +963,13 @@ namespace TrafficLibs.BusLibs
             {
                 string str = null;
 
-                if (dir == direction.I)
+                if (dir == direction.inbound)
                 {
                     if (!string.IsNullOrWhiteSpace(d.bound))
                     {
                         if (d.bound.ToUpper().Trim() == inOutBound.InBound)
                         {
-                            if (cid == company_id.KMBC || cid == company_id.LWBC)
+                            if (cid == company_id.KMB || cid == company_id.LWB)
                             {
                                 str = d.ToLabelStringCHS();
                             }
@@ -991,7 +991,7 @@ namespace TrafficLibs.BusLibs
                     {
                         if (d.bound.ToUpper().Trim() == inOutBound.OutBound)
                         {
-                            if (cid == company_id.KMBC || cid == company_id.LWBC)
+                            if (cid == company_id.KMB || cid == company_id.LWB)
                             {
                                 str = d.ToLabelStringCHS();
                             }
@@ -1021,13 +1021,13 @@ namespace TrafficLibs.BusLibs
             {
                 string str = null;
 
-                if (dir == direction.I)
+                if (dir == direction.inbound)
                 {
                     if (!string.IsNullOrWhiteSpace(d.bound))
                     {
                         if (d.bound.ToUpper().Trim() == inOutBound.InBound)
                         {
-                            if (cid == company_id.KMBC || cid == company_id.LWBC)
+                            if (cid == company_id.KMB || cid == company_id.LWB)
                             {
                                 str = d.ToLabelStringCHT();
                             }
@@ -1049,7 +1049,7 @@ namespace TrafficLibs.BusLibs
                     {
                         if (d.bound.ToUpper().Trim() == inOutBound.OutBound)
                         {
-                            if (cid == company_id.KMBC || cid == company_id.LWBC)
+                            if (cid == company_id.KMB || cid == company_id.LWB)
                             {
                                 str = d.ToLabelStringCHT();
                             }
@@ -1079,13 +1079,13 @@ namespace TrafficLibs.BusLibs
             {
                 string str = null;
 
-                if (dir == direction.I)
+                if (dir == direction.inbound)
                 {
                     if (!string.IsNullOrWhiteSpace(d.bound))
                     {
                         if (d.bound.ToUpper().Trim() == inOutBound.InBound)
                         {
-                            if (cid == company_id.KMBC || cid == company_id.LWBC)
+                            if (cid == company_id.KMB || cid == company_id.LWB)
                             {
                                 str = d.ToLabelStringENG();
                             }
@@ -1107,7 +1107,7 @@ namespace TrafficLibs.BusLibs
                     {
                         if (d.bound.ToUpper().Trim() == inOutBound.OutBound)
                         {
-                            if (cid == company_id.KMBC || cid == company_id.LWBC)
+                            if (cid == company_id.KMB || cid == company_id.LWB)
                             {
                                 str = d.ToLabelStringENG();
                             }

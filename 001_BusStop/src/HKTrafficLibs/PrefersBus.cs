@@ -417,13 +417,13 @@ namespace BusStop.HKTrafficLibs
         {
             switch (cid)
             {
-                case company_id.CTB_16:
+                case company_id.CTB:
                     return BusNumberCTB;
-                case company_id.KMB_64:
+                case company_id.KMB:
                     return BusNumberKMB;
-                case company_id.LWB_256:
+                case company_id.LWB:
                     return BusNumberLWB;
-                case company_id.NLB_352:
+                case company_id.NLB:
                     return BusNumberNLB;
             }
             return string.Empty;
@@ -437,10 +437,10 @@ namespace BusStop.HKTrafficLibs
         {
             switch (cid)
             {
-                case company_id.CTB_16: BusNumberCTB = sNum; break;
-                case company_id.KMB_64: BusNumberKMB = sNum; break;
-                case company_id.LWB_256: BusNumberLWB = sNum; break;
-                case company_id.NLB_352: BusNumberNLB = sNum; break;
+                case company_id.CTB: BusNumberCTB = sNum; break;
+                case company_id.KMB: BusNumberKMB = sNum; break;
+                case company_id.LWB: BusNumberLWB = sNum; break;
+                case company_id.NLB: BusNumberNLB = sNum; break;
             }
         }
         #endregion
@@ -454,10 +454,10 @@ namespace BusStop.HKTrafficLibs
             if (string.IsNullOrWhiteSpace(stopName)) return;
             switch (cid)
             {
-                case company_id.CTB_16: BusStopCTB = stopName; break;
-                case company_id.KMB_64: BusStopKMB = stopName; break;
-                case company_id.LWB_256: BusStopLWB = stopName; break;
-                case company_id.NLB_352: BusStopNLB = stopName; break;
+                case company_id.CTB: BusStopCTB = stopName; break;
+                case company_id.KMB: BusStopKMB = stopName; break;
+                case company_id.LWB: BusStopLWB = stopName; break;
+                case company_id.NLB: BusStopNLB = stopName; break;
             }
         }
 
@@ -469,13 +469,13 @@ namespace BusStop.HKTrafficLibs
         {
             switch (cid)
             {
-                case company_id.CTB_16:
+                case company_id.CTB:
                     return BusStopCTB;
-                case company_id.KMB_64:
+                case company_id.KMB:
                     return BusStopKMB;
-                case company_id.LWB_256:
+                case company_id.LWB:
                     return BusStopLWB;
-                case company_id.NLB_352:
+                case company_id.NLB:
                     return BusStopNLB;
             }
             return string.Empty;
@@ -487,13 +487,13 @@ namespace BusStop.HKTrafficLibs
         {
             switch (cid)
             {
-                case company_id.CTB_16:
+                case company_id.CTB:
                     return BusDirectionCTB;
-                case company_id.KMB_64:
+                case company_id.KMB:
                     return BusDirectionKMB;
-                case company_id.LWB_256:
+                case company_id.LWB:
                     return BusDirectionLWB;
-                case company_id.NLB_352:
+                case company_id.NLB:
                     return BusDirectionNLB;
             }
             // Any company outside the four handled cases gets -1, not 0. ConvertDirectionRecord
@@ -511,8 +511,8 @@ namespace BusStop.HKTrafficLibs
         {
             switch (record)
             {
-                case 0: return direction.IN;
-                case 1: return direction.OUT;
+                case 0: return direction.inbound;
+                case 1: return direction.outbound;
             }
             return direction.NULL;
         }
@@ -527,10 +527,10 @@ namespace BusStop.HKTrafficLibs
         {
             switch (cid)
             {
-                case company_id.CTB_16: BusDirectionCTB = cbDirectionSelectedIndex; break;
-                case company_id.KMB_64: BusDirectionKMB = cbDirectionSelectedIndex; break;
-                case company_id.LWB_256: BusDirectionLWB = cbDirectionSelectedIndex; break;
-                case company_id.NLB_352: BusDirectionNLB = cbDirectionSelectedIndex; break;
+                case company_id.CTB: BusDirectionCTB = cbDirectionSelectedIndex; break;
+                case company_id.KMB: BusDirectionKMB = cbDirectionSelectedIndex; break;
+                case company_id.LWB: BusDirectionLWB = cbDirectionSelectedIndex; break;
+                case company_id.NLB: BusDirectionNLB = cbDirectionSelectedIndex; break;
             }
         }
         #endregion
@@ -566,11 +566,11 @@ namespace BusStop.HKTrafficLibs
         {
             switch (cid)
             {
-                case company_id.CTB_16:
-                case company_id.KMB_64:
-                case company_id.LWB_256:
+                case company_id.CTB:
+                case company_id.KMB:
+                case company_id.LWB:
                     return IsShowOrHideRouteDataLabel;
-                case company_id.NLB_352:
+                case company_id.NLB:
                     return IsShowOrHideBusLabelNLB;
             }
             return false;
@@ -585,11 +585,11 @@ namespace BusStop.HKTrafficLibs
         {
             switch (cid)
             {
-                case company_id.CTB_16:
-                case company_id.KMB_64:
-                case company_id.LWB_256:
+                case company_id.CTB:
+                case company_id.KMB:
+                case company_id.LWB:
                     IsShowOrHideRouteDataLabel = show; break;
-                case company_id.NLB_352:
+                case company_id.NLB:
                     IsShowOrHideBusLabelNLB = show; break;
             }
         }
@@ -605,32 +605,32 @@ namespace BusStop.HKTrafficLibs
         {
             switch (cid)
             {
-                case company_id.CTB_16:
+                case company_id.CTB:
                     switch (dir)
                     {
-                        case direction.IN: FullRouteInBoundCTB = fullRoute; break;
-                        case direction.OUT: FullRouteOutBoundCTB = fullRoute; break;
+                        case direction.inbound: FullRouteInBoundCTB = fullRoute; break;
+                        case direction.outbound: FullRouteOutBoundCTB = fullRoute; break;
                     }
                     break;
-                case company_id.KMB_64:
+                case company_id.KMB:
                     switch (dir)
                     {
-                        case direction.IN: FullRouteInBoundKMB = fullRoute; break;
-                        case direction.OUT: FullRouteOutBoundKMB = fullRoute; break;
+                        case direction.inbound: FullRouteInBoundKMB = fullRoute; break;
+                        case direction.outbound: FullRouteOutBoundKMB = fullRoute; break;
                     }
                     break;
-                case company_id.LWB_256:
+                case company_id.LWB:
                     switch (dir)
                     {
-                        case direction.IN: FullRouteInBoundLWB = fullRoute; break;
-                        case direction.OUT: FullRouteOutBoundLWB = fullRoute; break;
+                        case direction.inbound: FullRouteInBoundLWB = fullRoute; break;
+                        case direction.outbound: FullRouteOutBoundLWB = fullRoute; break;
                     }
                     break;
-                case company_id.NLB_352:
+                case company_id.NLB:
                     switch (dir)
                     {
-                        case direction.IN: FullRouteInBoundNLB = fullRoute; break;
-                        case direction.OUT: FullRouteOutBoundNLB = fullRoute; break;
+                        case direction.inbound: FullRouteInBoundNLB = fullRoute; break;
+                        case direction.outbound: FullRouteOutBoundNLB = fullRoute; break;
                     }
                     break;
             }
@@ -644,32 +644,32 @@ namespace BusStop.HKTrafficLibs
         {
             switch (cid)
             {
-                case company_id.CTB_16:
+                case company_id.CTB:
                     switch (dir)
                     {
-                        case direction.IN: return FullRouteInBoundCTB;
-                        case direction.OUT: return FullRouteOutBoundCTB;
+                        case direction.inbound: return FullRouteInBoundCTB;
+                        case direction.outbound: return FullRouteOutBoundCTB;
                     }
                     break;
-                case company_id.KMB_64:
+                case company_id.KMB:
                     switch (dir)
                     {
-                        case direction.IN: return FullRouteInBoundKMB;
-                        case direction.OUT: return FullRouteOutBoundKMB;
+                        case direction.inbound: return FullRouteInBoundKMB;
+                        case direction.outbound: return FullRouteOutBoundKMB;
                     }
                     break;
-                case company_id.LWB_256:
+                case company_id.LWB:
                     switch (dir)
                     {
-                        case direction.IN: return FullRouteInBoundLWB;
-                        case direction.OUT: return FullRouteOutBoundLWB;
+                        case direction.inbound: return FullRouteInBoundLWB;
+                        case direction.outbound: return FullRouteOutBoundLWB;
                     }
                     break;
-                case company_id.NLB_352:
+                case company_id.NLB:
                     switch (dir)
                     {
-                        case direction.IN: return FullRouteInBoundNLB;
-                        case direction.OUT: return FullRouteOutBoundNLB;
+                        case direction.inbound: return FullRouteInBoundNLB;
+                        case direction.outbound: return FullRouteOutBoundNLB;
                     }
                     break;
             }
@@ -686,32 +686,32 @@ namespace BusStop.HKTrafficLibs
         {
             switch (cid)
             {
-                case company_id.CTB_16:
+                case company_id.CTB:
                     switch (dir)
                     {
-                        case direction.IN: FullStopInBoundCTB = fullStop; break;
-                        case direction.OUT: FullStopOutBoundCTB = fullStop; break;
+                        case direction.inbound: FullStopInBoundCTB = fullStop; break;
+                        case direction.outbound: FullStopOutBoundCTB = fullStop; break;
                     }
                     break;
-                case company_id.KMB_64:
+                case company_id.KMB:
                     switch (dir)
                     {
-                        case direction.IN: FullStopInBoundKMB = fullStop; break;
-                        case direction.OUT: FullStopOutBoundKMB = fullStop; break;
+                        case direction.inbound: FullStopInBoundKMB = fullStop; break;
+                        case direction.outbound: FullStopOutBoundKMB = fullStop; break;
                     }
                     break;
-                case company_id.LWB_256:
+                case company_id.LWB:
                     switch (dir)
                     {
-                        case direction.IN: FullStopInBoundLWB = fullStop; break;
-                        case direction.OUT: FullStopOutBoundLWB = fullStop; break;
+                        case direction.inbound: FullStopInBoundLWB = fullStop; break;
+                        case direction.outbound: FullStopOutBoundLWB = fullStop; break;
                     }
                     break;
-                case company_id.NLB_352:
+                case company_id.NLB:
                     switch (dir)
                     {
-                        case direction.IN: FullStopInBoundNLB = fullStop; break;
-                        case direction.OUT: FullStopOutBoundNLB = fullStop; break;
+                        case direction.inbound: FullStopInBoundNLB = fullStop; break;
+                        case direction.outbound: FullStopOutBoundNLB = fullStop; break;
                     }
                     break;
             }
@@ -725,32 +725,32 @@ namespace BusStop.HKTrafficLibs
         {
             switch (cid)
             {
-                case company_id.CTB_16:
+                case company_id.CTB:
                     switch (dir)
                     {
-                        case direction.IN: return FullStopInBoundCTB;
-                        case direction.OUT: return FullStopOutBoundCTB;
+                        case direction.inbound: return FullStopInBoundCTB;
+                        case direction.outbound: return FullStopOutBoundCTB;
                     }
                     break;
-                case company_id.KMB_64:
+                case company_id.KMB:
                     switch (dir)
                     {
-                        case direction.IN: return FullStopInBoundKMB;
-                        case direction.OUT: return FullStopOutBoundKMB;
+                        case direction.inbound: return FullStopInBoundKMB;
+                        case direction.outbound: return FullStopOutBoundKMB;
                     }
                     break;
-                case company_id.LWB_256:
+                case company_id.LWB:
                     switch (dir)
                     {
-                        case direction.IN: return FullStopInBoundLWB;
-                        case direction.OUT: return FullStopOutBoundLWB;
+                        case direction.inbound: return FullStopInBoundLWB;
+                        case direction.outbound: return FullStopOutBoundLWB;
                     }
                     break;
-                case company_id.NLB_352:
+                case company_id.NLB:
                     switch (dir)
                     {
-                        case direction.IN: return FullStopInBoundNLB;
-                        case direction.OUT: return FullStopOutBoundNLB;
+                        case direction.inbound: return FullStopInBoundNLB;
+                        case direction.outbound: return FullStopOutBoundNLB;
                     }
                     break;
             }

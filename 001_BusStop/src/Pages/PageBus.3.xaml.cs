@@ -549,7 +549,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                         }
                         // Company K and company value 0x160 are skipped here, so no ETA rows are
                         // ever produced for them.
-                        if (Company != company_id.K
+                        if (Company != company_id.KMB
                             && (int)Company != 0x160)
                         {
                             #region 方向
@@ -559,15 +559,15 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
 
                                     switch (Direction)
                                     {
-                                        case direction.O:
-                                            if (((RouteStopData)eTAData).Dir != direction.O)
+                                        case direction.outbound:
+                                            if (((RouteStopData)eTAData).Dir != direction.outbound)
                                             {
                                                 continue;
                                             }
                                             directionString = Rt.Ins.Res.Get(BusLang.DirectionRight);
                                             break;
-                                        case direction.I:
-                                            if (((RouteStopData)eTAData).Dir != direction.I)
+                                        case direction.inbound:
+                                            if (((RouteStopData)eTAData).Dir != direction.inbound)
                                             {
                                                 continue;
                                             }
@@ -588,15 +588,15 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                     }
                                     switch (Direction)
                                     {
-                                        case direction.O:
-                                            if (((RouteStopData)eTAData).Dir != direction.O)
+                                        case direction.outbound:
+                                            if (((RouteStopData)eTAData).Dir != direction.outbound)
                                             {
                                                 continue;
                                             }
                                             directionString = Rt.Ins.Res.Get(BusLang.DirectionRight);
                                             break;
-                                        case direction.I:
-                                            if (((RouteStopData)eTAData).Dir != direction.I)
+                                        case direction.inbound:
+                                            if (((RouteStopData)eTAData).Dir != direction.inbound)
                                             {
                                                 continue;
                                             }
@@ -609,12 +609,12 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
 
                                     switch (Direction)
                                     {
-                                        case direction.O:
-                                            if (((RouteStopData)eTAData).Dir == direction.O)
+                                        case direction.outbound:
+                                            if (((RouteStopData)eTAData).Dir == direction.outbound)
                                             {
                                                 directionString = Rt.Ins.Res.Get(BusLang.DirectionRight);
                                             }
-                                            else if (((RouteStopData)eTAData).Dir == direction.I)
+                                            else if (((RouteStopData)eTAData).Dir == direction.inbound)
                                             {
                                                 // Only reached for Direction O, and only when the
                                                 // route is circular.
@@ -633,12 +633,12 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                             }
                                             break;
 
-                                        case direction.I:
-                                            if (((RouteStopData)eTAData).Dir == direction.O)
+                                        case direction.inbound:
+                                            if (((RouteStopData)eTAData).Dir == direction.outbound)
                                             {
                                                 continue;
                                             }
-                                            else if (((RouteStopData)eTAData).Dir == direction.I)
+                                            else if (((RouteStopData)eTAData).Dir == direction.inbound)
                                             {
                                                 directionString = Rt.Ins.Res.Get(BusLang.DirectionRight);
                                             }

@@ -156,7 +156,7 @@ public partial class PageBus : ContentPage, HKTrafficFaceLibs.FaceLibs.Faces.ISe
                 string s2 = string.Empty;
                 switch (Company)
                 {
-                    case TrafficDataLibs.BusLibs.company_id.NWFBC:
+                    case TrafficDataLibs.BusLibs.company_id.NWFB:
                     case TrafficDataLibs.BusLibs.company_id.CTB:
                         s2 = this.Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.Nature_Outbound);
                         break;
@@ -169,8 +169,8 @@ public partial class PageBus : ContentPage, HKTrafficFaceLibs.FaceLibs.Faces.ISe
 
                 var items = new System.Collections.ObjectModel.ObservableCollection<ClassLibs.ClassLib.TextItem>()
                 {
-					new ClassLibs.ClassLib.TextItem(){Text = Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.Nature_Inbound), Tag=TrafficDataLibs.BusLibs.direction.I},
-					new ClassLibs.ClassLib.TextItem(){Text = s2, Tag =TrafficDataLibs.BusLibs.direction.O}
+					new ClassLibs.ClassLib.TextItem(){Text = Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.Nature_Inbound), Tag=TrafficDataLibs.BusLibs.direction.inbound},
+					new ClassLibs.ClassLib.TextItem(){Text = s2, Tag =TrafficDataLibs.BusLibs.direction.outbound}
 				};
                 this.ViewModel.ItemsSource2 = items;
                 
@@ -183,10 +183,10 @@ public partial class PageBus : ContentPage, HKTrafficFaceLibs.FaceLibs.Faces.ISe
                     case SRuntime.Runtimes.MethodTypeSearchFlags.StationAllRoute:
                         switch (this.ParamSearch!.ToDir(HKTrafficLibs.Rt.Ins.Res))
                         {
-                            case TrafficDataLibs.BusLibs.direction.I:
+                            case TrafficDataLibs.BusLibs.direction.inbound:
                                 this.ViewModel.SelectedIndex2 = 0;
                                 break;
-                            case TrafficDataLibs.BusLibs.direction.O:
+                            case TrafficDataLibs.BusLibs.direction.outbound:
                                 this.ViewModel.SelectedIndex2 = 1;
                                 break;
                             default:

@@ -276,8 +276,8 @@ namespace BusStop.Pages
 				// changing the message set above.
 				if (UseOfflineData)
 				{
-					// The file is always read with direction.O, whatever the current Direction is.
-					readRouteTask = BusReader.ReadRoutesFileNLB(company_id.NLB, direction.O, filename, BusRecorder.GetRoutesNLB(Direction));
+					// The file is always read with direction.outbound, whatever the current Direction is.
+					readRouteTask = BusReader.ReadRoutesFileNLB(company_id.NLB, direction.outbound, filename, BusRecorder.GetRoutesNLB(Direction));
 				}
 				else
 				{

@@ -229,15 +229,15 @@ namespace GuiView.Libs.Models
             {
                 return default(direction);
             }
-            if (cDir == direction.O.ToString().ToUpper()) { return direction.O; }
-            if (cDir == direction.I.ToString().ToUpper()) { return direction.I; }
+            if (cDir == direction.outbound.ToString().ToUpper()) { return direction.outbound; }
+            if (cDir == direction.inbound.ToString().ToUpper()) { return direction.inbound; }
             // These single-letter checks map "I" to O and "O" to I, the reverse of the enum names;
             // they only run when the two lines above did not already match the same text.
-            if (cDir == "I") { return direction.O; }
-            if (cDir == "O") { return direction.I; }
+            if (cDir == "I") { return direction.outbound; }
+            if (cDir == "O") { return direction.inbound; }
             // Localized direction names from res are tried last.
-            if (cDir == res.Get(direction.O).ToUpper()) { return direction.O; }
-            if (cDir == res.Get(direction.I).ToUpper()) { return direction.I; }
+            if (cDir == res.Get(direction.outbound).ToUpper()) { return direction.outbound; }
+            if (cDir == res.Get(direction.inbound).ToUpper()) { return direction.inbound; }
             return default(direction);
         }
 

@@ -83,10 +83,10 @@ public partial class BusLabelView : ContentView, IViewBusLabel
         {
             case company_id.KMB:
             case company_id.CTB:
-            case company_id.CITYBUS:
+            case company_id.LWB:
             {
                 
-                // KMB, CTB and CITYBUS all carry RouteData and StopData in Tag2, so they share one
+                // KMB, CTB and LWB all carry RouteData and StopData in Tag2, so they share one
                 // path. Any missing or mismatched selection returns early and leaves the earlier
                 // text in place.
                 if (cbRoute.SelectedItem is not TextTag tag) return;

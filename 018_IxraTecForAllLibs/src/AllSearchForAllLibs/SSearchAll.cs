@@ -93,7 +93,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                 // Only KMB routes are passed through rtThisRunner.Dup before matching. The
                 // matching below uses the first route with the same route, bound and service type,
                 // so the list returned here decides which of several equal entries wins.
-                if (cid == company_id.KMB_)
+                if (cid == company_id.KMB)
                 {
                     combineRouteDatas = rtThisRunner.Dup(combineRouteDatas);
                 }
@@ -119,7 +119,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                         switch (cid)
                         {
-                            case company_id.CTB_:
+                            case company_id.CTB:
                                 // CTB routes match on route number alone, so when several
                                 // RouteData entries share a number the first one in
                                 // combineRouteDatas is used. The order comes from routeDatas1
@@ -132,7 +132,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                                 }
                                 break;
 
-                            case company_id.KMB_:
+                            case company_id.KMB:
                             case company_id.SunFerry_:
                                 // KMB and SunFerry need route, bound and service_type to all
                                 // match. A route-stop with no such route is silently skipped.
@@ -186,25 +186,25 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                         switch (cid)
                         {
-                            case company_id.CTB_:
+                            case company_id.CTB:
                                 dir = rtThisRunner.Res.Get(rt.RouteStop.Dir);
                                 // For CTB the displayed ends are swapped on Outbound and kept
                                 // as-is on Inbound. The comparison uses the localized resource
                                 // strings, so both sides must come from the same Res and culture.
                                 // Any other direction value keeps Orig and Dest from the
                                 // initializer above, which match the Inbound case.
-                                if (dir == rtThisRunner.Res.Get(TrafficDataLibs.BusLibs.direction.Outbound))
+                                if (dir == rtThisRunner.Res.Get(TrafficDataLibs.BusLibs.direction.outbound))
                                 {
                                     r.Dest = rt.Route.CultureOrig;
                                     r.Orig = rt.Route.CultureDest;
                                 }
-                                else if (dir == rtThisRunner.Res.Get(TrafficDataLibs.BusLibs.direction.Inbound))
+                                else if (dir == rtThisRunner.Res.Get(TrafficDataLibs.BusLibs.direction.inbound))
                                 {
                                     r.Orig = rt.Route.CultureOrig;
                                     r.Dest = rt.Route.CultureDest;
                                 }
                                 break;
-                            case company_id.KMB_:
+                            case company_id.KMB:
                             case company_id.SunFerry_:
                                 // KMB and SunFerry take their direction text from Bound, while CTB
                                 // and SevenBus use Dir. Orig and Dest are never swapped for these

@@ -1166,7 +1166,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
         {
             if (allRouteList_JustInbound)
             {
-                var ddt = direction.O;
+                var ddt = direction.outbound;
 
                 if (!BusRecorder.IsNullOrEmptyRoutes(cid, ddt))
                 {
@@ -1192,7 +1192,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
             else
             {
                 bool useOutbound = true;
-                var ddt = direction.O;
+                var ddt = direction.outbound;
                 if (!BusRecorder.IsNullOrEmptyRoutes(cid, ddt))
                 {
                     routeDatas.AddRange(BusRecorder.GetRoutes(cid, ddt));
@@ -1209,7 +1209,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                 if (useOutbound)
                 {
-                    ddt = direction.I;
+                    ddt = direction.inbound;
                     if (!BusRecorder.IsNullOrEmptyRoutes(cid, ddt))
                     {
                         routeDatas.AddRange(BusRecorder.GetRoutes(cid, ddt));
@@ -1235,32 +1235,32 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                 // inside the task and is not rethrown here, because its result is never read.
                 await Task.WhenAny(Reader.ReadRouteStopsFile(
                     TrafficLibs.BusLibs.DataFileType.ROUTESTOPFILE,
-                    cid, direction.O, routeStopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
+                    cid, direction.outbound, routeStopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
             }
             else
             {
                 await Task.WhenAny(Reader.ReadRouteStopsFile(
                     TrafficLibs.BusLibs.DataFileType.ROUTESTOPFILE,
-                    cid, direction.O, routeStopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
+                    cid, direction.outbound, routeStopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
                 await Task.WhenAny(Reader.ReadRouteStopsFile(
                     TrafficLibs.BusLibs.DataFileType.ROUTESTOPFILE,
-                    cid, direction.I, routeStopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
+                    cid, direction.inbound, routeStopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
             }
 
             if (allStopList_JustInbound)
             {
                 await Task.WhenAny(Reader.SearchStops(
                     TrafficLibs.BusLibs.DataFileType.STOPFILE,
-                    cid, direction.O, stopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
+                    cid, direction.outbound, stopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
             }
             else
             {
                 await Task.WhenAny(Reader.SearchStops(
                     TrafficLibs.BusLibs.DataFileType.STOPFILE,
-                    cid, direction.O, stopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
+                    cid, direction.outbound, stopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
                 await Task.WhenAny(Reader.SearchStops(
                     TrafficLibs.BusLibs.DataFileType.STOPFILE,
-                    cid, direction.I, stopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
+                    cid, direction.inbound, stopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
             }
         }
     }

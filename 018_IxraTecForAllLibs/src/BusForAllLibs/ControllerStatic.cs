@@ -532,17 +532,17 @@ namespace IxraTec.ForAllLibs.BusForAllLibs
                 }
                 if (cbDirection.SelectedItem is string item)
                 {
-                    string outbound = runner.Res.Get(TrafficDataLibs.BusLibs.direction.Outbound);
-                    string inbound = runner.Res.Get(TrafficDataLibs.BusLibs.direction.Inbound);
+                    string outbound = runner.Res.Get(TrafficDataLibs.BusLibs.direction.outbound);
+                    string inbound = runner.Res.Get(TrafficDataLibs.BusLibs.direction.inbound);
                     // Exact, case-sensitive comparison against resource text. A change in the
                     // localized strings makes this return Error.
                     if (item == outbound)
                     {
-                        result = TrafficDataLibs.BusLibs.direction.Outbound;
+                        result = TrafficDataLibs.BusLibs.direction.outbound;
                     }
                     else if (item == inbound)
                     {
-                        result = TrafficDataLibs.BusLibs.direction.Inbound;
+                        result = TrafficDataLibs.BusLibs.direction.inbound;
                     }
                 }
             }

@@ -209,10 +209,10 @@ public class BusRecorder
             case company_id.CTB:
                 switch (dir)
                 {
-                    case direction.O:
+                    case direction.outbound:
                         return RoutesCTB;
 
-                    case direction.I:
+                    case direction.inbound:
                         return RoutesCTBOutBound;
                 }
                 break;
@@ -220,10 +220,10 @@ public class BusRecorder
             case company_id.KMB:
                 switch (dir)
                 {
-                    case direction.O:
+                    case direction.outbound:
                         return RoutesKMB;
 
-                    case direction.I:
+                    case direction.inbound:
                         return RoutesKMBOutBound;
                 }
                 break;
@@ -231,10 +231,10 @@ public class BusRecorder
             case company_id.LWB:
                 switch (dir)
                 {
-                    case direction.O:
+                    case direction.outbound:
                         return RoutesLWB;
 
-                    case direction.I:
+                    case direction.inbound:
                         return RoutesLWBOutBound;
                 }
                 break;
@@ -252,10 +252,10 @@ public class BusRecorder
             case company_id.CTB:
                 switch (dir)
                 {
-                    case direction.O:
+                    case direction.outbound:
                         return IsNullOrEmpty(RoutesCTB);
 
-                    case direction.I:
+                    case direction.inbound:
                         return IsNullOrEmpty(RoutesCTBOutBound);
                 }
                 break;
@@ -263,10 +263,10 @@ public class BusRecorder
             case company_id.KMB:
                 switch (dir)
                 {
-                    case direction.O:
+                    case direction.outbound:
                         return IsNullOrEmpty(RoutesKMB);
 
-                    case direction.I:
+                    case direction.inbound:
                         return IsNullOrEmpty(RoutesKMBOutBound);
                 }
                 break;
@@ -274,10 +274,10 @@ public class BusRecorder
             case company_id.LWB:
                 switch (dir)
                 {
-                    case direction.O:
+                    case direction.outbound:
                         return IsNullOrEmpty(RoutesLWB);
 
-                    case direction.I:
+                    case direction.inbound:
                         return IsNullOrEmpty(RoutesLWBOutBound);
                 }
                 break;
@@ -289,10 +289,10 @@ public class BusRecorder
     {
         switch (dir)
         {
-            case direction.O:
+            case direction.outbound:
                 return IsNullOrEmpty(RoutesNLB);
 
-            case direction.I:
+            case direction.inbound:
                 return IsNullOrEmpty(RoutesNLBOutBound);
         }
         return true;
@@ -305,10 +305,10 @@ public class BusRecorder
     {
         switch (dir)
         {
-            case direction.O:
+            case direction.outbound:
                 return RoutesNLB;
 
-            case direction.I:
+            case direction.inbound:
                 return RoutesNLBOutBound;
         }
         return null;
@@ -343,11 +343,11 @@ public class BusRecorder
             case company_id.CTB:
                 switch (dir)
                 {
-                    case direction.O:
+                    case direction.outbound:
                         AddRange(RoutesCTB, datas);
                         break;
 
-                    case direction.I:
+                    case direction.inbound:
                         AddRange(RoutesCTBOutBound, datas);
                         break;
                 }
@@ -356,11 +356,11 @@ public class BusRecorder
             case company_id.KMB:
                 switch (dir)
                 {
-                    case direction.O:
+                    case direction.outbound:
                         AddRange(RoutesKMB, datas);
                         break;
 
-                    case direction.I:
+                    case direction.inbound:
                         AddRange(RoutesKMBOutBound, datas);
                         break;
                 }
@@ -369,11 +369,11 @@ public class BusRecorder
             case company_id.LWB:
                 switch (dir)
                 {
-                    case direction.O:
+                    case direction.outbound:
                         AddRange(RoutesLWB, datas);
                         break;
 
-                    case direction.I:
+                    case direction.inbound:
                         AddRange(RoutesLWBOutBound, datas);
                         break;
                 }

@@ -42,9 +42,9 @@ namespace BusStop.HKTrafficLibs.BusLibs
             var busNumber = ControllerStatic.GetBusNumber(cbRoute, rtThisRunner);
             switch (Company)
             {
-                case company_id.mtxcg_ctb:
-                case company_id.ohktr_kmb:
-                case company_id.kjtdc_lwb:
+                case company_id.CTB:
+                case company_id.KMB:
+                case company_id.LWB:
                     {
                         foreach (var item in itemsByStops)
                         {
@@ -70,7 +70,7 @@ namespace BusStop.HKTrafficLibs.BusLibs
                         }
                         break;
                     }
-                case company_id.mtxhc_nlb:
+                case company_id.NLB:
                     {
                         foreach (var item in itemsByStops)
                         {

@@ -33,13 +33,13 @@ namespace BusStop.HKTrafficLibs.Converters
         {
             if (value is string sval)
             {
-                if (sval == Rt.Ins.Res.Get(company_id.mtxcg_ctb))
+                if (sval == Rt.Ins.Res.Get(company_id.CTB))
                     return this.CTB;
-                if (sval == Rt.Ins.Res.Get(company_id.ohktr_kmb))
+                if (sval == Rt.Ins.Res.Get(company_id.KMB))
                     return this.KMB;
-                if (sval == Rt.Ins.Res.Get(company_id.kjtdc_lwb))
+                if (sval == Rt.Ins.Res.Get(company_id.LWB))
                     return this.LWB;
-                if (sval == Rt.Ins.Res.Get(company_id.mtxhc_nlb))
+                if (sval == Rt.Ins.Res.Get(company_id.NLB))
                     return this.NLB;
                 if (sval == Rt.Ins.Res.Get(ResMenuTraffices.MTR))
                     return this.MTR;

@@ -48,21 +48,21 @@ namespace BusStop.HKTrafficLibs.MapsuiMaui
             {
                 case SearchDataTypeFlags.CTB:
                     {
-                        var page1 = new PageBus(company_id.mtxcg_ctb, item);
+                        var page1 = new PageBus(company_id.CTB, item);
                         page1.UseNearbyStopIcon = false;
                         PushPageHelper.Ins.PushPage(page1);
                         break;
                     }
                 case SearchDataTypeFlags.KMB:
                     {
-                        var page1 = new PageBus(company_id.ohktr_kmb, item);
+                        var page1 = new PageBus(company_id.KMB, item);
                         page1.UseNearbyStopIcon = false;
                         PushPageHelper.Ins.PushPage(page1);
                         break;
                     }
                 case SearchDataTypeFlags.LWB:
                     {
-                        var page1 = new PageBus(company_id.kjtdc_lwb, item);
+                        var page1 = new PageBus(company_id.LWB, item);
                         page1.UseNearbyStopIcon = false;
                         PushPageHelper.Ins.PushPage(page1);
                         break;
@@ -70,7 +70,7 @@ namespace BusStop.HKTrafficLibs.MapsuiMaui
                 case SearchDataTypeFlags.NLB:
                     {
                         // NLB uses its own page type, not PageBus.
-                        var page1 = new PageBusNLB2(company_id.mtxhc_nlb, item);
+                        var page1 = new PageBusNLB2(company_id.NLB, item);
                         page1.UseNearbyStopIcon = false;
                         PushPageHelper.Ins.PushPage(page1);
                         break;
