@@ -45,5 +45,9 @@ namespace HKTrafficFaceLibs.FaceLibs
         YourLocation,
 
         NumberOfPages,
+
+        // Callout labels of the map helpers (016).
+        District, GoToNearestStop, ConnectsTo, BusServiceProvider, StopName, StopCode,
+        Location, ParkingLotId, ServiceProvider, Mode, EvcsAddress,
     }
 }

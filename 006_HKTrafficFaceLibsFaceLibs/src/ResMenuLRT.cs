@@ -22,6 +22,7 @@ namespace HKTrafficFaceLibs.FaceLibs
     {
         Normal, Start, End, Selected, Marked,
         Silver = Normal,
+        Error = Marked + 1,     // a point whose data failed (map helpers, 016): its own value
     }
 
     /// <summary>

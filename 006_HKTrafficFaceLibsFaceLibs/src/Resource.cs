@@ -218,4 +218,10 @@ public enum ResMenuTraffices
 	MtrBus,
     Goto,
 	Search,
+	// Menus the map helpers (016) name that have no counterpart above; each has its own value,
+	// since RTRes.Get looks a member up by its name.
+	TrafficeNetworkAll, TrafficeNetworkCTB, TrafficeNetworkKMB, TrafficeNetworkLWB, TrafficeNetworkNLB,
+	StationNetworkAll, StationNetworkCTB, StationNetworkKMB, StationNetworkLWB, StationNetworkNLB,
+	NearbyTrafficeNetwork, NearbyStationNetwork, Image, TrafficCount, ETA,
+	Menu_CCTV, Menu_BusStation, Menu_Lpg, Menu_Evcs, Menu_Parking, Menu_PoliceSpeedCamera,
 }

@@ -15,4 +15,6 @@ public enum HomeType
     /// A single home point that can later be moved.
     /// </summary>
     PointHome,  //一个为点，但可以通过moveTo来移动的点
+    StationInfoDetailPointHome = PointHome, // the pages' name: home on the chosen station's point
+    UserHome = User,                        // the pages' name: home on the user's GPS point
 }

@@ -1,4 +1,3 @@
-using EvroLio.Wnds;
 
 namespace MapsuiMauiLibs.Maps
 {

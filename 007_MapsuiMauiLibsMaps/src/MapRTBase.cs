@@ -1,12 +1,9 @@
 using DefineLibs;
-using BT = DefineLibs.DevicePlatFormTextDefines;
 using DefineLibs.IFaceDefines;
 using Mapsui.Styles;
-using Mapsui.Styles.Thematics;
 using Mapsui.UI;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Devices.Sensors;
-using EvroLio.AppRelated;
 using EvroLio.Utils;
 using Mapsui;
 using Mapsui.Widgets;

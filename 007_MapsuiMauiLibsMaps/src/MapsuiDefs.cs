@@ -3,7 +3,6 @@ using Mapsui;
 using Mapsui.Projections;
 using Mapsui.Styles;
 using Microsoft.Maui.Graphics;
-using Mapsui.Providers;
 
 namespace MapsuiMauiLibs.Maps;
 

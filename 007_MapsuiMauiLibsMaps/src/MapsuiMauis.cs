@@ -15,9 +15,6 @@ using System.Runtime;
 using Mapsui.Tiling.Layers;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Controls.Shapes;
-using Mapsui.Styles.Thematics;
-using Mapsui.Logging;
-using Mapsui.Providers;
 
 namespace MapsuiMauiLibs.Maps;
 

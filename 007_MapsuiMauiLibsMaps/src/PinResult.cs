@@ -1,12 +1,9 @@
 using DefineLibs;
 using DefineLibs.EnumDefines;
-using BT = DefineLibs.DevicePlatFormTextDefines;
 using DefineLibs.IFaceDefines;
 using Mapsui.Styles;
-using Mapsui.Styles.Thematics;
 using Mapsui.UI;
 using Microsoft.Maui.Devices.Sensors;
-using EvroLio.AppRelated;
 using Mapsui;
 using Mapsui.UI.Maui;
 using Microsoft.Maui.Graphics;

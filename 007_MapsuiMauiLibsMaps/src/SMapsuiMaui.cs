@@ -1,13 +1,11 @@
 using Mapsui;
 using Mapsui.Extensions;
 using Mapsui.Limiting;
-using Mapsui.Nts;
 using Mapsui.Projections;
 using Mapsui.Styles;
 using Mapsui.Tiling;
 using Mapsui.Tiling.Layers;
 using Mapsui.UI.Maui;
-using Mapsui.Utilities;
 using Mapsui.Widgets;
 using Mapsui.Widgets.ScaleBar;
 using Microsoft.Maui.Graphics;

@@ -14,6 +14,8 @@ namespace TrafficDataLibs.BusLibs {
 		// Companies with no reader here; their names serve as resource keys.
 		NWFB = 0b_00000000_00000000_00000010_00000000,
 		SUNB = 0b_00000000_00000000_00000100_00000000,
+		// Another company: the map helper's name (016); its own value, since RTRes.Get reads names.
+		OTH = 0b_00000000_00000000_00001000_00000000,
 
 		// Other names the files use for None.
 		NONE = None, none = None, Null = None, NULL = None, Unknown = None,

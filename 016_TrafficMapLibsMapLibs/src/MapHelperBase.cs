@@ -7,9 +7,9 @@ using Mapsui;
 using Mapsui.Layers;
 using Mapsui.Styles;
 using Mapsui.UI.Maui;
-using Mapsui.Utilities;
 using MapsuiMauiLibs.Maps;
 using Microsoft.Maui.Graphics;
+using Color = Microsoft.Maui.Graphics.Color;
 using EvroLio.Utils;
 using QLibUI.Utils.UIs;
 using SRuntime.Runtimes;
@@ -74,7 +74,7 @@ namespace TrafficMapLibs.MapLibs
         /// </summary>
         private static PointColorType ToFlag(TrafficSnapshotImage v, int i, int count)
         {
-            var flag = PointColorType.None;
+            var flag = PointColorType.Normal;
             if (v.ColorType == PointColorType.Error)
             {
                 flag = PointColorType.Selected;
@@ -85,7 +85,7 @@ namespace TrafficMapLibs.MapLibs
             }
             else if (i > 0)
             {
-                flag = PointColorType.None;
+                flag = PointColorType.Normal;
             }
             if (i == count - 1)
             {
@@ -101,7 +101,7 @@ namespace TrafficMapLibs.MapLibs
         /// </summary>
         private static PointColorType ToFlag(Station v, int i, int count)
         {
-            var flag = PointColorType.None;
+            var flag = PointColorType.Normal;
             if (v.ColorType == PointColorType.Error)
             {
                 flag = PointColorType.Selected;
@@ -112,7 +112,7 @@ namespace TrafficMapLibs.MapLibs
             }
             else if (i > 0)
             {
-                flag = PointColorType.None;
+                flag = PointColorType.Normal;
             }
             if (i == count - 1)
             {
@@ -314,7 +314,7 @@ namespace TrafficMapLibs.MapLibs
                 case ResMenuTraffices.TrafficeNetworkNLB:
                 case ResMenuTraffices.StationNetworkNLB:
                 case ResMenuTraffices.Image:
-                case ResMenuTraffices.Evcs:
+                case ResMenuTraffices.EVCS:
                 case ResMenuTraffices.TrafficCount:
                 case ResMenuTraffices.ETA:
                     isChangeStartStation = false;
@@ -346,7 +346,7 @@ namespace TrafficMapLibs.MapLibs
             var lastStation = string.Empty;
             switch (TrafficeMenu)
             {
-                case ResMenuTraffices.Evcs:
+                case ResMenuTraffices.EVCS:
                     {
                         if (!string.IsNullOrWhiteSpace(v.Num))
                         {
@@ -881,8 +881,8 @@ namespace TrafficMapLibs.MapLibs
                         // The bus company icon replaces the coloured pin before the callout is
                         // attached.
                         SetPinsIcon(sn3, pin);
-                        _ = MapsuiMauis.CreateCallout(pin, CalloutType.Detail, fontSize, false);
-                        _ = MapRT.GetPins(mapView)?.Add(pin);
+                        MapsuiMauis.CreateCallout(pin, CalloutType.Detail, fontSize, false);
+                        MapRT.GetPins(mapView)?.Add(pin);
                     }
                 }
                 else if (inData is TrafficSnapshotImage tsi3)
@@ -892,8 +892,8 @@ namespace TrafficMapLibs.MapLibs
                         tsi3, scale);
                     if (pin != null)
                     {
-                        _ = MapsuiMauis.CreateCallout(pin, CalloutType.Detail, fontSize, false);
-                        _ = MapRT.GetPins(mapView)?.Add(pin);
+                        MapsuiMauis.CreateCallout(pin, CalloutType.Detail, fontSize, false);
+                        MapRT.GetPins(mapView)?.Add(pin);
                     }
                 }
             });
@@ -1167,8 +1167,8 @@ namespace TrafficMapLibs.MapLibs
                     var pin = MapsuiMauis.CreatePin(mapView, sn3.Latitude, sn3.Longitude, pinStrings.Title, pinStrings.SubTitle, backColor, tagData, scale);
                     if (pin != null)
                     {
-                        _ = MapsuiMauis.CreateCallout(pin, CalloutType.Detail, fontSizeVal, false);
-                        _ = MapRT.GetPins(mapView)?.Add(pin);
+                        MapsuiMauis.CreateCallout(pin, CalloutType.Detail, fontSizeVal, false);
+                        MapRT.GetPins(mapView)?.Add(pin);
                     }
                 }
                 else if (inData is TrafficSnapshotImage tsi3)
@@ -1179,8 +1179,8 @@ namespace TrafficMapLibs.MapLibs
                         backColor, tagData, scale);
                     if (pin != null)
                     {
-                        _ = MapsuiMauis.CreateCallout(pin, CalloutType.Detail, fontSizeVal, false);
-                        _ = MapRT.GetPins(mapView)?.Add(pin);
+                        MapsuiMauis.CreateCallout(pin, CalloutType.Detail, fontSizeVal, false);
+                        MapRT.GetPins(mapView)?.Add(pin);
                     }
                 }
             });
@@ -1340,7 +1340,7 @@ namespace TrafficMapLibs.MapLibs
             {
                 return;
             }
-            foreach (var v in MapRT.GetLayers(mapView))
+            foreach (var v in MapRT.GetLayers(mapView).ToList())
             {
                 if (v.Tag is string tg)
                 {
@@ -1716,28 +1716,28 @@ namespace TrafficMapLibs.MapLibs
             {
                 case company_id.CTB:
                     MapSuiRun.CreateButtonIcon(
-                        SearchDataTypeFlags.Data1,
+                        SearchDataTypeFlags.CTB,
                         ".png"
                         );
                     SetPinIcon(pin, MapSuiRun.IconCTB);
                     break;
                 case company_id.KMB:
                     MapSuiRun.CreateButtonIcon(
-                        SearchDataTypeFlags.Data2,
+                        SearchDataTypeFlags.KMB,
                         ".png"
                         );
                     SetPinIcon(pin, MapSuiRun.IconKMB);
                     break;
                 case company_id.LWB:
                     MapSuiRun.CreateButtonIcon(
-                        SearchDataTypeFlags.Data3,
+                        SearchDataTypeFlags.LWB,
                         ".png"
                         );
                     SetPinIcon(pin, MapSuiRun.IconLWB);
                     break;
                 case company_id.NLB:
                     MapSuiRun.CreateButtonIcon(
-                        SearchDataTypeFlags.Data4,
+                        SearchDataTypeFlags.NLB,
                         ".png"
                         );
                     SetPinIcon(pin, MapSuiRun.IconNLB);

@@ -35,5 +35,11 @@ namespace TrafficMapLibs.MapLibs
         /// 交通快照文件圖片
         /// </summary>
         TrafficSnapshotImage = 2,
+        // Names the pages use, by the list they pass: stations (Single, TYPE) or snapshot
+        // images (Tsi, and Bus, whose only use passes a TrafficSnapshotImage list).
+        Single = Station,
+        TYPE = Station,
+        Tsi = TrafficSnapshotImage,
+        Bus = TrafficSnapshotImage,
     }
 }

@@ -5,13 +5,12 @@ using Mapsui;
 using Mapsui.Layers;
 using Mapsui.Tiling.Layers;
 using Mapsui.UI.Maui;
-using Mapsui.UI.Maui.Extensions;
-using Mapsui.Utilities;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using TrafficMapLibs.MapLibs.Faces;
 using DefineLibs;
+using IFaceDefines = DefineLibs.IFaceDefines;
 using Microsoft.Maui.Controls;
 using MapsuiMauiLibs.Maps;
 using EvroLio.Utils;
@@ -204,7 +203,7 @@ namespace TrafficMapLibs.MapLibs
                 {
                     case ClearMapType.Route:
                         //清除線(Lines)，保留User標記點
-                        foreach (ILayer sub in MapRT.GetLayers(mapView))
+                        foreach (ILayer sub in MapRT.GetLayers(mapView).ToList())
                         {
                             if (sub is not TileLayer)
                             {
@@ -218,7 +217,7 @@ namespace TrafficMapLibs.MapLibs
                         break;
                     case ClearMapType.UserAndRoute:
                         //清除線(Lines)，清除User標記點
-                        foreach (ILayer sub in MapRT.GetLayers(mapView))
+                        foreach (ILayer sub in MapRT.GetLayers(mapView).ToList())
                         {
                             if (sub is not TileLayer)
                             {
@@ -300,7 +299,7 @@ namespace TrafficMapLibs.MapLibs
                     if (isUseClear)
                     {
                         //清除所有標記點
-                        foreach (ILayer sub in MapRT.GetLayers(mapView))
+                        foreach (ILayer sub in MapRT.GetLayers(mapView).ToList())
                         {
                             if (sub is not TileLayer)
                             {
@@ -311,7 +310,7 @@ namespace TrafficMapLibs.MapLibs
                     else
                     {
                         //清除線(Lines)，保留User標記點
-                        foreach (ILayer sub in MapRT.GetLayers(mapView))
+                        foreach (ILayer sub in MapRT.GetLayers(mapView).ToList())
                         {
                             if (sub is not TileLayer)
                             {
@@ -560,7 +559,7 @@ namespace TrafficMapLibs.MapLibs
                 return;
             }
 
-            if (resolution < 0 && resolution > 19)
+            if (resolution < 0 || resolution > 19)
             {
                 return;
             }

@@ -8,7 +8,7 @@ namespace EvroLio.Utils
 	/// Null-tolerant checks on tasks and one-call builders for task lists, so callers can pass a
 	/// missing task without guarding first.
 	/// </summary>
-	public class TaskHelper
+	public static class TaskHelper
 	{
 		/// <summary>
 		/// A null task counts as faulted, so a caller that skips missing tasks only needs this one
@@ -23,7 +23,7 @@ namespace EvroLio.Utils
 			return src.IsFaulted;
 		}
 
-		public static bool IsOK<TResult>(Task<TResult> src)
+		public static bool IsOK<TResult>(this Task<TResult> src)
 		{
 			if (src == null)
 			{

@@ -16,7 +16,6 @@ using TrafficMapLibs.MapLibs.Views;
 using MyValue = System.Byte[];
 using HKTrafficFaceLibs.FaceLibs;
 using HKTrafficFaceLibs.FaceLibs.Faces;
-using Mapsui.Logging;
 using SRuntime;
 using MapsuiMauiLibs.Maps;
 
@@ -142,24 +141,24 @@ namespace TrafficMapLibs.MapLibs.Runtimes
             var imagePath2 = NameSpaceImage;
             switch (type)
             {
-                case SearchDataTypeFlags.ctb:
+                case SearchDataTypeFlags.CTB:
                     // Loaded lazily and cached. A null result is not cached, so the load is
                     // retried on the next call.
                     IconCTB ??= CreateAssemblyNearbyStopIcon(imagePath2 + this.IconNameCTB + ext);
                     return IconCTB;
-                case SearchDataTypeFlags.kmb:
+                case SearchDataTypeFlags.KMB:
                     IconKMB ??= CreateAssemblyNearbyStopIcon(imagePath2 + this.IconNameKMB + ext);
                     return IconKMB;
-                case SearchDataTypeFlags.lwb:
+                case SearchDataTypeFlags.LWB:
                     IconLWB ??= CreateAssemblyNearbyStopIcon(imagePath2 + this.IconNameLWB + ext);
                     return IconLWB;
-                case SearchDataTypeFlags.nlb:
+                case SearchDataTypeFlags.NLB:
                     IconNLB ??= CreateAssemblyNearbyStopIcon(imagePath2 + this.IconNameNLB + ext);
                     return IconNLB;
-                case SearchDataTypeFlags.mtr:
+                case SearchDataTypeFlags.MTR:
                     IconMTR ??= CreateAssemblyNearbyStopIcon(imagePath2 + this.IconNameMTR + ext);
                     return IconMTR;
-                case SearchDataTypeFlags.lrt:
+                case SearchDataTypeFlags.LRT:
                     IconLRT ??= CreateAssemblyNearbyStopIcon(imagePath2 + this.IconNameLRT + ext);
                     return IconLRT;
                 case SearchDataTypeFlags.Gmb:
@@ -212,31 +211,31 @@ namespace TrafficMapLibs.MapLibs.Runtimes
         {
             // The operator is matched by the localized name that Res gives, so company must be in
             // the same language.
-            if (company == Res.Get(ResMenuTraffices.ctb))
+            if (company == Res.Get(ResMenuTraffices.CTB))
             {
                 pin.Color = ColorPinCTB;
             }
-            else if (company == Res.Get(ResMenuTraffices.kmb))
+            else if (company == Res.Get(ResMenuTraffices.KMB))
             {
                 pin.Color = ColorPinKMB;
             }
-            else if (company == Res.Get(ResMenuTraffices.lwb))
+            else if (company == Res.Get(ResMenuTraffices.LWB))
             {
                 pin.Color = ColorPinLWB;
             }
-            else if (company == Res.Get(ResMenuTraffices.nlb))
+            else if (company == Res.Get(ResMenuTraffices.NLB))
             {
                 pin.Color = ColorPinNLB;
             }
-            else if (company == Res.Get(ResMenuTraffices.mtr))
+            else if (company == Res.Get(ResMenuTraffices.MTR))
             {
                 pin.Color = ColorPinMTR;
             }
-            else if (company == Res.Get(ResMenuTraffices.lrt))
+            else if (company == Res.Get(ResMenuTraffices.LRT))
             {
                 pin.Color = ColorPinLRT;
             }
-            else if (company == Res.Get(ResMenuTraffices.gmb))
+            else if (company == Res.Get(ResMenuTraffices.Gmb))
             {
                 pin.Color = ColorPinGmb;
             }
@@ -262,7 +261,7 @@ namespace TrafficMapLibs.MapLibs.Runtimes
             var text = string.Empty;
             switch (type)
             {
-                case SearchDataTypeFlags.mtr: //"mtr";
+                case SearchDataTypeFlags.MTR: //"mtr";
                     if (concat)
                     {
                         // In concat mode everything goes into text and text2 stays empty.
@@ -275,7 +274,7 @@ namespace TrafficMapLibs.MapLibs.Runtimes
                         text += station.Address + Environment.NewLine;
                     }
                     break;
-                case SearchDataTypeFlags.lrt:
+                case SearchDataTypeFlags.LRT:
                     if (concat)
                     {
                         text += item.Company + Environment.NewLine;
@@ -287,7 +286,7 @@ namespace TrafficMapLibs.MapLibs.Runtimes
                         text += station.Address + Environment.NewLine;
                     }
                     break;
-                case SearchDataTypeFlags.nlb:
+                case SearchDataTypeFlags.NLB:
                     if (concat)
                     {
                         // NLB uses the stop name rather than the station address.

@@ -1,4 +1,3 @@
-using ControlExLibs.ControlEx.Extensions;
 using HKTrafficFaceLibs.FaceLibs;
 using HKTrafficFaceLibs.FaceLibs.Faces;
 using HKTrafficFaceLibs.FaceLibs.SnapshotImagesLibs;
@@ -15,12 +14,10 @@ using System.Threading.Tasks;
 using QLibUI.Utils.UIs;
 using SRuntime.Runtimes;
 using Mapsui.UI.Maui;
-using EvroLio.Utils.JsonObjs;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui;
 using System;
 using System.Diagnostics.CodeAnalysis;
-using EvroLio.Utils.Logs;
 using ControlExLibs.ControlEx.Views;
 
 namespace TrafficMapLibs.MapLibs.Views;
@@ -543,7 +540,7 @@ public abstract class MapMasterPageBase : ContentPage
     /// </summary>
     protected void SetRootGrid(Grid RootGrid, bool isOpen)
     {
-        if (double.IsNaN(Views1Height) && Views1Height <= 0) return;
+        if (double.IsNaN(Views1Height) || Views1Height <= 0) return;
 
         if (RootGrid.RowDefinitions == null) return;
         if (RootGrid.RowDefinitions.Count < 2) return;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Mapsui.Utilities;
 using Mapsui.UI.Maui;
 using Mapsui.Projections;
 using Mapsui.Tiling.Layers;

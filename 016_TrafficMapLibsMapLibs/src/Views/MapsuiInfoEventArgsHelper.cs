@@ -42,17 +42,17 @@ namespace TrafficMapLibs.MapLibs.Views
                 {
                     switch (menus)
                     {
-                        case ResMenuTraffices.ctb:
-                        case ResMenuTraffices.kmb:
-                        case ResMenuTraffices.lwb:
-                        case ResMenuTraffices.nlb:
-                        case ResMenuTraffices.mtr:
-                        case ResMenuTraffices.lrt:
-                        case ResMenuTraffices.gmb:
-                        case ResMenuTraffices.nearby:
-                        case ResMenuTraffices.tram:
-                        case ResMenuTraffices.evcs:
-                        case ResMenuTraffices.ferry:
+                        case ResMenuTraffices.CTB:
+                        case ResMenuTraffices.KMB:
+                        case ResMenuTraffices.LWB:
+                        case ResMenuTraffices.NLB:
+                        case ResMenuTraffices.MTR:
+                        case ResMenuTraffices.LRT:
+                        case ResMenuTraffices.Gmb:
+                        case ResMenuTraffices.BusNearby:
+                        case ResMenuTraffices.TramStation:
+                        case ResMenuTraffices.EVCS:
+                        case ResMenuTraffices.FortuneFerry:
                             // All stop-like menus share Station tags; a Tag of another type leaves
                             // StationValue null.
                             if (e.MapInfo.Layer.Tag is Station station)
@@ -60,7 +60,7 @@ namespace TrafficMapLibs.MapLibs.Views
                                 result.StationValue = new Station(station);
                             }
                             break;
-                        case ResMenuTraffices.SnapshotImages:
+                        case ResMenuTraffices.TrafficSnapshotImages:
                             if (e.MapInfo.Layer.Tag is TrafficSnapshotImage traffic)
                             {
                                 result.TrafficImage = new TrafficSnapshotImage(traffic);

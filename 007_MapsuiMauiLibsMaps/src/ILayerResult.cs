@@ -2,7 +2,7 @@ using DefineLibs.EnumDefines;
 using Mapsui.Layers;
 using Microsoft.Maui.Devices.Sensors;
 
-namespace BusStop.HKTrafficLibs.MapsuiMaui
+namespace MapsuiMauiLibs.Maps
 {
     /// <summary>
     /// Pairs a map layer with the GPS result and location it was produced from.
