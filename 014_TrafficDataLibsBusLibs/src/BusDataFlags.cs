@@ -27,6 +27,18 @@ namespace TrafficDataLibs.BusLibs
         AllStopList,
         ETA,
         StopDataAdvanceList,
+        StopOne,
+        DATA_BUS_STOP_NLB,
+        TRAFFIC_NEWS,
+
+        // Other names the files use for the same data.
+        Companies = Company,
+        RoutesList = RouteList, DATA_BUS_ROUTE = RouteList,
+        RouteStops = RouteStop, DATA_BUS_STOP_ID_NUM = RouteStop,
+        Stops = AllStop, DATA_BUS_STOP_MULTI = AllStop,
+        ETAS = ETA, ETA_STOP_BUS = ETA, BUS_ETA = ETA,
+        StopsAdvance = StopDataAdvanceList, STOP_ADVANCE_FILE = StopDataAdvanceList,
+        DATA_BUS_STOP = StopOne,
     }
     public enum FuncTypes
     {

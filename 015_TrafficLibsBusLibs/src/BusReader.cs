@@ -313,9 +313,8 @@ namespace TrafficLibs.BusLibs
         {
             string url;
 
-            // The KMB branch is taken for KMBnLWB or for any id whose numeric value is 256. Every
-            // other id, including plain KMB and LWB, builds a citybus address.
-            if(id == company_id.KMBnLWB || (int)id == 256)
+            // KMB, LWB and KMBnLWB take the KMB host; every other id builds a citybus address.
+            if(id == company_id.KMBnLWB || id == company_id.KMB || id == company_id.LWB)
             {
                 // The enum name is appended as it stands, so renaming a company_id member changes
                 // the requested path.
@@ -332,7 +331,7 @@ namespace TrafficLibs.BusLibs
         public string Url_RouteList(company_id id)
         {
             string url;
-            if(id == company_id.KMBnLWB || (int)id == 256)
+            if(id == company_id.KMBnLWB || id == company_id.KMB || id == company_id.LWB)
             {
                 url = UrlHeader_KMB + "route";
             }
@@ -349,7 +348,7 @@ namespace TrafficLibs.BusLibs
         public string Url_Route(company_id id, string busRouteNumber, direction dir, string service_type)
         {
             string url;
-            if(id == company_id.KMBnLWB || (int)id == 256)
+            if(id == company_id.KMBnLWB || id == company_id.KMB || id == company_id.LWB)
             {
                 // KMB takes route number, direction and service type as path segments. Citybus
                 // takes the company id and route number, and ignores dir and service_type.
@@ -368,7 +367,7 @@ namespace TrafficLibs.BusLibs
         public string Url_Stop(company_id id, string stopNumber)
         {
             string url;
-            if(id == company_id.KMBnLWB || (int)id == 256)
+            if(id == company_id.KMBnLWB || id == company_id.KMB || id == company_id.LWB)
             {
                 // Calling ToString on a null stopNumber throws before Combine runs.
                 url = Combine(UrlHeader_KMB + "stop", stopNumber.ToString());
@@ -384,7 +383,7 @@ namespace TrafficLibs.BusLibs
         public string Url_RouteStop(company_id id, string busNumber, direction dir, string service_type)
         {
             string url;
-            if(id == company_id.KMBnLWB || (int)id == 256)
+            if(id == company_id.KMBnLWB || id == company_id.KMB || id == company_id.LWB)
             {
                 // Direction is written with the enum's ToString, so its member names must match
                 // the segment the service expects.
@@ -401,7 +400,7 @@ namespace TrafficLibs.BusLibs
         public string Url_ETA(company_id id, string busStop, string busNumber, string service_type)
         {
             string url;
-            if(id == company_id.KMBnLWB || (int)id == 256)
+            if(id == company_id.KMBnLWB || id == company_id.KMB || id == company_id.LWB)
             {
                 // The two hosts take different segment orders. KMB uses stop, route, service type;
                 // citybus uses company, stop, route.
@@ -418,7 +417,7 @@ namespace TrafficLibs.BusLibs
         public string Url_StopETA(company_id id, string busStopID, string busNumber)
         {
             string url;
-            if(id == company_id.KMBnLWB || (int)id == 256)
+            if(id == company_id.KMBnLWB || id == company_id.KMB || id == company_id.LWB)
             {
                 // KMB's stop-eta takes only the stop id, so busNumber is dropped on this branch.
                 url = Combine(UrlHeader_KMB + "stop-eta", busStopID);
@@ -434,7 +433,7 @@ namespace TrafficLibs.BusLibs
         public string Url_RouteETA(company_id id, string busStopID, string busNumber, string service_type)
         {
             string url;
-            if(id == company_id.KMBnLWB || (int)id == 256)
+            if(id == company_id.KMBnLWB || id == company_id.KMB || id == company_id.LWB)
             {
                 // KMB's route-eta keys on route and service type only, so busStopID is dropped.
                 // The citybus branch builds the same address as Url_StopETA.

@@ -28,8 +28,8 @@ namespace TrafficLibs.BusLibs
 
                         case company_id.CTB:
                             {
-                                // CityBus always uses outbound in its name, so both directions map
-                                // to one file.
+                                // CTB's route list has no direction, so both directions map to
+                                // one file named outbound.
                                 Filename = string.Empty + cid + a + direction.outbound + a + fileType + x;
                             }
                             break;
@@ -41,14 +41,14 @@ namespace TrafficLibs.BusLibs
                     }
                     break;
 
-                case DataFileType.CompanyDetails:
-                // CityBus has no detail file name here and gets an empty string.
-                case DataFileType.StopDetails:
+                case DataFileType.RouteStops:
+                case DataFileType.StopsAdvance:
 
                     switch (cid)
                     {
                         case company_id.KMB:
                         case company_id.LWB:
+                        case company_id.CTB:
                             Filename = string.Empty + cid + a + dir + a + fileType + x;
                             break;
 

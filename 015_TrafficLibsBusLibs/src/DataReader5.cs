@@ -87,7 +87,7 @@ namespace TrafficLibs.BusLibs {
             var result = new List<TrafficDataLibs.BusLibs.RouteStopData>();
             List<TrafficDataLibs.BusLibs.RouteStopData> resultHere = null;
 
-            // Only GMB, KMB and LWB have route-stop files. Other companies return an empty list.
+            // Only GMB, KMB, LWB and CTB have route-stop files. Other companies return an empty list.
             switch (cid) {
                 case TrafficDataLibs.BusLibs.company_id.GMB:
                     var task = GetRouteStopsFileNew(
@@ -107,6 +107,7 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
+                case TrafficDataLibs.BusLibs.company_id.CTB:
                     var task2 = GetRouteStopsFileNew(
                         filenameType, cid, dir,
                         configAwait);
@@ -222,7 +223,7 @@ namespace TrafficLibs.BusLibs {
                             foreach (var routeData in routesResult) {
                                 ReaderHelper.ParesRoutesKmbLwb(
                                     result, company, direction, routeData,
-                                    convertNameType: false);
+                                    reverseInOutBound: false);
                             }
 
                             if (result.Count > 0) {
@@ -235,7 +236,7 @@ namespace TrafficLibs.BusLibs {
                             foreach (var routeData in routes) {
                                 ReaderHelper.ParesRoutesKmbLwb(
                                     result, company, direction, routeData,
-                                    convertNameType: false);
+                                    reverseInOutBound: false);
                             }
 
                             if (result.Count > 0) {
@@ -252,10 +253,10 @@ namespace TrafficLibs.BusLibs {
                                 // Only Inbound gives an inbound label. Every other direction is
                                 // labelled as outbound.
                                 if (direction == TrafficDataLibs.BusLibs.direction.inbound) {
-                                    name = route.ToLabelStringV2(isInbound: true);
+                                    name = route.ToLabelStringV2(destToOrig: true);
                                 }
                                 else {
-                                    name = route.ToLabelStringV2(isInbound: false);
+                                    name = route.ToLabelStringV2(destToOrig: false);
                                 }
 
                                 ReaderHelper.AddRoutesLast(result,
@@ -305,7 +306,7 @@ namespace TrafficLibs.BusLibs {
 
                             // One InOutBound instance is created for the whole loop and shared by
                             // every route label.
-                            bound = ReaderHelper.GetInOutBound(isReverse: false); // Reverse should be false
+                            bound = ReaderHelper.GetInOutBound(reverseInOutBound: false); // Reverse should be false
                                  // Routes names should not add word ]New line[
                             switch (uiCulture) {
                                 case EvroLio.Utils.UICultureFlags.zh_Hant:
@@ -340,7 +341,7 @@ namespace TrafficLibs.BusLibs {
                         else {
                             bound =
                                 ReaderHelper.GetInOutBound(
-                                    isReverse: false); // Reverse should be false
+                                    reverseInOutBound: false); // Reverse should be false
                                                        // Routes names should not add word ]New line[
                             switch (uiCulture) {
                                 case EvroLio.Utils.UICultureFlags.zh_Hant:
@@ -380,10 +381,10 @@ namespace TrafficLibs.BusLibs {
                                     if (routeData != null) {
                                         string name = null;
                                         if (direction == TrafficDataLibs.BusLibs.direction.inbound) {
-                                            name = routeData.ToLabelStringV2CHT(isInbound: true);
+                                            name = routeData.ToLabelStringV2CHT(destToOrig: true);
                                         }
                                         else {
-                                            name = routeData.ToLabelStringV2CHT(isInbound: false);
+                                            name = routeData.ToLabelStringV2CHT(destToOrig: false);
                                         }
                                         ReaderHelper.AddTextTagLast(result,
                                             company, direction,
@@ -397,10 +398,10 @@ namespace TrafficLibs.BusLibs {
                                     if (routeData != null) {
                                         string name = null;
                                         if (direction == TrafficDataLibs.BusLibs.direction.inbound) {
-                                            name = routeData.ToLabelStringV2CHS(isInbound: true);
+                                            name = routeData.ToLabelStringV2CHS(destToOrig: true);
                                         }
                                         else {
-                                            name = routeData.ToLabelStringV2CHS(isInbound: false);
+                                            name = routeData.ToLabelStringV2CHS(destToOrig: false);
                                         }
                                         ReaderHelper.AddTextTagLast(result,
                                             company, direction,
@@ -414,10 +415,10 @@ namespace TrafficLibs.BusLibs {
                                     if (routeData != null) {
                                         string name = null;
                                         if (direction == TrafficDataLibs.BusLibs.direction.inbound) {
-                                            name = routeData.ToLabelStringV2ENG(isInbound: true);
+                                            name = routeData.ToLabelStringV2ENG(destToOrig: true);
                                         }
                                         else {
-                                            name = routeData.ToLabelStringV2ENG(isInbound: false);
+                                            name = routeData.ToLabelStringV2ENG(destToOrig: false);
                                         }
                                         ReaderHelper.AddTextTagLast(result,
                                             company, direction,
@@ -516,8 +517,8 @@ namespace TrafficLibs.BusLibs {
             // result2 is passed as the service input. The returned items are copied into result.
             var res = Selector.DoWork(busResult, result2,
                 Service_Type,
-                multiPara: false,
-                Method: null);
+                existJsonFile: false,
+                jsonFile: null);
             if (res == null)
                 return result;
 
@@ -558,7 +559,7 @@ namespace TrafficLibs.BusLibs {
             if (num.Tag is TrafficDataLibs.BusLibs.BusResult) {
                 strRouteService = ReaderHelper
                     .GetString(
-                        num.Text, ignoreSpace: true,
+                        num.Text, firstData: true,
                         TrafficDataLibs.BusLibs.BusConstants.Colon
                     );
             }
@@ -574,8 +575,8 @@ namespace TrafficLibs.BusLibs {
 
             var res = Selector.DoWork(busResult, stops,
                 Service_Type,
-                multiPara: false,
-                Method: null);
+                existJsonFile: false,
+                jsonFile: null);
             if (res == null)
                 return stops;
 
@@ -591,7 +592,7 @@ namespace TrafficLibs.BusLibs {
                 if (lBus is TrafficDataLibs.BusLibs.RouteStopData) {
                     stops.Add(ReaderHelper.GetString(
                         lBus.ToString(),
-                        ignoreSpace: true, TrafficDataLibs.BusLibs.BusConstants.Comma));
+                        firstData: true, TrafficDataLibs.BusLibs.BusConstants.Comma));
                 }
 
                 // Thread.Sleep blocks the current thread once per result item, even for items that
@@ -627,8 +628,8 @@ namespace TrafficLibs.BusLibs {
 
                         var task = Selector.DoWork(stopData, null,
                             Service_Type,
-                            multiPara: false,
-                            Method: null);
+                            existJsonFile: false,
+                            jsonFile: null);
                         if (task == null) {
                             return result;
                         }
@@ -688,7 +689,7 @@ namespace TrafficLibs.BusLibs {
             var busResult = new TrafficDataLibs.BusLibs.BusResult(
                 TrafficDataLibs.BusLibs.BusDataTypes.DATA_BUS_ROUTE, cid, dir);
             var Res = Selector.ReadTypeRouteList(
-                busResult, multiPara: false, Method: null);
+                busResult, existJsonFile: false, jsonFile: null);
             if (Res == null)
                 return AllRouteList;
 
@@ -724,7 +725,7 @@ namespace TrafficLibs.BusLibs {
             var busResult = new TrafficDataLibs.BusLibs.BusResult(
                 TrafficDataLibs.BusLibs.BusDataTypes.DATA_BUS_ROUTE, cid, dir);
             var Res = Selector.ReadTypeRouteList(
-                busResult, multiPara: false, Method: null);
+                busResult, existJsonFile: false, jsonFile: null);
             if (Res == null)
                 return AllRouteList;
 
@@ -759,7 +760,7 @@ namespace TrafficLibs.BusLibs {
             var busResult = new TrafficDataLibs.BusLibs.BusResult(
                 TrafficDataLibs.BusLibs.BusDataTypes.DATA_BUS_ROUTE, cid, dir);
             var Res = Selector.ReadTypeRouteList(
-                busResult, multiPara: false, Method: null);
+                busResult, existJsonFile: false, jsonFile: null);
             if (Res == null) {
                 // On every failure path the caller's list is cleared and false is returned, so a
                 // false result always means an empty list.
@@ -1376,8 +1377,8 @@ namespace TrafficLibs.BusLibs {
 
                         var task = Selector.DoWork(stopData, null,
                             Service_Type,
-                            multiPara: false,
-                            Method: null);
+                            existJsonFile: false,
+                            jsonFile: null);
                         if (task == null) {
                             return result;
                         }
@@ -1752,8 +1753,8 @@ namespace TrafficLibs.BusLibs {
             if (doAll.Result.ListResult.Count <= 0)
                 return result;
 
-            // Only GMB, KMB and LWB copy results. Any other company that passes the checks returns
-            // an empty list.
+            // Only GMB, KMB, LWB and CTB copy results. Any other company that passes the checks
+            // returns an empty list.
             switch (cid) {
                 case TrafficDataLibs.BusLibs.company_id.GMB:
                     ReaderHelper.AddRange(
@@ -1761,6 +1762,7 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
+                case TrafficDataLibs.BusLibs.company_id.CTB:
                     ReaderHelper.AddRange(
                 doAll.Result.ListResult, result);
                     break;
@@ -1801,8 +1803,8 @@ namespace TrafficLibs.BusLibs {
             if (doAll.Result.ListResult.IsNullOrEmpty())
                 return result;
 
-            // As above, companies other than GMB, KMB and LWB yield an empty list even when the
-            // file parsed.
+            // As above, companies other than GMB, KMB, LWB and CTB yield an empty list even when
+            // the file parsed.
             switch (cid) {
                 case TrafficDataLibs.BusLibs.company_id.GMB:
                     ReaderHelper.AddRange(
@@ -1810,6 +1812,7 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
+                case TrafficDataLibs.BusLibs.company_id.CTB:
                     ReaderHelper.AddRange(
                 doAll.Result.ListResult, result);
                     break;
@@ -2114,7 +2117,7 @@ namespace TrafficLibs.BusLibs {
             };
 
             var res = Selector.DoWork(
-                param, stops, Service_Type, multiPara: false, Method: null);
+                param, stops, Service_Type, existJsonFile: false, jsonFile: null);
             if (res == null)
                 return AllStopDataList;
 
@@ -2278,7 +2281,7 @@ namespace TrafficLibs.BusLibs {
             };
 
             var res = Selector.DoWork(
-                param, stops, Service_Type, multiPara: false, Method: null);
+                param, stops, Service_Type, existJsonFile: false, jsonFile: null);
             if (res == null)
                 return AllStopDataList;
 

@@ -11,7 +11,7 @@ using TrafficDataLibs.BusLibs.NLB;
 
 namespace TrafficLibs.BusLibs
 {
-    public class ReaderHelper
+    public static class ReaderHelper
     {
         /// <summary>
         /// Concatenating onto an empty string turns null into an empty string. When firstData is
@@ -74,7 +74,7 @@ namespace TrafficLibs.BusLibs
         /// <summary>
         /// When notSame is true, this keeps records whose direction equals dir. When it is false,
         /// it keeps records whose direction is known but differs from dir. Records with a blank or
-        /// unknown direction are always dropped. GMBC reads the dir field and KMBC/LWBC read bound.
+        /// unknown direction are always dropped. GMB and CTB read the dir field, KMB and LWB read bound.
         /// For any other operator routeStops stays null and nothing is added.
         /// </summary>
         static void ToPrivate(IList<RouteStopData> src, List<RouteStopData> result, company_id cid, direction dir, bool notSame)
@@ -86,6 +86,7 @@ namespace TrafficLibs.BusLibs
                 switch (cid)
                 {
                     case company_id.GMB:
+                    case company_id.CTB:
 
                         routeStops = src.Where(x => StrToDir(x.dir) != direction.NULL && StrToDir(x.dir) == dir).ToArray();
 
@@ -115,6 +116,7 @@ namespace TrafficLibs.BusLibs
             switch (cid)
             {
                 case company_id.GMB:
+                case company_id.CTB:
 
                     routeStops = src.Where(x => StrToDir(x.dir) != direction.NULL && StrToDir(x.dir) != dir);
 
@@ -142,7 +144,7 @@ namespace TrafficLibs.BusLibs
         /// <summary>
         /// Always returns a new list, which is empty when src is null or empty.
         /// </summary>
-        internal static List<RouteStopData> To(IList<RouteStopData> src, company_id cid, direction dir, bool notSame)
+        internal static List<RouteStopData> To(this IList<RouteStopData> src, company_id cid, direction dir, bool notSame)
         {
             List<RouteStopData> result = new();
 

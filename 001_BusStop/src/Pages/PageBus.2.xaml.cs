@@ -381,7 +381,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                 {
                     if (UseOfflineFileData == true)
                     {
-                        rss = await BusReader.SearchRouteStopsStops(DataFileType.RouteStop, DataFileType.Stop,
+                        rss = await BusReader.SearchRouteStopsStops(DataFileType.RouteStops, DataFileType.StopsAdvance,
                         Company, Direction, ConfigAwait);
                         StopsForSearch = rss.Stops;
                         RouteStopsForSearch = rss.RouteStops;
@@ -731,7 +731,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                                     }
 
                                                     List<RouteData> routes = null;
-                                                    routes = await BusReader.ReadRoutes(DataFileType.Route,
+                                                    routes = await BusReader.ReadRoutes(DataFileType.Routes,
                                                         Company, Direction, ConfigAwait);
                                                     if (CollectionHelper.IsNullOrEmpty(routes) == false)
                                                     {

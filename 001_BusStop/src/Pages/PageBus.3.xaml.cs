@@ -247,8 +247,8 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
             return;
         }
         var task = await Task.WhenAny<IList<StopDataAdvance>>(BusReader.ReadStopsAdvance(
-                        DataFileType.TrafficFareBusV1BasicReplaceSBHtml,
-                        DataFileType.TrafficFareBusV1Compare,
+                        DataFileType.RouteStops,
+                        DataFileType.StopsAdvance,
                         Company, 
                         Direction,
                         route, Rt.Ins.Res,

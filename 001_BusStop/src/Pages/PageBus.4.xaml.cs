@@ -109,7 +109,7 @@ public partial class PageBus : ISelectBusTypeParam
                 {
                     if (UseOfflineFileData)
                     {
-                        var temp3 = await BusReader.ReadRoutes(DataFileType.CACHE, Company, Direction, ConfigAwait);
+                        var temp3 = await BusReader.ReadRoutes(DataFileType.Routes, Company, Direction, ConfigAwait);
                         if (!CollectionHelper.IsNullOrEmpty(temp3))
                         {
                             BusRecorder.SetRoutes(Company, Direction, temp3);

@@ -41,11 +41,11 @@ namespace EvroLio.Utils
             return ToList(src, bTrimLineOrRemoveRN).Where(line => !string.IsNullOrWhiteSpace(line)).ToList();
         }
 
-        public static bool IsNumeric(string src) => int.TryParse(src, NumberStyles.Integer, CultureInfo.InvariantCulture, out _);
+        public static bool IsNumeric(this string src) => int.TryParse(src, NumberStyles.Integer, CultureInfo.InvariantCulture, out _);
 
         public static bool IsLongNumeric(string src) => long.TryParse(src, NumberStyles.Integer, CultureInfo.InvariantCulture, out _);
 
-        public static int ToInt32(string src) => int.TryParse(src, NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : 0;
+        public static int ToInt32(this string src) => int.TryParse(src, NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : 0;
 
         public static long ToInt64(string src) => long.TryParse(src, NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : 0;
 

@@ -1177,7 +1177,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                     // Routes for this company and direction are read from the offline file only
                     // when BusRecorder holds none. On success they are cached, so later calls
                     // reuse the cached list instead of reading the file again.
-                    var rl1 = await Task.WhenAny(Reader.ReadRoutes(TrafficLibs.BusLibs.DataFileType.OLDFILE, cid, ddt, ConfigAwait)).ConfigureAwait(ConfigAwait);
+                    var rl1 = await Task.WhenAny(Reader.ReadRoutes(TrafficLibs.BusLibs.DataFileType.Routes, cid, ddt, ConfigAwait)).ConfigureAwait(ConfigAwait);
                     // An empty or null read is neither added nor cached. The next call will
                     // therefore try the file again.
                     if (rl1 != null && !CollectionHelper.IsNullOrEmpty(rl1.Result))
@@ -1199,7 +1199,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                 }
                 else
                 {
-                    var rl1 = await Task.WhenAny(Reader.ReadRoutes(TrafficLibs.BusLibs.DataFileType.OLDFILE, cid, ddt, ConfigAwait)).ConfigureAwait(ConfigAwait);
+                    var rl1 = await Task.WhenAny(Reader.ReadRoutes(TrafficLibs.BusLibs.DataFileType.Routes, cid, ddt, ConfigAwait)).ConfigureAwait(ConfigAwait);
                     if (rl1 != null && !CollectionHelper.IsNullOrEmpty(rl1.Result))
                     {
                         routeDatas.AddRange(rl1.Result);
@@ -1216,7 +1216,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                     }
                     else
                     {
-                        var rl1 = await Task.WhenAny(Reader.ReadRoutes(TrafficLibs.BusLibs.DataFileType.OLDFILE, cid, ddt, ConfigAwait)).ConfigureAwait(ConfigAwait);
+                        var rl1 = await Task.WhenAny(Reader.ReadRoutes(TrafficLibs.BusLibs.DataFileType.Routes, cid, ddt, ConfigAwait)).ConfigureAwait(ConfigAwait);
                         if (rl1 != null && !CollectionHelper.IsNullOrEmpty(rl1.Result))
                         {
                             routeDatas.AddRange(rl1.Result);
@@ -1234,32 +1234,32 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                 // WhenAny over a single task finishes when that task does. Any exception stays
                 // inside the task and is not rethrown here, because its result is never read.
                 await Task.WhenAny(Reader.ReadRouteStopsFile(
-                    TrafficLibs.BusLibs.DataFileType.ROUTESTOPFILE,
+                    TrafficLibs.BusLibs.DataFileType.RouteStops,
                     cid, direction.outbound, routeStopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
             }
             else
             {
                 await Task.WhenAny(Reader.ReadRouteStopsFile(
-                    TrafficLibs.BusLibs.DataFileType.ROUTESTOPFILE,
+                    TrafficLibs.BusLibs.DataFileType.RouteStops,
                     cid, direction.outbound, routeStopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
                 await Task.WhenAny(Reader.ReadRouteStopsFile(
-                    TrafficLibs.BusLibs.DataFileType.ROUTESTOPFILE,
+                    TrafficLibs.BusLibs.DataFileType.RouteStops,
                     cid, direction.inbound, routeStopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
             }
 
             if (allStopList_JustInbound)
             {
                 await Task.WhenAny(Reader.SearchStops(
-                    TrafficLibs.BusLibs.DataFileType.STOPFILE,
+                    TrafficLibs.BusLibs.DataFileType.StopsAdvance,
                     cid, direction.outbound, stopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
             }
             else
             {
                 await Task.WhenAny(Reader.SearchStops(
-                    TrafficLibs.BusLibs.DataFileType.STOPFILE,
+                    TrafficLibs.BusLibs.DataFileType.StopsAdvance,
                     cid, direction.outbound, stopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
                 await Task.WhenAny(Reader.SearchStops(
-                    TrafficLibs.BusLibs.DataFileType.STOPFILE,
+                    TrafficLibs.BusLibs.DataFileType.StopsAdvance,
                     cid, direction.inbound, stopDatas, ConfigAwait)).ConfigureAwait(ConfigAwait);
             }
         }
