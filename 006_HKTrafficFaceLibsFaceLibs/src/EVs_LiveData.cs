@@ -42,6 +42,8 @@ namespace HKTrafficFaceLibs.FaceLibs
         Central_HungHom,
         NorthPoint_KwunTong_KaiTak,
         TuenMun_TungChung_ShaLoWan_TaiO,
+        CENTRALHH = Central_HungHom,
+        NTKT = NorthPoint_KwunTong_KaiTak,
     }
 
     public enum FortuneFerrySingleKey

@@ -19,6 +19,8 @@ namespace HKTrafficFaceLibs.FaceLibs
         LicensedFerryService, KaitoService, Aberdeen, SokKwuWan,
         Bus, EVCS,
         District,
+        LrtName, PlatformName, FlagArrive, FlagDepart, DateType_WW, DateType_S,
+        香港仔開出時間, 松鶴樓天星朝朝尾朝船時, 小西灣開出時間, 乘客航線七條, 乘客航線八條,
     }
     /// <summary>
     /// Text keys for bus and station pages; also holds the EV field labels and provider names.

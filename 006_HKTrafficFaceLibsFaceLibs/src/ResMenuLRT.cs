@@ -99,13 +99,16 @@ namespace HKTrafficFaceLibs.FaceLibs
         TaiTongRoad = 590,
         YuenLong = 600,
         SamShing = 920,
+        HingTsak = 475,
+        TinChak = 485,
+        TinShing = 495,
     }
     /// <summary>
     /// Shared small text keys.
     /// </summary>
     public enum ResFlags
     {
-        Kilometer, Yes, No,
+        Kilometer, Yes, No, WarningDelay, PreWarningNoDelay,
     }
     /// <summary>
     /// Direction of travel, with None meaning no direction.

@@ -15,5 +15,6 @@ namespace HKTrafficFaceLibs.FaceLibs
     public enum DayTimeFlags
     {
         None, Day, Time,
+        Date = Day,
     }
 }

@@ -53,7 +53,9 @@ public enum RouteTextFlag
 {
     BusNumber,
     Left,
-    Right
+    Right,
+    Route = BusNumber,
+    Origin = Left,
 }
 
 public enum UserManualFlags
@@ -224,4 +226,5 @@ public enum ResMenuTraffices
 	StationNetworkAll, StationNetworkCTB, StationNetworkKMB, StationNetworkLWB, StationNetworkNLB,
 	NearbyTrafficeNetwork, NearbyStationNetwork, Image, TrafficCount, ETA,
 	Menu_CCTV, Menu_BusStation, Menu_Lpg, Menu_Evcs, Menu_Parking, Menu_PoliceSpeedCamera,
+	NWFB,
 }

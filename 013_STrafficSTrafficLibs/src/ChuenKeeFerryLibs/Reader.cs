@@ -3,7 +3,6 @@ using HKTrafficFaceLibs.FaceLibs.Faces;
 using System.Runtime.CompilerServices;
 using ClassLibs.ClassLib;
 using EvroLio.Utils;
-using EvroLio.Utils.Parses;
 using EvroLio.Utils.Webs;
 
 namespace STraffic.STrafficLibs.ChuenKeeFerryLibs;

@@ -1,3 +1,4 @@
+using STraffic.STrafficLibs.Values;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -9,11 +10,9 @@ using Microsoft.Maui.Controls.Shapes;
 using ClassLibs.ClassLib;
 using HKTrafficFaceLibs.FaceLibs;
 using HKTrafficFaceLibs.FaceLibs.Faces;
-using HKTrafficFaceLibs.FaceLibs.Impls;
 using EvroLio.Utils;
 using EvroLio.Utils.Classes;
 using STraffic.STrafficLibs.MtrLibs;
-using STraffic.MauiApp1.Pages.LRTPages;
 using STraffic.STrafficLibs.MtrLibs.LRT;
 
 namespace STraffic.STrafficLibs.Controllers

@@ -1,3 +1,4 @@
+using STraffic.STrafficLibs.Values;
 using System.Collections.ObjectModel;
 
 using ClassLibs.ClassLib;

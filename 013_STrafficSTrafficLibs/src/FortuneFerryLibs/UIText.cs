@@ -1,3 +1,4 @@
+using STraffic.STrafficLibs.Values;
 using ClassLibs.ClassLib;
 using HKTrafficFaceLibs.FaceLibs;
 using EvroLio.Utils;

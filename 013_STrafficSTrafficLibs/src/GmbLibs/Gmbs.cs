@@ -2,7 +2,6 @@ using HKTrafficFaceLibs.FaceLibs;
 using EvroLio.Utils.Classes;
 using System;
 using System.Collections.Generic;
-using static STraffic.GmbLibs.GmbLib;
 
 namespace STraffic.STrafficLibs.GmbLibs
 {

@@ -1,6 +1,5 @@
 using EvroLio.Utils.Classes;
 using System.Collections.Generic;
-using static STraffic.GmbLibs.GmbLib;
 
 namespace STraffic.STrafficLibs.GmbLibs
 {

@@ -17,17 +17,17 @@ class MtrStatic
     internal static object? Compare(LineFlags MTRLine, string? text)
     {
         object? result = null;
-        if (MTRLine == LineFlags.Unknow)
+        if (MTRLine == LineFlags.None)
         {
             return result;
         }
         // Any line not listed here, apart from Unknow, uses the Tuen Ma station list.
         var ses = MTRLine switch
         {
-            LineFlags.AirportExpress => EnumHelper.GetEnums(typeof(AirportExpressStaSimple)),
-            LineFlags.TungChung => EnumHelper.GetEnums(typeof(TungChungStaSimple)),
-            LineFlags.TseungKwanO => EnumHelper.GetEnums(typeof(TseungKwanOStaSimple)),
-            LineFlags.EastRail => EnumHelper.GetEnums(typeof(EastRailStaSimple)),
+            LineFlags.AirportExpressLine => EnumHelper.GetEnums(typeof(AirportExpressStaSimple)),
+            LineFlags.TungChungLine => EnumHelper.GetEnums(typeof(TungChungStaSimple)),
+            LineFlags.TseungKwanOLine => EnumHelper.GetEnums(typeof(TseungKwanOStaSimple)),
+            LineFlags.EastRailLine => EnumHelper.GetEnums(typeof(EastRailStaSimple)),
             _ => EnumHelper.GetEnums(typeof(TuenMaLineStaSimple))
         };
         if (RTRunner.IsError(ses))

@@ -6,8 +6,6 @@ using System.Threading.Tasks;
 using EvroLio.Utils;
 
 using HKTrafficFaceLibs.FaceLibs;
-using HKTrafficFaceLibs.FaceLibs.BaseLibs;
-using HKTrafficFaceLibs.FaceLibs.Enums;
 using HKTrafficFaceLibs.FaceLibs.SnapshotImagesLibs;
 
 using HKTrafficFaceLibs.FaceLibs.Faces;

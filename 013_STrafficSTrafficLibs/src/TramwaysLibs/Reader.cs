@@ -1,4 +1,6 @@
 using System.Collections.ObjectModel;
+using EvroLio.Utils;
+using EvroLio.Utils.Webs;
 
 namespace STraffic.STrafficLibs.TramwaysLibs;
 

@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using EvroLio.Utils.Classes;
 
 namespace STraffic.STrafficLibs.TramwaysLibs;
 

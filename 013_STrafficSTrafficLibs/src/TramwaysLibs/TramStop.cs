@@ -1,4 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
+using EvroLio.Utils.Classes;
+using EvroLio.Utils;
 using HKTrafficFaceLibs.FaceLibs;
 
 namespace STraffic.STrafficLibs.TramwaysLibs;
@@ -95,7 +97,7 @@ public class TramStop : NotifyPropertyChangedBase, IEqualityComparer<TramStop>
             dir = dir.Trim();
             // A blank or missing direction maps to Unown without any resource lookup.
             if (string.IsNullOrWhiteSpace(dir))
-                return ResESWN.Unown;
+                return ResESWN.None;
 
             //current locale
             var culture = RTRunner.Ins.UICulture;
@@ -116,15 +118,15 @@ public class TramStop : NotifyPropertyChangedBase, IEqualityComparer<TramStop>
     /// </summary>
     private static ResESWN ParseEswn(string dir, RTRes res)
     {
-        if (dir == res.Get(ResESWN.EastBoundStr))
-            return ResESWN.EastBoundStr;
-        if (dir == res.Get(ResESWN.SouthBoundStr))
-            return ResESWN.SouthBoundStr;
-        if (dir == res.Get(ResESWN.WestBoundStr))
-            return ResESWN.WestBoundStr;
-        if (dir == res.Get(ResESWN.NorthBoundStr))
-            return ResESWN.NorthBoundStr;
-        return ResESWN.Unown;
+        if (dir == res.Get(ResESWN.Eastbound))
+            return ResESWN.Eastbound;
+        if (dir == res.Get(ResESWN.Southbound))
+            return ResESWN.Southbound;
+        if (dir == res.Get(ResESWN.Westbound))
+            return ResESWN.Westbound;
+        if (dir == res.Get(ResESWN.Northbound))
+            return ResESWN.Northbound;
+        return ResESWN.None;
     }
 
     /// <summary>

@@ -114,19 +114,19 @@ public class MtrHelper : MtrLrtHelperBase
             {
                 switch (line)
                 {
-                    case LineFlags.AeL:
+                    case LineFlags.AirportExpressLine:
                         Add<AirportExpressSta>(EnumHelper.GetEnums(typeof(AirportExpressSta)), line, result, IsLogMtr, res);
                         break;
-                    case LineFlags.TcL:
+                    case LineFlags.TungChungLine:
                         Add<TungChungSta>(EnumHelper.GetEnums(typeof(TungChungSta)), line, result, IsLogMtr, res);
                         break;
-                    case LineFlags.ToL:
+                    case LineFlags.TseungKwanOLine:
                         Add<TseungKwanOSta>(EnumHelper.GetEnums(typeof(TseungKwanOSta)), line, result, IsLogMtr, res);
                         break;
-                    case LineFlags.TmL:
+                    case LineFlags.TuenMaLine:
                         Add<TuenMaLineSta>(EnumHelper.GetEnums(typeof(TuenMaLineSta)), line, result, IsLogMtr, res);
                         break;
-                    case LineFlags.ETrL:
+                    case LineFlags.EastRailLine:
                         Add<EastRailSta>(EnumHelper.GetEnums(typeof(EastRailSta)), line, result, IsLogMtr, res);
                         break;
                     // Only these five lines produce stations; any other LineFlags value adds

@@ -716,7 +716,7 @@ namespace IxraTec.ForAllLibs.ViewModels
         /// </summary>
         public void AddTo(IList<TextItem> items)
         {
-            if (MTRLine == LineFlags.Unknown)
+            if (MTRLine == LineFlags.None)
             {
                 Message1 = RTRunner.AppendNewLine(Message1)
                      + RtThisRunner.Res.Get(BusLang.UnableReadData);

@@ -233,7 +233,7 @@ public partial class PageMTR : PageNormalBase
 		MTR.LineFlags line = ViewModel.MTRLine;
 		// Lines from TCL through EAL rely on the numeric order of MTR.LineFlags; they use the
 		// culture-aware count, so on phones they get 2 columns only for TW or CN.
-		if (line >= MTR.LineFlags.TCL && line <= MTR.LineFlags.EAL)
+		if (line >= MTR.LineFlags.TungChungLine && line <= MTR.LineFlags.EastRailLine)
 		{
 			return Views2ColumnCount(two: true);
 		}

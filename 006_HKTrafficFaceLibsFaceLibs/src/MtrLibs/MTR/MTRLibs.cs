@@ -12,11 +12,11 @@ namespace HKTrafficFaceLibs.FaceLibs.MtrLibs.MTR
 	/// </summary>
 	public enum AirportExpressStaSimple
 	{
-		HOK, KOW, TSY, AIR, AWE
+		HOK, KOW, TSY, AIR, AWE, DRAGONAIR
 	}
 	public enum EastRailStaSimple
 	{
-		ADM, EXC, HUH, MKK, KOT, TAW, SHT, FOT, RAC, UNI, TAP, TWO, FAN, SHS, LOW, LMC
+		ADM, EXC, HUH, MKK, KOT, TAW, SHT, FOT, RAC, UNI, TAP, TWO, FAN, SHS, LOW, LMC, UNI3
 	}
 	public enum TseungKwanOStaSimple
 	{
@@ -28,26 +28,26 @@ namespace HKTrafficFaceLibs.FaceLibs.MtrLibs.MTR
 	/// </summary>
 	public enum TuenMaLineStaSimple
 	{
-		WKS, MOS, HEO, TSH, SHM, CIO, STW, CKT, TAW, HIK, DIH, KAT, SUW, TKW, HOM, HUH, ETS, AUS, NAC, MEF, TWW, KSR, YUL, LOP, TIS, SIH, TUM
+		WKS, MOS, HEO, TSH, SHM, CIO, STW, CKT, TAW, HIK, DIH, KAT, SUW, TKW, HOM, HUH, ETS, AUS, NAC, MEF, TWW, KSR, YUL, LOP, TIS, SIH, TUM, TIH1
 	}
 	public enum TungChungStaSimple
 	{
-		HOK, KOW, OLY, NAC, LAK, TSY, SUN, TUC
+		HOK, KOW, OLY, NAC, LAK, TSY, SUN, TUC, TUC1
 	}
 	public enum WestRailStaSimple
 	{
 		/// <summary>
 		/// WestRail lists the same stations as the end of TuenMaLine, starting at HUH.
 		/// </summary>
-		HUH, ETS, AUS, NAC, MEF, TWW, KSR, YUL, LOP, TIS, SIH, TUM
+		HUH, ETS, AUS, NAC, MEF, TWW, KSR, YUL, LOP, TIS, SIH, TUM, ADM1
 	}
 	public enum AirportExpressSta
 	{
-		HongKong, Kowloon, TsingYi, Airport, AsiaWorldExpo
+		HongKong, Kowloon, TsingYi, Airport, AsiaWorldExpo, DRAGONAIR
 	}
 	public enum EastRailSta
 	{
-		Admiralty, ExhibitionCentre, HungHom, MongKokEast, KowloonTong, TaiWai, ShaTin, FoTan, Racecourse, University, TaiPoMarket, TaiWo, Fanling, SheungShui, LoWu, LokMaChau
+		Admiralty, ExhibitionCentre, HungHom, MongKokEast, KowloonTong, TaiWai, ShaTin, FoTan, Racecourse, University, TaiPoMarket, TaiWo, Fanling, SheungShui, LoWu, LokMaChau, UNI3
 	}
 	public enum TseungKwanOSta
 	{
@@ -55,15 +55,15 @@ namespace HKTrafficFaceLibs.FaceLibs.MtrLibs.MTR
 	}
 	public enum TuenMaLineSta
 	{
-		WuKaiSha, MaOnShan, HengOn, TaiShuiHang, ShekMun, CityOne, ShaTinWai, CheKungTemple, TaiWai, HinKeng, DiamondHill, KaiTak, SungWongToi, ToKwaWan, HoManTin, HungHom, EastTsimShaTsui, Austin, NamCheong, MeiFoo, TsuenWanWest, KamSheungRoad, YuenLong, LongPing, TinShuiWai, SiuHong, TuenMun
+		WuKaiSha, MaOnShan, HengOn, TaiShuiHang, ShekMun, CityOne, ShaTinWai, CheKungTemple, TaiWai, HinKeng, DiamondHill, KaiTak, SungWongToi, ToKwaWan, HoManTin, HungHom, EastTsimShaTsui, Austin, NamCheong, MeiFoo, TsuenWanWest, KamSheungRoad, YuenLong, LongPing, TinShuiWai, SiuHong, TuenMun, TIH1
 	}
 	public enum TungChungSta
 	{
-		HongKong, Kowloon, Olympic, NamCheong, LaiKing, TsingYi, SunnyBay, TungChung
+		HongKong, Kowloon, Olympic, NamCheong, LaiKing, TsingYi, SunnyBay, TungChung, TUC1
 	}
 	public enum WestRailSta
 	{
-		HungHom, EastTsimShaTsui, Austin, NamCheong, MeiFoo, TsuenWanWest, KamSheungRoad, YuenLong, LongPing, TinShuiWai, SiuHong, TuenMun
+		HungHom, EastTsimShaTsui, Austin, NamCheong, MeiFoo, TsuenWanWest, KamSheungRoad, YuenLong, LongPing, TinShuiWai, SiuHong, TuenMun, ADM1
 	}
 
 	public enum StaLang

@@ -8,7 +8,7 @@ namespace EvroLio.Utils.Classes
     public class NotifyPropertyChangedBase : System.ComponentModel.INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler? PropertyChanged;
-        public void OnPropertyChanged(string propertyname)
+        public void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyname = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyname));
         }

@@ -56,4 +56,32 @@ public class HttpClientAsyncs : WebUtilsBase
 public class WebUtils : HttpClientAsyncs
 {
     public async Task<string> ReadStringAsync(string url) => (await GetStringAsync(url)).Content;
+
+    /// <summary> Http Get, 可取消; 失敗時傳回空字串 </summary>
+    public async Task<string> ReadStringAsync(string url, CancellationToken token)
+    {
+        try
+        {
+            return await Client.GetStringAsync(url, token);
+        }
+        catch (Exception ex)
+        {
+            DebugGeter.Get.WriteLine(ex.Message);
+            return string.Empty;
+        }
+    }
+
+    /// <summary> 讀取位元組, 以 encoding 轉成文字; 失敗時傳回空字串 </summary>
+    public async Task<string> ReadByteArrayToStringAsync(string url, Encoding encoding)
+    {
+        try
+        {
+            return encoding.GetString(await Client.GetByteArrayAsync(url));
+        }
+        catch (Exception ex)
+        {
+            DebugGeter.Get.WriteLine(ex.Message);
+            return string.Empty;
+        }
+    }
 }

@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Linq;
 
-using EvroLio.Loggers;
 using EvroLio.Utils;
 using EvroLio.Utils.Webs;
 

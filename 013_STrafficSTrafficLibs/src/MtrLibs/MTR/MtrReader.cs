@@ -233,6 +233,21 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         }
 
         /// <summary>
+        /// The short code of a full station value of any of the six line enums; null for any other
+        /// value.
+        /// </summary>
+        public static object StaToSimple<T>(T staType) => staType switch
+        {
+            AirportExpressSta sta => StaToSimple(sta),
+            TungChungSta sta => StaToSimple(sta),
+            WestRailSta sta => StaToSimple(sta),
+            TseungKwanOSta sta => StaToSimple(sta),
+            TuenMaLineSta sta => StaToSimple(sta),
+            EastRailSta sta => StaToSimple(sta),
+            _ => null,
+        };
+
+        /// <summary>
         /// Maps one full code to the short code of the same name. Any value not listed in the
         /// switch falls through to AirportExpressStaSimple.DRAGONAIR.
         /// </summary>
@@ -240,21 +255,25 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         {
             switch (sta)
             {
-                case AirportExpressSta.HOK:
+                case AirportExpressSta.HongKong:
                     {
                         return AirportExpressStaSimple.HOK;
                     }
-                case AirportExpressSta.KOW:
+                case AirportExpressSta.Kowloon:
                     {
                         return AirportExpressStaSimple.KOW;
                     }
-                case AirportExpressSta.TSY:
+                case AirportExpressSta.TsingYi:
                     {
                         return AirportExpressStaSimple.TSY;
                     }
-                case AirportExpressSta.AIR:
+                case AirportExpressSta.Airport:
                     {
                         return AirportExpressStaSimple.AIR;
+                    }
+                case AirportExpressSta.AsiaWorldExpo:
+                    {
+                        return AirportExpressStaSimple.AWE;
                     }
             }
 
@@ -262,8 +281,7 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         }
 
         /// <summary>
-        /// This is the reverse of StaToSimple. Unlisted values give AirportExpressSta.DRAGONAIR, so
-        /// a round trip only preserves the four listed stations.
+        /// This is the reverse of StaToSimple. Unlisted values give AirportExpressSta.DRAGONAIR.
         /// </summary>
         public static AirportExpressSta SimpleToSta(AirportExpressStaSimple sta)
         {
@@ -271,19 +289,23 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
             {
                 case AirportExpressStaSimple.HOK:
                     {
-                        return AirportExpressSta.HOK;
+                        return AirportExpressSta.HongKong;
                     }
                 case AirportExpressStaSimple.KOW:
                     {
-                        return AirportExpressSta.KOW;
+                        return AirportExpressSta.Kowloon;
                     }
                 case AirportExpressStaSimple.TSY:
                     {
-                        return AirportExpressSta.TSY;
+                        return AirportExpressSta.TsingYi;
                     }
                 case AirportExpressStaSimple.AIR:
                     {
-                        return AirportExpressSta.AIR;
+                        return AirportExpressSta.Airport;
+                    }
+                case AirportExpressStaSimple.AWE:
+                    {
+                        return AirportExpressSta.AsiaWorldExpo;
                     }
             }
 
@@ -297,7 +319,7 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         {
             AirportExpressSta res = flag switch
             {
-                UpDownFlag.Down => AirportExpressSta.HOK,
+                UpDownFlag.Down => AirportExpressSta.HongKong,
                 _ => AirportExpressSta.DRAGONAIR
             };
             return res;
@@ -310,31 +332,35 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         {
             switch (sta)
             {
-                case TungChungSta.HOK:
+                case TungChungSta.HongKong:
                     {
                         return TungChungStaSimple.HOK;
                     }
-                case TungChungSta.KOW:
+                case TungChungSta.Kowloon:
                     {
                         return TungChungStaSimple.KOW;
                     }
-                case TungChungSta.OLY:
+                case TungChungSta.Olympic:
                     {
                         return TungChungStaSimple.OLY;
                     }
-                case TungChungSta.NAC:
+                case TungChungSta.NamCheong:
                     {
                         return TungChungStaSimple.NAC;
                     }
-                case TungChungSta.LAK:
+                case TungChungSta.LaiKing:
                     {
                         return TungChungStaSimple.LAK;
                     }
-                case TungChungSta.SUN:
+                case TungChungSta.TsingYi:
+                    {
+                        return TungChungStaSimple.TSY;
+                    }
+                case TungChungSta.SunnyBay:
                     {
                         return TungChungStaSimple.SUN;
                     }
-                case TungChungSta.TUC:
+                case TungChungSta.TungChung:
                     {
                         return TungChungStaSimple.TUC;
                     }
@@ -352,31 +378,35 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
             {
                 case TungChungStaSimple.HOK:
                     {
-                        return TungChungSta.HOK;
+                        return TungChungSta.HongKong;
                     }
                 case TungChungStaSimple.KOW:
                     {
-                        return TungChungSta.KOW;
+                        return TungChungSta.Kowloon;
                     }
                 case TungChungStaSimple.OLY:
                     {
-                        return TungChungSta.OLY;
+                        return TungChungSta.Olympic;
                     }
                 case TungChungStaSimple.NAC:
                     {
-                        return TungChungSta.NAC;
+                        return TungChungSta.NamCheong;
                     }
                 case TungChungStaSimple.LAK:
                     {
-                        return TungChungSta.LAK;
+                        return TungChungSta.LaiKing;
+                    }
+                case TungChungStaSimple.TSY:
+                    {
+                        return TungChungSta.TsingYi;
                     }
                 case TungChungStaSimple.SUN:
                     {
-                        return TungChungSta.SUN;
+                        return TungChungSta.SunnyBay;
                     }
                 case TungChungStaSimple.TUC:
                     {
-                        return TungChungSta.TUC;
+                        return TungChungSta.TungChung;
                     }
             }
 
@@ -390,7 +420,7 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         {
             TungChungSta res = flag switch
             {
-                UpDownFlag.Down => TungChungSta.HOK,
+                UpDownFlag.Down => TungChungSta.HongKong,
                 _ => TungChungSta.TUC1
             };
             return res;
@@ -403,49 +433,53 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         {
             switch (sta)
             {
-                case WestRailSta.LOP:
-                    {
-                        return WestRailStaSimple.LOP;
-                    }
-                case WestRailSta.KSR:
-                    {
-                        return WestRailStaSimple.KSR;
-                    }
-                case WestRailSta.TWM:
-                    {
-                        return WestRailStaSimple.TWM;
-                    }
-                case WestRailSta.YUL:
-                    {
-                        return WestRailStaSimple.YUL;
-                    }
-                case WestRailSta.TIS:
-                    {
-                        return WestRailStaSimple.TIS;
-                    }
-                case WestRailSta.SUW:
-                    {
-                        return WestRailStaSimple.SUW;
-                    }
-                case WestRailSta.TSW:
-                    {
-                        return WestRailStaSimple.TSW;
-                    }
-                case WestRailSta.HUH:
+                case WestRailSta.HungHom:
                     {
                         return WestRailStaSimple.HUH;
                     }
-                case WestRailSta.EST:
+                case WestRailSta.EastTsimShaTsui:
                     {
-                        return WestRailStaSimple.EST;
+                        return WestRailStaSimple.ETS;
                     }
-                case WestRailSta.MKK:
+                case WestRailSta.Austin:
                     {
-                        return WestRailStaSimple.MKK;
+                        return WestRailStaSimple.AUS;
                     }
-                case WestRailSta.ADM:
+                case WestRailSta.NamCheong:
                     {
-                        return WestRailStaSimple.ADM;
+                        return WestRailStaSimple.NAC;
+                    }
+                case WestRailSta.MeiFoo:
+                    {
+                        return WestRailStaSimple.MEF;
+                    }
+                case WestRailSta.TsuenWanWest:
+                    {
+                        return WestRailStaSimple.TWW;
+                    }
+                case WestRailSta.KamSheungRoad:
+                    {
+                        return WestRailStaSimple.KSR;
+                    }
+                case WestRailSta.YuenLong:
+                    {
+                        return WestRailStaSimple.YUL;
+                    }
+                case WestRailSta.LongPing:
+                    {
+                        return WestRailStaSimple.LOP;
+                    }
+                case WestRailSta.TinShuiWai:
+                    {
+                        return WestRailStaSimple.TIS;
+                    }
+                case WestRailSta.SiuHong:
+                    {
+                        return WestRailStaSimple.SIH;
+                    }
+                case WestRailSta.TuenMun:
+                    {
+                        return WestRailStaSimple.TUM;
                     }
             }
 
@@ -459,49 +493,53 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         {
             switch (sta)
             {
-                case WestRailStaSimple.LOP:
+                case WestRailStaSimple.HUH:
                     {
-                        return WestRailSta.LOP;
+                        return WestRailSta.HungHom;
+                    }
+                case WestRailStaSimple.ETS:
+                    {
+                        return WestRailSta.EastTsimShaTsui;
+                    }
+                case WestRailStaSimple.AUS:
+                    {
+                        return WestRailSta.Austin;
+                    }
+                case WestRailStaSimple.NAC:
+                    {
+                        return WestRailSta.NamCheong;
+                    }
+                case WestRailStaSimple.MEF:
+                    {
+                        return WestRailSta.MeiFoo;
+                    }
+                case WestRailStaSimple.TWW:
+                    {
+                        return WestRailSta.TsuenWanWest;
                     }
                 case WestRailStaSimple.KSR:
                     {
-                        return WestRailSta.KSR;
-                    }
-                case WestRailStaSimple.TWM:
-                    {
-                        return WestRailSta.TWM;
+                        return WestRailSta.KamSheungRoad;
                     }
                 case WestRailStaSimple.YUL:
                     {
-                        return WestRailSta.YUL;
+                        return WestRailSta.YuenLong;
+                    }
+                case WestRailStaSimple.LOP:
+                    {
+                        return WestRailSta.LongPing;
                     }
                 case WestRailStaSimple.TIS:
                     {
-                        return WestRailSta.TIS;
+                        return WestRailSta.TinShuiWai;
                     }
-                case WestRailStaSimple.SUW:
+                case WestRailStaSimple.SIH:
                     {
-                        return WestRailSta.SUW;
+                        return WestRailSta.SiuHong;
                     }
-                case WestRailStaSimple.TSW:
+                case WestRailStaSimple.TUM:
                     {
-                        return WestRailSta.TSW;
-                    }
-                case WestRailStaSimple.HUH:
-                    {
-                        return WestRailSta.HUH;
-                    }
-                case WestRailStaSimple.EST:
-                    {
-                        return WestRailSta.EST;
-                    }
-                case WestRailStaSimple.MKK:
-                    {
-                        return WestRailSta.MKK;
-                    }
-                case WestRailStaSimple.ADM:
-                    {
-                        return WestRailSta.ADM;
+                        return WestRailSta.TuenMun;
                     }
             }
 
@@ -515,7 +553,7 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         {
             WestRailSta res = flag switch
             {
-                UpDownFlag.Down => WestRailSta.LOP,
+                UpDownFlag.Down => WestRailSta.LongPing,
                 _ => WestRailSta.ADM1
             };
             return res;
@@ -528,33 +566,37 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         {
             switch (sta)
             {
-                case TseungKwanOSta.NAC:
+                case TseungKwanOSta.NorthPoint:
                     {
-                        return TseungKwanOStaSimple.NAC;
+                        return TseungKwanOStaSimple.NOP;
                     }
-                case TseungKwanOSta.LCK:
-                    {
-                        return TseungKwanOStaSimple.LCK;
-                    }
-                case TseungKwanOSta.KOT:
-                    {
-                        return TseungKwanOStaSimple.KOT;
-                    }
-                case TseungKwanOSta.QUB:
+                case TseungKwanOSta.QuarryBay:
                     {
                         return TseungKwanOStaSimple.QUB;
                     }
-                case TseungKwanOSta.YAT:
+                case TseungKwanOSta.YauTong:
                     {
                         return TseungKwanOStaSimple.YAT;
                     }
-                case TseungKwanOSta.TIK:
+                case TseungKwanOSta.TiuKengLeng:
                     {
                         return TseungKwanOStaSimple.TIK;
                     }
-                case TseungKwanOSta.CIO:
+                case TseungKwanOSta.TseungKwanO:
                     {
-                        return TseungKwanOStaSimple.CIO;
+                        return TseungKwanOStaSimple.TKO;
+                    }
+                case TseungKwanOSta.LOHASPark:
+                    {
+                        return TseungKwanOStaSimple.LHP;
+                    }
+                case TseungKwanOSta.HangHau:
+                    {
+                        return TseungKwanOStaSimple.HAH;
+                    }
+                case TseungKwanOSta.PoLam:
+                    {
+                        return TseungKwanOStaSimple.POA;
                     }
             }
 
@@ -562,54 +604,58 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         }
 
         /// <summary>
-        /// Unlisted short codes fall back to TseungKwanOSta.TKO.
+        /// Unlisted short codes fall back to TseungKwanOSta.TseungKwanO.
         /// </summary>
         public static TseungKwanOSta SimpleToSta(TseungKwanOStaSimple sta)
         {
             switch (sta)
             {
-                case TseungKwanOStaSimple.NAC:
+                case TseungKwanOStaSimple.NOP:
                     {
-                        return TseungKwanOSta.NAC;
-                    }
-                case TseungKwanOStaSimple.LCK:
-                    {
-                        return TseungKwanOSta.LCK;
-                    }
-                case TseungKwanOStaSimple.KOT:
-                    {
-                        return TseungKwanOSta.KOT;
+                        return TseungKwanOSta.NorthPoint;
                     }
                 case TseungKwanOStaSimple.QUB:
                     {
-                        return TseungKwanOSta.QUB;
+                        return TseungKwanOSta.QuarryBay;
                     }
                 case TseungKwanOStaSimple.YAT:
                     {
-                        return TseungKwanOSta.YAT;
+                        return TseungKwanOSta.YauTong;
                     }
                 case TseungKwanOStaSimple.TIK:
                     {
-                        return TseungKwanOSta.TIK;
+                        return TseungKwanOSta.TiuKengLeng;
                     }
-                case TseungKwanOStaSimple.CIO:
+                case TseungKwanOStaSimple.TKO:
                     {
-                        return TseungKwanOSta.CIO;
+                        return TseungKwanOSta.TseungKwanO;
+                    }
+                case TseungKwanOStaSimple.LHP:
+                    {
+                        return TseungKwanOSta.LOHASPark;
+                    }
+                case TseungKwanOStaSimple.HAH:
+                    {
+                        return TseungKwanOSta.HangHau;
+                    }
+                case TseungKwanOStaSimple.POA:
+                    {
+                        return TseungKwanOSta.PoLam;
                     }
             }
 
-            return TseungKwanOSta.TKO;
+            return TseungKwanOSta.TseungKwanO;
         }
 
         /// <summary>
-        /// Down maps to NAC. Every other flag maps to TKO.
+        /// Down maps to NOP. Every other flag maps to TKO.
         /// </summary>
         public static TseungKwanOSta To_TseungKwanOSta(UpDownFlag flag)
         {
             TseungKwanOSta res = flag switch
             {
-                UpDownFlag.Down => TseungKwanOSta.NAC,
-                _ => TseungKwanOSta.TKO
+                UpDownFlag.Down => TseungKwanOSta.NorthPoint,
+                _ => TseungKwanOSta.TseungKwanO
             };
             return res;
         }
@@ -621,109 +667,113 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         {
             switch (sta)
             {
-                case TuenMaLineSta.WKS:
+                case TuenMaLineSta.WuKaiSha:
                     {
                         return TuenMaLineStaSimple.WKS;
                     }
-                case TuenMaLineSta.MOS:
+                case TuenMaLineSta.MaOnShan:
                     {
                         return TuenMaLineStaSimple.MOS;
                     }
-                case TuenMaLineSta.HEO:
+                case TuenMaLineSta.HengOn:
                     {
                         return TuenMaLineStaSimple.HEO;
                     }
-                case TuenMaLineSta.TSH:
+                case TuenMaLineSta.TaiShuiHang:
                     {
                         return TuenMaLineStaSimple.TSH;
                     }
-                case TuenMaLineSta.SHM:
+                case TuenMaLineSta.ShekMun:
                     {
                         return TuenMaLineStaSimple.SHM;
                     }
-                case TuenMaLineSta.CIO:
+                case TuenMaLineSta.CityOne:
                     {
                         return TuenMaLineStaSimple.CIO;
                     }
-                case TuenMaLineSta.STW:
+                case TuenMaLineSta.ShaTinWai:
                     {
                         return TuenMaLineStaSimple.STW;
                     }
-                case TuenMaLineSta.CKT:
+                case TuenMaLineSta.CheKungTemple:
                     {
                         return TuenMaLineStaSimple.CKT;
                     }
-                case TuenMaLineSta.TAW:
+                case TuenMaLineSta.TaiWai:
                     {
                         return TuenMaLineStaSimple.TAW;
                     }
-                case TuenMaLineSta.HIK:
+                case TuenMaLineSta.HinKeng:
                     {
                         return TuenMaLineStaSimple.HIK;
                     }
-                case TuenMaLineSta.DIH:
+                case TuenMaLineSta.DiamondHill:
                     {
                         return TuenMaLineStaSimple.DIH;
                     }
-                case TuenMaLineSta.KOB:
+                case TuenMaLineSta.KaiTak:
                     {
-                        return TuenMaLineStaSimple.KOB;
+                        return TuenMaLineStaSimple.KAT;
                     }
-                case TuenMaLineSta.NAC:
+                case TuenMaLineSta.SungWongToi:
                     {
-                        return TuenMaLineStaSimple.NAC;
+                        return TuenMaLineStaSimple.SUW;
                     }
-                case TuenMaLineSta.TKW:
+                case TuenMaLineSta.ToKwaWan:
                     {
                         return TuenMaLineStaSimple.TKW;
                     }
-                case TuenMaLineSta.HUH:
-                    {
-                        return TuenMaLineStaSimple.HUH;
-                    }
-                case TuenMaLineSta.ETS:
-                    {
-                        return TuenMaLineStaSimple.ETS;
-                    }
-                case TuenMaLineSta.AUS:
-                    {
-                        return TuenMaLineStaSimple.AUS;
-                    }
-                case TuenMaLineSta.MEF:
-                    {
-                        return TuenMaLineStaSimple.MEF;
-                    }
-                case TuenMaLineSta.SHT:
-                    {
-                        return TuenMaLineStaSimple.SHT;
-                    }
-                case TuenMaLineSta.UNI:
-                    {
-                        return TuenMaLineStaSimple.UNI;
-                    }
-                case TuenMaLineSta.TAP:
-                    {
-                        return TuenMaLineStaSimple.TAP;
-                    }
-                case TuenMaLineSta.MOK:
-                    {
-                        return TuenMaLineStaSimple.MOK;
-                    }
-                case TuenMaLineSta.KOT:
-                    {
-                        return TuenMaLineStaSimple.KOT;
-                    }
-                case TuenMaLineSta.LOF:
-                    {
-                        return TuenMaLineStaSimple.LOF;
-                    }
-                case TuenMaLineSta.HOM:
+                case TuenMaLineSta.HoManTin:
                     {
                         return TuenMaLineStaSimple.HOM;
                     }
-                case TuenMaLineSta.TIH:
+                case TuenMaLineSta.HungHom:
                     {
-                        return TuenMaLineStaSimple.TIH;
+                        return TuenMaLineStaSimple.HUH;
+                    }
+                case TuenMaLineSta.EastTsimShaTsui:
+                    {
+                        return TuenMaLineStaSimple.ETS;
+                    }
+                case TuenMaLineSta.Austin:
+                    {
+                        return TuenMaLineStaSimple.AUS;
+                    }
+                case TuenMaLineSta.NamCheong:
+                    {
+                        return TuenMaLineStaSimple.NAC;
+                    }
+                case TuenMaLineSta.MeiFoo:
+                    {
+                        return TuenMaLineStaSimple.MEF;
+                    }
+                case TuenMaLineSta.TsuenWanWest:
+                    {
+                        return TuenMaLineStaSimple.TWW;
+                    }
+                case TuenMaLineSta.KamSheungRoad:
+                    {
+                        return TuenMaLineStaSimple.KSR;
+                    }
+                case TuenMaLineSta.YuenLong:
+                    {
+                        return TuenMaLineStaSimple.YUL;
+                    }
+                case TuenMaLineSta.LongPing:
+                    {
+                        return TuenMaLineStaSimple.LOP;
+                    }
+                case TuenMaLineSta.TinShuiWai:
+                    {
+                        return TuenMaLineStaSimple.TIS;
+                    }
+                case TuenMaLineSta.SiuHong:
+                    {
+                        return TuenMaLineStaSimple.SIH;
+                    }
+                case TuenMaLineSta.TuenMun:
+                    {
+                        return TuenMaLineStaSimple.TUM;
                     }
             }
 
@@ -739,107 +789,111 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
             {
                 case TuenMaLineStaSimple.WKS:
                     {
-                        return TuenMaLineSta.WKS;
+                        return TuenMaLineSta.WuKaiSha;
                     }
                 case TuenMaLineStaSimple.MOS:
                     {
-                        return TuenMaLineSta.MOS;
+                        return TuenMaLineSta.MaOnShan;
                     }
                 case TuenMaLineStaSimple.HEO:
                     {
-                        return TuenMaLineSta.HEO;
+                        return TuenMaLineSta.HengOn;
                     }
                 case TuenMaLineStaSimple.TSH:
                     {
-                        return TuenMaLineSta.TSH;
+                        return TuenMaLineSta.TaiShuiHang;
                     }
                 case TuenMaLineStaSimple.SHM:
                     {
-                        return TuenMaLineSta.SHM;
+                        return TuenMaLineSta.ShekMun;
                     }
                 case TuenMaLineStaSimple.CIO:
                     {
-                        return TuenMaLineSta.CIO;
+                        return TuenMaLineSta.CityOne;
                     }
                 case TuenMaLineStaSimple.STW:
                     {
-                        return TuenMaLineSta.STW;
+                        return TuenMaLineSta.ShaTinWai;
                     }
                 case TuenMaLineStaSimple.CKT:
                     {
-                        return TuenMaLineSta.CKT;
+                        return TuenMaLineSta.CheKungTemple;
                     }
                 case TuenMaLineStaSimple.TAW:
                     {
-                        return TuenMaLineSta.TAW;
+                        return TuenMaLineSta.TaiWai;
                     }
                 case TuenMaLineStaSimple.HIK:
                     {
-                        return TuenMaLineSta.HIK;
+                        return TuenMaLineSta.HinKeng;
                     }
                 case TuenMaLineStaSimple.DIH:
                     {
-                        return TuenMaLineSta.DIH;
+                        return TuenMaLineSta.DiamondHill;
                     }
-                case TuenMaLineStaSimple.KOB:
+                case TuenMaLineStaSimple.KAT:
                     {
-                        return TuenMaLineSta.KOB;
+                        return TuenMaLineSta.KaiTak;
                     }
-                case TuenMaLineStaSimple.NAC:
+                case TuenMaLineStaSimple.SUW:
                     {
-                        return TuenMaLineSta.NAC;
+                        return TuenMaLineSta.SungWongToi;
                     }
                 case TuenMaLineStaSimple.TKW:
                     {
-                        return TuenMaLineSta.TKW;
-                    }
-                case TuenMaLineStaSimple.HUH:
-                    {
-                        return TuenMaLineSta.HUH;
-                    }
-                case TuenMaLineStaSimple.ETS:
-                    {
-                        return TuenMaLineSta.ETS;
-                    }
-                case TuenMaLineStaSimple.AUS:
-                    {
-                        return TuenMaLineSta.AUS;
-                    }
-                case TuenMaLineStaSimple.MEF:
-                    {
-                        return TuenMaLineSta.MEF;
-                    }
-                case TuenMaLineStaSimple.SHT:
-                    {
-                        return TuenMaLineSta.SHT;
-                    }
-                case TuenMaLineStaSimple.UNI:
-                    {
-                        return TuenMaLineSta.UNI;
-                    }
-                case TuenMaLineStaSimple.TAP:
-                    {
-                        return TuenMaLineSta.TAP;
-                    }
-                case TuenMaLineStaSimple.MOK:
-                    {
-                        return TuenMaLineSta.MOK;
-                    }
-                case TuenMaLineStaSimple.KOT:
-                    {
-                        return TuenMaLineSta.KOT;
-                    }
-                case TuenMaLineStaSimple.LOF:
-                    {
-                        return TuenMaLineSta.LOF;
+                        return TuenMaLineSta.ToKwaWan;
                     }
                 case TuenMaLineStaSimple.HOM:
                     {
-                        return TuenMaLineSta.HOM;
+                        return TuenMaLineSta.HoManTin;
                     }
-                case TuenMaLineStaSimple.TIH:
+                case TuenMaLineStaSimple.HUH:
                     {
-                        return TuenMaLineSta.TIH;
+                        return TuenMaLineSta.HungHom;
+                    }
+                case TuenMaLineStaSimple.ETS:
+                    {
+                        return TuenMaLineSta.EastTsimShaTsui;
+                    }
+                case TuenMaLineStaSimple.AUS:
+                    {
+                        return TuenMaLineSta.Austin;
+                    }
+                case TuenMaLineStaSimple.NAC:
+                    {
+                        return TuenMaLineSta.NamCheong;
+                    }
+                case TuenMaLineStaSimple.MEF:
+                    {
+                        return TuenMaLineSta.MeiFoo;
+                    }
+                case TuenMaLineStaSimple.TWW:
+                    {
+                        return TuenMaLineSta.TsuenWanWest;
+                    }
+                case TuenMaLineStaSimple.KSR:
+                    {
+                        return TuenMaLineSta.KamSheungRoad;
+                    }
+                case TuenMaLineStaSimple.YUL:
+                    {
+                        return TuenMaLineSta.YuenLong;
+                    }
+                case TuenMaLineStaSimple.LOP:
+                    {
+                        return TuenMaLineSta.LongPing;
+                    }
+                case TuenMaLineStaSimple.TIS:
+                    {
+                        return TuenMaLineSta.TinShuiWai;
+                    }
+                case TuenMaLineStaSimple.SIH:
+                    {
+                        return TuenMaLineSta.SiuHong;
+                    }
+                case TuenMaLineStaSimple.TUM:
+                    {
+                        return TuenMaLineSta.TuenMun;
                     }
             }
 
@@ -853,7 +907,7 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         {
             TuenMaLineSta res = flag switch
             {
-                UpDownFlag.Down => TuenMaLineSta.WKS,
+                UpDownFlag.Down => TuenMaLineSta.WuKaiSha,
                 _ => TuenMaLineSta.TIH1
             };
             return res;
@@ -866,65 +920,69 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         {
             switch (sta)
             {
-                case EastRailSta.ETS:
-                    {
-                        return EastRailStaSimple.ETS;
-                    }
-                case EastRailSta.ADM:
+                case EastRailSta.Admiralty:
                     {
                         return EastRailStaSimple.ADM;
                     }
-                case EastRailSta.MKK:
+                case EastRailSta.ExhibitionCentre:
                     {
-                        return EastRailStaSimple.MKK;
+                        return EastRailStaSimple.EXC;
                     }
-                case EastRailSta.HUH:
+                case EastRailSta.HungHom:
                     {
                         return EastRailStaSimple.HUH;
                     }
-                case EastRailSta.KOB:
+                case EastRailSta.MongKokEast:
                     {
-                        return EastRailStaSimple.KOB;
+                        return EastRailStaSimple.MKK;
                     }
-                case EastRailSta.NTK:
-                    {
-                        return EastRailStaSimple.NTK;
-                    }
-                case EastRailSta.KOT:
+                case EastRailSta.KowloonTong:
                     {
                         return EastRailStaSimple.KOT;
                     }
-                case EastRailSta.TAW:
+                case EastRailSta.TaiWai:
                     {
                         return EastRailStaSimple.TAW;
                     }
-                case EastRailSta.FAN:
+                case EastRailSta.ShaTin:
                     {
-                        return EastRailStaSimple.FAN;
+                        return EastRailStaSimple.SHT;
                     }
-                case EastRailSta.SHS:
-                    {
-                        return EastRailStaSimple.SHS;
-                    }
-                case EastRailSta.MOS:
-                    {
-                        return EastRailStaSimple.MOS;
-                    }
-                case EastRailSta.UNI:
-                    {
-                        return EastRailStaSimple.UNI;
-                    }
-                case EastRailSta.TAP:
-                    {
-                        return EastRailStaSimple.TAP;
-                    }
-                case EastRailSta.FOT:
+                case EastRailSta.FoTan:
                     {
                         return EastRailStaSimple.FOT;
                     }
-                case EastRailSta.SHT:
+                case EastRailSta.Racecourse:
                     {
-                        return EastRailStaSimple.SHT;
+                        return EastRailStaSimple.RAC;
+                    }
+                case EastRailSta.University:
+                    {
+                        return EastRailStaSimple.UNI;
+                    }
+                case EastRailSta.TaiPoMarket:
+                    {
+                        return EastRailStaSimple.TAP;
+                    }
+                case EastRailSta.TaiWo:
+                    {
+                        return EastRailStaSimple.TWO;
+                    }
+                case EastRailSta.Fanling:
+                    {
+                        return EastRailStaSimple.FAN;
+                    }
+                case EastRailSta.SheungShui:
+                    {
+                        return EastRailStaSimple.SHS;
+                    }
+                case EastRailSta.LoWu:
+                    {
+                        return EastRailStaSimple.LOW;
+                    }
+                case EastRailSta.LokMaChau:
+                    {
+                        return EastRailStaSimple.LMC;
                     }
             }
 
@@ -938,65 +996,69 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         {
             switch (sta)
             {
-                case EastRailStaSimple.ETS:
-                    {
-                        return EastRailSta.ETS;
-                    }
                 case EastRailStaSimple.ADM:
                     {
-                        return EastRailSta.ADM;
+                        return EastRailSta.Admiralty;
                     }
-                case EastRailStaSimple.MKK:
+                case EastRailStaSimple.EXC:
                     {
-                        return EastRailSta.MKK;
+                        return EastRailSta.ExhibitionCentre;
                     }
                 case EastRailStaSimple.HUH:
                     {
-                        return EastRailSta.HUH;
+                        return EastRailSta.HungHom;
                     }
-                case EastRailStaSimple.KOB:
+                case EastRailStaSimple.MKK:
                     {
-                        return EastRailSta.KOB;
-                    }
-                case EastRailStaSimple.NTK:
-                    {
-                        return EastRailSta.NTK;
+                        return EastRailSta.MongKokEast;
                     }
                 case EastRailStaSimple.KOT:
                     {
-                        return EastRailSta.KOT;
+                        return EastRailSta.KowloonTong;
                     }
                 case EastRailStaSimple.TAW:
                     {
-                        return EastRailSta.TAW;
-                    }
-                case EastRailStaSimple.FAN:
-                    {
-                        return EastRailSta.FAN;
-                    }
-                case EastRailStaSimple.SHS:
-                    {
-                        return EastRailSta.SHS;
-                    }
-                case EastRailStaSimple.MOS:
-                    {
-                        return EastRailSta.MOS;
-                    }
-                case EastRailStaSimple.UNI:
-                    {
-                        return EastRailSta.UNI;
-                    }
-                case EastRailStaSimple.TAP:
-                    {
-                        return EastRailSta.TAP;
-                    }
-                case EastRailStaSimple.FOT:
-                    {
-                        return EastRailSta.FOT;
+                        return EastRailSta.TaiWai;
                     }
                 case EastRailStaSimple.SHT:
                     {
-                        return EastRailSta.SHT;
+                        return EastRailSta.ShaTin;
+                    }
+                case EastRailStaSimple.FOT:
+                    {
+                        return EastRailSta.FoTan;
+                    }
+                case EastRailStaSimple.RAC:
+                    {
+                        return EastRailSta.Racecourse;
+                    }
+                case EastRailStaSimple.UNI:
+                    {
+                        return EastRailSta.University;
+                    }
+                case EastRailStaSimple.TAP:
+                    {
+                        return EastRailSta.TaiPoMarket;
+                    }
+                case EastRailStaSimple.TWO:
+                    {
+                        return EastRailSta.TaiWo;
+                    }
+                case EastRailStaSimple.FAN:
+                    {
+                        return EastRailSta.Fanling;
+                    }
+                case EastRailStaSimple.SHS:
+                    {
+                        return EastRailSta.SheungShui;
+                    }
+                case EastRailStaSimple.LOW:
+                    {
+                        return EastRailSta.LoWu;
+                    }
+                case EastRailStaSimple.LMC:
+                    {
+                        return EastRailSta.LokMaChau;
                     }
             }
 
@@ -1004,13 +1066,13 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         }
 
         /// <summary>
-        /// Down maps to ETS. Every other flag maps to UNI3.
+        /// Down maps to ADM. Every other flag maps to UNI3.
         /// </summary>
         public static EastRailSta To_EastRailSta(UpDownFlag flag)
         {
             EastRailSta res = flag switch
             {
-                UpDownFlag.Down => EastRailSta.ETS,
+                UpDownFlag.Down => EastRailSta.Admiralty,
                 _ => EastRailSta.UNI3
             };
             return res;
@@ -1024,11 +1086,11 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         {
             System.Array? res = flags switch
             {
-                LineFlags.TUN => EnumHelper.GetEnums(typeof(TungChungSta)),
-                LineFlags.TSW => EnumHelper.GetEnums(typeof(TseungKwanOSta)),
-                LineFlags.TEN => EnumHelper.GetEnums(typeof(AirportExpressSta)),
-                LineFlags.TML => EnumHelper.GetEnums(typeof(TuenMaLineSta)),
-                LineFlags.EAL => EnumHelper.GetEnums(typeof(EastRailSta)),
+                LineFlags.TungChungLine => EnumHelper.GetEnums(typeof(TungChungSta)),
+                LineFlags.TseungKwanOLine => EnumHelper.GetEnums(typeof(TseungKwanOSta)),
+                LineFlags.AirportExpressLine => EnumHelper.GetEnums(typeof(AirportExpressSta)),
+                LineFlags.TuenMaLine => EnumHelper.GetEnums(typeof(TuenMaLineSta)),
+                LineFlags.EastRailLine => EnumHelper.GetEnums(typeof(EastRailSta)),
                 _ => null
             };
             return res;
@@ -1073,31 +1135,31 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
                             }
                         // Each line case reads its own station enum and adds that enum's localized
                         // names, tagged with the station value.
-                        case LineFlags.TEN:
+                        case LineFlags.AirportExpressLine:
                             {
                                 var arr = EnumHelper.GetEnums(typeof(AirportExpressSta));
                                 Add<AirportExpressSta>(arr, items, res);
                                 break;
                             }
-                        case LineFlags.TUN:
+                        case LineFlags.TungChungLine:
                             {
                                 var arr = EnumHelper.GetEnums(typeof(TungChungSta));
                                 Add<TungChungSta>(arr, items, res);
                                 break;
                             }
-                        case LineFlags.TSW:
+                        case LineFlags.TseungKwanOLine:
                             {
                                 var arr = EnumHelper.GetEnums(typeof(TseungKwanOSta));
                                 Add<TseungKwanOSta>(arr, items, res);
                                 break;
                             }
-                        case LineFlags.TML:
+                        case LineFlags.TuenMaLine:
                             {
                                 var arr = EnumHelper.GetEnums(typeof(TuenMaLineSta));
                                 Add<TuenMaLineSta>(arr, items, res);
                                 break;
                             }
-                        case LineFlags.EAL:
+                        case LineFlags.EastRailLine:
                             {
                                 var arr = EnumHelper.GetEnums(typeof(EastRailSta));
                                 Add<EastRailSta>(arr, items, res);

@@ -1,16 +1,10 @@
 using HKTrafficFaceLibs.FaceLibs;
 using HKTrafficFaceLibs.FaceLibs.MtrLibs.MTR;
 using Newtonsoft.Json;
-using ProjBase.Devs;
 using EvroLio.Utils;
-using EvroLio.Utils.Algors;
 using EvroLio.Utils.Classes;
-using QLibUI.EvroLio.Utils;
 using SRuntime;
 using SRuntime.Runtimes;
-using SRuntime.TraffProj.Res;
-using STraffic.Res;
-using STraffic.STraffic;
 using STraffic.STrafficLibs;
 using System.Collections.Generic;
 using TrafficDataLibs;
