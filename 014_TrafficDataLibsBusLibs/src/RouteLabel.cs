@@ -128,12 +128,12 @@ namespace TrafficDataLibs.BusLibs
             // An empty right part still returns a label with just the bus number.
             if (!string.IsNullOrWhiteSpace(right))
             {
-                string[] rights = right.Split(BusConstants.Hiven);
+                string[] rights = right.Split(BusConstants.Hiven, 2);
                 if (rights.IsNullOrEmpty<string>())
                     return null;
 
-                // One part sets only the origin. With more than one hyphen neither end is set, so
-                // names containing hyphens come back blank.
+                // One part sets only the origin. The first hyphen splits origin from destination,
+                // so a destination may itself hold hyphens.
                 if (rights.Length == 1)
                 {
                     routeLabel.Left = (string.Empty + rights[0]).Trim();

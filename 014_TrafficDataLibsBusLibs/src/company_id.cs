@@ -23,6 +23,7 @@ namespace TrafficDataLibs.BusLibs {
 		OTH = 0b_00000000_00000000_10000000_00000000,
 		OTHERS_GRAVITAS_DATA_ALL_BUSES = 0b_00000000_00000001_00000000_00000000,
 		q_routeeta = 0b_00000000_00000010_00000000_00000000,
+		K = 0b_00000000_00000100_00000000_00000000,
 
 		// Other names the files use for None.
 		NONE = None, none = None, Null = None, NULL = None, Unknown = None,

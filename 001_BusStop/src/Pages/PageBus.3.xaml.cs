@@ -549,7 +549,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                         }
                         // Company K and company value 0x160 are skipped here, so no ETA rows are
                         // ever produced for them.
-                        if (Company != company_id.KMB
+                        if (Company != company_id.K
                             && (int)Company != 0x160)
                         {
                             #region 方向

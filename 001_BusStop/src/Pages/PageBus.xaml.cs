@@ -158,6 +158,8 @@ public partial class PageBus : ContentPage, HKTrafficFaceLibs.FaceLibs.Faces.ISe
                 {
                     case TrafficDataLibs.BusLibs.company_id.NWFB:
                     case TrafficDataLibs.BusLibs.company_id.CTB:
+                    case TrafficDataLibs.BusLibs.company_id.KMB:
+                    case TrafficDataLibs.BusLibs.company_id.LWB:
                         s2 = this.Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.Nature_Outbound);
                         break;
                     case TrafficDataLibs.BusLibs.company_id.NLB:

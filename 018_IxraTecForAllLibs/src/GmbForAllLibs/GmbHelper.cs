@@ -100,7 +100,7 @@ namespace IxraTec.ForAllLibs.GmbForAllLibs
         /// </summary>
         public static GmbRoutesRegionalType ToGmbRegion(string src)
         {
-            GmbRoutesRegionalType rt = GmbRoutesRegionalType.NA;
+            GmbRoutesRegionalType rt = GmbRoutesRegionalType.None;
             if (src == GmbRoutesRegionalType.HKI.ToString())
                 rt = GmbRoutesRegionalType.HKI;
             else if (src == GmbRoutesRegionalType.KLN.ToString())

@@ -927,7 +927,7 @@ namespace IxraTec.ForAllLibs.ViewModels
                 return;
             }
 
-            RouteRequestType routeRequestType = RouteRequestType.None;
+            RouteRequestType routeRequestType = RouteRequestType.Code;
 
             // The route number is trimmed before the lookup, and the same trimmed value becomes
             // StopNumber. It is only stored once the read has produced a result.
