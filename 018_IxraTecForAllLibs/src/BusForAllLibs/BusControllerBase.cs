@@ -5,7 +5,6 @@ using HKTrafficFaceLibs.FaceLibs.Faces;
 using EvroLio.Utils;
 using QLibUI.Utils;
 using QLibUI.Utils.UIs;
-using SRuntime.Objects.SObject;
 using SRuntime.Runtimes;
 using STraffic.STrafficLibs;
 using System.Threading.Tasks;

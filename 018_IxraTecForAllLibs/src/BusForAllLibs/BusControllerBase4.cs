@@ -10,7 +10,6 @@ using QLibUI.Utils.UIs;
 using SRuntime.Runtimes;
 using STraffic.STrafficLibs;
 using TrafficDataLibs.BusLibs;
-using QLibUI.Interfaces;
 using static SRuntime.Runtimes.SRunBase;
 namespace IxraTec.ForAllLibs.BusForAllLibs;
 

@@ -1,7 +1,5 @@
 using HKTrafficFaceLibs.FaceLibs.Faces;
 using HKTrafficFaceLibs.FaceLibs;
-using EvroLio.Crypes;
-using EvroLio.Mini;
 using EvroLio.Utils;
 using STraffic.STrafficLibs.BusLibs;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using ClassLibs.ClassLib;
 using GuiView.Libs.Models;
-using GuiView.Libs.ViewModels;
 using HKTrafficFaceLibs.FaceLibs;
 using HKTrafficFaceLibs.FaceLibs.Faces;
 using EvroLio.Utils;

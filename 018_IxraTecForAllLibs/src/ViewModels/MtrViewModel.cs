@@ -1,6 +1,5 @@
 using ClassLibs.ClassLib;
 
-using DefineLibs.DefineLib;
 
 using HKTrafficFaceLibs.FaceLibs;
 using HKTrafficFaceLibs.FaceLibs.Faces;

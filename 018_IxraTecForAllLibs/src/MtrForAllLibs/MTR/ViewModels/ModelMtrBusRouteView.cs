@@ -1,11 +1,8 @@
-using Branding;
 using ClassLibs.ClassLib;
 using GuiView.Libs.MtrForAllLibs.MTR.Models;
 using HKTrafficFaceLibs.FaceLibs.Faces;
-using ITR.Libs.RTRunner;
 using Newtonsoft.Json.Linq;
 using EvroLio.Utils;
-using QLibUI.ThisCallbackUILibs.AndroidClsLibs;
 using SRuntime.Runtimes;
 using STraffic.STrafficLibs;
 using STraffic.STrafficLibs.MtrLibs.MTR.MTRBus;
@@ -14,7 +11,6 @@ using System.Net;
 using System.Net.Http;
 using System.Text;
 using TrafficLibs;
-using TrafficLibs.TrafficThisLibs;
 
 namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
 {
