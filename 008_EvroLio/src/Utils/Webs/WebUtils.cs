@@ -7,6 +7,22 @@ namespace EvroLio.Utils.Webs;
 public class WebUtilsBase
 {
     public static bool IsNetworkAvailable() => NetworkInterface.GetIsNetworkAvailable();
+
+    /// <summary>
+    /// When the environment variable OPENDATA_URL is set (e.g. http://127.0.0.1:5080), a request
+    /// for https://HOST/PATH?QUERY goes to OPENDATA_URL/HOST/PATH?QUERY (the open-data stand-in,
+    /// stubs/OpenData). Unset, or for any other address, the url is returned unchanged.
+    /// </summary>
+    public static string MapOpenDataUrl(string url)
+    {
+        const string https = "https://";
+        string baseUrl = Environment.GetEnvironmentVariable("OPENDATA_URL");
+        if (string.IsNullOrWhiteSpace(baseUrl) || url == null || !url.StartsWith(https, StringComparison.OrdinalIgnoreCase))
+        {
+            return url;
+        }
+        return baseUrl.Trim().TrimEnd('/') + "/" + url.Substring(https.Length);
+    }
 }
 
 /// <summary> 讀取結果, Content 為內文 </summary>
@@ -26,7 +42,7 @@ public class HttpClientAsyncs : WebUtilsBase
         var result = new HttpStringResult();
         try
         {
-            result.Content = await Client.GetStringAsync(url);
+            result.Content = await Client.GetStringAsync(MapOpenDataUrl(url));
         }
         catch (Exception ex)
         {
@@ -41,7 +57,7 @@ public class HttpClientAsyncs : WebUtilsBase
         try
         {
             using var content = new StringContent(jsonContent ?? string.Empty, Encoding.UTF8, "application/json");
-            using var response = await Client.PostAsync(url, content);
+            using var response = await Client.PostAsync(MapOpenDataUrl(url), content);
             return await response.Content.ReadAsStringAsync();
         }
         catch (Exception ex)
