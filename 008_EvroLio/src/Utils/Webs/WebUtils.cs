@@ -78,7 +78,7 @@ public class WebUtils : HttpClientAsyncs
     {
         try
         {
-            return await Client.GetStringAsync(url, token);
+            return await Client.GetStringAsync(MapOpenDataUrl(url), token);
         }
         catch (Exception ex)
         {
@@ -92,7 +92,7 @@ public class WebUtils : HttpClientAsyncs
     {
         try
         {
-            return encoding.GetString(await Client.GetByteArrayAsync(url));
+            return encoding.GetString(await Client.GetByteArrayAsync(MapOpenDataUrl(url)));
         }
         catch (Exception ex)
         {
