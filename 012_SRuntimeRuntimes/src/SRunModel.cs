@@ -101,7 +101,9 @@ public enum SearchDataTypeFlags
 	NLB,
 	MTR,
 	LRT,
-	Gmb
+	Gmb,
+	NWFB,
+	LRTFeeder
 }
 
 

@@ -1,7 +1,6 @@
 using HKTrafficFaceLibs.FaceLibs;
 using EvroLio.Utils.Classes;
 using SRuntime.Runtimes;
-using STraffic.BusLibs;
 using System;
 using TrafficDataLibs.BusLibs;
 

@@ -1,7 +1,4 @@
-using DefineLibs.Defines.Directs;
-using DefineLibs.Defines.Enums;
 using HKTrafficFaceLibs.FaceLibs;
-using EvroLio.QsMapJsonDatas;
 
 namespace GuiView.Libs.Views;
 

@@ -1,5 +1,5 @@
 using STraffic.STrafficLibs.AirportLibs;
-using DefineLibs;
+using IFaceDefines = DefineLibs.IFaceDefines;
 
 namespace GuiView.Libs.Views;
 
@@ -21,6 +21,18 @@ public partial class AirportRootItemView : ContentView
             typeof(string),
             typeof(AirportRootItemView)
         );
+
+    public string TimeCulture
+    {
+        get => (string)GetValue(TimeCultureProperty);
+        set => SetValue(TimeCultureProperty, value);
+    }
+
+    public string StatusCulture
+    {
+        get => (string)GetValue(StatusCultureProperty);
+        set => SetValue(StatusCultureProperty, value);
+    }
 }
 
 /// <summary>

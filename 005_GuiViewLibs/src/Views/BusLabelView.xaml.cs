@@ -4,6 +4,7 @@ using Microsoft.Maui.Controls;
 using EvroLio.Utils;
 using QLibUI.Utils.UIs;
 using TrafficDataLibs.BusLibs;
+using NLB = TrafficDataLibs.BusLibs.NLB;
 
 namespace GuiView.Libs.Views;
 

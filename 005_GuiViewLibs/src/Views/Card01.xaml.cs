@@ -2,8 +2,6 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 
-using QLib;
-using QLib.Contracts;
 
 namespace GuiView.Libs.Views;
 

@@ -204,7 +204,7 @@ public partial class GridItemsLayoutCollectionView : AbstractDataTemplateView
     {
         // Binds TitleText, which the header label reads through its RelativeSource binding, so the
         // text follows the source only while the header label is still the Header.
-        SetBinding(TitleTextProperty, nameofObject, mode);
+        this.SetBinding(TitleTextProperty, nameofObject, mode);
     }
 
     public bool AddOtherUIValue { set; get; } = false;

@@ -1,10 +1,8 @@
 using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Controls.PlatformConfiguration;
-using Microsoft.Maui.Controls.PlatformConfiguration.AndroidSpecific;
 
 using System.Collections;
-using EvroLio.Utils.UIs.IComps;
 using HKTrafficFaceLibs.FaceLibs;
 using System.Diagnostics.CodeAnalysis;
 using Colors = Microsoft.Maui.Graphics.Colors;
@@ -12,7 +10,6 @@ using EvroLio.Utils;
 using QLibUI.Utils.UIs;
 using ListView = Microsoft.Maui.Controls.ListView;
 using Layout = Microsoft.Maui.Controls.Compatibility.Layout<Microsoft.Maui.Controls.View>;
-using STraffic.Devices;
 
 namespace GuiView.Libs.Views;
 

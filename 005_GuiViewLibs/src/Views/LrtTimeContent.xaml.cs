@@ -1,6 +1,4 @@
-using STraffic.STrafficLibs.MtrLibs.ContentManagers.STrafficContentManagers;
 using STraffic.STrafficLibs.MtrLibs.LRT;
-using GuiView.Libs.ViewModels;
 
 namespace GuiView.Libs.Views;
 

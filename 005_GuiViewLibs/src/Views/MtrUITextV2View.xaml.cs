@@ -1,6 +1,5 @@
 using static STraffic.STrafficLibs.MtrLibs.MTR.UIText;
 using STraffic.STrafficLibs.MtrLibs.MTR;
-using static QLib.QLib;
 using EvroLio;
 namespace GuiView.Libs.Views;
 

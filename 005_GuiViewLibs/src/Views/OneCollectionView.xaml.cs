@@ -263,7 +263,7 @@ public partial class OneCollectionView : ContentView
     {
         // The header label reads HeaderText through a RelativeSource binding to this view, so
         // binding HeaderText here is enough to update the label.
-        SetBinding(HeaderTextProperty, nameofObject, mode);
+        this.SetBinding(HeaderTextProperty, nameofObject, mode);
     }
 
     #endregion

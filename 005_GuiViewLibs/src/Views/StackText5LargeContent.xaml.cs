@@ -1,7 +1,6 @@
 using ClassLibs.ClassLib;
 using Microsoft.Maui.Controls;
 using EvroLio;
-using Colors = QLibUI.Colors;
 
 namespace GuiView.Libs.Views;
 

@@ -13,7 +13,7 @@ namespace GuiView.Libs.Views
         public static readonly BindableProperty IsSelectedProperty =
                 BindableProperty.Create("IsSelected",
                     typeof(bool),
-                    typeof(TappedStackLayout), mode: BindingMode.OneWay);
+                    typeof(TappedStackLayout), defaultBindingMode: BindingMode.OneWay);
 
         /// <summary> 선택 여부 </summary>
         public bool IsSelected

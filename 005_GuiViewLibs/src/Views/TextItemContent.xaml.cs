@@ -1,5 +1,4 @@
 using ClassLibs.ClassLib;
-using QLibUI.Utils.MAUIs;
 using static QLibUI.Utils.UIs.ResourcesReseterBase;
 
 namespace GuiView.Libs.Views;

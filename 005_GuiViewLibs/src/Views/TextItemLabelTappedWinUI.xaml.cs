@@ -3,7 +3,6 @@ using SRuntime.Runtimes;
 using System.Runtime.CompilerServices;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml.Schema;
-using QLibUI.Libs;
 using MauiCtrl = Microsoft.Maui.Controls;
 
 namespace GuiView.Libs.Views;

@@ -1,7 +1,5 @@
-using DefineLibs.Defines;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
-using EvroLio.SystemExts;
 
 namespace GuiView.Libs.Views;
 

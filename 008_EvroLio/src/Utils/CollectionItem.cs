@@ -12,5 +12,7 @@ namespace EvroLio.Utils
     public static class CollectionExtensions
     {
         public static bool IsNullOrEmpty<T>(this IEnumerable<T> src) => CollectionHelper.IsNullOrEmpty(src);
+
+        public static IEnumerable<IEnumerable<T>> Split<T>(this IEnumerable<T> source, int parts) => CollectionHelper.Split(source, parts);
     }
 }
