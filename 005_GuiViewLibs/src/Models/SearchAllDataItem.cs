@@ -194,6 +194,50 @@ namespace GuiView.Libs.Models
             }
         }
 
+        // Light Rail results: the zone, the station and the stop text the Light Rail page opens
+        // with. They are not part of ToString, so they leave equality, hashing and order alone.
+        private string zone;
+        public string Zone
+        {
+            get
+            {
+                return zone;
+            }
+            set
+            {
+                zone = value;
+                OnPropertyChanged(nameof(Zone));
+            }
+        }
+
+        private string station;
+        public string Station
+        {
+            get
+            {
+                return station;
+            }
+            set
+            {
+                station = value;
+                OnPropertyChanged(nameof(Station));
+            }
+        }
+
+        private string location;
+        public string Location
+        {
+            get
+            {
+                return location;
+            }
+            set
+            {
+                location = value;
+                OnPropertyChanged(nameof(Location));
+            }
+        }
+
         /// <summary>
         /// Matches the trimmed, upper-cased Company first against the enum names, then against the
         /// localized names from res; blank or unmatched text yields default(company_id).

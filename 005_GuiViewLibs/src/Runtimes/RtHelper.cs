@@ -12,7 +12,7 @@ namespace GuiView.Libs.Runtimes
             string resFontSize,
             double labelMinimumWidthRequest = 0)
         {
-            TextItemLabelTapped textItem = new TextItemLabelTapped();
+            TextItemLabelTapped textItem = new GridTextItemWinUI.TextItemView();
             double size = QLibUI.Utils.UIs.ResourcesReseterBase
                 .GetResourceDictionaryOnIdiomDouble(resFontSize);
             if (size > 0)

@@ -387,7 +387,7 @@ public partial class AutoHeightOneCollectionView : ContentView
       view.IsVisible = visible;
     }
   }
-  public void InitCommonSettings(bool footer, bool neverScroll = false)
+  public void InitCommonSettings(bool footer = false, bool neverScroll = false)
   {
     Footer.IsVisible = footer;
 

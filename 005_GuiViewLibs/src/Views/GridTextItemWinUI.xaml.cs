@@ -281,6 +281,9 @@ public partial class GridTextItemWinUI : ContentView
                 // The source item is kept in Tag so that GetTextItems can recover it from the grid
                 // later.
                 childGridMarkChildrens.Tag = x;
+                // It is also the cell's BindingContext: the cell's XAML binds to a TextItem, the
+                // tap carries it as its parameter, and GetBindingContext hands it on.
+                childGridMarkChildrens.BindingContext = x;
 
                 var childGridMarkChildrensx = UIHelper.CreateDataTemplate(childGridMarkChildrens, handler, 1);
 
@@ -359,6 +362,8 @@ public partial class GridTextItemWinUI : ContentView
                 // The District is kept in Tag so the tap handler can tell which district was
                 // chosen.
                 childGridMarkChildrens.Tag = x;
+                // The cell's XAML binds to a District, so the District is its BindingContext too.
+                childGridMarkChildrens.BindingContext = x;
 
                 var childGridMarkChildrensx = UIHelper.CreateDataTemplate(childGridMarkChildrens, handler, 1);
 
@@ -386,7 +391,7 @@ public partial class GridTextItemWinUI : ContentView
                                     int columnCount,
                                     string fontSize,
                                     EventHandler<TappedEventArgs> handler,
-                                    double minWidth)
+                                    double minWidth = 0)
     {
         if(CollectionHelper.IsNullOrEmpty(list))
         {
@@ -523,5 +528,70 @@ public partial class GridTextItemWinUI : ContentView
         }
 
         return null;
+    }
+
+    /// <summary>
+    /// Instance form of the static TextItem MakeChildren, filling this view.
+    /// </summary>
+    public void MakeChildren(IList<TextItem> list,
+                             bool visible,
+                             int columnCount,
+                             string fontSize,
+                             EventHandler<TappedEventArgs> handler,
+                             double minWidth = 0)
+    {
+        MakeChildren(this, list, visible, columnCount, fontSize, handler, minWidth);
+    }
+
+    /// <summary>
+    /// Finds the cell of this view that the tapped sender is, or lies inside (a tap handler may be
+    /// given the cell or its label), and returns it; its BindingContext is the TextItem it shows.
+    /// Null when the sender is not in one of this view's cells.
+    /// </summary>
+    public IBindingLabel? GetBindingContext(object? sender)
+    {
+        for(var element = sender as Element; element is not null && element != this; element = element.Parent)
+        {
+            if(element is IBindingLabel cell && element.Parent == ChildGrid)
+            {
+                return cell;
+            }
+        }
+        return null;
+    }
+
+    private Label? lbDescription;
+
+    /// <summary>
+    /// Shows a line of description text between the title and the cells, or hides it. The label
+    /// is made on the first call that shows it.
+    /// </summary>
+    public void ShowDescriptionHeader(bool isVisible, string description)
+    {
+        if(lbDescription is null)
+        {
+            if(!isVisible) { return; }
+            if(Content is not Layout root) { return; }
+
+            lbDescription = new Label
+            {
+                Margin = new Thickness(4),
+                HorizontalOptions = LayoutOptions.Fill,
+            };
+            lbDescription.SetBinding(Label.TextColorProperty, new Binding(nameof(TitleTextColor), source: this));
+            // Below the title, above the grid of cells.
+            root.Insert(Math.Min(1, root.Count), lbDescription);
+        }
+
+        lbDescription.Text = description;
+        lbDescription.IsVisible = isVisible;
+    }
+
+    /// <summary>
+    /// The cell MakeChildren puts in the grid for each TextItem: a TextItemLabelTapped whose
+    /// BindingContext (and Tag) is that TextItem.
+    /// </summary>
+    public class TextItemView : TextItemLabelTapped, IBindingLabel
+    {
     }
 }

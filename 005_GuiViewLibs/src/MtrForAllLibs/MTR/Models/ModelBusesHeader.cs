@@ -69,6 +69,13 @@ namespace GuiView.Libs.MtrForAllLibs.MTR.Models
             set { SetProperty(ref tag, value); }
         }
         /// <summary>
+        /// The row in one line, as a header or title shows it: index, arrival time, departure time
+        /// and the scheduled/real-time text in that order, blank fields left out.
+        /// </summary>
+        public string HeaderText
+            => string.Join(" ", new[] { Index, ArrivalTime, DepartureTime, IsScheduled }
+                .Where(x => !string.IsNullOrWhiteSpace(x)));
+        /// <summary>
         /// ClearAll
         /// </summary>
         public void ClearAll()
