@@ -1,7 +1,6 @@
 using HKTrafficFaceLibs.FaceLibs;
 using EvroLio.Utils.Classes;
 using SRuntime.Runtimes;
-using STraffic.BusLibs;
 using System;
 using TrafficDataLibs.BusLibs;
 
@@ -192,6 +191,50 @@ namespace GuiView.Libs.Models
             {
                 tag = value;
                 OnPropertyChanged(nameof(Tag));
+            }
+        }
+
+        // Light Rail results: the zone, the station and the stop text the Light Rail page opens
+        // with. They are not part of ToString, so they leave equality, hashing and order alone.
+        private string zone;
+        public string Zone
+        {
+            get
+            {
+                return zone;
+            }
+            set
+            {
+                zone = value;
+                OnPropertyChanged(nameof(Zone));
+            }
+        }
+
+        private string station;
+        public string Station
+        {
+            get
+            {
+                return station;
+            }
+            set
+            {
+                station = value;
+                OnPropertyChanged(nameof(Station));
+            }
+        }
+
+        private string location;
+        public string Location
+        {
+            get
+            {
+                return location;
+            }
+            set
+            {
+                location = value;
+                OnPropertyChanged(nameof(Location));
             }
         }
 

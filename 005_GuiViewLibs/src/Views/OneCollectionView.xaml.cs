@@ -263,7 +263,7 @@ public partial class OneCollectionView : ContentView
     {
         // The header label reads HeaderText through a RelativeSource binding to this view, so
         // binding HeaderText here is enough to update the label.
-        SetBinding(HeaderTextProperty, nameofObject, mode);
+        this.SetBinding(HeaderTextProperty, nameofObject, mode);
     }
 
     #endregion
@@ -426,6 +426,20 @@ public partial class OneCollectionView : ContentView
             return sl;
         }
         return default;
+    }
+
+    /// <summary>
+    /// Clears the selection: the list's SelectedItem goes back to null and the last tapped cell to
+    /// "Normal", so tapping the same item again is seen as a new choice.
+    /// </summary>
+    public void UnSelectedItem()
+    {
+        DataView.SelectedItem = null;
+        if (LastSelected != null)
+        {
+            VisualStateManager.GoToState(LastSelected, "Normal");
+            LastSelected = null;
+        }
     }
 
     /// <summary>
