@@ -44,11 +44,15 @@ namespace HKTrafficFaceLibs.FaceLibs
         TuenMun_TungChung_ShaLoWan_TaiO,
         CENTRALHH = Central_HungHom,
         NTKT = NorthPoint_KwunTong_KaiTak,
+        CentralHH = Central_HungHom,
+        Unknown = None,
+        TMTO = TuenMun_TungChung_ShaLoWan_TaiO,
     }
 
     public enum FortuneFerrySingleKey
     {
         Central, HungHom, NorthPoint, KwunTong,
         KaiTak, TuenMun, TungChung, ShaLoWan, TaiO,
+        CentralHH_0, CentralHH_1, NTKT_0, NTKT_1, NTKT_2, TMTO_0, TMTO_1, TMTO_2, TMTO_3,
     }
 }

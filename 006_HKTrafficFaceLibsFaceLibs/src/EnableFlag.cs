@@ -5,6 +5,7 @@ namespace HKTrafficFaceLibs.FaceLibs
     /// </summary>
     public enum EnableFlag
     {
-        Start, End, Error
+        Start, End, Error,
+        Enable, Disable, Enable1 = Enable, Enable0 = Disable,
     }
 }

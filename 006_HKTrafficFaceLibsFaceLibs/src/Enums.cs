@@ -51,5 +51,13 @@ namespace HKTrafficFaceLibs.FaceLibs
         // Callout labels of the map helpers (016).
         District, GoToNearestStop, ConnectsTo, BusServiceProvider, StopName, StopCode,
         Location, ParkingLotId, ServiceProvider, Mode, EvcsAddress,
+
+        ArriedTime, ArrivalTime, Bus, DirectionRight, ErrorLoadingMessage, ErrorNoItems, Key1268, Key1269,
+        Key1625, Line, MESSAGE_NOTHING_RESULT, MessageNetworkConnect, MsgPleaseSelectRoute,
+        MsgSelectHasFound, MsgSelectNotFound, NoDataForETA, NoNetConnected, NoRecordFoundMsg,
+        OfflineCannotConnectNetMessage, Options, ReadingInfoMsg, SearchNothing, SelectRoute, Station,
+        Terminus, Text7, TimeEta, UnableReadData, auto_lb_42, message, message_no_network,
+        message_no_result0, message_no_result1, message_reading_database, mtrbus2, mtrbus3, mtrbus4,
+        text_data_error, text_please_select,
     }
 }

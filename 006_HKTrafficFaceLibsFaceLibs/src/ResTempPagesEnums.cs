@@ -7,7 +7,15 @@ namespace HKTrafficFaceLibs.FaceLibs
     /// </summary>
     public enum BusTitleType
     {
-        None, Reading, Error, NoNet, NoArrivalTime
+        None, Reading, Error, NoNet, NoArrivalTime,
+        // Other names the pages use for the same states.
+        MessageReading = Reading, Read = Reading, Read2 = Reading, Searching = Reading, Running = Reading,
+        MessageNoNetConnect = NoNet, NoNetwork = NoNet, NoNetworkConnected = NoNet, NetError = NoNet,
+        MessageNoResult = NoArrivalTime, NoResultsFound = NoArrivalTime, NoRecordFound = NoArrivalTime,
+        WithoutData = NoArrivalTime, RouteListEmpty = NoArrivalTime, NoBus = NoArrivalTime,
+        ErrorLoad = Error, SearchingTimeoutFail = Error,
+        Default = None, Ready = None, OK = None, Message = None, Free = None, Logic2 = None,
+        Key1278 = None, Key1279 = None, Key1280 = None,
     }
     /// <summary>
     /// Chooses whether day, time or neither is shown.

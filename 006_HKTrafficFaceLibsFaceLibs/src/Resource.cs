@@ -8,7 +8,8 @@ public enum SearchCase
     /// <summary>小写还是大写都可以</summary>
     None,
     Upper,
-    Lower
+    Lower,
+    UpperCase = Upper, AllUpperCase = Upper, LowerCase = Lower, AllLowerCase = Lower,
 }
 /// <summary>搜寻内容项目</summary>
 public enum SearchResultType
@@ -20,14 +21,18 @@ public enum SearchResultType
     /// </summary>
     Route,
     Stop,
-    NearbyStation
+    NearbyStation,
+    // Other result kinds the search names; each is its own resource key.
+    BusStop, StartingPoint, Orig, EndPoint, Dest, Nearby, All,
 }
 
 public enum SearchSelectType
 {
     None,
     Route,
-    Stop
+    Stop,
+    Error,
+    Success,
 }
 
 /// <summary>
@@ -43,6 +48,7 @@ public enum ResText
     Color_White,
     Color_Goldenrod,
     #endregion
+    titleDefault, pickerDefault, elementText, textNormal, textHighlight1, text, foreground,
 }
 
 
@@ -112,7 +118,8 @@ public enum StrCase
     /// <summary>小写还是大写都可以</summary>
     None,
     Upper,
-    Lower
+    Lower,
+    UpperCase = Upper, NormalCase = None,
 }
 
 public enum StationProviderType

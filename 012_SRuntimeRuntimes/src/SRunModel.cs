@@ -85,7 +85,14 @@ public enum MethodTypeSearchFlags
 {
 	Normal,
 	FromSearch,
-	FromMap
+	FromMap,
+	// Other names the pages use: each its own value, but for Init (Normal), Search (FromSearch),
+	// Map (FromMap), and the MTR page's MTR_LineID (All) and SearchTextBox (UID).
+	None, BusV1, StationAllRoute, Button_Search, SearchItem, Params, ParamSearch, Page3_Write,
+	SearchParam, SearchNone, SearchKey, SearchAll, Runtime, RemoveThisMethoda, RailStation, NearStop,
+	IsSearchClick, IsSearchByParamClick, IsNotType, Free, ClosedLastRunInformation, ByMode,
+	All, UID, Without, LevenshteinDistance, Default, Unknown,
+	Init = Normal, Search = FromSearch, Map = FromMap, MTR_LineID = All, SearchTextBox = UID,
 }
 
 
@@ -103,7 +110,8 @@ public enum SearchDataTypeFlags
 	LRT,
 	Gmb,
 	NWFB,
-	LRTFeeder
+	LRTFeeder,
+	AllBus_OthersGravity, OnlyOnlineFileData, OnlyOfflineFileData, Both,
 }
 
 
@@ -115,5 +123,6 @@ public enum BusSearchResultRouteType
 	None,
 	Route,
 	StartingPoint,
-	EndPoint
+	EndPoint,
+	StartPoint = StartingPoint,
 }

@@ -160,18 +160,18 @@ public partial class PageBus : ContentPage, HKTrafficFaceLibs.FaceLibs.Faces.ISe
                     case TrafficDataLibs.BusLibs.company_id.CTB:
                     case TrafficDataLibs.BusLibs.company_id.KMB:
                     case TrafficDataLibs.BusLibs.company_id.LWB:
-                        s2 = this.Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.Nature_Outbound);
+                        s2 = this.Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.outbound);
                         break;
                     case TrafficDataLibs.BusLibs.company_id.NLB:
-                        s2 = Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.Nature_Outbound) +
-                             Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.Circular) +
+                        s2 = Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.outbound) +
+                             Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.CircularLine) +
                              this.Bus.CircularLineCulture();
                         break;
                 }
 
                 var items = new System.Collections.ObjectModel.ObservableCollection<ClassLibs.ClassLib.TextItem>()
                 {
-					new ClassLibs.ClassLib.TextItem(){Text = Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.Nature_Inbound), Tag=TrafficDataLibs.BusLibs.direction.inbound},
+					new ClassLibs.ClassLib.TextItem(){Text = Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.inbound), Tag=TrafficDataLibs.BusLibs.direction.inbound},
 					new ClassLibs.ClassLib.TextItem(){Text = s2, Tag =TrafficDataLibs.BusLibs.direction.outbound}
 				};
                 this.ViewModel.ItemsSource2 = items;

@@ -177,11 +177,11 @@ namespace BusStop.Pages
                 ObservableCollection<TextItem> list_dir = new ObservableCollection<TextItem>()
                 {
                     new TextItem(){
-                        Text = Res.Get(BusLang.bound_out),
+                        Text = Res.Get(BusLang.outbound),
                         Tag = direction.outbound
                     },
                     new TextItem(){
-                        Text = Res.Get(BusLang.bound_in),
+                        Text = Res.Get(BusLang.inbound),
                         Tag = direction.inbound
                     }
                 };

@@ -723,7 +723,7 @@ public partial class PageGmb : PageNormalBase, IxraTec.ForAllLibs.ViewModels.IGm
                         Stop = new IxraTec.ForAllLibs.AllSearchForAllLibs.NearbyStopSource()
                     };
 
-        v.Stop.SourceType = SRuntime.Runtimes.SearchDataTypeFlags.All;
+        v.Stop.SourceType = SRuntime.Runtimes.SearchDataTypeFlags.Gmb;
 
         v.Stop.Station = new HKTrafficFaceLibs.FaceLibs.Station
         {

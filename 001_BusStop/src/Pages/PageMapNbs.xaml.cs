@@ -82,7 +82,7 @@ public partial class PageMapNbs : ContentPage
                         // ends with an extra newline, which the other cases do not add.
                         switch (param.Stop.SourceType)
                         {
-                            case SearchDataTypeFlags.BETA12:
+                            case SearchDataTypeFlags.Gmb:
                                 pinTag = new()
                                 {
                                     Title =
@@ -97,8 +97,8 @@ public partial class PageMapNbs : ContentPage
                                 };
                                 break;
 
-                            case SearchDataTypeFlags.BETA5:
-                            case SearchDataTypeFlags.BETA6:
+                            case SearchDataTypeFlags.MTR:
+                            case SearchDataTypeFlags.LRT:
                                 pinTag = new()
                                 {
                                     Title =
@@ -110,10 +110,10 @@ public partial class PageMapNbs : ContentPage
                                 };
                                 break;
 
-                            case SearchDataTypeFlags.KMB1:
-                            case SearchDataTypeFlags.KMB2:
-                            case SearchDataTypeFlags.CTB1:
-                            case SearchDataTypeFlags.NLB1:
+                            case SearchDataTypeFlags.KMB:
+                            case SearchDataTypeFlags.LWB:
+                            case SearchDataTypeFlags.CTB:
+                            case SearchDataTypeFlags.NLB:
                                 pinTag = new()
                                 {
                                     Title =

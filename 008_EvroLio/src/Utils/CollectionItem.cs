@@ -16,3 +16,13 @@ namespace EvroLio.Utils
         public static IEnumerable<IEnumerable<T>> Split<T>(this IEnumerable<T> source, int parts) => CollectionHelper.Split(source, parts);
     }
 }
+
+namespace EvroLio.Utils
+{
+    /// <summary> 物件轉型的延伸方法 </summary>
+    public static class ObjectExtensions
+    {
+        /// <summary> src 是 T 時傳回它, 否則傳回 null </summary>
+        public static T? Get<T>(this object src) where T : class => src as T;
+    }
+}

@@ -23,4 +23,5 @@ public enum LrtZoneTypes
 {
     None
     , Zone1, Zone2, Zone3, Zone4, Zone5, Zone5A
+    , One = Zone1, Two = Zone2, Three = Zone3, Four = Zone4, Five = Zone5, Injump = Zone5A
 }

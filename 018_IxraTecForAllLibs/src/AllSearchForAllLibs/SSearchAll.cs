@@ -254,10 +254,10 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                 // Bus operators produce route rows and stop rows. Route rows take Company straight
                 // from Provider, while stop rows resolve Provider through Res and fall back to the
                 // company name from cid.
-                case SearchDataTypeFlags.CTB_:
-                case SearchDataTypeFlags.KMB_:
-                case SearchDataTypeFlags.LWB_:
-                case SearchDataTypeFlags.NLB_:
+                case SearchDataTypeFlags.CTB:
+                case SearchDataTypeFlags.KMB:
+                case SearchDataTypeFlags.LWB:
+                case SearchDataTypeFlags.NLB:
                     {
                         foreach (var r in searchResultList)
                         {
@@ -350,7 +350,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                 // MTR and LRT produce only stop rows; route hits are ignored by the default case.
                 // When Provider gives no name, Company falls back to the resource named after the
                 // SearchDataType enum text.
-                case SearchDataTypeFlags.MTR_:
+                case SearchDataTypeFlags.MTR:
                     {
                         foreach (var r in searchResultList)
                         {
@@ -408,7 +408,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                     }
                     break;
 
-                case SearchDataTypeFlags.LRT_:
+                case SearchDataTypeFlags.LRT:
                     {
                         foreach (var r in searchResultList)
                         {
@@ -466,7 +466,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                     }
                     break;
 
-                case SearchDataTypeFlags.Gmb_:
+                case SearchDataTypeFlags.Gmb:
                     {
                         foreach (var r in searchResultList)
                         {
@@ -499,7 +499,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                                                     Orig = StrUtils.Trim(r2.Orig),
                                                     Dest = StrUtils.Trim(r2.Dest),
 
-                                                    Company = RtThisRunner.Res.Get(ResMenuTraffices.Company_GMB),
+                                                    Company = RtThisRunner.Res.Get(ResMenuTraffices.Gmb),
                                                     Tag = r,
                                                     SearchDataType = searchType
                                                 };
@@ -588,7 +588,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
         {
             switch (searchType)
             {
-                case SearchDataTypeFlags.CTB_:
+                case SearchDataTypeFlags.CTB:
                     // The full read runs only while the source is still empty, so later searches
                     // reuse the loaded data. ReadRouteList below still runs on every call.
                     if (searchSrc.SourceCTB.IsEmpty())
@@ -619,7 +619,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                     await searchSrc.SourceCTB.ReadRouteList(Reader, cid, ConfigAwait);
                     break;
 
-                case SearchDataTypeFlags.KMB_:
+                case SearchDataTypeFlags.KMB:
                     if (searchSrc.SourceKMB.IsEmpty())
                     {
                         var tRead = searchSrc.SourceKMB.Read(searchType, cid, IsSkip, Reader, UseOfflineFileData, ConfigAwait);
@@ -645,7 +645,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                     break;
 
-                case SearchDataTypeFlags.LWB_:
+                case SearchDataTypeFlags.LWB:
                     if (searchSrc.SourceLWB.IsEmpty())
                     {
                         var tRead = searchSrc.SourceLWB.Read(searchType, cid, IsSkip, Reader, UseOfflineFileData, ConfigAwait);
@@ -675,7 +675,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
             switch (searchType)
             {
-                case SearchDataTypeFlags.CTB_:
+                case SearchDataTypeFlags.CTB:
                     sourceList = ToRouteRouteStopStop(cid, RtThisRunner, searchSrc.SourceCTB);
                     if (CollectionHelper.IsNullOrEmpty(sourceList))
                     {
@@ -683,7 +683,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                     }
                     break;
 
-                case SearchDataTypeFlags.KMB_:
+                case SearchDataTypeFlags.KMB:
                     sourceList = ToRouteRouteStopStop(cid, RtThisRunner, searchSrc.SourceKMB);
                     if (CollectionHelper.IsNullOrEmpty(sourceList))
                     {
@@ -691,7 +691,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                     }
                     break;
 
-                case SearchDataTypeFlags.LWB_:
+                case SearchDataTypeFlags.LWB:
                     sourceList = ToRouteRouteStopStop(cid, RtThisRunner, searchSrc.SourceLWB);
                     if (CollectionHelper.IsNullOrEmpty(sourceList))
                     {
@@ -713,13 +713,13 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
         {
             SearchDataTypeFlags[] arrsSearchType = new SearchDataTypeFlags[]
             {
-                SearchDataTypeFlags.MTR_,
-                SearchDataTypeFlags.LRT_,
-                SearchDataTypeFlags.CTB_,
-                SearchDataTypeFlags.KMB_,
-                SearchDataTypeFlags.LWB_,
-                SearchDataTypeFlags.NLB_,
-                SearchDataTypeFlags.Gmb_
+                SearchDataTypeFlags.MTR,
+                SearchDataTypeFlags.LRT,
+                SearchDataTypeFlags.CTB,
+                SearchDataTypeFlags.KMB,
+                SearchDataTypeFlags.LWB,
+                SearchDataTypeFlags.NLB,
+                SearchDataTypeFlags.Gmb
             };
 
             items.Clear();
@@ -741,49 +741,49 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                 switch (arrsSearchType[loopA])
                 {
-                    case SearchDataTypeFlags.CTB_:
+                    case SearchDataTypeFlags.CTB:
                         if (!bCTB)
                         {
                             continue;
                         }
                         break;
 
-                    case SearchDataTypeFlags.KMB_:
+                    case SearchDataTypeFlags.KMB:
                         if (!bKMB)
                         {
                             continue;
                         }
                         break;
 
-                    case SearchDataTypeFlags.LWB_:
+                    case SearchDataTypeFlags.LWB:
                         if (!bLWB)
                         {
                             continue;
                         }
                         break;
 
-                    case SearchDataTypeFlags.NLB_:
+                    case SearchDataTypeFlags.NLB:
                         if (!bNLB)
                         {
                             continue;
                         }
                         break;
 
-                    case SearchDataTypeFlags.MTR_:
+                    case SearchDataTypeFlags.MTR:
                         if (!bMTR)
                         {
                             continue;
                         }
                         break;
 
-                    case SearchDataTypeFlags.LRT_:
+                    case SearchDataTypeFlags.LRT:
                         if (!bLRT)
                         {
                             continue;
                         }
                         break;
 
-                    case SearchDataTypeFlags.Gmb_:
+                    case SearchDataTypeFlags.Gmb:
                         if (!bGmb)
                         {
                             continue;
@@ -801,7 +801,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                 // Bus operators are loaded and joined before matching. A mode with no stations is
                 // skipped and contributes nothing.
-                if (arrsSearchType[loopA] == SearchDataTypeFlags.CTB_ || arrsSearchType[loopA] == SearchDataTypeFlags.KMB_ || arrsSearchType[loopA] == SearchDataTypeFlags.LWB_)
+                if (arrsSearchType[loopA] == SearchDataTypeFlags.CTB || arrsSearchType[loopA] == SearchDataTypeFlags.KMB || arrsSearchType[loopA] == SearchDataTypeFlags.LWB)
                 {
                     sourceList2 = await ReadGetBusSources(arrsSearchType[loopA], searchSrc, cid);
                     if (CollectionHelper.IsNullOrEmpty(sourceList2))
@@ -812,9 +812,9 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                 switch (arrsSearchType[loopA])
                 {
-                    case SearchDataTypeFlags.CTB_:
-                    case SearchDataTypeFlags.KMB_:
-                    case SearchDataTypeFlags.LWB_:
+                    case SearchDataTypeFlags.CTB:
+                    case SearchDataTypeFlags.KMB:
+                    case SearchDataTypeFlags.LWB:
                         // Matching uses the current UI culture, the advance-search preference, and
                         // upper-case comparison. These must agree with how the station text was
                         // built, or matches are missed.
@@ -825,7 +825,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
                         break;
 
-                    case SearchDataTypeFlags.NLB_:
+                    case SearchDataTypeFlags.NLB:
                         {
                             // NLB reads both of its list files each time through SourceNLB. A null
                             // task, a task that is not OK, or an empty result all skip the mode.
@@ -855,7 +855,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
                         break;
 
-                    case SearchDataTypeFlags.MTR_:
+                    case SearchDataTypeFlags.MTR:
                         {
                             // MTR lines are read only once per SearchSource. Coordinates are
                             // loaded only when at least one line was read, so an empty line set
@@ -907,7 +907,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
                         break;
 
-                    case SearchDataTypeFlags.LRT_:
+                    case SearchDataTypeFlags.LRT:
                         {
                             var lrtHpr = new LrtHelper();
                             var tLrt = lrtHpr.Search(IsSkip, lrt, RtThisRunner, MtrLrt_FileNameSpace, Lrt_Filename, ConfigAwait);
@@ -934,7 +934,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
                         break;
 
-                    case SearchDataTypeFlags.Gmb_:
+                    case SearchDataTypeFlags.Gmb:
                         {
                             // The false flag here and the true flag in the nearby searches are the
                             // only difference between the text and location Gmb reads.
@@ -989,13 +989,13 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
         {
             SearchDataTypeFlags[] arrsSearchType = new SearchDataTypeFlags[]
             {
-                SearchDataTypeFlags.MTR_,
-                SearchDataTypeFlags.LRT_,
-                SearchDataTypeFlags.CTB_,
-                SearchDataTypeFlags.KMB_,
-                SearchDataTypeFlags.LWB_,
-                SearchDataTypeFlags.NLB_,
-                SearchDataTypeFlags.Gmb_
+                SearchDataTypeFlags.MTR,
+                SearchDataTypeFlags.LRT,
+                SearchDataTypeFlags.CTB,
+                SearchDataTypeFlags.KMB,
+                SearchDataTypeFlags.LWB,
+                SearchDataTypeFlags.NLB,
+                SearchDataTypeFlags.Gmb
             };
 
             items.Clear();
@@ -1021,7 +1021,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                 switch (searchType)
                 {
-                    case SearchDataTypeFlags.CTB_:
+                    case SearchDataTypeFlags.CTB:
                         if (searchSrc.SourceCTB.IsEmpty())
                         {
                             tRead = searchSrc.SourceCTB.Read(searchType, cid, IsSkip, Reader, UseOfflineFileData, ConfigAwait);
@@ -1041,7 +1041,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         await searchSrc.SourceCTB.ReadRouteList(Reader, cid, ConfigAwait);
                         break;
 
-                    case SearchDataTypeFlags.KMB_:
+                    case SearchDataTypeFlags.KMB:
                         if (searchSrc.SourceKMB.IsEmpty())
                         {
                             tRead = searchSrc.SourceKMB.Read(searchType, cid, IsSkip, Reader, UseOfflineFileData, ConfigAwait);
@@ -1061,7 +1061,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         await searchSrc.SourceKMB.ReadRouteList(Reader, cid, ConfigAwait);
                         break;
 
-                    case SearchDataTypeFlags.LWB_:
+                    case SearchDataTypeFlags.LWB:
                         if (searchSrc.SourceLWB.IsEmpty())
                         {
                             tRead = searchSrc.SourceLWB.Read(searchType, cid, IsSkip, Reader, UseOfflineFileData, ConfigAwait);
@@ -1086,7 +1086,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                 // switch unchanged.
                 switch (searchType)
                 {
-                    case SearchDataTypeFlags.CTB_:
+                    case SearchDataTypeFlags.CTB:
                         sourceList2 = ToRouteRouteStopStop(cid, RtThisRunner, searchSrc.SourceCTB);
                         if (CollectionHelper.IsNullOrEmpty(sourceList2))
                         {
@@ -1094,7 +1094,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
                         break;
 
-                    case SearchDataTypeFlags.KMB_:
+                    case SearchDataTypeFlags.KMB:
                         sourceList2 = ToRouteRouteStopStop(cid, RtThisRunner, searchSrc.SourceKMB);
                         if (CollectionHelper.IsNullOrEmpty(sourceList2))
                         {
@@ -1102,7 +1102,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
                         break;
 
-                    case SearchDataTypeFlags.LWB_:
+                    case SearchDataTypeFlags.LWB:
                         sourceList2 = ToRouteRouteStopStop(cid, RtThisRunner, searchSrc.SourceLWB);
                         if (CollectionHelper.IsNullOrEmpty(sourceList2))
                         {
@@ -1113,9 +1113,9 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                 switch (searchType)
                 {
-                    case SearchDataTypeFlags.CTB_:
-                    case SearchDataTypeFlags.KMB_:
-                    case SearchDataTypeFlags.LWB_:
+                    case SearchDataTypeFlags.CTB:
+                    case SearchDataTypeFlags.KMB:
+                    case SearchDataTypeFlags.LWB:
                         searchResultList = GetSearchResultNearbys(searchType, IsSkip, sourceList2, latLon, maxDistance);
                         if (CollectionHelper.IsNullOrEmpty(searchResultList))
                         {
@@ -1123,7 +1123,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
                         break;
 
-                    case SearchDataTypeFlags.NLB_:
+                    case SearchDataTypeFlags.NLB:
                         {
                             var listStationNLB = searchSrc.SourceNLB.Read(RtThisRunner, IsSkip, NLB_AllRouteList_FileName, NLB_AllStopList_FileName, Reader, UseOfflineFileData, ConfigAwait);
                             if (listStationNLB == null)
@@ -1150,7 +1150,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
                         break;
 
-                    case SearchDataTypeFlags.MTR_:
+                    case SearchDataTypeFlags.MTR:
                         {
                             if (searchSrc.SourceMTR.IsEmptyAllLines())
                             {
@@ -1195,7 +1195,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
                         break;
 
-                    case SearchDataTypeFlags.LRT_:
+                    case SearchDataTypeFlags.LRT:
                         {
                             var lrtHpr = new LrtHelper();
                             var tLrt = lrtHpr.Search(IsSkip, lrt, RtThisRunner, MtrLrt_FileNameSpace, Lrt_Filename, ConfigAwait);
@@ -1222,7 +1222,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
                         break;
 
-                    case SearchDataTypeFlags.Gmb_:
+                    case SearchDataTypeFlags.Gmb:
                         {
                             // Gmb data is requested with the flag set to true for location
                             // searches.
@@ -1271,13 +1271,13 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
             SearchDataTypeFlags[] arrsSearchType = new SearchDataTypeFlags[]
             {
-                SearchDataTypeFlags.MTR_,
-                SearchDataTypeFlags.LRT_,
-                SearchDataTypeFlags.CTB_,
-                SearchDataTypeFlags.KMB_,
-                SearchDataTypeFlags.LWB_,
-                SearchDataTypeFlags.NLB_,
-                SearchDataTypeFlags.Gmb_
+                SearchDataTypeFlags.MTR,
+                SearchDataTypeFlags.LRT,
+                SearchDataTypeFlags.CTB,
+                SearchDataTypeFlags.KMB,
+                SearchDataTypeFlags.LWB,
+                SearchDataTypeFlags.NLB,
+                SearchDataTypeFlags.Gmb
             };
 
             // The list was just created, so this clear has no effect.
@@ -1299,7 +1299,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                 // Bus data for CTB, KMB and LWB is loaded and joined up front; a mode with no
                 // joined stations is skipped.
-                if (searchType == SearchDataTypeFlags.CTB_ || searchType == SearchDataTypeFlags.KMB_ || searchType == SearchDataTypeFlags.LWB_)
+                if (searchType == SearchDataTypeFlags.CTB || searchType == SearchDataTypeFlags.KMB || searchType == SearchDataTypeFlags.LWB)
                 {
                     sourceList2 = await ReadGetBusSources(searchType, searchSrc, cid);
                     if (CollectionHelper.IsNullOrEmpty(sourceList2))
@@ -1310,9 +1310,9 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                 switch (searchType)
                 {
-                    case SearchDataTypeFlags.CTB_:
-                    case SearchDataTypeFlags.KMB_:
-                    case SearchDataTypeFlags.LWB_:
+                    case SearchDataTypeFlags.CTB:
+                    case SearchDataTypeFlags.KMB:
+                    case SearchDataTypeFlags.LWB:
                         searchResultList = GetSearchResultNearbys(searchType, IsSkip, sourceList2, latLon, maxDistance);
                         if (CollectionHelper.IsNullOrEmpty(searchResultList))
                         {
@@ -1320,7 +1320,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
                         break;
 
-                    case SearchDataTypeFlags.NLB_:
+                    case SearchDataTypeFlags.NLB:
                         {
                             // NLB stations come from its own route and stop list files rather than
                             // the shared bus reader path.
@@ -1349,7 +1349,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
                         break;
 
-                    case SearchDataTypeFlags.MTR_:
+                    case SearchDataTypeFlags.MTR:
                         {
                             if (searchSrc.SourceMTR.IsEmptyAllLines())
                             {
@@ -1393,7 +1393,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
                         break;
 
-                    case SearchDataTypeFlags.LRT_:
+                    case SearchDataTypeFlags.LRT:
                         {
                             var lrtHpr = new LrtHelper();
                             var tLrt = lrtHpr.Search(IsSkip, lrt, RtThisRunner, MtrLrt_FileNameSpace, Lrt_Filename, ConfigAwait);
@@ -1420,7 +1420,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
                         break;
 
-                    case SearchDataTypeFlags.Gmb_:
+                    case SearchDataTypeFlags.Gmb:
                         {
                             var tGmb = GmbHpr.Search(IsSkip, RtThisRunner, true, ConfigAwait);
                             if (tGmb == null)

@@ -31,11 +31,11 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
         {
             switch (type)
             {
-                case SearchDataTypeFlags.AllBus_KMB:
+                case SearchDataTypeFlags.KMB:
                     return company_id.KMB;
-                case SearchDataTypeFlags.AllBus_NWFB:
+                case SearchDataTypeFlags.NWFB:
                     return company_id.NWFB;
-                case SearchDataTypeFlags.AllBus_CTB:
+                case SearchDataTypeFlags.CTB:
                     return company_id.CTB;
                 case SearchDataTypeFlags.AllBus_OthersGravity:
                     return company_id.OTHERS_GRAVITAS_DATA_ALL_BUSES;
@@ -472,9 +472,9 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
             {
                 switch (type)
                 {
-                    case SearchDataTypeFlags.AllBus_KMB:
-                    case SearchDataTypeFlags.AllBus_NWFB:
-                    case SearchDataTypeFlags.AllBus_CTB:
+                    case SearchDataTypeFlags.KMB:
+                    case SearchDataTypeFlags.NWFB:
+                    case SearchDataTypeFlags.CTB:
                     case SearchDataTypeFlags.AllBus_OthersGravity:
                         if (advanceSearch)
                         {
@@ -588,7 +588,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                             }
                         }
                         break;
-                    case SearchDataTypeFlags.Lrt:
+                    case SearchDataTypeFlags.LRT:
                         if (advanceSearch)
                         {
                             for (int i = 0; i < src.Count; i++)
@@ -722,9 +722,9 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
             {
                 switch (type)
                 {
-                    case SearchDataTypeFlags.AllBus_KMB:
-                    case SearchDataTypeFlags.AllBus_NWFB:
-                    case SearchDataTypeFlags.AllBus_CTB:
+                    case SearchDataTypeFlags.KMB:
+                    case SearchDataTypeFlags.NWFB:
+                    case SearchDataTypeFlags.CTB:
                     case SearchDataTypeFlags.AllBus_OthersGravity:
                         if (advanceSearch)
                         {
@@ -830,7 +830,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                             }
                         }
                         break;
-                    case SearchDataTypeFlags.Lrt:
+                    case SearchDataTypeFlags.LRT:
                         if (advanceSearch)
                         {
                             for (int i = 0; i < src.Count; i++)
@@ -988,12 +988,12 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
             switch (type)
             {
-                case SearchDataTypeFlags.AllBus_KMB:
-                case SearchDataTypeFlags.AllBus_NWFB:
-                case SearchDataTypeFlags.AllBus_CTB:
+                case SearchDataTypeFlags.KMB:
+                case SearchDataTypeFlags.NWFB:
+                case SearchDataTypeFlags.CTB:
                 case SearchDataTypeFlags.AllBus_OthersGravity:
                 case SearchDataTypeFlags.MTR:
-                case SearchDataTypeFlags.Lrt:
+                case SearchDataTypeFlags.LRT:
                 case SearchDataTypeFlags.Gmb:
                     {
                         // Stations with a latitude or longitude of exactly 0 or NaN are dropped

@@ -742,11 +742,11 @@ public abstract class BusControllerBase4: BusControllerMasterBase
     {
         if (searchViewParent.IsVisible)
         {
-            tbiSearch.Text = Res.Get(BusLang.text_search) + "(" + Res.Get(BusLang.text_hide) + ")";
+            tbiSearch.Text = Res.Get(BusLang.Search) + "(" + Res.Get(BusLang.Hide) + ")";
         }
         else
         {
-            tbiSearch.Text = Res.Get(BusLang.text_search) + "(" + Res.Get(BusLang.text_show) + ")";
+            tbiSearch.Text = Res.Get(BusLang.Search) + "(" + Res.Get(BusLang.Show) + ")";
         }
     }
 
@@ -1542,12 +1542,12 @@ public abstract class BusControllerBase4: BusControllerMasterBase
         if (show)
         {
             routeLabel.IsVisible = show;
-            item.Text = Res.Get(BusLang.text_hide) + Res.Get(BusLang.text_route);
+            item.Text = Res.Get(BusLang.Hide) + Res.Get(BusLang.Route);
         }
         else
         {
             routeLabel.IsVisible = show;
-            item.Text = Res.Get(BusLang.text_show) + Res.Get(BusLang.text_route);
+            item.Text = Res.Get(BusLang.Show) + Res.Get(BusLang.Route);
         }
     }
 
@@ -1585,11 +1585,11 @@ public abstract class BusControllerBase4: BusControllerMasterBase
             {
                 case EvroLio.Utils.UICultureFlags.zh_CN:
                 case EvroLio.Utils.UICultureFlags.zh_HK:
-                    item.Text = Res.Get(BusLang.text_hide) + Res.Get(BusLang.text_route);
+                    item.Text = Res.Get(BusLang.Hide) + Res.Get(BusLang.Route);
                     break;
 
                 default:
-                    item.Text = Res.Get(BusLang.text_hide) + ' ' + Res.Get(BusLang.text_route);
+                    item.Text = Res.Get(BusLang.Hide) + ' ' + Res.Get(BusLang.Route);
                     break;
             }
         }
@@ -1602,11 +1602,11 @@ public abstract class BusControllerBase4: BusControllerMasterBase
             {
                 case EvroLio.Utils.UICultureFlags.zh_CN:
                 case EvroLio.Utils.UICultureFlags.zh_HK:
-                    item.Text = Res.Get(BusLang.text_show) + Res.Get(BusLang.text_route);
+                    item.Text = Res.Get(BusLang.Show) + Res.Get(BusLang.Route);
                     break;
 
                 default:
-                    item.Text = Res.Get(BusLang.text_show) + ' ' + Res.Get(BusLang.text_route);
+                    item.Text = Res.Get(BusLang.Show) + ' ' + Res.Get(BusLang.Route);
                     break;
             }
         }
@@ -1618,6 +1618,6 @@ public abstract class BusControllerBase4: BusControllerMasterBase
     /// <returns></returns>
     public string CircularLineCulture()
     {
-        return "(" + Res.Get(BusLang.text_circular_line) + ")";
+        return "(" + Res.Get(BusLang.CircularLine) + ")";
     }
 }

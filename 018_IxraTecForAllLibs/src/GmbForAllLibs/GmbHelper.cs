@@ -120,7 +120,7 @@ namespace IxraTec.ForAllLibs.GmbForAllLibs
                 case GmbRoutesRegionalType.HKI:
                     return res.Get(DistrictType.HongKongIsland);
                 case GmbRoutesRegionalType.KLN:
-                    return res.Get(DistrictType.KowloonPeninsula);
+                    return res.Get(DistrictType.Kowloon);
                 case GmbRoutesRegionalType.NT:
                     return res.Get(DistrictType.NewTerritories);
                 default:

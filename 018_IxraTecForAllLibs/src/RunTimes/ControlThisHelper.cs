@@ -116,7 +116,7 @@ public class ControlThisHelper : BusControllerMasterBase
             case company_id.CTB:
                 return SearchDataTypeFlags.CTB;
             case company_id.GMB:
-                return SearchDataTypeFlags.GMB;
+                return SearchDataTypeFlags.Gmb;
             case company_id.NLB:
                 return SearchDataTypeFlags.NLB;
             default: return SearchDataTypeFlags.None;

@@ -9,6 +9,7 @@ using HKTrafficFaceLibs.FaceLibs.Faces;
 using EvroLio.Utils;
 using SRuntime.Runtimes;
 using STraffic;
+using STrafficLibs = STraffic.STrafficLibs;
 using STraffic.STrafficLibs;
 using STraffic.STrafficLibs.GmbLibs;
 using STraffic.STrafficLibs.GmbLibs.Gmb;
@@ -259,7 +260,7 @@ namespace IxraTec.ForAllLibs.ViewModels
         {
             // Reading ReadTimeString here has no effect on the result of this method.
             var _ = ReadTimeString;
-            DistrictType[] districtTypes = { DistrictType.Hongkong, DistrictType.Kowloon, DistrictType.NewTerritories };
+            DistrictType[] districtTypes = { DistrictType.HongKongIsland, DistrictType.Kowloon, DistrictType.NewTerritories };
 
             List<TextItem>? items = new List<TextItem>();
 
@@ -724,7 +725,7 @@ namespace IxraTec.ForAllLibs.ViewModels
                         // localized strings Init used to build the list. If the resource text
                         // changes between the two calls, no region matches and the step stops with
                         // the no-arrival message.
-                        if (str2 == RtThisRunner.Res.Get(DistrictType.Hongkong))
+                        if (str2 == RtThisRunner.Res.Get(DistrictType.HongKongIsland))
                         {
                             Region = GmbRoutesRegionalType.HKI;
                         }

@@ -89,7 +89,7 @@ namespace BusStop.HKTrafficLibs.MapsuiMaui
                         PushPageHelper.Ins.PushPage(page1);
                         break;
                     }
-                case SearchDataTypeFlags.GMB:
+                case SearchDataTypeFlags.Gmb:
                     {
                         // GMB is the only type with a different page class on WinUI.
                         if (AppHelper.Platforms.WinUI)

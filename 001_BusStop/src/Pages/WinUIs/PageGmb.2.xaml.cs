@@ -330,7 +330,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
         {
             Stop = new()
         };
-        mapParam.Stop.SourceType = SearchDataTypeFlags.NewAll;
+        mapParam.Stop.SourceType = SearchDataTypeFlags.Gmb;
         mapParam.Stop.Station = new()
         {
             Provider = Rt.Ins.Res.Get(ResMenuTraffices.GoodInformationGuideBusEffectiveRoutes),

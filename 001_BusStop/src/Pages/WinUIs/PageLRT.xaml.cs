@@ -542,7 +542,7 @@ public partial class PageLRT : ContentPage
         {
             assignMapParam.Stop = new NearbyStopSource();
 
-            assignMapParam.Stop.SourceType = SearchDataTypeFlags.LrtStation;
+            assignMapParam.Stop.SourceType = SearchDataTypeFlags.LRT;
             var stop = assignMapParam.Stop;
 
             stop.Station = new Station()

@@ -276,7 +276,7 @@ public partial class PageSearch
             _ = await Task.WhenAny(QLibUI.Utils.UIs.UIHelper.UIAsync(this, async () =>
             {
                 _ = await Task.WhenAny(ButtonOption(
-                    UseBtnRelease, SearchDataTypeFlags.GMB)
+                    UseBtnRelease, SearchDataTypeFlags.Gmb)
                     ).ConfigureAwait(SearchAll.ConfigAwait);
             })
             ).ConfigureAwait(SearchAll.ConfigAwait);
@@ -560,7 +560,7 @@ public partial class PageSearch
                         case SearchDataTypeFlags.LWB:
                         case SearchDataTypeFlags.CTB:
                         case SearchDataTypeFlags.NLB:
-                        case SearchDataTypeFlags.GMB:
+                        case SearchDataTypeFlags.Gmb:
                             _ = await Task.WhenAny(this.SetSplitPageCountItemsSource(type, this.Datas)
                                 ).ConfigureAwait(SearchAll.ConfigAwait);
                             break;

@@ -161,34 +161,34 @@ public partial class PageSearch : ContentPage
 
                                     switch (searchAllDataItem.SearchDataType)
                                     {
-                                        case SearchDataTypeFlags.M:
+                                        case SearchDataTypeFlags.MTR:
                                             // A button that is already enabled needs no change.
                                             // continue skips the all-enabled check below, which is
                                             // only needed after a button has just been turned on.
                                             if (BtnMTR.IsEnabled) { continue; }
                                             BtnMTR.IsEnabled = true;
                                             break;
-                                        case SearchDataTypeFlags.R:
+                                        case SearchDataTypeFlags.LRT:
                                             if (BtnLRT.IsEnabled) { continue; }
                                             BtnLRT.IsEnabled = true;
                                             break;
-                                        case SearchDataTypeFlags.K:
+                                        case SearchDataTypeFlags.KMB:
                                             if (BtnKMB.IsEnabled) { continue; }
                                             BtnKMB.IsEnabled = true;
                                             break;
-                                        case SearchDataTypeFlags.W:
+                                        case SearchDataTypeFlags.LWB:
                                             if (BtnLWB.IsEnabled) { continue; }
                                             BtnLWB.IsEnabled = true;
                                             break;
-                                        case SearchDataTypeFlags.C:
+                                        case SearchDataTypeFlags.CTB:
                                             if (BtnCTB.IsEnabled) { continue; }
                                             BtnCTB.IsEnabled = true;
                                             break;
-                                        case SearchDataTypeFlags.N:
+                                        case SearchDataTypeFlags.NLB:
                                             if (BtnNLB.IsEnabled) { continue; }
                                             BtnNLB.IsEnabled = true;
                                             break;
-                                        case SearchDataTypeFlags.G:
+                                        case SearchDataTypeFlags.Gmb:
                                             if (BtnGMB.IsEnabled) { continue; }
                                             BtnGMB.IsEnabled = true;
                                             break;
@@ -295,23 +295,23 @@ public partial class PageSearch : ContentPage
             default:
                 return;
             // These three types share PageBus. N uses PageBusNLB2 instead.
-            case SearchDataTypeFlags.K:
-            case SearchDataTypeFlags.W:
-            case SearchDataTypeFlags.C:
+            case SearchDataTypeFlags.KMB:
+            case SearchDataTypeFlags.LWB:
+            case SearchDataTypeFlags.CTB:
                 PushPageHelper.Ins.PushPage(new PageBus(searchItem.ToBusCompanyId(Rt.Ins.Res), searchItem), false);
                 break;
-            case SearchDataTypeFlags.N:
+            case SearchDataTypeFlags.NLB:
                 PushPageHelper.Ins.PushPage(new PageBusNLB2(searchItem.ToBusCompanyId(Rt.Ins.Res), searchItem), false);
                 break;
-            case SearchDataTypeFlags.M:
+            case SearchDataTypeFlags.MTR:
                 var searchResult01 = (searchItem.Tag as SearchAllResultStations)!;
                 PushPageHelper.Ins.PushPage(new PageMTR(searchItem), false);
                 break;
-            case SearchDataTypeFlags.R:
+            case SearchDataTypeFlags.LRT:
                 var searchResult02 = (searchItem.Tag as SearchAllResultStations)!;
                 PushPageHelper.Ins.PushPage(new PageLRT(searchItem), false);
                 break;
-            case SearchDataTypeFlags.G:
+            case SearchDataTypeFlags.Gmb:
                 var searchResult03 = (searchItem.Tag as SearchAllResultStations)!;
 
                 // Rt.UseWinUIsPage decides which of the two PageGmb classes is opened. In both,

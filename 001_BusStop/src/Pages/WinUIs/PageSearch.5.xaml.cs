@@ -201,7 +201,7 @@ public partial class PageSearch : ContentPage
                     break;
                 // Minibus has two page classes with the same name. The fully qualified one is used
                 // when the WinUIs pages are off.
-                case SearchDataTypeFlags.GMB:
+                case SearchDataTypeFlags.Gmb:
                     if (Rt.UseWinUIsPage)
                     {
                         PushPageHelper.Ins.PushPage(new PageGmb(searchItem), false);

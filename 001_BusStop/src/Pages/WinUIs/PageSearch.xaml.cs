@@ -710,7 +710,7 @@ public partial class PageSearch : ContentPage
                             UIHelper.UIAsync(this, async () =>
                             {
                                 await Task.WhenAny(
-                                    ButtonOption(UseBtnRelease, SearchDataTypeFlags.GMB)
+                                    ButtonOption(UseBtnRelease, SearchDataTypeFlags.Gmb)
                                 ).ConfigureAwait(SearchAll.ConfigAwait);
                             })
                         ).ConfigureAwait(SearchAll.ConfigAwait);

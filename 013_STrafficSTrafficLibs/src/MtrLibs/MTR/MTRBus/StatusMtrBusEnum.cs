@@ -11,5 +11,6 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR.MTRBus
         /// </summary>
         Error,
         Normal,
+        error = Error,
     }
 }

@@ -5,6 +5,7 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
     /// </summary>
     public enum CircularLineInOutBound
     {
-        None, C, IO, S
+        None, C, IO, S,
+        NA = None, X = None,
     }
 }

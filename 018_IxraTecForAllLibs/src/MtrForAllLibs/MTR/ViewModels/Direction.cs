@@ -5,6 +5,7 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
     /// </summary>
     public enum Direction
     {
-        None, I, O
+        None, I, O,
+        NoSelection = None, X = None,
     }
 }

@@ -1,0 +1,13 @@
+using HKTrafficFaceLibs.FaceLibs;
+
+namespace IxraTec.ForAllLibs.AllSearchForAllLibs
+{
+    /// <summary> SSearchAllStatic 的延伸方法形式 </summary>
+    public static class SSearchAllExtensions
+    {
+        public static SearchResultType ToTypeResult(this string typeResult, RTRes Res) => SSearchAllStatic.ToTypeResult(typeResult, Res);
+    }
+
+    /// <summary> 以值比較的群組鍵 </summary>
+    public readonly record struct h<T>(T Value);
+}
