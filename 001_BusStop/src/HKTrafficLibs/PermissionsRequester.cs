@@ -1,4 +1,3 @@
-using QLibUI.Utils.Diagnostics;
 using QLibUI.Utils.UIs;
 namespace BusStop.HKTrafficLibs;
 

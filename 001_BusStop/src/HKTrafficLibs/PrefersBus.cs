@@ -1,5 +1,5 @@
 using System;
-using DefineLibs;
+using IFaceDefines = DefineLibs.IFaceDefines;
 using HKTrafficFaceLibs.FaceLibs.Faces;
 using EvroLio.Utils.Webs;
 using QLibUI.Utils.XFs;

@@ -3,7 +3,6 @@ using System.Text;
 using BusStop.HKTrafficLibs.BusLibs;
 using BusStop.HKTrafficLibs.GmbLibs;
 using BusStop.Pages;
-using BusStop.Platforms.Android.Utils.XLibs;
 using ClassLibs.ClassLib;
 using DefineLibs.Classes;
 using DefineLibs.IFaceDefines;

@@ -6,21 +6,16 @@ using Mapsui.UI.Maui;
 using EvroLio.Utils;
 using QLibUI.Utils.UIs;
 using QLibUI.Utils;
-using QLibUI.Utils.UIsPool;
 using System;
 using IxraTec.ForAllLibs;
-using DefineLibs.Defines;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Devices.Sensors;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Storage;
-using QLibUI.Utils.Loadings;
 using System.Threading.Tasks;
-using TrafficDataLibs.TrafficDataLib.Models;
 using TrafficMapLibs.MapLibs.Runtimes;
 using TrafficMapLibs.MapLibs.Views;
-using QLibUI.Utils.Popups;
 using SRuntime.Runtimes;
 
 using TTimer = QLibUI.Utils.CanStopTimer;
@@ -45,14 +40,7 @@ using AndroidCanvas = Android.Graphics.Canvas;
 using MColor = Microsoft.Maui.Graphics.Color;
 using XSize = Microsoft.Maui.Graphics.Size;
 using XPath = Microsoft.Maui.Controls.PlatformConfiguration.AndroidSpecific.Application;
-using QLibUI.Utils.UIsGenerals;
 
-using BusStop.Platforms.Android.Utils.XLibs.Kits;
-using DefineLibs.Defines.Keys;
-using QLibUI.Utils.UIs.BluetoothGatts;
-using ControlExLibs.NestedControlExs;
-using GuiView.GuiViewUtils;
-using TrafficLibs.TrafficLib.Screens.Modes.TrafficModes.RealTimeModes;
 using System.Threading;
 using Microsoft.Maui.Platform;
 

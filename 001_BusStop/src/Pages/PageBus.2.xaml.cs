@@ -1,7 +1,6 @@
 using BusStop.HKTrafficLibs;
 using BusStop.Pages;
 using ClassLibs.ClassLib;
-using GuiView.Libs.Classes;
 using GuiView.Libs.Views;
 using HKTrafficFaceLibs.FaceLibs;
 using HKTrafficFaceLibs.FaceLibs.BusLibs;

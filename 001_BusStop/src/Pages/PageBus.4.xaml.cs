@@ -3,19 +3,15 @@ namespace BusStop.Pages;
 using BusStop.HKTrafficLibs;
 
 using ClassLibs.ClassLib;
-using GuiView.Libs.Maps;
 using GuiView.Libs.Models;
 using GuiView.Libs.Views;
 
 using HKTrafficFaceLibs.FaceLibs;
 using HKTrafficFaceLibs.FaceLibs.Faces;
-using HKTrafficFaceLibs.FaceLibs.Faces.Managers;
 
 using Mapsui;
 using Mapsui.Layers;
-using Mapsui.Nts.Extensions;
 
-using NetTopologySuite.Geometries;
 
 using EvroLio.Utils;
 using QLibUI.Utils;
@@ -24,8 +20,6 @@ using QUIAssembly;
 
 using Runtimes = SRuntime.Runtimes;
 
-using SkiaSharp.Views.Maui;
-using SkiaSharp.Views.Maui.Controls;
 
 using System.Threading.Tasks;
 
@@ -34,7 +28,6 @@ using STraffic;
 using TrafficDataLibs.BusLibs;
 
 using TrafficLibs.BusLibs;
-using TrafficLibs.CarParkLibs;
 
 using IxraTec.ForAllLibs;
 using IxraTec.ForAllLibs.AllSearchForAllLibs;
@@ -46,10 +39,7 @@ using IxraTec.ForAllLibs.ViewModels;
 using QLibUI.Utils.Androids;
 #endif
 
-using static Mapsui.Layers.WritableLayer;
-using static ClassLibs.ClassLib.EtaMessageDelayCoutDownLibs;
 
-using ControlExLibs.UILibs.Pickers;
 
 using Collections = Microsoft.Maui.Controls.Internals.Collections;
 

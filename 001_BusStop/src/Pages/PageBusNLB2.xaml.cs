@@ -23,17 +23,13 @@ using GuiView.Libs.Views;
 using HKTrafficFaceLibs.FaceLibs;
 using HKTrafficFaceLibs.FaceLibs.BusLibs;
 using Microsoft.Maui.Controls.Xaml;
-using SkiaSharp;
 using Application = Microsoft.Maui.Controls.Application;
 using Color = Microsoft.Maui.Graphics.Color;
 using ListView = Microsoft.Maui.Controls.ListView;
 using TextCellOld = IxraTec.ForAllLibs.Views.Cells.TextCellOld;
 
 namespace BusStop.Pages;
-using static ClassLibs.ClassLib.ListHelper;
 using static STraffic.STrafficLibs.RTRunner;
-using static QLibUI.Utils.ElementUtil.ElementUtils;
-using HKTrafficFaceLibs.FaceLibs.SearchRecordLib;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class PageBusNLB2

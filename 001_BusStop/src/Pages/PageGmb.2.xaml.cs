@@ -1,33 +1,21 @@
 using BusStop.HKTrafficLibs;
 using ClassLibs.ClassLib;
 using GuiView.Libs;
-using GuiView.Libs.Extensions;
 using GuiView.Libs.Models;
 using GuiView.Libs.Views;
 using HKTrafficFaceLibs.FaceLibs;
 using EvroLio.Utils;
 using QLibUI.Utils.UIs;
-using SkiaSharp;
 using STraffic.STrafficLibs.GmbLibs;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
-using TrafficDataLibs.TrafficDataLibs.GmbTrafficData;
-using TrafficLibs.TrafficLibs;
-using TrafficLibs.TrafficLibs.Bounds;
-using TrafficMapLibs.Helpers;
-using TrafficMapLibs.MapXBases.HMaps.HTrafficMaps;
-using TrafficMapLibs.MapXBases.HMaps.HTrafficMaps.Buses;
 using IxraTec.ForAllLibs;
-using IxraTec.ForAllLibs.AppLanguages;
 using IxraTec.ForAllLibs.GmbForAllLibs;
 using IxraTec.ForAllLibs.ViewModels;
-using IxraTec.ForAllLibs.ViewModels.XBase;
-using IxraTec.ForAllLibs.Vms;
 using static BusStop.HKTrafficLibs.Rt;
-using static STraffic.STrafficLibs.KmbLibs.KmbEtaResult;
 
 namespace BusStop.Pages;
 

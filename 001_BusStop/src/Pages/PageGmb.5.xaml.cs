@@ -1,15 +1,8 @@
-using BusStop.Models;
 using BusStop.Pages;
 using BusStop.Views;
-using BusStop.Views.PublicRoute;
-using BusStop.Views.search;
 using QLibUI.Utils.UIs;
 using STraffic.STrafficLibs.GmbLibs;
 using System.Runtime.CompilerServices;
-using TrafficDataLibCs;
-using TrafficDataLibCs.Models.Gmb;
-using IxraTec.ForAllLibs.Extends;
-using IxraTec.ForAllLibs.Helpers;
 using IxraTec.ForAllLibs.ViewModels;
 using static BusStop.HKTrafficLibs.Rt;
 using static IxraTec.ForAllLibs.ViewModels.RunTimeViewModelBase;

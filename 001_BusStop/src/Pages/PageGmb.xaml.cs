@@ -1,8 +1,5 @@
 using BusStop.HKTrafficLibs;
-using BusStop.Libs;
-using BusStop.Models;
 using GuiView.Libs.Models;
-using GuiView.Libs.Searchs;
 using GuiView.Libs.Views;
 using HKTrafficFaceLibs.FaceLibs;
 using HKTrafficFaceLibs.FaceLibs.Faces;
@@ -11,7 +8,6 @@ using QLibUI.Utils.UIs;
 using SRuntime.Runtimes;
 using STraffic.STrafficLibs;
 using STraffic.STrafficLibs.GmbLibs.Gmb;
-using STraffic.STrafficLibs.GmbLibs.GmbFiles;
 using System.Windows.Input;
 using IxraTec.ForAllLibs;
 using IxraTec.ForAllLibs.AllSearchForAllLibs;

@@ -1,12 +1,8 @@
-using BusStop.Droid;
 using BusStop.HKTrafficLibs;
 using HKTrafficFaceLibs.FaceLibs;
 using HKTrafficFaceLibs.FaceLibs.SnapshotImagesLibs;
-using HKTrafficFaceLibs.FaceLibs.TestLibs;
 using Mapsui;
-using Mapsui.Logging;
 using Mapsui.Styles;
-using Mapsui.Widgets.MouseCoordinatesWidget;
 using Mapsui.Widgets.ScaleBar;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Devices;
@@ -14,14 +10,9 @@ using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Graphics.Text;
 using Microsoft.Maui.Networking;
 using QLibUI.Utils.UIs;
-using QLibUI.Views.Home;
-using QLibUI.Views.Maps;
 using STraffic;
-using STraffic.Utils.Cons;
 using TrafficLibs;
-using TrafficLibs.RunLibs;
 using TrafficMapLibs.MapLibs;
-using TrafficMapLibs.MapLibs.NearbyMaps;
 using TrafficMapLibs.MapLibs.Views;
 using UIs = QLibUI.Utils.UIs;
 namespace BusStop.Pages

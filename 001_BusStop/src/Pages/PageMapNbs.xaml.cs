@@ -1,5 +1,4 @@
 using BusStop.HKTrafficLibs;
-using BusStop.HKTrafficLibs.IO;
 using BusStop.HKTrafficLibs.MapsuiMaui;
 using ClassLibs.ClassLib;
 using GuiView.Libs.Models;

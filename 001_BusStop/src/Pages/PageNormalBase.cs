@@ -1,5 +1,3 @@
-using HKTraffic.Services;
-using EvroLioMaui.Libs;
 
 namespace BusStop.Pages;
 

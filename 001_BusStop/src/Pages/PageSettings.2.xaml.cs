@@ -1,7 +1,6 @@
 namespace BusStop.Pages;
 
 using Microsoft.Maui.Controls;
-using UtilityLibs.Maui.FileSystemUtilitys;
 
 public partial class PageSettings : ContentPage
 {

@@ -1,10 +1,7 @@
 using System.Windows.Input;
 using ClassLibs.ClassLib;
-using GuiView.Libs.Renders;
-using GuiView.Libs.Services;
 using GuiView.Libs.Views;
 using HKTrafficFaceLibs.FaceLibs;
-using EvroLio.ForAllLibs;
 using EvroLio.Utils.Classes;
 using QLibUI.Utils.UIs;
 using Microsoft.Maui.Controls.Xaml;

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using BusStop.Platforms.Android.Utils;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
 using QLibUI.Utils.UIs;

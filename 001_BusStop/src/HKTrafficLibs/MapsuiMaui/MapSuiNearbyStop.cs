@@ -15,7 +15,6 @@ using SRuntime.Runtimes;
 using STraffic.STrafficLibs;
 using TrafficDataLibs.BusLibs;
 using TrafficMapLibs.MapLibs.Runtimes;
-using IxraTec.ForAllLibs.PushPageHelper;
 
 namespace BusStop.HKTrafficLibs.MapsuiMaui
 {

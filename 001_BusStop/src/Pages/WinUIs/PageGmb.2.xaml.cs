@@ -2,8 +2,6 @@ using BusStop.HKTrafficLibs;
 using ClassLibs.ClassLib;
 using GuiView.Libs.Views;
 using HKTrafficFaceLibs.FaceLibs;
-using EvroLio.Helpers;
-using EvroLio.Runtimes;
 using EvroLio.Utils;
 using QLibUI.Utils.UIs;
 using SRuntime.Runtimes;

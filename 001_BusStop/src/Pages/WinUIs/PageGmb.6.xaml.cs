@@ -2,8 +2,6 @@ using BusStop.HKTrafficLibs;
 using DefineLibs;
 using QLibUI.Utils.UIs;
 using STraffic.STrafficLibs.GmbLibs;
-using IxraTec.ForAllLibs.Controls.GmbControls;
-using IxraTec.ForAllLibs.Models.GmbModels;
 using IxraTec.ForAllLibs.ViewModels;
 
 namespace BusStop.Pages.WinUIs;

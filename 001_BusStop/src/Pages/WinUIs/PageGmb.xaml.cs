@@ -1,10 +1,7 @@
 namespace BusStop.Pages.WinUIs
 {
 	using BusStop.HKTrafficLibs;
-	using BusStop.LocApps.Models;
-	using BusStop.LocAppViews;
 
-	using GuiView.Libs.Kmb;
 	using GuiView.Libs.Models;
 	using GuiView.Libs.Views;
 
@@ -19,7 +16,6 @@ namespace BusStop.Pages.WinUIs
 	using EvroLio.Utils;
 
 	using QLibUI.Utils.UIs;
-	using QLibUI.Utils.UIs.XamlTools;
 
 	using Buttons = Microsoft.Maui.Controls.StackLayout;
 

@@ -1,7 +1,5 @@
 using BusStop.HKTrafficLibs;
-using BusStop.Pages.WinUIs.Views;
 using ClassLibs.ClassLib;
-using DefineLibs.HKCL.ClassLibs;
 using GuiView.Libs.Views;
 using HKTrafficFaceLibs.FaceLibs.MtrLibs;
 using Microsoft.Maui.Controls.Xaml;

@@ -7,7 +7,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 using IxraTec;
 using IxraTec.ForAllLibs;
-using IxraTec.ForAllLibs.Views;
 using IxraTec.ForAllLibs.ViewModels;
 using HKTrafficFaceLibs.FaceLibs;
 

@@ -4,26 +4,17 @@ using Microsoft.Maui.Controls.Xaml;
 
 using System;
 using System.Threading.Tasks;
-using SkiaSharp.Views.Maui.Controls;
 using Mapsui.UI.Maui;
 using Mapsui.Extensions;
 
-using ClassLibs.Enums;
 using HKTrafficFaceLibs;
 
-using IxraTec.ForAllLibs.Lang;
-using IxraTec.ForAllLibs.Utils;
-using IxraTec.ForAllLibs.Adapters;
 
-using IxraTec.Mapsui.Maui.UIHelpers;
 
 using BusStop.HKTrafficLibs;
 
 using QLibUI.Utils.UIs;
-using QLibUI.Utils.Lists;
 
-using static ClassLibs.ClassLib.Var;
-using static GuiView.GuiViewLib.Var;
 
 using ClassLibs.ClassLib;
 

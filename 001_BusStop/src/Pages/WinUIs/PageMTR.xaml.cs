@@ -2,7 +2,6 @@ using BusStop.HKTrafficLibs;
 using GuiView.Libs.Models;
 using GuiView.Libs.Views;
 using HKTrafficFaceLibs.FaceLibs;
-using HKTrafficFaceLibs.FaceLibs.Apis;
 using HKTrafficFaceLibs.FaceLibs.Faces;
 using HKTrafficFaceLibs.FaceLibs.MtrLibs;
 using Microsoft.Maui.Controls.Xaml;

@@ -9,13 +9,10 @@ using IxraTec.ForAllLibs.MtrForAllLibs.MTR.Models;
 using IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels;
 using ClassLibs.ClassLib;
 using ControlExLibs.ControlEx;
-using DefineLibs.ColorDefineLib;
 using HKTrafficFaceLibs.FaceLibs;
-using EvroLio.Translations;
 using EvroLio.Utils;
 using SRuntime.Runtimes;
 using BusStop.HKTrafficLibs;
-using TrafficLibs.TrafficLib;
 
 namespace BusStop.Pages.WinUIs;
 

@@ -1,4 +1,3 @@
-using GuiView.Libs.Controllers;
 using GuiView.Libs.Models;
 using GuiView.Libs.Views;
 using HKTrafficFaceLibs.FaceLibs;
@@ -7,7 +6,6 @@ using EvroLio.Utils;
 using QLibUI.Utils.UIs;
 using SRuntime.Runtimes;
 using STraffic;
-using TrafficLibs.HKTrafficLibs;
 using IxraTec.ForAllLibs;
 using IxraTec.ForAllLibs.AllSearchForAllLibs;
 using System.Threading.Tasks;

@@ -1,18 +1,12 @@
 using GuiView.Libs.Models;
 using GuiView.Libs.Views;
-using GuiView.Libs.ViewsEx;
 using HKTrafficFaceLibs.FaceLibs;
 using Microsoft.Maui.Controls;
 using QLibUI.Utils.UIs;
 using ClassLibs.ClassLib;
 using STraffic.STrafficLibs.Controllers;
-using STraffic.STrafficLibs.Models;
-using SRuntime.Libs;
 using EvroLio.Utils;
 using IxraTec.ForAllLibs;
-using IxraTec.ForAllLibs.ViewEx;
-using TrafficDataLibs.SearchLibs;
-using static TrafficDataLibs.SearchLibs.SourceSearchAll;
 using SearchAllDataItem = GuiView.Libs.Models.SearchAllDataItem;
 using System;
 using System.Collections.Generic;

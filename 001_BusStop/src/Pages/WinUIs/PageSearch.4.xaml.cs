@@ -1,18 +1,11 @@
-using BusStop.Pages.WinUIs.Models;
 using GuiView.Libs.Models;
-using GuiView.Libs.Utils;
 using GuiView.Libs.Views;
-using EvroLio.Receivers;
 
 namespace BusStop.Pages.WinUIs;
 
 using ClassLibs.ClassLib;
-using ClassLibs.ClassLib.Enums;
-using ClassLibs.Texts;
-using EvroLio.Classes;
 using EvroLio.Utils;
 using EvroLio.Utils.Classes;
-using QLibUI.Utils.DisplayHelpers;
 using QLibUI.Utils.UIs;
 using SRuntime.Runtimes;
 using IxraTec.ForAllLibs;

@@ -3,18 +3,13 @@ using BusStop.Pages;
 using ClassLibs.ClassLib;
 using GuiView.Libs.Models;
 using HKTrafficFaceLibs.FaceLibs;
-using HKTrafficFaceLibs.FacePages;
-using HKTrafficLibs.ForHKTrafficLibs.MainPages;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using EvroLio.Utils.Classes;
-using QLibUI.Themes.XamlEns.Scripts;
 using QLibUI.Utils.UIs;
 using SRuntime.Runtimes;
-using STraffic.Classes;
 using IxraTec.ForAllLibs;
 using IxraTec.ForAllLibs.AllSearchForAllLibs;
-using IxraTec.ForAllLibs.Pages;
 using Rt = BusStop.HKTrafficLibs.Rt;
 
 namespace BusStop.Pages.WinUIs;

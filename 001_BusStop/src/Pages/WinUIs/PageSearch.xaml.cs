@@ -10,13 +10,10 @@ using HKTrafficFaceLibs.FaceLibs;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
-using EvroLio.Models.Prefers.Attrs;
 using EvroLio.Utils;
 using QLibUI.Utils.UIs;
 using SRuntime.Runtimes;
-using STraffic.HKTrafficLibs;
 using STraffic.STrafficLibs;
-using STraffic.Views;
 using IxraTec.ForAllLibs;
 
 namespace BusStop.Pages.WinUIs;
