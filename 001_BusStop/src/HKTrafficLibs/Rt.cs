@@ -1,3 +1,4 @@
+using BusStop.Platforms.Android.Utils.XLibs;
 using System.Reflection;
 using System.Text;
 using BusStop.HKTrafficLibs.BusLibs;
@@ -30,7 +31,7 @@ using IxraTec.ForAllLibs.AllSearchForAllLibs.Classes;
 namespace BusStop.HKTrafficLibs
 {
     // Main singleton Runding class for HK traffic used across main pages
-    public class Rt : IRtThisRunner
+    public partial class Rt : IRtThisRunner
     {
         #region *** Fields ***
         private BusDatasReaderV5 ReaderV5This;

@@ -15,10 +15,6 @@ namespace BusStop.Pages;
 /// </summary>
 public partial class PageMap : MapPageBase
 {
-    protected override void OnDisappearing()
-    {
-        base.OnDisappearing();
-    }
 
     /// <summary>
     /// Fills the page with stops for the chosen menu, picks the list row layout from that menu,

@@ -17,7 +17,6 @@ using TrafficMapLibs.MapLibs.Views;
 using UIs = QLibUI.Utils.UIs;
 namespace BusStop.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PageMap : MapPageBase
     {
    
@@ -27,7 +26,7 @@ namespace BusStop.Pages
         /// Sets up the shared nearby map for bus stops with the received snapshot list, then builds
         /// the map view on this page's grid.
         /// </summary>
-        protected override async void OnLoadView(IList<TrafficSnapshotImage> list)
+        protected async void OnLoadView(IList<TrafficSnapshotImage> list)
         {
             await UIHelper.UIAsync(async () =>
             {
@@ -52,7 +51,7 @@ namespace BusStop.Pages
         /// <summary>
         /// Stops the AI timer a little after the page shows.
         /// </summary>
-        protected override async void OnWinShowEventHandler()
+        protected async void OnWinShowEventHandler()
         {
 
             await UIHelper.UIAsync(async () =>
@@ -70,7 +69,7 @@ namespace BusStop.Pages
         /// Tears down in fixed order: stop GPS and the timer, release the nearby map on the back
         /// key, then pop the page, so no update arrives after the map is gone.
         /// </summary>
-        protected override async Task OnBackPageEventHandlerAsync(bool onBackKey = false, bool popAsync = true)
+        protected async Task OnBackPageEventHandlerAsync(bool onBackKey = false, bool popAsync = true)
         {
             await UIHelper.UIAsync(async () =>
             {

@@ -23,7 +23,6 @@ using Mapsui.Layers;
 
 namespace BusStop.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PageMap : MapPageBase
     {
         /// <summary>

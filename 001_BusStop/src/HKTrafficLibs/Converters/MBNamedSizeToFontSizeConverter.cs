@@ -1,3 +1,4 @@
+using XLibs = BusStop.Platforms.Android.Utils.XLibs;
 using System;
 using System.Globalization;
 using Microsoft.Maui.Controls;
