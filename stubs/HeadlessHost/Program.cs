@@ -11,9 +11,7 @@
 //   - dialogs: DisplayAlert/DisplayActionSheet/DisplayPromptAsync printed and answered
 //     (first button / accept, or what `answer` queued)                          Dialogs.cs
 //   - the window: the app's MauiProgram.CreateMauiApp(), the App from IApplication,
-//     CreateWindow(null), then Created/Activated (App.OnStart). Which app, and whether the call
-//     is compiled or found at run time: AppProject and AppCallDirect in HeadlessHost.csproj.
-//                                                                               AppEntry.cs
+//     CreateWindow(null), then Created/Activated (App.OnStart).                 AppEntry.cs
 //   - the screen and the finger: commands read from standard input, one a line (typed or piped),
 //     `show` prints the current page as text, `tap`, `pick`, `type`, `select`, `back`, ...
 //     act on views found by x:Name or text; after each the UI is left to settle (queue idle,
