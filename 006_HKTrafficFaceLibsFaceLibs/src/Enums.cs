@@ -5,6 +5,8 @@ namespace HKTrafficFaceLibs.FaceLibs
     public enum MapPageTypes
     {
         Map, Route, Stop,
+        // The kinds of map page title Rt.MakePageMapTitle tells apart.
+        BusEtaTimes, NearByStation, Destination,
     }
     /// <summary>
     /// Text resource keys; the member names are the lookup keys, so renaming a member changes the

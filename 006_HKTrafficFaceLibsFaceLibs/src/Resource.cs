@@ -234,4 +234,17 @@ public enum ResMenuTraffices
 	NearbyTrafficeNetwork, NearbyStationNetwork, Image, TrafficCount, ETA,
 	Menu_CCTV, Menu_BusStation, Menu_Lpg, Menu_Evcs, Menu_Parking, Menu_PoliceSpeedCamera,
 	NWFB,
+	// Menus the map pages (001 PageMap, PageMap2) name in their switches, and the map title's
+	// resource key; each has its own value, since RTRes.Get looks a member up by its name.
+	Map_Eta_Times,
+	ResMenuGantry, ResMenuCctvVideo, ResMenuEye, ResMenuMtcHighwayVideo, ResMenuMtcMunVideo,
+	ResMenuRdsiCctvVideo, ResMenuThbVideo, ResMenuFrcRoadVideo, ResMenuFreewayMessageVideo,
+	ResMenuNewMultipleMenu, ResMenuNearbyMenu, ResMenuImage,
+	Menu_Pnrs, Menu_NearbyPoint, Menu_KMB, Menu_KMB_CLB, Menu_MTRB, Menu_MTRB_LRT, Menu_SFBT,
+	Menu_Tram, Menu_MTRB_L, Menu_MTRB_R, Menu_NLB, SnapshotImageMap,
+	ShowroutView, RoadCCTV, FavoriteStops, FavoriteStopsInUse, FavoriteStopsAutomatic,
+	StackStation, Waitinglanes, SearchStops, NearbyOnYourMap,
+	Settings, TrafficForecast, RoadsSituation, SpeedMode, RoadTunnels, Nearby, RoadTimes,
+	VehicleDetector, InstantAlarms, PoliceStations, RailwayStation, VD_CCTV_Gantry_ALS_PTZ,
+	SnapshotImages,
 }

@@ -262,7 +262,7 @@ namespace BusStop.Pages
         {
             try
             {
-                await Task.WhenAny(this.UIAsync(() =>
+                await Task.WhenAny(UIHelper.UIAsync(this, () =>
                 {
                     OnSleepThis();
                 }));
@@ -338,7 +338,7 @@ namespace BusStop.Pages
         {
             try
             {
-                await Task.WhenAny(this.UIAsync(() =>
+                await Task.WhenAny(UIHelper.UIAsync(this, () =>
                 {
                     //離線
                     OnSleepThis();

@@ -22,7 +22,7 @@ public partial class PageMap : MapPageBase
     /// </summary>
     public async Task InitializeAsync(string title, ResMenuTraffices menu, IList<Station> stations, Station station)
     {
-        await this.UIAsync(() =>
+        await UIHelper.UIAsync(this, () =>
         {
             TitleViewText = title;
             Rt.Ins.TrafficeMenu = menu;
@@ -56,12 +56,12 @@ public partial class PageMap : MapPageBase
                     return CreateItemTemplate(
                             childView,
                             ExpandFontSize,
-                            nameof(Resource.TitleIndex),
-                            nameof(Resource.Title),
+                            nameof(Station.TitleIndex),
+                            nameof(Station.Title),
                             ExpanderView_HeaderTapped,
                             Views1_Item_Tapped,
-                            nameof(SImages.Image_ArrowUp),
-                            nameof(SImages.Image_ArrowDown)
+                            "Image_ArrowUp",
+                            "Image_ArrowDown"
                         );
                 });
                 break;
@@ -73,12 +73,12 @@ public partial class PageMap : MapPageBase
                     return CreateItemTemplate(
                             childView,
                             ExpandFontSize,
-                            nameof(Resource.TitleIndex),
-                            nameof(Resource.Title),
+                            nameof(Station.TitleIndex),
+                            nameof(Station.Title),
                             ExpanderView_HeaderTapped,
                             Views1_Item_Tapped,
-                            nameof(SImages.Image_ArrowUp),
-                            nameof(SImages.Image_ArrowDown)
+                            "Image_ArrowUp",
+                            "Image_ArrowDown"
                         );
                 });
                 break;
@@ -101,12 +101,12 @@ public partial class PageMap : MapPageBase
                     return CreateItemTemplate(
                             childView,
                             ExpandFontSize,
-                            nameof(Resource.TitleIndex),
-                            nameof(Resource.Title),
+                            nameof(Station.TitleIndex),
+                            nameof(Station.Title),
                             ExpanderView_HeaderTapped,
                             Views1_Item_Tapped,
-                            nameof(SImages.Image_ArrowUp),
-                            nameof(SImages.Image_ArrowDown)
+                            "Image_ArrowUp",
+                            "Image_ArrowDown"
                         );
                 });
                 break;
@@ -115,7 +115,7 @@ public partial class PageMap : MapPageBase
         // Task.WhenAny over a single task completes when OnConstructor finishes. Awaiting the
         // WhenAny result does not rethrow a failure from OnConstructor.
         var tasks = Task.WhenAny(
-            this.UIAsync(async () =>
+            UIHelper.UIAsync(this, async () =>
             {
                 await OnConstructor(StationList);
             }));
@@ -128,7 +128,7 @@ public partial class PageMap : MapPageBase
         // The nearby-map state is set up for this page before its map view is created below.
         MapMasterPageBase.SNearbyMap.OnPageConstructor(this, stations, NearbyMapType.TYPE, false);
 
-        await this.UIAsync(() =>
+        await UIHelper.UIAsync(this, () =>
         {
             // Creating the view and changing its properties happen on the UI thread.
             MapMasterPageBase.SNearbyMap.CreateMapView(this, mapView, RootGrid, false);
@@ -143,7 +143,7 @@ public partial class PageMap : MapPageBase
     /// </summary>
     public async Task InitializeAsync(string title, ResMenuTraffices menu, IList<TrafficSnapshotImage> list, TrafficSnapshotImage tsi)
     {
-        await this.UIAsync(() =>
+        await UIHelper.UIAsync(this, () =>
         {
             TitleViewText = title;
             Rt.Ins.TrafficeMenu = menu;
@@ -166,12 +166,12 @@ public partial class PageMap : MapPageBase
                     return CreateItemTemplate(
                             childView,
                             ExpandFontSize,
-                            nameof(Resource.TitleIndex),
-                            nameof(Resource.Title),
+                            nameof(Station.TitleIndex),
+                            nameof(Station.Title),
                             ExpanderView_HeaderTapped,
                             Views1_Item_Tapped,
-                            nameof(SImages.Image_ArrowUp),
-                            nameof(SImages.Image_ArrowDown)
+                            "Image_ArrowUp",
+                            "Image_ArrowDown"
                         );
                 });
                 break;
@@ -183,7 +183,7 @@ public partial class PageMap : MapPageBase
         // Completes when OnConstructor finishes. A failure in OnConstructor is not rethrown by
         // this await.
         var tasks = Task.WhenAny(
-            this.UIAsync(async () =>
+            UIHelper.UIAsync(this, async () =>
             {
                 await OnConstructor(TsiList);
             }));

@@ -35,7 +35,7 @@ namespace BusStop.Pages
             {
                 await Task.Delay(20);
                 await TrafficMapLibs.MapLibs.Views.MapMasterPageBase.SNearbyMap
-                .ToCenterPointHome(mapView, this,stations, station).ConfigureAwait(ConfigureAwait);
+                .ToCenterPointHome(mapView, this,StationList, station).ConfigureAwait(ConfigureAwait);
                 this.SetMapEvents();
                 await UIHelper.UIAsync(this, async() =>
                 {

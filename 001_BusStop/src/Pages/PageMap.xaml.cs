@@ -110,7 +110,7 @@ MapPageBase
                 StationList = (List<Station>)stations;
                 OnListViewMenuSort();
                 await IMapPages.OnConstructor(KIsNearbyPage, StationList, null,
-                    expandButton, mapView, Img, LabelPin, TsiList, Views1, GoBackImageClicked);
+                    expandButton, mapView, Img, LabelPin, TsiList, Views1, WatchBackImageTapped);
             })).ConfigureAwait(ConfigureAwait);
         }
         catch
@@ -129,7 +129,7 @@ MapPageBase
                 TsiList = (List<TrafficSnapshotImage>)list;
                 OnListViewMenuSort();
                 await IMapPages.OnConstructor(KIsNearbyPage, StationList, null,
-                    expandButton, mapView, Img, LabelPin, TsiList, Views1, GoBackImageClicked);
+                    expandButton, mapView, Img, LabelPin, TsiList, Views1, WatchBackImageTapped);
             })).ConfigureAwait(ConfigureAwait);
         }
         catch

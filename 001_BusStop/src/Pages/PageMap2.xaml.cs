@@ -859,40 +859,42 @@ namespace BusStop.Pages
 					{
 						if (tappedEventArgs!.Parameter is Station)
 						{
-							MapMasterPageBase.StationView_ItemTapped(Rt.Ins.TrafficeMenu,
+							Rt.Ins.Map.StationsView_ItemTapped(
 								mapView,
 								tappedEventArgs.Parameter!,
 								MapMasterPageBase.SNearbyMap.MapRt,
 								StationList!,
-								MapMasterPageBase.SNearbyMap.IndexMapResolutions);
+								IndexMapResolutions);
 						}
 						else if (tappedEventArgs!.Parameter is TrafficSnapshotImage)
 						{
-							MapMasterPageBase.DatasView_ItemTapped(
+							Rt.Ins.Map.DatasView_ItemTapped(
 								mapView,
 								tappedEventArgs.Parameter!,
-								MapMasterPageBase.SNearbyMap.MapRt
-								);
+								MapMasterPageBase.SNearbyMap.MapRt,
+								TsiList,
+								IndexMapResolutions);
 						}
 					}
 					else
 					{
 						if (src is Station)
 						{
-							MapMasterPageBase.StationView_ItemTapped(Rt.Ins.TrafficeMenu,
+							Rt.Ins.Map.StationsView_ItemTapped(
 								mapView,
 								src,
 								MapMasterPageBase.SNearbyMap.MapRt,
 								StationList!,
-								MapMasterPageBase.SNearbyMap.IndexMapResolutions);
+								IndexMapResolutions);
 						}
 						else if (src is TrafficSnapshotImage)
 						{
-							MapMasterPageBase.DatasView_ItemTapped(
+							Rt.Ins.Map.DatasView_ItemTapped(
 								mapView,
 								src,
-								MapMasterPageBase.SNearbyMap.MapRt
-								);
+								MapMasterPageBase.SNearbyMap.MapRt,
+								TsiList,
+								IndexMapResolutions);
 						}
 					}
 				})

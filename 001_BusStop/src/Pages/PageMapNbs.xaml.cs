@@ -161,7 +161,10 @@ public partial class PageMapNbs : ContentPage
                                     false);
                         }
 
-                        mapView.Pins.Add(nowPin);
+                        if (nowPin != null)
+                        {
+                            mapView.Pins.Add(nowPin);
+                        }
 
                         //Load All Pin
                         var dups = Helper.DupLatLon(param.Datas);
@@ -192,7 +195,7 @@ public partial class PageMapNbs : ContentPage
                                         dups[i].Longitude,
                                         string.Empty,
                                         string.Empty,
-                                        Colors.MediumBlue,
+                                        Microsoft.Maui.Graphics.Colors.MediumBlue,
                                         pinTag,
                                         MapRun.MapPinSize);
 
@@ -210,9 +213,9 @@ public partial class PageMapNbs : ContentPage
                                             MapRun.CalloutArrowAlignmentNormal,
                                             MapRun.CalloutArrowWidthHeight,
                                             false);
-                                }
 
-                                mapView.Pins.Add(pin);
+                                    mapView.Pins.Add(pin);
+                                }
                             }
 
                             // This runs after every pin exists, so the stop pin's callout and each
@@ -447,7 +450,7 @@ public partial class PageMapNbs : ContentPage
 
     private void SetControl()
     {
-        Title = Rt.Ins.Res.Get(string.Empty + SearchResultType.NearbyStop.ToString());
+        Title = Rt.Ins.Res.Get(string.Empty + SearchResultType.NearbyStation.ToString());
 
         Rt.Ins.SetBackButtonNavigationBar(this, false);
 
@@ -570,7 +573,7 @@ public partial class PageMapNbs : ContentPage
                         pos2.X,
                         tag.Title,
                         tag.Description,
-                        Colors.Black,
+                        Microsoft.Maui.Graphics.Colors.Black,
                         nowIcon,
                         tag,
                         MapRun.ButtonPinScale);

@@ -15,6 +15,7 @@ using SRuntime.Runtimes;
 using STraffic.STrafficLibs;
 using TrafficDataLibs.BusLibs;
 using TrafficMapLibs.MapLibs.Runtimes;
+using IxraTec.ForAllLibs;
 
 namespace BusStop.HKTrafficLibs.MapsuiMaui
 {
