@@ -106,8 +106,9 @@ public partial class PageMap
 
         /// <summary>
         /// Puts the stops on the map as pins with callouts, centres the map on the given stop (or
-        /// the first), and hooks the map's events. The page keeps the stop, so that TimerTick
-        /// rebuilds the map around the same stop.
+        /// the first), hooks the map's events and stops the activity indicator, in the order of
+        /// PageMap.4's SentTrafficImagesToMap. The page keeps the stop, so that TimerTick rebuilds
+        /// the map around the same stop.
         /// </summary>
         internal static async Task OnConstructor(PageMap page, bool isNearbyPage, IList<Station> stations, Station station,
             MapView mapView, ImageButton img, Label labelPin, IList<TrafficSnapshotImage> tsis, CollectionView views1)
@@ -117,10 +118,12 @@ public partial class PageMap
             await MapMasterPageBase.SNearbyMap.ToCenterPointHome(mapView, page, stations, station)
                 .ConfigureAwait(page.ConfigureAwait);
             page.SetMapEvents();
+            page.AITimer.IsRunning = false;
         }
 
         /// <summary>
-        /// The snapshot-image form of the above: pins, centre on the given image, events.
+        /// The snapshot-image form of the above: pins, centre on the given image, events, the
+        /// activity indicator stopped.
         /// </summary>
         internal static async Task OnConstructor(PageMap page, bool isNearbyPage, IList<TrafficSnapshotImage> list, TrafficSnapshotImage tsi,
             MapView mapView, ImageButton img, Label labelPin, IList<TrafficSnapshotImage> tsis, CollectionView views1)
@@ -131,6 +134,7 @@ public partial class PageMap
             await MapMasterPageBase.SNearbyMap.ToCenterPointHome(mapView, page, list, tsi)
                 .ConfigureAwait(page.ConfigureAwait);
             page.SetMapEvents();
+            page.AITimer.IsRunning = false;
         }
     }
 }

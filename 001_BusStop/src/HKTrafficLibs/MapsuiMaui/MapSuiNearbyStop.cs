@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using BusStop.Pages;
-using BusStop.Pages.WinUIs;
 using DefineLibs.EnumDefines;
 using GuiView.Libs.Models;
 using HKTrafficFaceLibs.FaceLibs;
