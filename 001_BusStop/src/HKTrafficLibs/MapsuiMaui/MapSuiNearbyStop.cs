@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using BusStop.Pages;
-using BusStop.Pages.WinUIs;
 using DefineLibs.EnumDefines;
 using GuiView.Libs.Models;
 using HKTrafficFaceLibs.FaceLibs;
@@ -15,6 +14,7 @@ using SRuntime.Runtimes;
 using STraffic.STrafficLibs;
 using TrafficDataLibs.BusLibs;
 using TrafficMapLibs.MapLibs.Runtimes;
+using IxraTec.ForAllLibs;
 
 namespace BusStop.HKTrafficLibs.MapsuiMaui
 {
