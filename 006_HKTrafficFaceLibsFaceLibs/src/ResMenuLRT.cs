@@ -23,6 +23,7 @@ namespace HKTrafficFaceLibs.FaceLibs
         Normal, Start, End, Selected, Marked,
         Silver = Normal,
         Error = Marked + 1,     // a point whose data failed (map helpers, 016): its own value
+        Red = Error,            // the stop the bus controllers mark as chosen: the map paints Error in its selected colour
     }
 
     /// <summary>

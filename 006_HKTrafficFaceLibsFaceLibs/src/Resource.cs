@@ -24,6 +24,7 @@ public enum SearchResultType
     NearbyStation,
     // Other result kinds the search names; each is its own resource key.
     BusStop, StartingPoint, Orig, EndPoint, Dest, Nearby, All,
+    BasicBusData, RouteEta,
 }
 
 public enum SearchSelectType
@@ -49,6 +50,8 @@ public enum ResText
     Color_Goldenrod,
     #endregion
     titleDefault, pickerDefault, elementText, textNormal, textHighlight1, text, foreground,
+    // Picker title colours the bus pages name (PageBus, PageBusNLB2).
+    AllPickerTitleColor, Maui_Picker_NoItemsTextColor,
 }
 
 

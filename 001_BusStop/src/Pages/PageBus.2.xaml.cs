@@ -51,29 +51,29 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                     StrCase sc = StrCase.None;
                     if (IsSearchUpperCase == true)
                     {
-                        sc = StrCase.ToUpper;
+                        sc = StrCase.Upper;
                     }
                     else
                     {
-                        sc = StrCase.ToLower;
+                        sc = StrCase.Lower;
                     }
 
                     switch (sr.TypeResult)
                     {
-                        case SearchResultType.ResultForRoute:
+                        case SearchResultType.Route:
                             // The picker's own item text is passed rather than sr.Text; for route
                             // hits the two are the same string, because Search builds both from
                             // the route list.
                             Bus.SelectCbRouteByString(cbRoute, cbStop, cbSearchResult, (string.Empty + cbSearchResult.Items[ViewModel.SelectedIndex6]).Trim(), false, IsSearchUpperCase, SearchIndex, Rt.Ins);
                             break;
 
-                        case SearchResultType.ResultForRouteStop:
+                        case SearchResultType.BusStop:
                             RouteStopData rsd = sr.Tag as RouteStopData;
                             if (rsd == null) return;
 
                             // seq is taken as a 1-based stop number, so seq 5 gives SearchIndex 4.
                             // A non-numeric seq leaves SearchIndex at its previous value.
-                            string stopNo = UIHelper.Trim(rsd.seq == null ? string.Empty : rsd.seq.ToString());
+                            string stopNo = StrUtils.Trim(rsd.seq == null ? string.Empty : rsd.seq.ToString());
                             if (EvroLio.Utils.StrUtils.IsNumeric(stopNo))
                             {
                                 int val = EvroLio.Utils.StrUtils.ToInt32(stopNo);
@@ -132,7 +132,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                 // check at the top of this handler then ignores the notification
                                 // that this reset raises.
                                 ViewModel.SelectedIndex6 = -1;
-                                SelectParam.SelectType = SearchSelectType.FrRun11;
+                                SelectParam.SelectType = SearchSelectType.Stop;
                                 SelectParam.IsSameIndex = true;
 
                                 await ReadStop();
@@ -143,7 +143,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                             {
                                 cbSearchResult.Unfocus();
                                 ViewModel.SelectedIndex6 = -1;
-                                SelectParam.SelectType = SearchSelectType.FrRun10;
+                                SelectParam.SelectType = SearchSelectType.Route;
                                 SelectParam.IsSameIndex = false;
                                 // Here the route index changes, so stop loading is triggered by
                                 // the SelectedIndex3 change rather than by a direct call.
@@ -355,6 +355,76 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
         }
     }
 
+    /// <summary>
+    /// The nearby-stop step NearbyStopIcon_Clicked runs after its short delay, as PageBusNLB2 does
+    /// it: the booster's map parameter is kept while it still holds the selected stop (same), else
+    /// rebuilt from the route and stop pickers; the stops near it are searched (or, for the same
+    /// stop, the earlier results reused) and PageMapNbs is opened. Every exit clears IsRunning.
+    /// </summary>
+    private class NearbyTaskParam
+    {
+        public PageBus Page;
+        public bool same;
+        public int delay;
+
+        public Action VmpF => async () =>
+        {
+            var page = Page;
+            var ctrlHpr = new ControlThisHelper();
+            NearbyStopBooster booster = Rt.Ins.BusBooster;
+            if (booster.MapParam == null)
+            {
+                booster.MapParam = page.CreateNewMapParam(ctrlHpr);
+                same = false;
+            }
+            else
+            {
+                var newParam = page.CreateNewMapParam(ctrlHpr);
+                if (!string.IsNullOrWhiteSpace(booster.StringParam) && booster.Stop != null
+                    && newParam != null && newParam.Stop != null
+                    && booster.StringParam == NearbyStopBoosterUtils.ToStopSourceTypeString(newParam.Stop)
+                    && booster.StringParam == NearbyStopBoosterUtils.ToStopSourceTypeString(booster.Stop))
+                {
+                    same = true;
+                }
+                else
+                {
+                    booster.MapParam = page.CreateNewMapParam(ctrlHpr);
+                    same = false;
+                }
+            }
+
+            if (booster.Stop == null || booster.Stop.Station == null)
+            {
+                page.ViewModel.IsRunning = false;
+                return;
+            }
+            booster.SetStringParam();
+
+            page.SearchAll ??= Rt.Ins.SSearchAllNew();
+            if (booster.IsLatLonOK())
+            {
+                var latLon = booster.CreateLatLon();
+                page.SearchAll.IsSkip = false;
+                if (!same || booster.Datas == null)
+                {
+                    booster.Datas = await Rt.Ins.SearchNearbyStops(page.SearchAll, latLon);
+                }
+                if (booster.Datas == null)
+                {
+                    page.ViewModel.IsRunning = false;
+                    return;
+                }
+                if (same)
+                {
+                    booster.DupDatas();
+                }
+                PushPageHelper.Ins.PushPage(new PageMapNbs(booster.MapParam), false);
+            }
+            page.ViewModel.IsRunning = false;
+        };
+    }
+
     private NearbyStopMapParam CreateNewMapParam(ControlThisHelper ctrlHpr)
     {
         NearbyStopMapParam p = new NearbyStopMapParam();
@@ -395,11 +465,11 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                     StrCase sc = StrCase.None;
                     if (IsSearchUpperCase == true)
                     {
-                        sc = StrCase.ToUpper;
+                        sc = StrCase.Upper;
                     }
                     else
                     {
-                        sc = StrCase.ToLower;
+                        sc = StrCase.Lower;
                     }
 
                     
@@ -441,7 +511,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                             {
                                 foreach (string v in routeResultList)
                                 {
-                                    result.Add(new SearchResult() { Text = v, TypeResult = SearchResultType.ResultForRoute, Result = v });
+                                    result.Add(new SearchResult() { Text = v, TypeResult = SearchResultType.Route, Result = v });
                                 }
                             }
                         }))
@@ -772,15 +842,15 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                                                 // runs, because the remembered route is looked up in
                                                                 // ItemsSource3.
                                                                 ViewModel.ItemsSource3 = val6;
-                                                                MessageHelper.Reset();
-                                                                var col = UIHelper.GetResource<Microsoft.Maui.Graphics.Color>(CustomStyleKey.BusNoTips);
+                                                                ErrorMessageNoThread(BusTitleType.OK);
+                                                                var col = AppHelper.GetResource<Microsoft.Maui.Graphics.Color>(CustomStyleKey.BusNoTips);
                                                                 if (col != null)
                                                                 {
                                                                     ViewModel.Title3 = Res.Get(BusLang.MsgPleaseSelectRoute);
                                                                     cbRoute.TitleColor = col;
-                                                                    ViewModel.Message1 = InformationStrs.NotSelectedBusYet;
+                                                                    ViewModel.Message1 = Res.Get(BusLang.MsgPleaseSelectRoute);
                                                                     ViewModel.ColorMessage1 = col;
-                                                                    ViewModel.BackColorMessage1 = Colors.Transparent;
+                                                                    ViewModel.BackColorMessage1 = Microsoft.Maui.Graphics.Colors.Transparent;
                                                                     ViewModel.IsVisibleMessage1 = true;
                                                                 }
 

@@ -20,6 +20,7 @@ using TrafficLibs.BusLibs;
 using IxraTec.ForAllLibs;
 using IxraTec.ForAllLibs.BusForAllLibs;
 using IxraTec.ForAllLibs.ViewModels;
+using Comparers = IxraTec.ForAllLibs.Comparers;
 
 public partial class PageBus : ContentPage, ISelectBusTypeParam
 {
@@ -51,7 +52,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                 {
                     switch (SelectParam.SelectType)
                     {
-                        case SearchSelectType.Name:
+                        case SearchSelectType.Route:
 
                             if (SelectParam.IsSameIndex == false)
                             {
@@ -62,7 +63,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                             }
                             break;
 
-                        case SearchSelectType.No:
+                        case SearchSelectType.Stop:
 
                             if (SelectParam.IsSameIndex == false)
                             {
@@ -131,7 +132,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                 {
                     switch (SelectParam.SelectType)
                     {
-                        case SearchSelectType.Name:
+                        case SearchSelectType.Route:
 
                             if (SelectParam.IsSameIndex == false)
                             {
@@ -152,7 +153,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                             }
                             break;
 
-                        case SearchSelectType.No:
+                        case SearchSelectType.Stop:
 
                             if (SelectParam.IsSameIndex == false)
                             {
@@ -319,6 +320,26 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                 }
             }
         });
+    }
+
+    /// <summary>Which picker SetSelectIndex sets: Type4 is the stop picker (ItemsSource4).</summary>
+    private enum BusIndexType
+    {
+        None,
+        Type4,
+    }
+
+    /// <summary>
+    /// Selects the SearchIndex-th item (0-based) of the picker the type names, when it is in range.
+    /// </summary>
+    private void SetSelectIndex(BusIndexType type)
+    {
+        if (type == BusIndexType.Type4
+            && ViewModel.ItemsSource4 != null
+            && SearchIndex >= 0 && SearchIndex < ViewModel.ItemsSource4.Count)
+        {
+            ViewModel.SelectedIndex4 = SearchIndex;
+        }
     }
 
 

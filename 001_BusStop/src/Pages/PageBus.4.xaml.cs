@@ -41,13 +41,12 @@ using QLibUI.Utils.Androids;
 
 
 
-using Collections = Microsoft.Maui.Controls.Internals.Collections;
 
 public partial class PageBus : ISelectBusTypeParam
 {
     private void OnBackPressSaveRecords()
     {
-        if (MethodType == Runtimes.MethodTypeSearchFlags.None)
+        if (MethodType == Runtimes.MethodTypeSearchFlags.Normal)
         {
             BusStop.HKTrafficLibs.PrefersBus.Ins.SetDirectionRecord(Company, ViewModel.SelectedIndex2);
 
@@ -134,7 +133,7 @@ public partial class PageBus : ISelectBusTypeParam
                         }),
                     ]);
 
-                    Bus.SetRouteControlTitle(cbRoute, false, refreshAutoScrollListItem: false, BusStop.HKTrafficLibs.Rt.Ins);
+                    Bus.SetRouteControlTitle(cbRoute, false, isError: false, BusStop.HKTrafficLibs.Rt.Ins);
 
                     switch (MethodType)
                     {

@@ -39,7 +39,7 @@ public partial class PageBus : ContentPage, HKTrafficFaceLibs.FaceLibs.Faces.ISe
             {
                 QLibUI.Utils.UIs.UIHelper.UIMainThread(() => OnPageLoad(
                     cid,
-                    new SearchAllDataItem() { SelectedIndex = (int)ClassLibs.ClassLib.AllEnums.EnumSearch.AllRoute, Text = fromMapPage.Name, DataName = fromMapPage.Name, DataId = fromMapPage.OldStop, DataId2 = fromMapPage.KmbStopId }));
+                    fromMapPage == null ? null : new SearchAllDataItem() { StopName = fromMapPage.Name, StopId = fromMapPage.Id }));
             }
             catch { }
         }
@@ -70,7 +70,7 @@ public partial class PageBus : ContentPage, HKTrafficFaceLibs.FaceLibs.Faces.ISe
                 if (ParamSearch != null)
                     MethodType = SRuntime.Runtimes.MethodTypeSearchFlags.StationAllRoute;
                 else
-                    MethodType = SRuntime.Runtimes.MethodTypeSearchFlags.None;
+                    MethodType = SRuntime.Runtimes.MethodTypeSearchFlags.Normal;
                 Company = cid;
                 btnSearch.Command = Button_Search_Command;
 
@@ -436,124 +436,6 @@ public partial class PageBus : ContentPage, HKTrafficFaceLibs.FaceLibs.Faces.ISe
                 {
                     var index = s.SelectedIndex;
                 }
-            }
-            catch
-            { }
-        }
-
-        private async void CbDirection_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            try
-            {
-                await Task.WhenAny(
-                    QLibUI.Utils.UIs.UIHelper.UIAsync(
-                        this,
-                        () =>
-                        {
-							this.RouteStopsForSearch = null;
-							var picker = sender as Picker;
-							if (picker == null)
-							{
-								return;
-							}
-							if (picker.SelectedIndex < 0)
-							{
-								return;
-							}
-							var Tag = picker.SelectedItem as ClassLibs.ClassLib.TextItem;
-							if (Tag == null)
-							{
-								return;
-							}
-							TrafficDataLibs.BusLibs.direction dir = (TrafficDataLibs.BusLibs.direction)Tag.Tag;
-							if (dir == TrafficDataLibs.BusLibs.direction.None)
-							{
-								return;
-							}
-
-							HKTrafficLibs.PrefersBus.Ins.SetDirectionRecord(this.Company, dir);
-							Direction = dir;
-							this.UseNearbyStopIcon = true;
-					}));
-            }
-            catch
-            { }
-        }
-
-        private async void CbRoute_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            try
-            {
-                await Task.WhenAny(
-                    QLibUI.Utils.UIs.UIHelper.UIAsync(
-                        this,
-                        async () =>
-                        {
-							var picker = sender as Picker;
-							if (picker == null)
-							{
-								this.RouteStopsForSearch = null;
-								return;
-							}
-							if (picker.SelectedIndex < 0)
-							{
-								this.RouteStopsForSearch = null;
-								return;
-							}
-							var Tag = picker.SelectedItem as ClassLibs.ClassLib.TextTag;
-							if (Tag == null)
-							{
-								this.RouteStopsForSearch = null;
-								return;
-							}
-							var item = Tag.Tag2 as TrafficDataLibs.BusLibs.RouteStopData;
-							if (item == null)
-							{
-								this.RouteStopsForSearch = null;
-								return;
-							}
-							this.RouteStopsForSearch = null;
-							var stop = item.ToStop(this.Direction, HKTrafficLibs.Prefers.Ins.Culture);
-							if (stop != null)
-							{
-								List<TrafficDataLibs.BusLibs.StopDataAdvance> items =
-									[
-										new TrafficDataLibs.BusLibs.StopDataAdvance()
-										{
-											Stops = [stop]
-										}
-									];
-								this.RouteStopsForSearch = items;
-							}
-
-							if (MethodType == SRuntime.Runtimes.MethodTypeSearchFlags.StationAllRoute)
-							{
-								await Task.WhenAny(Rt.GetUIAsync(
-									() =>
-									{
-										if (!IsParamSearchSelectedStop)
-										{
-											cbStop.SelectedIndex = 0;
-											IsParamSearchSelectedStop = true;
-										}
-									}));
-
-								this.UseNearbyStopIcon = true;
-								var stop2 = this.StopsForSearch?.FirstOrDefault(p => p.IsSelected);
-								if (stop2 != null)
-								{
-									this.ShowStopEta(this.Direction, stop2);
-								}
-								else
-								{
-									await this.ReadEta();
-								}
-							}
-							else
-							{
-								await this.ReadEta();
-							}
-						}));
             }
             catch
             { }

@@ -42,7 +42,7 @@ namespace BusStop.Pages
 				// held by BusReader, so results always reflect the bundled file.
 				await ReadSearchParams(RtConstants.Ins.NLB_RouteIdStop_Filename, typeof(MainPage).GetTypeInfo().Assembly);
 				ViewModel.ItemsSource6 = null;
-				StrCase strCase = StrCase.Normal;
+				StrCase strCase = StrCase.None;
 				if (IsSearchUpperCase)
 				{
 					strCase = StrCase.Upper;
@@ -81,7 +81,7 @@ namespace BusStop.Pages
 					{
 						foreach (string m in routeResultList)
 						{
-							result.Add(new SearchResult { Text = m, TypeResult = SearchResultType.Key188, Result = m });
+							result.Add(new SearchResult { Text = m, TypeResult = SearchResultType.Route, Result = m });
 						}
 					}
 				});
@@ -328,9 +328,9 @@ namespace BusStop.Pages
 								SearchResultType tr = ParamSearch.TypeResult.ToTypeResult(BusStop.HKTrafficLibs.Rt.Ins.Res);
 								switch (tr)
 								{
-									case SearchResultType.Key188:
-									case SearchResultType.Key3:
-									case SearchResultType.Key257:
+									case SearchResultType.Route:
+									case SearchResultType.StartingPoint:
+									case SearchResultType.EndPoint:
 										string route_lower_upper = ParamSearch.MakeFullRoute();
 										SelectRouteFromString(route_lower_upper, cbRoute);
 										break;

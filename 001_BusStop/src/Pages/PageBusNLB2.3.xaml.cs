@@ -18,7 +18,6 @@ using IxraTec.ForAllLibs;
 using static IxraTec.ForAllLibs.BusForAllLibs.ControllerStatic;
 using IxraTec.ForAllLibs.ViewModels;
 using Button = Microsoft.Maui.Controls.Button;
-using MessagingCenter = Microsoft.Maui.Controls.MessagingCenter;
 
 namespace BusStop.Pages;
 
@@ -261,7 +260,7 @@ public partial class PageBusNLB2 : ISelectNLBTypeParam
         {
             // For a search-result entry, the matched stop is chosen first and the normal selection
             // then runs with that index. SelectParam is cleared so the search applies only once.
-            if (SelectParam.SelectType == SearchSelectType.Type2)//is from search text view.
+            if (SelectParam.SelectType == SearchSelectType.Success)//is from search text view.
             {
                 searchIndex = Bus.SelectStopSearchStopResultNLB(cbRoute, cbStop, SelectParam.SearchRouteIdStopNLB, IsSearchUpperCase);
                 SearchIndex = searchIndex;

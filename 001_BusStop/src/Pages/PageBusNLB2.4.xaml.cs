@@ -14,6 +14,7 @@ using Microsoft.Maui.Controls;
 using SRuntime.Runtimes;
 using TrafficDataLibs.BusLibs;
 using IxraTec.ForAllLibs;
+using IxraTec.ForAllLibs.ViewModels;
 
 namespace BusStop.Pages
 {
@@ -69,11 +70,11 @@ namespace BusStop.Pages
                 ParamSearch = searchItem;
                 if (ParamSearch != null)
                 {
-                    MethodType = MethodTypeSearchFlags.Button_Search;
+                    MethodType = MethodTypeSearchFlags.Params;
                 }
                 else
                 {
-                    MethodType = MethodTypeSearchFlags.IsNotType;
+                    MethodType = MethodTypeSearchFlags.Normal;
                 }
                 // Company is set early to the caller's id and may be replaced below by the company
                 // parsed from the search item.
@@ -92,7 +93,7 @@ namespace BusStop.Pages
 
                 switch (MethodType)
                 {
-                    case MethodTypeSearchFlags.Button_Search:
+                    case MethodTypeSearchFlags.Params:
                         {
                             if (ParamSearch != null)
                             {
@@ -124,17 +125,17 @@ namespace BusStop.Pages
                 Bus.SetBusLabel_ToolbarItemText(TbiBusLabel, BusLabel, PrefersBus.Ins.IsShowOrHideBusLabelNLB);
 
                 AITimer.SetBinding(ActivityIndicator.IsRunningProperty, new Binding(nameof(ViewModel.IsRunning), BindingMode.TwoWay));
-                cbCompany.SetBinding(Picker.ItemsSourceProperty, new Binding(nameof(PageBusNLB2ViewModel.ItemsSource1), BindingMode.TwoWay));
-                cbCompany.SetBinding(Picker.SelectedIndexProperty, new Binding(nameof(PageBusNLB2ViewModel.SelectedIndex1), BindingMode.TwoWay));
-                cbDirection.SetBinding(Picker.ItemsSourceProperty, new Binding(nameof(PageBusNLB2ViewModel.ItemsSource2), BindingMode.TwoWay));
-                cbDirection.SetBinding(Picker.SelectedIndexProperty, new Binding(nameof(PageBusNLB2ViewModel.SelectedIndex2), BindingMode.TwoWay));
-                cbRoute.SetBinding(Picker.ItemsSourceProperty, new Binding(nameof(PageBusNLB2ViewModel.ItemsSource3), BindingMode.TwoWay));
-                cbRoute.SetBinding(Picker.SelectedIndexProperty, new Binding(nameof(PageBusNLB2ViewModel.SelectedIndex3), BindingMode.TwoWay));
-                cbStop.SetBinding(Picker.ItemsSourceProperty, new Binding(nameof(PageBusNLB2ViewModel.ItemsSource4), BindingMode.TwoWay));
-                cbStop.SetBinding(Picker.SelectedIndexProperty, new Binding(nameof(PageBusNLB2ViewModel.SelectedIndex4), BindingMode.TwoWay));
+                cbCompany.SetBinding(Picker.ItemsSourceProperty, new Binding(nameof(BusViewModel.ItemsSource1), BindingMode.TwoWay));
+                cbCompany.SetBinding(Picker.SelectedIndexProperty, new Binding(nameof(BusViewModel.SelectedIndex1), BindingMode.TwoWay));
+                cbDirection.SetBinding(Picker.ItemsSourceProperty, new Binding(nameof(BusViewModel.ItemsSource2), BindingMode.TwoWay));
+                cbDirection.SetBinding(Picker.SelectedIndexProperty, new Binding(nameof(BusViewModel.SelectedIndex2), BindingMode.TwoWay));
+                cbRoute.SetBinding(Picker.ItemsSourceProperty, new Binding(nameof(BusViewModel.ItemsSource3), BindingMode.TwoWay));
+                cbRoute.SetBinding(Picker.SelectedIndexProperty, new Binding(nameof(BusViewModel.SelectedIndex3), BindingMode.TwoWay));
+                cbStop.SetBinding(Picker.ItemsSourceProperty, new Binding(nameof(BusViewModel.ItemsSource4), BindingMode.TwoWay));
+                cbStop.SetBinding(Picker.SelectedIndexProperty, new Binding(nameof(BusViewModel.SelectedIndex4), BindingMode.TwoWay));
 
-                ViewTime.SetBindingItemsSource(nameof(PageBusNLB2ViewModel.ItemTimes), BindingMode.TwoWay);
-                ViewTime.SetBindingHeaderText(nameof(PageBusNLB2ViewModel.Title5), BindingMode.TwoWay);
+                ViewTime.SetBindingItemsSource(nameof(BusViewModel.ItemTimes), BindingMode.TwoWay);
+                ViewTime.SetBindingHeaderText(nameof(BusViewModel.Title5), BindingMode.TwoWay);
                 ViewTime.InitHideHeaderFooter();
                 ViewTime.ResetAllWidthHeightRequest();
                 ViewTime.DataView.ItemTemplate = new DataTemplate(() =>
@@ -148,9 +149,9 @@ namespace BusStop.Pages
                     return RtsControl.CreateDataTemplate(view, ViewTime_Item_Tapped);
                 });
 
-                cbSearchResult.SetBinding(Picker.ItemsSourceProperty, new Binding(nameof(PageBusNLB2ViewModel.ItemsSource6), BindingMode.TwoWay));
-                cbSearchResult.SetBinding(Picker.SelectedIndexProperty, new Binding(nameof(PageBusNLB2ViewModel.SelectedIndex6), BindingMode.TwoWay));
-                cbSearchResult.SetBinding(Picker.TitleProperty, new Binding(nameof(PageBusNLB2ViewModel.Title6), BindingMode.TwoWay));
+                cbSearchResult.SetBinding(Picker.ItemsSourceProperty, new Binding(nameof(BusViewModel.ItemsSource6), BindingMode.TwoWay));
+                cbSearchResult.SetBinding(Picker.SelectedIndexProperty, new Binding(nameof(BusViewModel.SelectedIndex6), BindingMode.TwoWay));
+                cbSearchResult.SetBinding(Picker.TitleProperty, new Binding(nameof(BusViewModel.Title6), BindingMode.TwoWay));
 
                 // The picker sources are cleared before being replaced, so a repeated load never
                 // shows entries left over from an earlier load.
@@ -189,7 +190,7 @@ namespace BusStop.Pages
 
                 switch (MethodType)
                 {
-                    case MethodTypeSearchFlags.Button_Search:
+                    case MethodTypeSearchFlags.Params:
                         {
                             //當執行 查詢路線 後回來
                             if (ParamSearch != null)

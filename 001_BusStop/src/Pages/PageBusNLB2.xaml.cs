@@ -26,7 +26,6 @@ using Microsoft.Maui.Controls.Xaml;
 using Application = Microsoft.Maui.Controls.Application;
 using Color = Microsoft.Maui.Graphics.Color;
 using ListView = Microsoft.Maui.Controls.ListView;
-using TextCellOld = IxraTec.ForAllLibs.Views.Cells.TextCellOld;
 
 namespace BusStop.Pages;
 using static STraffic.STrafficLibs.RTRunner;
@@ -102,47 +101,6 @@ public partial class PageBusNLB2
             });
         }
         catch { }
-    }
-
-    private async Task OnPageLoad(company_id cid, SearchAllDataItem searchItem)
-    {
-        await UIHelper.UIAsync(this, async () =>
-        {
-            // Events are turned off while the pickers are filled and back on in finally; SetEvents
-            // currently has an empty body.
-            SetEvents(false);
-            try
-            {
-                // When the booster already holds a stop and MapParam.Process3 is false, the page
-                // is driven by the search item and returns before routes load; the finally block
-                // still re-enables ViewTime and events.
-                if (Rt.Ins.NlbBooster.Stop != null)
-                {
-                    if (!Rt.Ins.NlbBooster.MapParam.Process3)
-                    {
-                        WatchRes.Ins.Set("WatchSearch2.png", Img);
-                        SearchAndGoNlb(searchItem, Rt.Ins);
-                        return;
-                    }
-
-                    // ViewTime stays disabled while routes are read and the company picker is
-                    // filled; finally always re-enables it, even if loading throws.
-                    FormsHelper.SetEnabled(ViewTime, false);
-                }
-
-                var AllRoutes = await ReadAllBusRoutesV5(cid, BusReader, Rt.Ins);
-                await Bus.SetCbCompany(cbCompany, Rt.Ins, BusReader, cid, BusViewModel.info_resource,
-                    AllRoutes);
-
-                SetPickerWidth(false, cbCompany, null);
-
-            }
-            finally
-            {
-                FormsHelper.SetEnabled(ViewTime, true);
-                SetEvents(true);
-            }
-        });
     }
 
     // ------------------------------- Page load
@@ -245,7 +203,7 @@ public partial class PageBusNLB2
                 // hardware back path uses.
                 OnBackPressSaveRecords();
                 await QLibUI.Utils.UIs.UIHelper.UIAsync(this, () =>
-                    IxraTec.ForAllLibs.PopPageHelper.Ins.PopPage(false));
+                    IxraTec.ForAllLibs.PushPageHelper.Ins.Pop());
             });
         }
         catch { }
@@ -259,7 +217,7 @@ public partial class PageBusNLB2
     /// off, and a label's width is taken off too when it fits. For example, root 200 and label 50
     /// gives 200 - 40 - 50 = 110.
     /// </summary>
-    private void SetPickerWidth(bool devLabelWidth, Picker picker, Label? label)
+    private void SetPickerWidth(bool devLabelWidth, Picker picker, Label? label = null)
     {
         if (DeviceInfo.Idiom == DeviceIdiom.Watch)
         {
@@ -551,7 +509,7 @@ public partial class PageBusNLB2
                                     false, IsSearchUpperCase, SearchIndex, Rt.Ins);
                             }
                             break;
-                        case SearchResultType.RouteStop:
+                        case SearchResultType.BusStop:
                             {
                                 var v = result.Tag as RouteIdStopNLB;
                                 if (v == null) return;

@@ -121,5 +121,19 @@ namespace IxraTec.ForAllLibs.ViewModels
             set => SetProperty(ref colorMessage1, value);
             get => colorMessage1;
         }
+
+        private Color backColorMessage1;
+        public Color BackColorMessage1
+        {
+            set => SetProperty(ref backColorMessage1, value);
+            get => backColorMessage1;
+        }
+
+        private bool isVisibleMessage1;
+        public bool IsVisibleMessage1
+        {
+            set => SetProperty(ref isVisibleMessage1, value);
+            get => isVisibleMessage1;
+        }
     }
 }

@@ -27,7 +27,7 @@ namespace BusStop.HKTrafficLibs.BusLibs
         {
             var menu = STraffic.STrafficLibs.RTRunner.To(Company);
             // Companies with no menu mapping open no map.
-            if (menu == ResMenuTraffices.OutOfBound_0)
+            if (menu == ResMenuTraffices.None)
                 return;
             var indexStop = cbStop.SelectedIndex;
             if (indexStop < 0)

@@ -1,9 +1,11 @@
 using IxraTec.ForAllLibs.BusForAllLibs;
 
 namespace BusStop.HKTrafficLibs.BusLibs;
+using EvroLio.Utils;
 using HKTrafficFaceLibs.FaceLibs;
 using HKTrafficFaceLibs.FaceLibs.Faces;
 using TrafficDataLibs.BusLibs;
+using NLB = TrafficDataLibs.BusLibs.NLB;
 
 /// <summary>
 /// Builds the map page for one route's stops, with the stop chosen in the stop picker highlighted.
@@ -17,7 +19,7 @@ internal class BusController4 : BusControllerBase4
     public void CreatePageMapForAllSingle(Picker cbRoute, Picker cbStop, company_id Company, direction direction, IRtThisRunner rtThisRunner)
     {
         var menu = STraffic.STrafficLibs.RTRunner.To(Company);
-        if (menu == ResMenuTraffices.Non)
+        if (menu == ResMenuTraffices.None)
         {
             return;
         }

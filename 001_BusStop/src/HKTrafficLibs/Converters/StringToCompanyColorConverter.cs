@@ -45,7 +45,7 @@ namespace BusStop.HKTrafficLibs.Converters
                     return this.MTR;
                 if (sval == Rt.Ins.Res.Get(ResMenuTraffices.LRT))
                     return this.LRT;
-                if (sval == Rt.Ins.Res.Get(ResMenuTraffices.GMB))
+                if (sval == Rt.Ins.Res.Get(ResMenuTraffices.Gmb))
                     return this.GMB;
             }
             return NormalColor;
