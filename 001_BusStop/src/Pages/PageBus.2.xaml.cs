@@ -743,8 +743,8 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
 
     /// <summary>
     /// Loads the routes for the current company and direction, from the offline file when the
-    /// cached set is empty, then fills the route picker. Every failure path resets IsRunning before
-    /// it returns.
+    /// cached set is empty, then fills the route picker. Every path resets IsRunning before it
+    /// returns.
     /// </summary>
     private async Task ReadRoute()
     {
@@ -840,7 +840,10 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                                             {
                                                                 // The route picker is filled before NoramSelectRoute
                                                                 // runs, because the remembered route is looked up in
-                                                                // ItemsSource3.
+                                                                // ItemsSource3. The old selection is cleared first: a
+                                                                // new list keeps the picker's index, and picking that
+                                                                // same index again would raise no change to load stops.
+                                                                ViewModel.SelectedIndex3 = -1;
                                                                 ViewModel.ItemsSource3 = val6;
                                                                 ErrorMessageNoThread(BusTitleType.OK);
                                                                 var col = AppHelper.GetResource<Microsoft.Maui.Graphics.Color>(CustomStyleKey.BusNoTips);
@@ -858,6 +861,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                                                 // recorded for this company and direction, but only
                                                                 // when that preference is on.
                                                                 NoramSelectRoute();
+                                                                ViewModel.IsRunning = false;
                                                             }))
                                                             });
                                                         }))
