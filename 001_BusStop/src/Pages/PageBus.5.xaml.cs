@@ -78,11 +78,13 @@ public partial class PageBus : ContentPage, HKTrafficFaceLibs.FaceLibs.Faces.ISe
             else if (picker.SelectedIndex >= 0)
             {
                 // Drops the lists from the previous stop so stale rows are not shown while the
-                // route reloads.
+                // route reloads; the search's route-stop list is dropped too, so the next search
+                // reads the new direction's files.
                 ViewModel.ItemsSource4 = null;
                 ViewModel.ItemsSource5 = null;
                 ViewModel.ItemTimes = null;
                 ViewModel.ItemsSource6 = null;
+                RouteStopsForSearch = null;
 
                 // Direction is read again from the direction picker before it is saved and before
                 // ReadRoute uses it.
