@@ -11,6 +11,7 @@ namespace BusStop
 
             try
             {
+                Rt.Ins.CreateRTRes();
                 Prefers.Ins.Init();
                 PrefersBus.Ins.Init();
 

@@ -392,6 +392,7 @@ namespace STraffic.STrafficLibs
             {
                 company_id.KMB  => ResMenuTraffices.KMB,
                 company_id.CTB  => ResMenuTraffices.CTB,
+                company_id.LWB  => ResMenuTraffices.LWB,
                 company_id.NWFB => ResMenuTraffices.NWFB,
                 company_id.NLB  => ResMenuTraffices.NLB,
                 _               => ResMenuTraffices.None,

@@ -45,6 +45,7 @@ internal class BusController4 : BusControllerBase4
         {
             case TrafficDataLibs.BusLibs.company_id.KMB:
             case TrafficDataLibs.BusLibs.company_id.CTB:
+            case TrafficDataLibs.BusLibs.company_id.LWB:
             case TrafficDataLibs.BusLibs.company_id.GMB:
                 {
                     // Items whose Tag2 is not StopDataAdvance are skipped without advancing index,
