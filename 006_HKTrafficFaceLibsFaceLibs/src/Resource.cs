@@ -76,6 +76,8 @@ public enum UserManualFlags
     /* Microsoft Store */
     MSDevHome,
     WindowsStorePage,
+    // The settings page's links, each its own resource key.
+    Contact, ChangeHistory, Disclaimer, UserGuidance, AppAdvanceSetting, OpenSource,
 }
 
 

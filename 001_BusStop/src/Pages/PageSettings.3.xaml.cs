@@ -27,7 +27,7 @@ public partial class PageSettings : ContentPage {
 
         // A tap is ignored while the click lock is held; every path below that returns or finishes
         // must release it, or later taps stay blocked.
-        if (RtsControl.IsLocked(NameOf, ClickLocker))
+        if (RtsControl.IsLocked(PN, ClickLocker))
             return;
 
         await Views1.OnTapped(sender, false, "lbText");
@@ -63,7 +63,7 @@ public partial class PageSettings : ContentPage {
                 string url = string.Empty;
 
                 switch (word)  {
-                    case UserManualFlags.RunBusStop:
+                    case UserManualFlags.UsersManual:
                         url = ss.UrlBase + ss.UrlManualHead;
                         switch (STraffic.STrafficLibs.RTRunner.Ins.GetUICulture()) {
                             case EvroLio.Utils.UICultureFlags.tChi:
@@ -82,13 +82,13 @@ public partial class PageSettings : ContentPage {
                         url = ss.UrlGooglePlayDevHome;
                         await HKTrafficLibs.Rt.Ins.OpenUrl(url);
                         break;
-                    case UserManualFlags.AppPersimssions:
+                    case UserManualFlags.AppSettingPage:
                         // This item does nothing on other platforms, but the lock is still
                         // released below.
                         if (QLibUI.Utils.UIs.AppHelper.Platforms.Android)
                             HKTrafficLibs.Rt.Ins.InsAppSetting?.OpenAppSetting(Microsoft.Maui.ApplicationModel.AppInfo.Current.PackageName);
                         break;
-                    case UserManualFlags.TermsOfUse:
+                    case UserManualFlags.Terms:
                         url = ss.UrlBase + ss.UrlTermsHead;
                         await HKTrafficLibs.Rt.Ins.OpenUrl(url);
                         break;
@@ -96,7 +96,7 @@ public partial class PageSettings : ContentPage {
                         url = ss.UrlBase + ss.UrlPrivacyPolicyHead;
                         await HKTrafficLibs.Rt.Ins.OpenUrl(url);
                         break;
-                    case UserManualFlags.WindowsAppMoreInfoPage:
+                    case UserManualFlags.WindowsStorePage:
                         url = ss.UrlWindowsStorePage;
                         await HKTrafficLibs.Rt.Ins.OpenUrl(url);
                         break;

@@ -6,8 +6,6 @@ using EvroLio.Utils.Classes;
 using QLibUI.Utils.UIs;
 using Microsoft.Maui.Controls.Xaml;
 using Font = Microsoft.Maui.Graphics.Font;
-using Object = Java.Lang.Object;
-using View = Android.Views.View;
 
 // ReSharper disable InconsistentNaming
 namespace BusStop.Pages;
@@ -39,7 +37,7 @@ public partial class PageSettings : ContentPage
 				// back.
 				if (DeviceInfo.Current.Idiom == DeviceIdiom.Watch)
 				{
-					this.SetHasBackButton(true);
+					UIHelper.SetHasBackButton(this, true);
 					Img.Clicked += OnButtonBackClicked;
 				}
 
@@ -207,7 +205,7 @@ public partial class PageSettings : ContentPage
 	{
 		try
 		{
-			HKTrafficLibs.Rt.Ins.UIMainThread(() => { GoToPageBack(PN); });
+			HKTrafficLibs.Rt.Ins.UIMainThread(() => { btnBack_OnClicked(sender, e); });
 		}
 		catch
 		{
@@ -290,11 +288,11 @@ public partial class PageSettings : ContentPage
 		var platForm = AppPublishStore.GooglePlay;
 		if (AppHelper.Platforms.WinUI)
 		{
-			platForm = AppPublishStore.MicrosoftStore;
+			platForm = AppPublishStore.MSStore;
 		}
 		// The Microsoft Store list shows Contact and has no advanced-settings entry; the Google
 		// Play lists show advanced settings and no Contact.
-		if (platForm == AppPublishStore.MicrosoftStore)
+		if (platForm == AppPublishStore.MSStore)
 		{
 			return new[]
 			{
@@ -391,7 +389,8 @@ public partial class PageSettings : ContentPage
 		{
 			HKTrafficLibs.Rt.Ins.UIMainThread(async () =>
 			{
-				if (sender is TextItem ti)
+				// The sender is the tapped cell of Views1; its TextItem is the link.
+				if (IxraTec.ForAllLibs.RtsControl.GetTappedSenderTextItem(sender) is TextItem ti)
 				{
 					// Only items whose Tag is a UserManualFlags value react to taps; OpenSource
 					// has no branch, so tapping it does nothing.
@@ -428,6 +427,14 @@ public partial class PageSettings : ContentPage
 			// The click lock is released only when scheduling the tap work throws.
 			ObjectLocker.UnLocked(ClickLocker);
 		}
+	}
+
+	/// <summary>
+	/// Opens the app's page in the system settings (permissions and the like).
+	/// </summary>
+	void GoPage(string fromPage)
+	{
+		AppInfo.Current.ShowSettingsUI();
 	}
 
 	async Task MakeViews1(IList<TextItem> src)

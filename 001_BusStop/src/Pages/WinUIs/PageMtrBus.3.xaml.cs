@@ -86,8 +86,8 @@ public partial class PageMtrBus
                                             // The map title joins the MTR_ETA resource text and
                                             // View3Text with " - ". The single station is passed
                                             // both as the marker list and as the one to centre on.
-                                            var pg = Rt.CreatePageMap($"{Rt.Ins.Res.Get(ResMenuTraffices.MTR_ETA)} - {this.View3Text}",
-                                                ResMenuTraffices.TaxiTrafficMarkers, stations, station);
+                                            var pg = Rt.CreatePageMap($"{Rt.Ins.Res.Get(ResMenuTraffices.MtrBus)} - {this.View3Text}",
+                                                ResMenuTraffices.MtrBus, stations, station);
                                             // Only the map page is pushed here, and no message is
                                             // set. The busy flags are cleared by the final step
                                             // below, so returning from the map leaves the page
@@ -189,8 +189,8 @@ public partial class PageMtrBus
                                         };
                                         var station = stations[0];
                                         if (!CollectionHelper.IsNullOrEmpty(stations)) {
-                                            var pg = Rt.CreatePageMap($"{Rt.Ins.Res.Get(ResMenuTraffices.MTR_ETA)} - {this.View3Text}",
-                                                ResMenuTraffices.TaxiTrafficMarkers, stations, station);
+                                            var pg = Rt.CreatePageMap($"{Rt.Ins.Res.Get(ResMenuTraffices.MtrBus)} - {this.View3Text}",
+                                                ResMenuTraffices.MtrBus, stations, station);
                                             PushPageHelper.Ins.PushPage(pg, false);
                                         }
                                         else

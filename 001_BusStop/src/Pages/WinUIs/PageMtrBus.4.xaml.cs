@@ -53,8 +53,8 @@ public partial class PageMtrBus : ContentPage
         if (!standList.IsNullOrEmpty())
         {
             var sPage = Rt.CreatePageMap(
-                Rt.Ins.Res.Get(ResMenuTraffices.MtrBuses) + " - " + View3Text,
-                ResMenuTraffices.BusStops,
+                Rt.Ins.Res.Get(ResMenuTraffices.MtrBus) + " - " + View3Text,
+                ResMenuTraffices.MtrBus,
                 standList,
                 center);
 
@@ -65,7 +65,7 @@ public partial class PageMtrBus : ContentPage
         await Task.WhenAny(Rt.Ins.UIAsync(this, () =>
         {
             IsRunning = false;
-            Message = NoBusStopAround;
+            ViewModel.Message = NoBusStopAround;
         }));
 
     }
@@ -165,10 +165,14 @@ public partial class PageMtrBus : ContentPage
                 return;
             }
 
+            // Lists the stops in Views3 and clears the busy flag.
+            ShowViews3();
+
             if (!IsUseFooterVisible)
             {
                 return;
             }
+            LbFooterRemarks.IsVisible = true;
         }));
     }
 

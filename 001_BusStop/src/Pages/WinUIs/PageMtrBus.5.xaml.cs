@@ -15,7 +15,6 @@ using CollectionHelper = EvroLio.Utils.CollectionHelper;
 
 namespace BusStop.Pages.WinUIs;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class PageMtrBus : ContentPage
 {
     /// <summary>

@@ -20,7 +20,7 @@ public partial class PageMtrBus : ContentPage
 {
     async Task OnPageLoad(SearchAllDataItem? searchItem)
     {
-        Rt.Ins.TrafficeMenu = ResMenuTraffices.SEtaMtrBus;
+        Rt.Ins.TrafficeMenu = ResMenuTraffices.MtrBus;
         RTRunner.Ins.GetUICulture();
         // BindingContext is set before any SetBinding below, so the string-named paths such as
         // "IsRunning" and "Buses" resolve against ViewModel.
@@ -38,19 +38,19 @@ public partial class PageMtrBus : ContentPage
         Views1.ShowTitleIf();
         Views1.Clear();
         Views1.IsVisible = false;
-        Views2.SetBindingTitle(nameof(ViewModel.Title1));
+        Views2.SetBindingTitle(nameof(ViewModel.Title2));
         Views2.ShowTitleIf();
         Views2.Clear();
         Views2.IsVisible = false;
-        Views3.SetBindingTitle(nameof(ViewModel.Title1));
+        Views3.SetBindingTitle(nameof(ViewModel.Title3));
         Views3.ShowTitleIf();
         Views3.Clear();
         Views3.IsVisible = false;
         // The factory runs once per realized item, so every bus row gets its own tap handler that
-        // leaves the page.
+        // opens the map of that bus (LbClickItemToViewBusLocation).
         ViewTime.DataView.ItemTemplate = new DataTemplate(() =>
         {
-            return ForAllLibs.RtsControl.CreateDataTemplate(new MtrBusBuses(), ViewTime_Item_Tapped);
+            return IxraTec.ForAllLibs.RtsControl.CreateDataTemplate(new MtrBusBuses(), OnTapped);
         });
         ViewTime.DataView.SetBinding(ItemsView.ItemsSourceProperty, "Buses");
         ViewTime.SetBindingTitle(nameof(ViewModel.Title4));
@@ -60,7 +60,6 @@ public partial class PageMtrBus : ContentPage
         LbFooterRemarks.SetBinding(Label.TextProperty, nameof(ViewModel.FooterRemarks));
         ViewModel.Message = string.Empty;
         bool namebar_visibility = IsUseFooterVisible;
-        LbClickItemToViewBusLocation.IsVisible = false;
         ViewModel.MessageBusLocation = string.Empty;
         View2Text = string.Empty;
         View3Text = string.Empty;
@@ -95,7 +94,7 @@ public partial class PageMtrBus : ContentPage
     {
         // The button animation is awaited first so it finishes before the page is left.
         if (sender is ImageButton ib)
-            await Task.WhenAny(ib.ImageButtonAnimation());
+            await Task.WhenAny(UIHelper.ImageButtonAnimation(ib));
         await Task.WhenAny(
             Rt.Ins.UIAsync(this, async () =>
             {

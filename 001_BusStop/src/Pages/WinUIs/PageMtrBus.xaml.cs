@@ -95,6 +95,14 @@ public partial class PageMtrBus : ContentPage
         {
             Rt.Ins.UIMainThread(async () =>
             {
+                Rt.Ins.SetBackButtonNavigationBar(this, false);
+                if (DeviceInfo.Idiom == DeviceIdiom.Watch)
+                {
+                    QLibUI.Utils.UIs.UIHelper.SetHasBackButton(this, true);
+                    this.Img.Clicked += OnButtonBackClicked;
+                }
+
+                await Task.WhenAny(OnPageLoad(searchItem));
             });
         }
         catch
@@ -104,43 +112,6 @@ public partial class PageMtrBus : ContentPage
 
     }
 
-    /// <summary>
-    /// OnPageLoad
-    /// </summary>
-    /// <param name="searchItem"></param>
-    /// <returns></returns>
-    private async Task OnPageLoad(SearchAllDataItem searchItem)
-    {
-
-        await Task.WhenAny
-        (
-           Rt.Ins.UIAsync
-           ( 
-              () =>
-              {
-              }
-           )
-        );
-
-    }
-    /// <summary>
-    /// Back navigation is sent to the main thread. Failures are ignored so that a tap cannot crash
-    /// the page.
-    /// </summary>
-    private void OnButtonBackClicked(Object? sender, EventArgs e)
-    {
-        try
-        {
-            Rt.Ins.UIMainThread(() =>
-            {
-                Rt.Ins.Navigation.Back();
-            });
-        }
-        catch
-        {
-
-        }
-    }
     #endregion //Constructors
 
     #region Properties
@@ -308,7 +279,6 @@ public partial class PageMtrBus : ContentPage
                 ClearAllOptions();
 
                 //initialize Views
-                Img.IsEnabled = false;
                 InitView3_1();
 
                 await Task.WhenAny(SetViews3_Tapped(sender));
@@ -478,13 +448,13 @@ public partial class PageMtrBus : ContentPage
                                                     // MessageBusLocation and clears both running flags.
                                                     if (!CollectionHelper.IsNullOrEmpty(stations))
                                                     {
-                                                        // The map title is the traffic-spaces resource text,
+                                                        // The map title is the MTR bus resource text,
                                                         // then " - ", then the stop text chosen in View3.
                                                         // For example, a stop text of "X" gives "<resource>
                                                         // - X".
-                                                        string title = Rt.Ins.Res.Get(ResMenuTraffices.TrafficSpaces) + " - " + View3Text;
-                                                        PageMap pgMap = Rt.CreatePageMap(title, ResMenuTraffices.TrafficSpaces, stations, null);
-                                                        PushPageHelper.Ins.PushPage(pgMap, ResMenuTraffices.TrafficSpaces, stations, null);
+                                                        string title = Rt.Ins.Res.Get(ResMenuTraffices.MtrBus) + " - " + View3Text;
+                                                        PageMap pgMap = Rt.CreatePageMap(title, ResMenuTraffices.MtrBus, stations, null);
+                                                        PushPageHelper.Ins.PushPage(pgMap, ResMenuTraffices.MtrBus, stations, null);
 
                                                     }
                                                     else
@@ -724,8 +694,11 @@ public partial class PageMtrBus : ContentPage
         (
             Rt.Ins.UIAsync
             (
-                this, async () =>
+                this, () =>
                 {
+                    // Reads the stops of the route for the chosen direction (web), then lists them
+                    // in Views3 (ShowV2Async -> ShowViews3).
+                    ShowView2(num);
                 }
             )
         );
@@ -770,6 +743,28 @@ public partial class PageMtrBus : ContentPage
 
     #region Init Functions
 
+    /// <summary>
+    /// Clears the messages the last action left (LbMsg, LbBusLocationMessage).
+    /// </summary>
+    private void ClearAllOptions()
+    {
+        ViewModel.Message = string.Empty;
+        ViewModel.MessageBusLocation = string.Empty;
+    }
+
+    /// <summary>
+    /// Before the routes of a new direction are read: the route and stop views and the bus list
+    /// are emptied and hidden, and their titles go back to the defaults.
+    /// </summary>
+    private void InitView1_2()
+    {
+        Views2.ClearAndHide();
+        Views3.ClearAndHide();
+        ViewTime.ResetAllWidthHeightRequest();
+        ClearViews(false, true, true, true);
+        ClearMsg(false, true, true, true);
+    }
+
     private bool InitView2_1()
     {
         // Only the buses list (the fourth view) is cleared here, and only the third and fourth
@@ -793,8 +788,6 @@ public partial class PageMtrBus : ContentPage
 
         ViewModel.Message = string.Empty;
 
-        LbClickItemToViewBusLocation.IsVisible = false;
-
         if (IsUseFooterVisible)
         {
 
@@ -803,10 +796,9 @@ public partial class PageMtrBus : ContentPage
         ViewModel.MessageBusLocation = string.Empty;
 
         this.ViewIndexText = string.Empty;
-        // Both direction buckets of route, stop and bus lists are emptied. This stops a refresh
-        // from mixing results from the earlier direction.
-        ViewModel.ClearRouteStopBusesList(RouteStopBusesIndex.Inbound);
-        ViewModel.ClearRouteStopBusesList(RouteStopBusesIndex.Outbound);
+        // The route, stop and bus lists are all emptied. This stops a refresh from mixing results
+        // from the earlier direction.
+        ViewModel.ClearRouteStopBusesList(RouteStopBusesIndex.All);
     }
 
     private void InitView3_1()
@@ -814,16 +806,14 @@ public partial class PageMtrBus : ContentPage
         ClearViews(false, false, false, true);
         ClearMsg(false, false, false, true);
 
-        // Unlike InitView2_2, only the inbound bucket is cleared here.
-        ViewModel.ClearRouteStopBusesList(RouteStopBusesIndex.Inbound);
+        // Unlike InitView2_2, only the bus list is cleared here: the stop list is read next.
+        ViewModel.ClearRouteStopBusesList(RouteStopBusesIndex.Buses);
         ViewModel.TitleDefault4();
     }
 
     private void InitView3_2(string uiText)
     {
         ViewModel.Message = string.Empty;
-
-        LbClickItemToViewBusLocation.IsVisible = false;
 
         if (IsUseFooterVisible)
         {
@@ -940,6 +930,8 @@ public partial class PageMtrBus : ContentPage
         );
     }
 
+    public string View1Text { get; set; }
+
     public string View2Text { get; set; }
 
     public string View3Text { get; set; }
@@ -982,6 +974,43 @@ public partial class PageMtrBus : ContentPage
         }
     }
 
+    /// <summary>
+    /// The direction chosen in Views1, whose items come from ViewModel.CreateDirections: each a
+    /// TextItem whose Tag is its Direction.
+    /// </summary>
+    private sealed class ModelDir
+    {
+        public Direction Direction { get; init; }
+    }
+
+    private static class ModelDirControl
+    {
+        /// <summary>
+        /// The direction of the tapped Views1 cell, or null when its TextItem holds none.
+        /// </summary>
+        public static ModelDir? GetTapped(object? sender)
+        {
+            if (RtsControl.GetTappedSenderTextItem(sender)?.Tag is Direction dir)
+            {
+                return new ModelDir { Direction = dir };
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The direction's text, as ViewModel.CreateDirections names it.
+        /// </summary>
+        public static string GetDirText(Direction dir)
+        {
+            return dir switch
+            {
+                Direction.I => Rt.Ins.Res.Get(direction.inbound),
+                Direction.O => Rt.Ins.Res.Get(direction.outbound),
+                _ => string.Empty,
+            };
+        }
+    }
+
     #endregion //Directions
 
     #region Walking
@@ -995,6 +1024,16 @@ public partial class PageMtrBus : ContentPage
     /// NoBusStopList
     /// </summary>
     private string NoBusStopList => Rt.Ins.Res.Get("NoBusStopList");
+
+    /// <summary>
+    /// NoBusLocation
+    /// </summary>
+    private string NoBusLocation => Rt.Ins.Res.Get("NoBusLocation");
+
+    /// <summary>
+    /// NoBusStopAround
+    /// </summary>
+    private string NoBusStopAround => Rt.Ins.Res.Get("NoBusStopAround");
     #endregion //Walking
 
     #region itemTappeds
@@ -1005,9 +1044,9 @@ public partial class PageMtrBus : ContentPage
 
         try
         {
-            // The time view tap must carry a ModelTimeSource. If it does not, Rt.Ins.Invalid is
-            // shown and the busy flag is cleared.
-            ModelTimeSource? t = RtsControl.GetTappedSender<ModelTimeSource>(sender);
+            // The tapped stop cell must carry its TextItem (ModelTimeSource). If it does not,
+            // Rt.Ins.Invalid is shown and the busy flag is cleared.
+            ModelTimeSource? t = ModelTimeSource.FromTapped(sender);
             if (t == null)
             {
                 ViewModel.Message = Rt.Ins.Invalid;
@@ -1023,8 +1062,8 @@ public partial class PageMtrBus : ContentPage
             // The exception text is written to the debug log and copied to the clipboard, and it
             // is not rethrown.
             string msg = ex.ToMessageString();
-            QDebug.WriteLine($"{PN}.{msghd} Exception={msg}");
-            PlatKits.Ins.CopyToClipboard(msg);
+            DebugGeter.Get.WriteLine($"{PN}.{msghd} Exception={msg}");
+            _ = QLibUI.Utils.XFs.XFHelper.SetClipboardTextAsync(msg);
         }
     }
 
@@ -1036,12 +1075,12 @@ public partial class PageMtrBus : ContentPage
         {
             bool IsOk = false;
 
-            // The direction is reset to O first. If the tapped item is not a ModelDir, the page is
-            // left with no direction and an empty title.
-            this.mDirection = Direction.O;
+            // The direction is reset to None first. If the tapped item is not a ModelDir, the page
+            // is left with no direction and an empty title.
+            this.mDirection = Direction.None;
             ViewModel.Title1 = this.View1Text = "";
 
-            ModelDir? d = RtsControl.GetTappedSender<ModelDir>(sender);
+            ModelDir? d = ModelDirControl.GetTapped(sender);
             if (d == null) { return; }
 
             mDirection = d.Direction;
@@ -1054,9 +1093,9 @@ public partial class PageMtrBus : ContentPage
 
             await DoLoadViews2_ClickView1(this.View1Text);
 
-            // Only a real direction (not O) lets the route, stop and bus views and their titles be
-            // cleared. Clearing happens after DoLoadViews2_ClickView1 has run.
-            if (this.mDirection != Direction.O)
+            // Only a real direction (not None) lets the route, stop and bus views and their titles
+            // be cleared. Clearing happens after DoLoadViews2_ClickView1 has run.
+            if (this.mDirection != Direction.None)
             {
                 IsOk = true;
             }
@@ -1073,11 +1112,40 @@ public partial class PageMtrBus : ContentPage
         catch (Exception ex)
         {
             string msg = ex.ToMessageString();
-            QDebug.WriteLine($"{PN}.{msghd} Exception={msg}");
-            PlatKits.Ins.CopyToClipboard(msg);
+            DebugGeter.Get.WriteLine($"{PN}.{msghd} Exception={msg}");
+            _ = QLibUI.Utils.XFs.XFHelper.SetClipboardTextAsync(msg);
 
             ViewModel.IsRunning = false;
         }
+    }
+
+    /// <summary>
+    /// Lists the buses of the chosen stop: RefreshBusesList_Tapped -> ViewModel.SetBusesList.
+    /// </summary>
+    private Task GetTimeTripBlockResult_ViewTime_Tapped(ModelTimeSource source, string uiText)
+    {
+        this.ModelTimeSource = source;
+        RefreshBusesList_Tapped(source, uiText);
+        return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// Reads the routes of the chosen direction from the bundled route file and lists them in
+    /// Views2. The caller clears the busy flag.
+    /// </summary>
+    private async Task DoLoadViews2_ClickView1(string view1Text)
+    {
+        ViewModel.IsRunning = true;
+        await ViewModel.CreateRoutes2Async(this.mDirection);
+        await MakeViews2();
+    }
+
+    /// <summary>
+    /// The stop list was read again: Views3 is rebuilt from it.
+    /// </summary>
+    private Task SetViews3Tapped()
+    {
+        return MakeViews3();
     }
 
     #endregion //itemTappeds
@@ -1140,4 +1208,20 @@ public partial class PageMtrBus : ContentPage
 
     #endregion //Tool Functions
     #endregion //Functions
+}
+
+/// <summary>
+/// The stop chosen in PageMtrBus's Views3: the tapped cell's TextItem from ViewModel.Stops, whose
+/// Text is the stop name that ViewModel.SetBusesList looks up.
+/// </summary>
+internal sealed class ModelTimeSource
+{
+    public string ToShowText { get; init; } = string.Empty;
+
+    public static ModelTimeSource? FromTapped(object? sender)
+    {
+        TextItem? ti = RtsControl.GetTappedSenderTextItem(sender);
+        if (ti == null) { return null; }
+        return new ModelTimeSource { ToShowText = ti.Text };
+    }
 }

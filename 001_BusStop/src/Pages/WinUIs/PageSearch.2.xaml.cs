@@ -664,9 +664,8 @@ public partial class PageSearch
             if (AITimer.IsRunning) { return; }
             await QLibUI.Utils.UIs.UIHelper.UIAsync(async () =>
             {
-                var bctl = ViewsHelper.TappedItem<BoundContentView>(SLSplitPageCount, sender as View);
-                if (bctl is null) { return; }
-                var dataItem = bctl.Bindings as Page2Item;
+                // The tapped cell of Views2 carries its group as its TextItem.
+                var dataItem = RtsControl.GetTappedSenderTextItem(sender) as Page2Item;
                 if (dataItem is null) { return; }
                 // BindingContext is detached before the views change and reattached afterwards.
                 // Bindings then do not update against the old context while the group list is
@@ -729,29 +728,33 @@ public partial class PageSearch
             if (src.Count > 0)
             {
                 var srcQuery = src.Where(x => x.SearchDataType == type);
-                var srcQuery1 = srcQuery.Where(x => x.TypeResult == (int)SearchResultType.Route);
-                var srcQuery2 = srcQuery.Where(x => x.TypeResult == (int)SearchResultType.Stop);
+                // TypeResult is the result type's label; every result that is not a route is a stop
+                // (its label names the starting point, end point or none).
+                var srcQuery1 = srcQuery.Where(x => x.TypeResult.ToTypeResult(Rt.Ins.Res) == SearchResultType.Route);
+                var srcQuery2 = srcQuery.Where(x => x.TypeResult.ToTypeResult(Rt.Ins.Res) != SearchResultType.Route);
 
                 Page2Item item1 = new(this.SLSplitPageCount)
                 {
-                    TypeItems = srcQuery1.ToList()
+                    TypeItems = srcQuery1.ToList(),
+                    Text = $"{Rt.Ins.Res.Get("Route")} ({srcQuery1.Count()})"
                 };
                 Page2Item item2 = new(this.SLSplitPageCount)
                 {
-                    TypeItems = srcQuery2.ToList()
+                    TypeItems = srcQuery2.ToList(),
+                    Text = $"{Rt.Ins.Res.Get("Stop")} ({srcQuery2.Count()})"
                 };
                 List<Page2Item> page2 = new()
                 {
                     item1,
                     item2
                 };
-                this.Views2.ItemsSource = page2;
+                // Views2 shows the two groups as two cells, tapped through Views2_Item_Tapped.
+                GridTextItemWinUI.MakeChildren(this.Views2, [.. page2], true, page2.Count, FontSize001, Views2_Item_Tapped);
                 this.BindingContext = this;
-                this.Views2.ShowAndInvisibleMessage();
             }
             else
             {
-                this.Views2.ItemsSource = null;
+                this.Views2.ClearAndHide();
                 this.BindingContext = this;
                 this.lbMsgSingle.Text = NoItems();
                 lbSingleListCount.Text = 0.ToString();
@@ -963,5 +966,25 @@ public partial class PageSearch
             _ = await Task.WhenAny(this.GetSingle(type)
                 ).ConfigureAwait(SearchAll.ConfigAwait);
         }
+    }
+
+    /// <summary>
+    /// One group of an operator's results (its routes or its stops), shown as a cell of Views2:
+    /// Text is the group's name and count, TypeItems its results.
+    /// </summary>
+    private sealed class Page2Item : ClassLibs.ClassLib.TextItem
+    {
+        public Page2Item(BindableObject owner)
+        {
+            BindingContext = owner.BindingContext;
+        }
+
+        /// <summary>
+        /// The owner's BindingContext when the group was made; the page takes it back when the
+        /// group is opened.
+        /// </summary>
+        public object? BindingContext { get; }
+
+        public List<SearchAllDataItem> TypeItems { get; init; } = new();
     }
 }

@@ -7,6 +7,7 @@ using ClassLibs.ClassLib;
 using STraffic.STrafficLibs.Controllers;
 using EvroLio.Utils;
 using IxraTec.ForAllLibs;
+using AllSearchForAllLibs = IxraTec.ForAllLibs.AllSearchForAllLibs;
 using SearchAllDataItem = GuiView.Libs.Models.SearchAllDataItem;
 using System;
 using System.Collections.Generic;
@@ -71,7 +72,7 @@ public partial class PageSearch : ContentPage
                 Task? runTask = null;
                 switch (SearchType)
                 {
-                    case AllSearchForAllLibs.SearchPageType.Nearby:
+                    case AllSearchForAllLibs.SearchPageType.NearbyStop:
                         // A stop with NaN or 0 for either coordinate counts as unknown. runTask
                         // then stays null, so nothing is searched and the page shows the "nothing
                         // found" message.

@@ -27,11 +27,11 @@ public partial class PageSearch : ContentPage
     /// Each stage is queued onto the UI thread in turn, so the busy indicator is shown and the old
     /// results cleared before the page is cut and bound.
     /// </summary>
-    private async void Views2_Tapped(object sender, IViewTapped1Parameters e)
+    private async void Views2_Tapped(object sender, TappedEventArgs e)
     {
         async void onTapped()
         {
-            await this.Views2.OnTapped(sender, false, nameof(GridTextItemWinUI.lbText));
+            await this.Views2.OnTapped(sender, false, "lbText");
             await Task.WhenAny(UIHelper.UIAsync(onStart));
         }
 

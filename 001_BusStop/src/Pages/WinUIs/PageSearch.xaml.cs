@@ -15,6 +15,7 @@ using QLibUI.Utils.UIs;
 using SRuntime.Runtimes;
 using STraffic.STrafficLibs;
 using IxraTec.ForAllLibs;
+using AllSearchForAllLibs = IxraTec.ForAllLibs.AllSearchForAllLibs;
 
 namespace BusStop.Pages.WinUIs;
 
@@ -80,7 +81,7 @@ public partial class PageSearch : ContentPage
                         // click to go back.
                         if (DeviceInfo.Idiom == DeviceIdiom.Watch)
                         {
-                            this.SetHasBackButton(true);
+                            UIHelper.SetHasBackButton(this, true);
                             Img.Clicked += OnButtonBackClicked;
                         }
 
@@ -133,7 +134,7 @@ public partial class PageSearch : ContentPage
 
                         // Falls back to transparent when the dark background resource is missing,
                         // so each result row still gets a layout color.
-                        Color titleColor = Colors.Transparent;
+                        Color titleColor = Microsoft.Maui.Graphics.Colors.Transparent;
                         if (Rt.Ins.GetResource<Color>("Color_Dark_All_BackgroundColor") is { } ccc)
                         {
                             titleColor = ccc;

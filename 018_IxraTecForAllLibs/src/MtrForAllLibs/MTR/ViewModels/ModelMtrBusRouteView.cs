@@ -511,7 +511,7 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
 
                     var body = new StringContent((string.Empty + jsonContent).Trim(), Encoding.UTF8, "application/json");
 
-                    using (var response = await httpClient.PostAsync(url, body))
+                    using (var response = await httpClient.PostAsync(EvroLio.Utils.Webs.WebUtilsBase.MapOpenDataUrl(url), body))
                     {
                         if (response.StatusCode == HttpStatusCode.OK)
                         {

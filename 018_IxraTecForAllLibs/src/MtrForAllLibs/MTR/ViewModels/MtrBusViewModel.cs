@@ -52,6 +52,7 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
         private string title2 = string.Empty;
         private string title3 = string.Empty;
         private string title4 = string.Empty;
+        private string time = string.Empty;
         private string filenameRoute;
         private string filenameStop;
         private bool isRunning;
@@ -567,7 +568,7 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
                         // Prefixing string.Empty turns a null argument into "" before Trim, so an
                         // omitted body posts an empty JSON string rather than throwing.
                         var httpContent = new System.Net.Http.StringContent((string.Empty + jsonContent).Trim(), Encoding.UTF8, "application/json");
-                        using (var ResponseMessage = await client.PostAsync(url, httpContent))
+                        using (var ResponseMessage = await client.PostAsync(EvroLio.Utils.Webs.WebUtilsBase.MapOpenDataUrl(url), httpContent))
                         {
                             if (ResponseMessage.StatusCode == System.Net.HttpStatusCode.OK)
                             {
@@ -1105,6 +1106,20 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
             set
             {
                 SetProperty(ref title4, value);
+            }
+        }
+        /// <summary>
+        /// The text of the stop whose buses are listed.
+        /// </summary>
+        public string Time
+        {
+            get
+            {
+                return time;
+            }
+            set
+            {
+                SetProperty(ref time, value);
             }
         }
         /// <summary>
