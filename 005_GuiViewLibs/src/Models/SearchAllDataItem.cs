@@ -352,6 +352,8 @@ namespace GuiView.Libs.Models
             {
                 case company_id.CTB: { this.SearchDataType = SRuntime.Runtimes.SearchDataTypeFlags.CTB; break; }
                 case company_id.KMB: { this.SearchDataType = SRuntime.Runtimes.SearchDataTypeFlags.KMB; break; }
+                case company_id.LWB: { this.SearchDataType = SRuntime.Runtimes.SearchDataTypeFlags.LWB; break; }
+                case company_id.NLB: { this.SearchDataType = SRuntime.Runtimes.SearchDataTypeFlags.NLB; break; }
                 case company_id.LRTFeeder: { this.SearchDataType = SRuntime.Runtimes.SearchDataTypeFlags.LRTFeeder; break; }
                 case company_id.NWFB: { this.SearchDataType = SRuntime.Runtimes.SearchDataTypeFlags.NWFB; break; }
             }

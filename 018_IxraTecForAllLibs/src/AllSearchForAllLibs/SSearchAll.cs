@@ -297,8 +297,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                                         }
                                         break;
 
-                                    case SearchResultType.Orig:
-                                    case SearchResultType.Dest:
+                                    case SearchResultType.Stop:
                                         {
                                             if (r.StationResult != null)
                                             {
@@ -363,8 +362,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                             {
                                 switch (r.TypeResult)
                                 {
-                                    case SearchResultType.Orig:
-                                    case SearchResultType.Dest:
+                                    case SearchResultType.Stop:
                                         {
                                             if (r.StationResult != null)
                                             {
@@ -421,8 +419,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                             {
                                 switch (r.TypeResult)
                                 {
-                                    case SearchResultType.Orig:
-                                    case SearchResultType.Dest:
+                                    case SearchResultType.Stop:
                                         {
                                             if (r.StationResult != null)
                                             {
@@ -509,8 +506,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                                         }
                                         break;
 
-                                    case SearchResultType.Orig:
-                                    case SearchResultType.Dest:
+                                    case SearchResultType.Stop:
                                         {
                                             if (r.StationResult != null)
                                             {

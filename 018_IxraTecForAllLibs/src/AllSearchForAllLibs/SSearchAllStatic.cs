@@ -37,6 +37,10 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                     return company_id.NWFB;
                 case SearchDataTypeFlags.CTB:
                     return company_id.CTB;
+                case SearchDataTypeFlags.LWB:
+                    return company_id.LWB;
+                case SearchDataTypeFlags.NLB:
+                    return company_id.NLB;
                 case SearchDataTypeFlags.AllBus_OthersGravity:
                     return company_id.OTHERS_GRAVITAS_DATA_ALL_BUSES;
                 default:
@@ -475,6 +479,8 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                     case SearchDataTypeFlags.KMB:
                     case SearchDataTypeFlags.NWFB:
                     case SearchDataTypeFlags.CTB:
+                    case SearchDataTypeFlags.LWB:
+                    case SearchDataTypeFlags.NLB:
                     case SearchDataTypeFlags.AllBus_OthersGravity:
                         if (advanceSearch)
                         {
@@ -725,6 +731,8 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                     case SearchDataTypeFlags.KMB:
                     case SearchDataTypeFlags.NWFB:
                     case SearchDataTypeFlags.CTB:
+                    case SearchDataTypeFlags.LWB:
+                    case SearchDataTypeFlags.NLB:
                     case SearchDataTypeFlags.AllBus_OthersGravity:
                         if (advanceSearch)
                         {

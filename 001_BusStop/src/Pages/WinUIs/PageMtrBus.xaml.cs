@@ -753,14 +753,15 @@ public partial class PageMtrBus : ContentPage
     }
 
     /// <summary>
-    /// Before the routes of a new direction are read: the route and stop views and the bus list
-    /// are emptied and hidden, and their titles go back to the defaults.
+    /// Before the routes of a new direction are read: the route and stop views, the bus list and
+    /// the remarks are emptied and hidden, and their titles go back to the defaults.
     /// </summary>
     private void InitView1_2()
     {
         Views2.ClearAndHide();
         Views3.ClearAndHide();
         ViewTime.ResetAllWidthHeightRequest();
+        LbFooterRemarks.IsVisible = false;
         ClearViews(false, true, true, true);
         ClearMsg(false, true, true, true);
     }
