@@ -84,7 +84,13 @@ static class Commands
                     double value = double.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : throw new HostError($"{arg} is not a number");
                     switch (Find(page, name))
                     {
-                        case Slider s: Enabled(s); s.Value = value; break;
+                        case Slider s:
+                            // As a finger does: press, move, let go.
+                            Enabled(s);
+                            ((ISliderController)s).SendDragStarted();
+                            s.Value = value;
+                            ((ISliderController)s).SendDragCompleted();
+                            break;
                         case Stepper s: Enabled(s); s.Value = value; break;
                         case var other: throw new HostError($"{name} is a {other.GetType().Name}, not a slider");
                     }
