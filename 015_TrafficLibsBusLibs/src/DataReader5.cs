@@ -842,7 +842,7 @@ namespace TrafficLibs.BusLibs {
             bool configAwait) {
             var result = new TrafficDataLibs.BusLibs.RouteStopsStops();
             var dir = Direction;
-            // Stops and RouteStops are assigned only for GMB, KMB and LWB. For other companies
+            // Stops and RouteStops are assigned only for GMB, KMB, LWB and CTB. For other companies
             // they keep whatever the new RouteStopsStops holds.
             switch (Company) {
                 case TrafficDataLibs.BusLibs.company_id.GMB:
@@ -852,6 +852,7 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
+                case TrafficDataLibs.BusLibs.company_id.CTB:
                     result.Stops = await GetStopsFileV2New(
                         stopsFilename,
                         Company, dir, configAwait);
@@ -878,6 +879,7 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
+                case TrafficDataLibs.BusLibs.company_id.CTB:
                     var task2 = GetRouteStopsFileNew(
                     routeStopsFilename,
                     Company, dir,
@@ -905,7 +907,7 @@ namespace TrafficLibs.BusLibs {
             List<TrafficDataLibs.BusLibs.StopDataAdvance> stopDatas,
             bool configAwait) {
             var dir = Direction;
-            // Companies other than GMB, KMB and LWB leave stopDatas untouched.
+            // Companies other than GMB, KMB, LWB and CTB leave stopDatas untouched.
             switch (Company) {
                 case TrafficDataLibs.BusLibs.company_id.GMB:
                     await ReadStopsSearchFileV2New(
@@ -916,6 +918,7 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
+                case TrafficDataLibs.BusLibs.company_id.CTB:
                     await ReadStopsSearchFileV2New(
                         filenameStops,
                         Company, dir, stopDatas,
@@ -953,6 +956,7 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
+                case TrafficDataLibs.BusLibs.company_id.CTB:
                     var task2 = GetRouteStopsFileNew(
                         routeStopFilename,
                         Company, dir,
@@ -996,6 +1000,7 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
+                case TrafficDataLibs.BusLibs.company_id.CTB:
                     await ReadStopsSearchFileV2New(
                         filenameStops,
                         Company, dir, stopDatas,
@@ -1023,6 +1028,7 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
+                case TrafficDataLibs.BusLibs.company_id.CTB:
                     var task2 = GetRouteStopsFileNew(
                     filenameRouteStops,
                     Company, dir, configAwait);
@@ -1063,6 +1069,7 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
+                case TrafficDataLibs.BusLibs.company_id.CTB:
                     await GetStopsSearchFileNew(
                         filenameStops,
                         Company, dir, stopDatas,
@@ -1096,6 +1103,7 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
+                case TrafficDataLibs.BusLibs.company_id.CTB:
                     var task2 = GetRouteStopsFileNew(
                     filenameRoutesStops,
                     Company, dir, configAwait);
