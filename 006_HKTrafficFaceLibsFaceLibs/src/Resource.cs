@@ -234,4 +234,6 @@ public enum ResMenuTraffices
 	NearbyTrafficeNetwork, NearbyStationNetwork, Image, TrafficCount, ETA,
 	Menu_CCTV, Menu_BusStation, Menu_Lpg, Menu_Evcs, Menu_Parking, Menu_PoliceSpeedCamera,
 	NWFB,
+	// A page sets this when leaving it should go back to the page before it.
+	FnMenu_GoBack,
 }

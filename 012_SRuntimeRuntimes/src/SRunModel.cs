@@ -97,6 +97,15 @@ public enum MethodTypeSearchFlags
 
 
 /// <summary>
+/// 方法是由甚麼觸發的
+/// </summary>
+public enum MethodTypeFlags
+{
+	None,
+	UIButtonClicked,
+}
+
+/// <summary>
 /// 搜尋的資料來源
 /// </summary>
 public enum SearchDataTypeFlags

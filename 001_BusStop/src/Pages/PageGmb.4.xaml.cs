@@ -37,7 +37,7 @@ public partial class PageGmb : PageNormalBase, IxraTec.ForAllLibs.ViewModels.IGm
         }));
     }
 
-    async void Views2(object sender, EventArgs e)
+    async void Views2_Item_Tapped(object sender, EventArgs e)
     {
         Stops.Clear();
 

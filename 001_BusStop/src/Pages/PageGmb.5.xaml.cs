@@ -55,7 +55,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
     /// </summary>
     /// <param name="sender"></param>
     /// <param name="e"></param>
-    async void ListViewStop_ItemTapped(object sender, ItemTappedEventArgs e)
+    async void ListViewStop_ItemTapped(object sender, EventArgs e)
     {
         await Task.WhenAny(Ins.UIAsync(this, async () =>
         {
@@ -63,7 +63,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
             // sender, otherwise ViewStop.DataView with the event args.
             if (UseListViewStop)
             {
-                var x = IsTappedOK<UIRouteDirection>(Views5.DataView, sender);
+                var x = IsTappedOKListView<UIRouteDirection>(Views5.DataView, sender);
                 if (x != null)
                 {
                     await Task.WhenAny(ViewModel.Views4Proc(x));
@@ -88,15 +88,6 @@ public partial class PageGmb : PageNormalBase, IGmbPage
     #endregion Event触发
 
     #region Event
-
-    public PageGmb()
-    {
-        InitializeComponent();
-
-        this.Init();
-
-        SetImageButton();
-    }
 
     async void ImgBtnITEM_TappedAsync(object? sender, EventArgs e)
     {

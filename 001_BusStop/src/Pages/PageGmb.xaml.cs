@@ -187,6 +187,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
             {
                 Rt.Ins.TrafficeMenu = menu;
             });
+            PageVersion_EvenOrOdd(menu);
         }
         catch (Exception ex)
         {
@@ -202,7 +203,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
             Rt.Ins.UIMainThread(() =>
             {
 
-
+                PageVersion_Normal(searchItem);
 
             });
 
@@ -260,7 +261,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
 
                 Views1.SetItemsLayout(2, 1, uiCulture);
                 Views1.DataView.ItemTemplate = new DataTemplate(()
-        => RtsControl.CreateDataTemplate(RtsControl.CreateTextItemLabelTapped("FontSize_Header"), Views1_Item_Tapped)
+        => RtsControl.CreateDataTemplate(RtsControl.CreateTextItemLabelTapped("FontSize_Header"), PageVersionNormal_OnTappedView1)
         );
                 Views2.DataView.ItemTemplate = new DataTemplate(()
                            => RtsControl.CreateDataTemplate(RtsControl.CreateTextItemLabelTapped("FontSize_Header"), Views2_Item_Tapped)
@@ -279,11 +280,11 @@ public partial class PageGmb : PageNormalBase, IGmbPage
 
 
                 Views3.DataView.ItemTemplate = new DataTemplate(()
-        => GridViewSet2.CreateDataTemplate(RtsControl.CreateTextItemLabelTapped("FontSize_Header"), Views3_Item_Tapped)
+        => GridViewSet2.CreateDataTemplate(RtsControl.CreateTextItemLabelTapped("FontSize_Header"), Views該巴士站線)
         );
 
                 Views4.DataView.ItemTemplate = new DataTemplate(()
-        => GridViewSet2.CreateDataTemplate(new GmbRouteDirectionView(), Views4_Item_Tapped)
+        => GridViewSet2.CreateDataTemplate(new GmbRouteDirectionView(), ListViewStop_ItemTapped)
         );
 
 
@@ -304,7 +305,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
                {
                    View = new GmbUIRouteStopView(),
                };
-               x1.Tapped += Views5_Item_Tapped;
+               x1.Tapped += ViewStopCollectionView_SelectionChanged;
                return x1;
            }
            else
@@ -313,7 +314,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
                {
                    View = new GmbUIRouteStopView(),
                };
-               x1.Tapped += Views5_Item_Tapped;
+               x1.Tapped += ViewStopCollectionView_SelectionChanged;
                return x1;
            }
        }
@@ -328,7 +329,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
 
 
                     ViewStop.DataView.ItemTemplate = new DataTemplate(()
-=> OneCollectionView.CreateDataTemplate(new GmbUIRouteStopView(), ViewStop_Item_Tapped)
+=> OneCollectionView.CreateDataTemplate(new GmbUIRouteStopView(), ViewStop_OnTapped)
 );
 
 
@@ -470,7 +471,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
                              if (bus != null)
                              {
 
-                                 if (bus.ResultType == SearchResultType.Station)
+                                 if (bus.ResultType == SearchResultType.Route)
                                  {
 
                                      if (bus.StationResult != null)

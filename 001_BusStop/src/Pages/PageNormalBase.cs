@@ -17,6 +17,19 @@ public class PageNormalBase:ContentPage
         base.OnAppearing();
     }
 
+    /// <summary>
+    /// Called once the page has been built; a page overrides it to make its view model and load.
+    /// </summary>
+    protected virtual void PageCreateOk()
+    {
+    }
+    /// <summary>
+    /// Called to load the page for a main-menu entry.
+    /// </summary>
+    public virtual void OnPageLoadWithMenu(HKTrafficFaceLibs.FaceLibs.ResMenuTraffices menu)
+    {
+    }
+
     protected double W { get; set; }
     protected double H { get; set; }
     protected Orientations Orientation { get; set; }

@@ -222,6 +222,11 @@ namespace IxraTec.ForAllLibs.ViewModels
 
         public string RouteStopMapIndex { get; private set; }
 
+        /// <summary>
+        /// True while no step is running, so a tap may start one.
+        /// </summary>
+        public bool IsFree => !IsRunning;
+
         public void TitleDefault1()
         {
             Title1 = SetTitle(Title1, DistrictColonSpace);
@@ -1171,6 +1176,7 @@ namespace IxraTec.ForAllLibs.ViewModels
                 ItemsSource4 = null;
                 MessageNoArrivalTime();
                 IsRunning = false;
+                return;
             }
 
             ItemsSource4 = items;
@@ -1447,6 +1453,7 @@ namespace IxraTec.ForAllLibs.ViewModels
                     ItemsSource5 = null;
                     MessageNoArrivalTime();
                     IsRunning = false;
+                    return;
                 }
 
                 ItemsSource5 = items;

@@ -208,7 +208,7 @@ namespace IxraTec.ForAllLibs.ViewModels
             }
             else
             {
-                if (defTitle2 != Title1)
+                if (defTitle2 != Title2)
                 {
                     Title2 = defTitle2;
                 }
@@ -226,7 +226,7 @@ namespace IxraTec.ForAllLibs.ViewModels
             }
             else
             {
-                if (defTitle3 != Title1)
+                if (defTitle3 != Title3)
                 {
                     Title3 = defTitle3;
                 }
@@ -561,6 +561,53 @@ namespace IxraTec.ForAllLibs.ViewModels
                 }
             }
             return MTRLine;
+        }
+
+        /// <summary>
+        /// The text of a line: a line item's Text, or a LineFlags member's name.
+        /// </summary>
+        public static string MTRLineToString(object? line)
+        {
+            switch (line)
+            {
+                case TextItem item:
+                    return item.Text;
+                case LineFlags lf:
+                    return lf.ToString();
+                default:
+                    return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Goes to the line named by text: it becomes MTRLine and its stations fill ItemsSource2.
+        /// </summary>
+        public async Task OnGotoMtrAsync(string text, Microsoft.Maui.Graphics.Color? color)
+        {
+            MTRLine = GetSelectedLineFlag(text);
+            await Task.WhenAny(SetItemsSource2Async(text, MethodTypeSearchFlags.All, () => { }));
+        }
+
+        /// <summary>
+        /// Goes to the line of lineItem, then reads the arrivals at the station named address.
+        /// </summary>
+        public async Task OnGotoMtrAsync(TextItem lineItem, string address, int index)
+        {
+            await Task.WhenAny(OnGotoMtrAsync(lineItem.Text, null));
+            await Task.WhenAny(SetItemsSource3Async(address, () => { }));
+        }
+
+        /// <summary>
+        /// Reads the arrivals at the chosen station (StrViews2) again.
+        /// </summary>
+        public async Task OnUpdateTime(object? bindingContext, MethodTypeFlags methodType)
+        {
+            if (string.IsNullOrWhiteSpace(StrViews2))
+            {
+                IsRunning = false;
+                return;
+            }
+            await Task.WhenAny(SetItemsSource3Async(StrViews2, () => { }));
         }
 
         /// <summary>

@@ -25,66 +25,6 @@ public partial class PageGmb : PageNormalBase, IGmbPage
 
     #endregion Views6
 
-    #region Views5
-
-    void Views5_Item_Tapped(object sender, EventArgs e)
-    {
-        var fn = PN + ".Views5_Item_Tapped 正在執行 ";
-        try
-        {
-            if (ViewModel.IsRunning)
-            {
-                return;
-            }
-            // The map page and the alert are queued as two separate main-thread calls, so they are
-            // not ordered one after the other. IsRunning is cleared only after the map task ends.
-            Rt.Ins.UIMainThread(async () =>
-            {
-                await Task.WhenAny(GoToMapPage(fn));
-                ViewModel.IsRunning = false;
-            });
-            Rt.Ins.UIMainThread(async () =>
-            {
-                await Task.WhenAny(Alert001());
-            });
-        }
-        catch
-        {
-            ViewModel.IsRunning = false;
-        }
-    }
-
-    #endregion Views5
-
-    #region ViewStop
-
-    void ViewStop_Item_Tapped(object sender, EventArgs e)
-    {
-        var fn = PN + ".ViewStop_Item_Tapped 正在執行 ";
-        try
-        {
-            if (ViewModel.IsRunning)
-            {
-                return;
-            }
-            Rt.Ins.UIMainThread(async () =>
-            {
-                await Task.WhenAny(GoToMapPage(fn));
-                ViewModel.IsRunning = false;
-            });
-            Rt.Ins.UIMainThread(async () =>
-            {
-                await Task.WhenAny(Alert001());
-            });
-        }
-        catch
-        {
-            ViewModel.IsRunning = false;
-        }
-    }
-
-    #endregion ViewStop
-
     private void MapIcon_Clicked(object sender, EventArgs e)
     {
         var fn = PN + ".MapIcon_Clicked 正在執行 ";
@@ -331,7 +271,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
         mapParam.Stop.SourceType = SearchDataTypeFlags.Gmb;
         mapParam.Stop.Station = new()
         {
-            Provider = Rt.Ins.Res.Get(ResMenuTraffices.GoodInformationGuideBusEffectiveRoutes),
+            Provider = Rt.Ins.Res.Get(ResMenuTraffices.Gmb),
             Name = ViewModel.Title1,
             Num = ViewModel.Title2,
             Description = ViewModel.Title3,
@@ -405,8 +345,8 @@ public partial class PageGmb : PageNormalBase, IGmbPage
                 {
                     if (stations is not null)
                     {
-                        var pageMap = Rt.CreatePageMap(Rt.Ins.Res.Get(ResMenuTraffices.GoodInformationGuideBusEffectiveRoutes),
-                            ResMenuTraffices.GoodInformationGuideBusEffectiveRoutes,
+                        var pageMap = Rt.CreatePageMap(Rt.Ins.Res.Get(ResMenuTraffices.Gmb),
+                            ResMenuTraffices.Gmb,
                             stations, findSt);
                         PushPageHelper.Ins.PushPage(pageMap, false);
                     }
@@ -448,10 +388,6 @@ public partial class PageGmb : PageNormalBase, IGmbPage
     /// <returns></returns>
     private T? IsTappedOK<T>(CollectionView clearView, EventArgs e)
     {
-        // The view's ItemsSource is cleared before the event is checked, so even an invalid tap
-        // empties the list.
-        clearView.ItemsSource = null;
-
         if (e is null)
         {
             return default;
@@ -480,9 +416,8 @@ public partial class PageGmb : PageNormalBase, IGmbPage
 
     private T? IsTappedOKListView<T>(CollectionView clearView, object? sender)
     {
-        // This clears the list first, then reads the tapped item from the ViewCell's
-        // BindingContext. Any other sender gives default.
-        clearView.ItemsSource = null;
+        // This reads the tapped item from the ViewCell's BindingContext. Any other sender gives
+        // default.
 
         if (sender is null)
         {
@@ -647,7 +582,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
             // Uses a 400 minimum width adjusted for the current culture.
             var size = RtsControl.GetCultureMinWidth(400d, true);
             GridTextItemWinUI.MakeChildren(Views1, ViewModel.ItemsSource1, true, t1,
-                FontSize002, Views1_Item_Tapped, size);
+                FontSize002, Views1_LabelTapped, size);
         });
     }
 
@@ -680,7 +615,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
                 MinWidthView2 = RtsControl.GetCultureMinWidth(80d, false);
             }
             GridTextItemWinUI.MakeChildren(Views2, ViewModel.ItemsSource2, true, t1,
-                FontSize002, Views2_Item_Tapped, MinWidthView2);
+                FontSize002, Views2_LabelTapped, MinWidthView2);
         });
     }
 
@@ -708,7 +643,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
             }
             // Uses a single column with a minimum width of 0.
             GridTextItemWinUI.MakeChildren(Views3, ViewModel.ItemsSource3, isEnabled, t1,
-                FontSize002, Views3_Item_Tapped, 0);
+                FontSize002, OnViews3, 0);
         });
     }
 

@@ -14,13 +14,12 @@ using Debug = System.Diagnostics.Debug;
 
 namespace BusStop.Pages.WinUIs;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class PageGmb : PageNormalBase, IGmbPage
 {
     protected override async void PageCreateOk()
     {
         ViewModel = new GmbViewModel(Rt.Ins, this);
-        var t = Rt.Ins.UIAsync(this, async () => await OnPageLoad())!;
+        var t = Rt.Ins.UIAsync(this, async () => await OnPageLoad(null))!;
         // WhenAny on a single task only waits for completion, so a fault inside the load is not
         // raised here.
         await Task.WhenAny(t);
@@ -35,7 +34,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
         {
             // The menu is stored before loading, because the load runs after this line.
             Rt.Ins.TrafficeMenu = menu;
-            var load = OnPageLoad();
+            var load = OnPageLoad(null);
             await Task.WhenAny(load);
         })!;
         await Task.WhenAny(t);
@@ -96,7 +95,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
             var tig = RtsControl.GetTappedTextItemLabel(sender);
             if (tig is null) return;
 
-            var call = Rt.Ins.UIAsync(async () => await CallStop(tig.Text))!;
+            var call = Rt.Ins.UIAsync(() => OnTapped(sender, tig))!;
             await Task.WhenAny(call);
         })!;
         await Task.WhenAny(t);
@@ -109,6 +108,10 @@ public partial class PageGmb : PageNormalBase, IGmbPage
         // Only the height is refreshed here, and no new views are built.
         var t = ViewModel.Views1Proc(tig.Text, Rt.Ins, OfflineFileFullPath, async () => await SetViewHeight())!;
         await Task.WhenAny(t);
+    }
+    private void ShowErrorMessage(string message)
+    {
+        ViewModel.MessageError = message;
     }
     private void Stop_ExceptionOccurred(Exception ex)
     {

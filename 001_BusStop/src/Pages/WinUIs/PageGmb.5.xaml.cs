@@ -64,7 +64,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
             // ViewStop using the event args.
             if (UseListViewStop)
             {
-                var item = IsTappedOK<UIRouteDirection>(Views5.DataView, sender);
+                var item = IsTappedOKListView<UIRouteDirection>(Views5.DataView, sender);
                 if (item != null)
                 {
                     await Task.WhenAny(ViewModel.Views4Proc(item));

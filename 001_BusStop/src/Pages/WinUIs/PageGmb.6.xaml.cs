@@ -6,7 +6,6 @@ using IxraTec.ForAllLibs.ViewModels;
 
 namespace BusStop.Pages.WinUIs;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class PageGmb : PageNormalBase, IGmbPage
 {
     #region ControlButtonEvent

@@ -33,18 +33,19 @@ namespace BusStop.Pages.WinUIs
         public PageLRT(SearchAllDataItem? searchItem = default)
         {
             InitializeComponent();
+            ViewModel = new(typeof(Properties.Resources), typeof(MainPage), Rt.Ins);
 
-            string uiCulture = RTRunner.Ins.GetUICulture();
+            UICultureFlags uiCulture = RTRunner.Ins.GetUICulture();
 
-            Rt.Ins.TrafficeMenu = ResMenuTraffices.Lrt;
+            Rt.Ins.TrafficeMenu = ResMenuTraffices.LRT;
             BindingContext = ViewModel;
             Views1.Init(
-                initIshts: false,
-                initShdt: false
+                titleVisible: false,
+                visible: false
                 );
             Views2.Init(
-                initIshts: false,
-                initShdt: false
+                titleVisible: false,
+                visible: false
                 );
 
             ViewModel.ZoneType = LrtZoneTypes.None;
@@ -75,8 +76,8 @@ namespace BusStop.Pages.WinUIs
             Views3.DataView.SetBinding(ItemsView.ItemsSourceProperty, nameof(ViewModel.ItemsSource3), BindingMode.TwoWay);
             Views3.SetBinding(AutoHeightOneCollectionView.TitleTextProperty, nameof(ViewModel.Title3), BindingMode.TwoWay);
 
-            Views3.ShowHeader(isVisible: false);
-            Views3.InitCommonSettings(isMapVisible: false, isGridVisible: false);
+            Views3.ShowHeader(visible: false);
+            Views3.InitCommonSettings(footer: false, neverScroll: false);
             Views3.Footer.IsVisible = true;
             Views3.DataView.VerticalScrollBarVisibility = Microsoft.Maui.ScrollBarVisibility.Never;
             Views3.DataView.HorizontalScrollBarVisibility = Microsoft.Maui.ScrollBarVisibility.Never;
@@ -97,6 +98,8 @@ namespace BusStop.Pages.WinUIs
                                     Rt.Ins.UIAsync(this, () => { ViewModel.IsRunning = false; }),
                                     Rt.Ins.UIAsync(this, EvroLio.Utils.SyncAsyncHelper.Nop)
                                     );
+                                // The zones are in ItemsSource1 now: they are laid out in Views1.
+                                await Task.WhenAny(MakeViews1(uiCulture));
 
                             })
                     );
@@ -188,8 +191,8 @@ namespace BusStop.Pages.WinUIs
                             }
 
                             PageMap page = Rt.CreatePageMap(
-                                Rt.Ins.Res.Get(ResMenuTraffices.Lrt),
-                                ResMenuTraffices.Lrt,
+                                Rt.Ins.Res.Get(ResMenuTraffices.LRT),
+                                ResMenuTraffices.LRT,
                                 rls1r.Stations,
                                 rls1r.Station
                                 );

@@ -39,16 +39,14 @@ public partial class PageLRT : ContentPage
     /// <summary>
     /// 新開啟，沒查詢
     /// </summary>
-    public PageLRT()
+    public PageLRT() : this(null)
     {
-        InitializeComponent();
         try
         {
-            // The view model is created on the main thread. If that scheduling throws, the catch
-            // uses ViewModel before it has been assigned.
+            // The page and its view model are built by PageLRT(SearchAllDataItem?), which also
+            // loads the zones; the navigation bar is set on the main thread.
             BusStop.HKTrafficLibs.Rt.Ins.UIMainThread(async () =>
             {
-                ViewModel = new(typeof(BusStop.Properties.Resources), typeof(MainPage), BusStop.HKTrafficLibs.Rt.Ins);
                 await Task.WhenAny(
                     BusStop.HKTrafficLibs.Rt.Ins.UIAsync(this, async () =>
                     {
@@ -75,41 +73,6 @@ public partial class PageLRT : ContentPage
         }
     }
 
-    public PageLRT(SearchAllDataItem searchItem)
-    {
-        InitializeComponent();
-
-        try
-        {
-            BusStop.HKTrafficLibs.Rt.Ins.UIMainThread(() =>
-            {
-                // The zone comes from the search item as pinyin. OnPageLoad reads the same field
-                // by name instead.
-                ViewModel = new()
-                    {
-                        ZoneType = LrtZoneHelper.Ins.FromPinyin(searchItem.Zone),
-                        Title1 = searchItem.Station,
-                        StrViews2 = searchItem.Location
-
-                    };
-
-                if (OperatingSystem.IsWatchOS())
-                {
-                    UIHelper.SetHasBackButton(this, true);
-                    Img.Clicked += OnButtonBackClicked;
-                }
-
-                RtsControl.SetBackButtonNavigationBar(this, false);
-                IsBusy = false;
-                ViewModel.IsRunning = false;
-            });
-        }
-        catch
-        {
-            ViewModel.IsRunning = false;
-        }
-    }
-
     #endregion
 
     #region Private 方法
@@ -122,7 +85,7 @@ public partial class PageLRT : ContentPage
             // With no search item, the view model that already exists is kept as it is.
             if (searchItem is not null)
             {
-                ViewModel = new()
+                ViewModel = new(typeof(BusStop.Properties.Resources), typeof(MainPage), BusStop.HKTrafficLibs.Rt.Ins)
                 {
                     ZoneType = LrtZoneHelper.Ins.FromName(searchItem.Zone),
                     Title1 = searchItem.Station,
@@ -174,7 +137,6 @@ public partial class PageLRT : ContentPage
         switch (culture)
         {
             case UICultureFlags.zh_CN:
-            case UICultureFlags.zh_Hans:
                 return 2;
 
             default:
@@ -251,10 +213,14 @@ public partial class PageLRT : ContentPage
                 {
                     case MethodTypeSearchFlags.RailStation:
                         {
-                            ParamSearch = PopuRailStation(item.Key);
+                            ParamSearch = PopuRailStation(item.Text);
 
                             break;
                         }
+                    default:
+                        // A zone: its stops are listed in Views2.
+                        MyViews1LabelTextTapped(view);
+                        break;
                 }
             });
         }
@@ -270,6 +236,14 @@ public partial class PageLRT : ContentPage
         }
     }
 
+    /// <summary>
+    /// The search item for a rail station picked by its name.
+    /// </summary>
+    private SearchAllDataItem PopuRailStation(string station)
+    {
+        return new SearchAllDataItem { Station = station };
+    }
+
     private void Views2_Item_Tapped(object? sender, EventArgs e)
     {
         try
@@ -280,6 +254,8 @@ public partial class PageLRT : ContentPage
                 if (view.BindingContext is not TextItem item) return;
 
                 MethodType = item.Tag.ToEnum<MethodTypeSearchFlags>(MethodTypeSearchFlags.None);
+                // A stop: its routes and times are listed in Views3.
+                MyViews2LabelTextTapped(view);
             });
         }
         catch
@@ -547,7 +523,7 @@ public partial class PageLRT : ContentPage
 
             stop.Station = new Station()
             {
-                Provider = BusStop.HKTrafficLibs.Rt.Ins.Res.Get(ResMenuTraffices.TrafficTimesLight),
+                Provider = BusStop.HKTrafficLibs.Rt.Ins.Res.Get(ResMenuTraffices.LRT),
                 Direction = ViewModel.Title1,
                 Description = ViewModel.Title1,
                 Address = ViewModel.StrViews2,
@@ -623,7 +599,6 @@ public partial class PageLRT : ContentPage
                 switch (culture)
                 {
                     case UICultureFlags.zh_CN:
-                    case UICultureFlags.zh_Hans:
                         {
                             return count;
                         }

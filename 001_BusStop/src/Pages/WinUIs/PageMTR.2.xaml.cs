@@ -21,37 +21,8 @@ using BusStop.HKTrafficLibs;
 
 namespace BusStop.Pages.WinUIs;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class PageMTR : PageNormalBase
 {
-   public PageMTR()
-   {
-      InitializeComponent();
-   }
-
-   protected override async void OnNavigatedTo(NavigatedToEventArgs args)
-   {
-      base.OnNavigatedTo(args);
-      await Rt.Ins.UIAsync(this, async () =>
-      {
-         ViewModel = new MtrViewModel(Rt.Ins, RtsCtrl);
-         await Task.WhenAny(Rt.Ins.UIAsync(this, async () =>
-         {
-            Rt.Ins.SetBackButtonNavigationBar(this, false);
-
-            // On a watch the image button takes the place of the hidden navigation-bar back
-            // button.
-            if ( DeviceInfo.Idiom == DeviceIdiom.Watch )
-            {
-               UIHelper.SetHasBackButton(this, true);
-               Img.Clicked += OnButtonBackClicked;
-            }
-
-            await Task.WhenAny(OnPageLoad(ParamSearch));
-         }));
-      });
-   }
-
    private async Task OnPageLoad(SearchAllDataItem searchItem)
    {
       string PN = this.PN + ".OnPageLoad ";

@@ -4,10 +4,10 @@ using GuiView.Libs.Views;
 using HKTrafficFaceLibs.FaceLibs.MtrLibs;
 using Microsoft.Maui.Controls.Xaml;
 using IxraTec.ForAllLibs.ViewModels;
+using MTR = HKTrafficFaceLibs.FaceLibs.MtrLibs.MTR;
 
 namespace BusStop.Pages.WinUIs;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class PageMTR : PageNormalBase
 {
     /// <summary>
@@ -62,7 +62,7 @@ public partial class PageMTR : PageNormalBase
 
             await Rt.Ins.UIAsync(this, async () =>
             {
-                await Route1.OnTapped(sender, isEvtHandled: false, "lbText");
+                await Route1.OnTapped(sender, effect: false, "lbText");
                 // Short pause after the tap handling before the line flag and title are reset.
                 await Task.Delay(100);
 
@@ -101,7 +101,7 @@ public partial class PageMTR : PageNormalBase
     {
         await Rt.Ins.UIAsync(this, async () =>
         {
-            await Layout2.OnTapped(sender, isEvtHandled: false, "lbText");
+            await Layout2.OnTapped(sender, effect: false, "lbText");
             Views3.ShowHeader(false);
             Views4.ShowHeader(false);
 

@@ -16,7 +16,6 @@ using QLibUI.Utils.UIs;
 
 namespace BusStop.Pages.WinUIs;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class PageMTR : PageNormalBase
 {
     private async void ImageButtonSearch_Clicked(object sender, EventArgs e)

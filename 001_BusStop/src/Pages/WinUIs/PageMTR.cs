@@ -21,8 +21,6 @@ using ClassLibs.ClassLib;
 namespace BusStop.Pages.WinUIs
 {
 #pragma warning disable  CS8602
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath(@"Pages\WinUIs\PageMTR.xaml")]
     public partial class PageMTR : PageNormalBase
     {
         async void NavigateBusSearchPage(System.Object? sender, EventArgs args)
@@ -46,27 +44,6 @@ namespace BusStop.Pages.WinUIs
         {
             if(Rt.Ins.IsBackPressUsePopPage) await Task.WhenAny(Rt.Ins.PopPageAsync(this));
             else OnBackButtonPressed();                
-        }
-
-
-        async Task SetItemsSource3AsyncUIProc(string address)
-        {
-            await Task.WhenAny(Rt.Ins.UIAsync(this, async () => 
-            {
-                // An empty or null address does nothing, so the busy flag is left unchanged.
-                if(!string.IsNullOrEmpty(address)) 
-                {
-                    // Set before loading; the callback refreshes the list on the UI thread once
-                    // results arrive.
-                    ViewModel.IsRunning = true; 
-                    await Task.WhenAny(ViewModel.SetItemsSource3Async(address,
-                        async () => 
-                        {
-                            await Task.WhenAny(Rt.Ins.UIAsync(this, 
-                                () => {Task.WhenAny(CIBrItems!.PageItemsViewRefreshUI(true));}));
-                        }));
-                }                   
-            }));      
         }
 
 

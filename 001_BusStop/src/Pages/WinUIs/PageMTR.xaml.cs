@@ -17,6 +17,8 @@ using IxraTec.ForAllLibs.AllSearchForAllLibs;
 using IxraTec.ForAllLibs.AllSearchForAllLibs.Classes;
 using IxraTec.ForAllLibs.ViewModels;
 using SView = Microsoft.Maui.Controls.View;
+using MTR = HKTrafficFaceLibs.FaceLibs.MtrLibs.MTR;
+using PageType = HKTrafficFaceLibs.FaceLibs.ResMenuTraffices;
 
 namespace BusStop.Pages.WinUIs;
 
@@ -42,10 +44,10 @@ public partial class PageMTR : PageNormalBase
 				ViewModel = new MtrViewModel(Rt.Ins, RtsCtrl);
 				await Task.WhenAny(Rt.Ins.UIAsync(this, async delegate
 				{
-					Rt.Ins.SetBackButtonNavigationBar(this, isTrue: false);
+					Rt.Ins.SetBackButtonNavigationBar(this, watchHasNavBar: false);
 					if (DeviceInfo.Idiom == DeviceIdiom.Watch)
 					{
-						UIHelper.SetHasBackButton(this, isTrue: true);
+						UIHelper.SetHasBackButton(this, value: true);
 						Img.Clicked += OnButtonBackClicked;
 					}
 					await Task.WhenAny(OnPageLoad(null));
@@ -73,10 +75,10 @@ public partial class PageMTR : PageNormalBase
 				});
 				Rt.Ins.UIAsync(this, delegate
 				{
-					Rt.Ins.SetBackButtonNavigationBar(this, isTrue: false);
+					Rt.Ins.SetBackButtonNavigationBar(this, watchHasNavBar: false);
 					if (DeviceInfo.Idiom == DeviceIdiom.Watch)
 					{
-						UIHelper.SetHasBackButton(this, isTrue: true);
+						UIHelper.SetHasBackButton(this, value: true);
 						Img.Clicked += OnButtonBackClicked;
 					}
 				});
@@ -86,43 +88,6 @@ public partial class PageMTR : PageNormalBase
 		catch
 		{
 		}
-	}
-
-	private async Task OnPageLoad(SearchAllDataItem searchItem)
-	{
-		await Task.WhenAny(Rt.Ins.UIAsync(this, async delegate
-		{
-			Rt.Ins.ReloadCss();
-			// MethodType is decided once per view model: a valid search item means SearchItem,
-			// otherwise ByMode. After the switch it becomes Runtime, so later calls skip the
-			// switch body.
-			if (!ViewModel.Initied)
-			{
-				this.MethodType = SRuntimeUtils.IsValidMethodTypeSearch(ref searchItem) ? MethodTypeSearchFlags.SearchItem : MethodTypeSearchFlags.ByMode;
-				ViewModel.Initied = true;
-			}
-			switch (this.MethodType)
-			{
-			case MethodTypeSearchFlags.SearchItem:
-			case MethodTypeSearchFlags.ByMode:
-				// IsValidMethodTypeSearch takes the item by ref, so searchItem may be replaced
-				// before it is stored in ParamSearch.
-				if (SRuntimeUtils.IsValidMethodTypeSearch(ref searchItem))
-				{
-					ParamSearch = searchItem;
-					ViewModel.OnByMode(ParamSearch);
-				}
-				else if (ViewModel.IsRunned)
-				{
-					ParamSearch = ViewModel.ParamSearch;
-					IsBusy = false;
-					ViewModel.IsRunning = false;
-					ViewModel.OnByMode(ParamSearch);
-				}
-				break;
-			}
-			this.MethodType = MethodTypeSearchFlags.Runtime;
-		}));
 	}
 
 	protected override void OnSizeAllocated(double width, double height)
@@ -288,24 +253,6 @@ public partial class PageMTR : PageNormalBase
 		return base.OnBackButtonPressed();
 	}
 
-	private async Task SetItemsSources2(string text)
-	{
-		await Task.WhenAny(Rt.Ins.UIAsync(this, async delegate
-		{
-			Layout2.Clear();
-			// The short delays between clearing and rebuilding the grids give the UI a turn to lay
-			// out before the next batch of children is added.
-			await Task.Delay(100);
-			await MakeView1(ViewModel.GetSelectedCulture());
-			await Task.Delay(100);
-			await MakeView2();
-			Rt.Ins.UIMainThread(delegate
-			{
-				Route1.ShowDescriptionHeader(text != null, "---");
-			});
-		}));
-	}
-
 	private async void Views1_Item_Tapped(object sender, EventArgs e)
 	{
 		string TAG = PN + ".Views1_Item_Tapped ";
@@ -317,7 +264,7 @@ public partial class PageMTR : PageNormalBase
 			}
 			await Rt.Ins.UIAsync(this, async delegate
 			{
-				if (sender is Label { BindingContext: not null } label)
+				if (sender is TextItemLabelTapped { BindingContext: not null } label)
 				{
 					string text = label.Text;
 					// The station string comes from the bound line object, not the label text; if
@@ -336,7 +283,7 @@ public partial class PageMTR : PageNormalBase
 					}
 					else if (!string.IsNullOrEmpty(text))
 					{
-						await ViewModel.OnGotoMtrAsync(text, label.TextColor);
+						await ViewModel.OnGotoMtrAsync(text, label.LabelTextColor);
 					}
 					else
 					{
@@ -640,7 +587,7 @@ public partial class PageMTR : PageNormalBase
 													// the map page is given MapParam.
 													nbs.DupDatas();
 												}
-												PushPageHelper.Ins.PushPage(new PageMapNbs(nbs.MapParam), isYield: false);
+												PushPageHelper.Ins.PushPage(new PageMapNbs(nbs.MapParam), animated: false);
 												ViewModel.IsRunning = false;
 											}
 										});
@@ -674,7 +621,7 @@ public partial class PageMTR : PageNormalBase
 				SourceType = SearchDataTypeFlags.MTR,
 				Station = new Station
 				{
-					Provider = Rt.Ins.Res.Get(ResMenuTraffices.ResMenuTraffic7_MTR),
+					Provider = Rt.Ins.Res.Get(ResMenuTraffices.MTR),
 					Direction = mtrLine,
 					Description = mtrLine,
 					Address = ViewModel.StrViews2,
@@ -693,7 +640,7 @@ public partial class PageMTR : PageNormalBase
 		{
 			int columns = Views1ColumnCount(culture);
 			double cultureMinWidth = RtsControl.GetCultureMinWidth(400.0, true);
-			GuiView.Libs.Views.GridTextItemWinUI.MakeChildren(Route1, ViewModel.ItemsSource1, useIndexForRow: true, columns, "FontSize_Header", Views1_Item_Tapped, cultureMinWidth);
+			GuiView.Libs.Views.GridTextItemWinUI.MakeChildren(Route1, ViewModel.ItemsSource1, visible: true, columns, "FontSize_Header", Route1_Tapped, cultureMinWidth);
 		});
 	}
 
@@ -703,7 +650,7 @@ public partial class PageMTR : PageNormalBase
 		{
 			double cultureMinWidth = RtsControl.GetCultureMinWidth(400.0, true);
 			int columns = Views2ColumnCount();
-			GuiView.Libs.Views.GridTextItemWinUI.MakeChildren(Layout2, ViewModel.ItemsSource2, useIndexForRow: true, columns, "FontSize_Header", Views2_Item_Tapped, cultureMinWidth);
+			GuiView.Libs.Views.GridTextItemWinUI.MakeChildren(Layout2, ViewModel.ItemsSource2, visible: true, columns, "FontSize_Header", Item_Tapped, cultureMinWidth);
 		});
 	}
 
@@ -716,7 +663,7 @@ public partial class PageMTR : PageNormalBase
 			// first so index 0 exists.
 			OrigDestUp.Dest = ViewModel.ItemsSource3[0].DestStationUp;
 			OrigDestUp.SetVisible(visible: true);
-			Views3.ShowHeader(isShown: true);
+			Views3.ShowHeader(visible: true);
 			View3Layout.IsVisible = true;
 		}
 		if (!CollectionHelper.IsNullOrEmpty(ViewModel.ItemsSource4))
@@ -730,7 +677,7 @@ public partial class PageMTR : PageNormalBase
 				OrigDestDown.BorderBgColor = resource;
 			}
 			OrigDestDown.SetVisible(visible: true);
-			Views4.ShowHeader(isShown: true);
+			Views4.ShowHeader(visible: true);
 			View4Layout.IsVisible = true;
 		}
 		// The origin text fills StrViews2 only when no station was chosen yet; an existing choice
