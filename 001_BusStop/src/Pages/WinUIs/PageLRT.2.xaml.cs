@@ -9,15 +9,6 @@ namespace BusStop.Pages.WinUIs
 {
     public partial class PageLRT : ContentPage
     {
-        // The views InitializeComponent makes and registers by name.
-        private ImageButton Img;
-        private GridTextItemWinUI Views1;
-        private GridTextItemWinUI Views2;
-        private ActivityIndicator AITimer;
-        private Label LbMsg;
-        private Label LbNetErrorMsg;
-        private AutoHeightOneCollectionView Views3;
-
         /// <summary>
         /// Builds the page in code; every named field is created and registered before any binding
         /// refers to it, and buttons stay disabled while AITimer runs or Views3 has no items.

@@ -462,7 +462,8 @@ public partial class PageMTR : PageNormalBase
 										}
 										// StrViews2 is compared against the name column for the
 										// current UI culture: SC for CultureCN, TC for CultureTW,
-										// EN for every other culture.
+										// for every other culture the text of EN (a station's member
+										// name, e.g. TuenMun).
 										switch (culture)
 										{
 										case UICultureFlags.CultureCN:
@@ -478,7 +479,7 @@ public partial class PageMTR : PageNormalBase
 											}
 											break;
 										default:
-											if (latLon.EN == ViewModel.StrViews2)
+											if (Rt.Ins.Res.Get(latLon.EN) == ViewModel.StrViews2)
 											{
 												selected = latLon;
 											}

@@ -71,10 +71,11 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs.Classes
                         }
                         break;
                     }
-                // Every culture other than TC and SC is matched against the English name.
+                // Every culture other than TC and SC is matched against the English name: the
+                // text of EN, a station's member name (e.g. TuenMunFerryPier).
                 default:
                     {
-                        if (latLon.EN == src)
+                        if (latLon.EN == src || SRun.Ins.AppRes?.Get(latLon.EN) == src)
                         {
                             ret = latLon;
                         }
