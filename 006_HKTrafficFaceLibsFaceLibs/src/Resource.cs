@@ -252,4 +252,6 @@ public enum ResMenuTraffices
 	Settings, TrafficForecast, RoadsSituation, SpeedMode, RoadTunnels, Nearby, RoadTimes,
 	VehicleDetector, InstantAlarms, PoliceStations, RailwayStation, VD_CCTV_Gantry_ALS_PTZ,
 	SnapshotImages,
+	// A page sets this when leaving it should go back to the page before it.
+	FnMenu_GoBack,
 }
