@@ -997,6 +997,8 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
             switch (type)
             {
                 case SearchDataTypeFlags.KMB:
+                case SearchDataTypeFlags.LWB:
+                case SearchDataTypeFlags.NLB:
                 case SearchDataTypeFlags.NWFB:
                 case SearchDataTypeFlags.CTB:
                 case SearchDataTypeFlags.AllBus_OthersGravity:
@@ -1026,7 +1028,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                             {
                                 var ntr = new SearchAllResultStations()
                                 {
-                                    TypeResult = SearchResultType.Nearby,
+                                    TypeResult = SearchResultType.Stop,
                                     StationResult = v,
                                 };
                                 result1.Add(ntr);
@@ -1109,7 +1111,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                 {
                     var ntr = new SearchAllResultStations()
                     {
-                        TypeResult = SearchResultType.Nearby,
+                        TypeResult = SearchResultType.Stop,
                         StationResult = v,
                     };
                     result.Add(ntr);
