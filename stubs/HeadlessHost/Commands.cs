@@ -267,7 +267,23 @@ static class Commands
             else Tap(child);
             return;
         }
+        // A view that wraps its list (a ContentView around a CollectionView): its first list.
+        if (list is IVisualTreeElement tree && FirstList(tree) is Element inner)
+        {
+            Select(inner, index);
+            return;
+        }
         throw new HostError($"{Called(list)} is not a list");
+    }
+
+    static Element FirstList(IVisualTreeElement e)
+    {
+        foreach (var child in e.GetVisualChildren())
+        {
+            if (child is ItemsView or ListView) return (Element)child;
+            if (FirstList(child) is Element found) return found;
+        }
+        return null;
     }
 
     /// <summary>The device back button: the window offers it to the top page (OnBackButtonPressed); a modal page nobody handles is popped.</summary>
