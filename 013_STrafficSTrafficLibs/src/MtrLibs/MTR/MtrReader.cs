@@ -313,13 +313,14 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         }
 
         /// <summary>
-        /// Down maps to HOK. Every other flag, Up included, maps to DRAGONAIR.
+        /// Down maps to HOK and Up to AWE. Any other flag maps to DRAGONAIR.
         /// </summary>
         public static AirportExpressSta To_AirportExpressSta(UpDownFlag flag)
         {
             AirportExpressSta res = flag switch
             {
                 UpDownFlag.Down => AirportExpressSta.HongKong,
+                UpDownFlag.Up => AirportExpressSta.AsiaWorldExpo,
                 _ => AirportExpressSta.DRAGONAIR
             };
             return res;
@@ -414,13 +415,14 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         }
 
         /// <summary>
-        /// Down maps to HOK. Every other flag maps to TUC1.
+        /// Down maps to HOK and Up to TUC. Any other flag maps to TUC1.
         /// </summary>
         public static TungChungSta To_TungChungSta(UpDownFlag flag)
         {
             TungChungSta res = flag switch
             {
                 UpDownFlag.Down => TungChungSta.HongKong,
+                UpDownFlag.Up => TungChungSta.TungChung,
                 _ => TungChungSta.TUC1
             };
             return res;
@@ -547,13 +549,14 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         }
 
         /// <summary>
-        /// Down maps to LOP. Every other flag maps to ADM1.
+        /// Down maps to LOP and Up to TUM. Any other flag maps to ADM1.
         /// </summary>
         public static WestRailSta To_WestRailSta(UpDownFlag flag)
         {
             WestRailSta res = flag switch
             {
                 UpDownFlag.Down => WestRailSta.LongPing,
+                UpDownFlag.Up => WestRailSta.TuenMun,
                 _ => WestRailSta.ADM1
             };
             return res;
@@ -648,13 +651,14 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         }
 
         /// <summary>
-        /// Down maps to NOP. Every other flag maps to TKO.
+        /// Down maps to NOP and Up to POA. Any other flag maps to TKO.
         /// </summary>
         public static TseungKwanOSta To_TseungKwanOSta(UpDownFlag flag)
         {
             TseungKwanOSta res = flag switch
             {
                 UpDownFlag.Down => TseungKwanOSta.NorthPoint,
+                UpDownFlag.Up => TseungKwanOSta.PoLam,
                 _ => TseungKwanOSta.TseungKwanO
             };
             return res;
@@ -901,13 +905,14 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         }
 
         /// <summary>
-        /// Down maps to WKS. Every other flag maps to TIH1.
+        /// Down maps to WKS and Up to TUM. Any other flag maps to TIH1.
         /// </summary>
         public static TuenMaLineSta To_TuenMaLineSta(UpDownFlag flag)
         {
             TuenMaLineSta res = flag switch
             {
                 UpDownFlag.Down => TuenMaLineSta.WuKaiSha,
+                UpDownFlag.Up => TuenMaLineSta.TuenMun,
                 _ => TuenMaLineSta.TIH1
             };
             return res;
@@ -1066,13 +1071,14 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
         }
 
         /// <summary>
-        /// Down maps to ADM. Every other flag maps to UNI3.
+        /// Down maps to ADM and Up to LMC. Any other flag maps to UNI3.
         /// </summary>
         public static EastRailSta To_EastRailSta(UpDownFlag flag)
         {
             EastRailSta res = flag switch
             {
                 UpDownFlag.Down => EastRailSta.Admiralty,
+                UpDownFlag.Up => EastRailSta.LokMaChau,
                 _ => EastRailSta.UNI3
             };
             return res;
