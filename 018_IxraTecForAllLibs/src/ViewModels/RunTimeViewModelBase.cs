@@ -128,14 +128,13 @@ public class RunTimeViewModelBase : ViewModelBase
     }
 
     /// <summary>
-    /// Returns src when title is blank or src differs from Title1, and returns an empty string
-    /// otherwise. For example, with Title1 "A", SetTitle("x", "A") gives "" and SetTitle("", "A")
-    /// gives "A".
+    /// Returns src when title is blank or src differs from Title1, and keeps title otherwise. For
+    /// example, with Title1 "A", SetTitle("x", "A") gives "x" and SetTitle("", "A") gives "A".
     /// </summary>
     protected string SetTitle(string title, string src)
     {
         string str;
-        str = string.Empty;
+        str = title;
 
         if (string.IsNullOrWhiteSpace(title))
         {

@@ -1129,7 +1129,7 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
         /// </summary>
         protected string SetTitle(string title, string src)
         {
-            string result = string.Empty;
+            string result = title;
             if (string.IsNullOrWhiteSpace(title))
             {
                 result = src;
