@@ -276,7 +276,7 @@ static class Commands
         throw new HostError($"{Called(list)} is not a list");
     }
 
-    static Element FirstList(IVisualTreeElement e)
+    internal static Element FirstList(IVisualTreeElement e)
     {
         foreach (var child in e.GetVisualChildren())
         {

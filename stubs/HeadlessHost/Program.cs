@@ -20,7 +20,6 @@
 // Run: dotnet run --project stubs/HeadlessHost  (then type `help`), or pipe a script into it.
 // End of input, or `quit`, ends it. Errors in a command are printed; the program goes on.
 using HeadlessHost;
-using Microsoft.Extensions.DependencyInjection;
 
 var ui = new UiLoop();
 bool echo = Console.IsInputRedirected;
@@ -29,16 +28,7 @@ try
 {
     ui.Invoke(() =>
     {
-        ui.Install();
-        Essentials.Install(AppEntry.AppName);
-        var mauiApp = AppEntry.CreateMauiApp();
-        var app = (Application)mauiApp.Services.GetRequiredService<IApplication>();
-        app.PageAppearing += (_, page) => page.IsPlatformEnabled = true;
-        var window = (Window)((IApplication)app).CreateWindow(null);
-        ((IWindow)window).Created();     // as the platform does once the window is up: App.OnStart
-        ((IWindow)window).Activated();
-        Screen.Window = window;
-        Dialogs.Attach(window, ui);
+        var app = AppEntry.Start(ui);
         Console.WriteLine($"[host] {app.GetType().FullName} running as an Android phone; data in {Essentials.DataFolder}");
     });
 }

@@ -206,10 +206,9 @@ public class DataSet
                 log.LogWarning("Enums {Enum}StaSimple/{Enum}Sta not found: line {Code} not served", e, e, code);
                 continue;
             }
+            // A member with no place in MtrMapData.txt is the app's not-found value, not a station.
             var stations = codes.Zip(names, (c, n) => map.TryGetValue(n.Name, out var m)
-                ? new Place(c.Name, n.Name, m[1], m[2], D(m[3]), D(m[4]))
-                : new Place(c.Name, n.Name, "", "", 0, 0)).ToList();
-            foreach (var s in stations.Where(s => s.Tc == "")) log.LogWarning("MTR station {Name} is not in MtrMapData.txt", s.En);
+                ? new Place(c.Name, n.Name, m[1], m[2], D(m[3]), D(m[4])) : null).OfType<Place>().ToList();
             Mtr[code] =
             [
                 new Line { Co = "MTR", Route = code, Dir = "UP", Orig = [stations[0].Id], Dest = [stations[^1].Id], Stops = stations },

@@ -151,7 +151,7 @@ public class MapTests
             Assert.Equal(stops[i].Index + ":" + Environment.NewLine + stops[i].Address, pin.Label);
             Assert.Equal(20, pin.Callout.TitleFontSize);
         }
-        Assert.Equal(new[] { Colors.Green, Colors.MediumBlue, Colors.Gold }, mapView.Pins.Select(p => p.Color));
+        Assert.Equal(new[] { Microsoft.Maui.Graphics.Colors.Green, Microsoft.Maui.Graphics.Colors.MediumBlue, Microsoft.Maui.Graphics.Colors.Gold }, mapView.Pins.Select(p => p.Color));
         Assert.Equal(MapRT.FromLonLat(114.1688, 22.2940).X, rt.PointHome.X);
     }
 

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using TrafficDataLibs.BusLibs;
 using TrafficLibs.BusLibs;
 
@@ -6,15 +5,9 @@ namespace BusStop.Tests;
 
 /// <summary> The bus readers against the open-data stand-in, for stops the bundled files list. </summary>
 [Collection("OpenData")]
-public class OpenDataReaderTests : IDisposable
+public class OpenDataReaderTests
 {
-    private readonly Process server = OpenDataServers.StartStandIn();
-
-    public void Dispose()
-    {
-        server.Kill();
-        Environment.SetEnvironmentVariable("OPENDATA_URL", null);
-    }
+    public OpenDataReaderTests() => OpenDataServers.UseStandIn();
 
     private static async Task<List<ETAData>> Etas(company_id cid, string stop, string route)
     {

@@ -1,0 +1,127 @@
+using HeadlessHost;
+
+namespace BusStop.Tests;
+
+/// <summary> The jobs, as a user does them from the main menu, on the open-data stand-in. </summary>
+[Collection("App")]
+public class AppTests
+{
+    private readonly AppFixture app;
+
+    public AppTests(AppFixture app)
+    {
+        this.app = app;
+        app.Home();
+        app.Ui.Settle();
+    }
+
+    private string Text(string name) => app.Ui.Invoke(() => Screen.LabelText(app.Find<Label>(name)));
+
+    [Fact]
+    public void TheStartShowsTheMainMenu()
+    {
+        Assert.IsType<MainPage>(app.Page);
+        var buttons = app.Ui.Invoke(() => Screen.Elements(app.Page).Select(e => e.Element).OfType<Button>().Where(b => b.IsVisible).Select(b => b.Text).ToList());
+        Assert.Equal(new[] { "CTB", "KMB", "LWB", "NLB", "GMB", "MTR", "LRT", "MTR Bus", "Search", "Settings" }, buttons);
+    }
+
+    [Fact]
+    public void ABusStopShowsTheArrivalsOfTheChosenRouteOnly()
+    {
+        // Star Ferry is a stop of routes 2 and 6 outbound: its answer holds both routes' buses.
+        app.Run("tap KMB", "pick cbDirection 1", "pick cbRoute 1", "pick cbStop 0");
+        var rows = app.Rows("ViewTime");
+        Assert.Equal(3, rows.Count);
+        Assert.All(rows, r => Assert.Matches(@"^LAI CHI KOK \| \(\d+Minutes\) \d\d:\d\d", r));
+
+        // An answer with another route's bus only: none of the chosen route's, the "no data" row.
+        using (OpenDataServers.Answer("""{"type":"StopETA","data":[{"co":"KMB","route":"2","dir":"O","service_type":1,"seq":1,"dest_en":"SO UK","eta_seq":1,"eta":"2030-01-01T10:00:00+08:00","rmk_en":""}]}"""))
+        {
+            app.Ui.Invoke(() => Commands.Run("tap", "UpdateTime"));
+            app.Ui.Settle();
+            Assert.Equal("No Data For ETA", Assert.Single(app.Rows("ViewTime")));
+        }
+    }
+
+    [Fact]
+    public void NlbStopsShowTheirDepartures()
+    {
+        app.Run("tap NLB", "pick cbRoute 2", "pick cbStop 1");
+        Assert.NotEmpty(app.Rows("ViewTime"));
+        Assert.All(app.Rows("ViewTime"), r => Assert.StartsWith("Tung Chung Town Centre > Ngong Ping |", r));
+    }
+
+    [Fact]
+    public void MinibusStopsShowMinutes()
+    {
+        app.Run("tap GMB", "select Views1 1", "select Views2 0", "select Views4 0");
+        Assert.Equal("1A", Text("LbMsg2"));
+        Assert.NotEmpty(app.Rows("ViewStop"));
+        Assert.All(app.Rows("Views6"), r => Assert.Matches(@"\(\d+Minutes\) \d\d:\d\d", r));
+    }
+
+    [Fact]
+    public void MtrStationsShowTrainsBothWays()
+    {
+        app.Run("tap MTR", "tap East Rail Line", "tap Sha Tin");
+        Assert.NotEmpty(app.Rows("Views3"));
+        Assert.NotEmpty(app.Rows("Views4"));
+        Assert.Equal("Lok Ma Chau", app.Ui.Invoke(() => ((IVisualTreeElement)app.Find<View>("OrigDestUp")).GetVisualTreeDescendants().OfType<Label>().Last().Text));
+    }
+
+    [Fact]
+    public void LightRailStopsShowRoutes()
+    {
+        app.Run("tap LRT", "tap Zone 1", "tap Tuen Mun Ferry Pier");
+        Assert.NotEmpty(app.Rows("Views3"));
+        Assert.All(app.Rows("Views3"), r => Assert.Matches(@"^Route \| \d+\w? \|", r));
+    }
+
+    [Fact]
+    public void MtrBusStopsShowBuses()
+    {
+        app.Run("tap MTR Bus", "tap Outbound", "tap K12: Tai Po Market Station To Eightland Gardens", "tap Tai Po Centre");
+        Assert.NotEmpty(app.Rows("ViewTime"));
+    }
+
+    [Fact]
+    public void SearchFindsRoutesAndStopsOfTheBundledData()
+    {
+        app.Run("tap Search", "check chkKMB", "check chkCTB", "search SearchBarMain 5B");
+        Assert.Equal("2", Text("lbCount"));
+        app.Run("search SearchBarMain Prince Edward");
+        Assert.NotEqual("0", Text("lbCount"));
+        app.Run("search SearchBarMain Nowhere Street");
+        Assert.Equal("0", Text("lbCount"));
+        app.Run("search SearchBarMain 5B", "tap BtnCTB", "tap Route (2)", "select ViewSearchResult 0");
+        Assert.Equal("CTB", Text("TitleViewLabel"));
+    }
+
+    [Fact]
+    public void SettingsAreKept()
+    {
+        app.Run("tap Settings", "slide SliderNearbyStationDistanceRange 1.5", "back", "tap Settings");
+        Assert.Equal(1.5, app.Find<Slider>("SliderNearbyStationDistanceRange").Value);
+        app.Run("slide SliderNearbyStationDistanceRange 0.5");
+    }
+
+    [Fact]
+    public void TheMapShowsTheRoutesStops()
+    {
+        app.Run("tap CTB", "pick cbDirection 1", "pick cbRoute 1", "pick cbStop 2", "tap Map");
+        app.Ui.Settle();
+        var pins = app.Ui.Invoke(() => HeadlessHost.Map.Pins(app.Find<View>("mapView")).Count);
+        Assert.Equal(5, pins);
+    }
+
+    [Fact]
+    public void NearbyStopsOpenTheirPage()
+    {
+        app.Run("tap KMB", "pick cbDirection 0", "pick cbRoute 1", "pick cbStop 2", "tap NearbyStop");
+        app.Ui.Settle();
+        var pins = app.Ui.Invoke(() => HeadlessHost.Map.Pins(app.Find<View>("mapView")).Select(p => p.Text).ToList());
+        Assert.Contains(pins, p => p.Contains("PRINCE EDWARD"));
+        app.Run("pin mapView 1", "callout mapView 0");
+        Assert.Equal("KMB", Text("TitleViewLabel"));
+    }
+}
