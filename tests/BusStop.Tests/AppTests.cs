@@ -30,6 +30,7 @@ public class AppTests
     {
         // Star Ferry is a stop of routes 2 and 6 outbound: its answer holds both routes' buses.
         app.Run("tap KMB", "pick cbDirection 1", "pick cbRoute 1", "pick cbStop 0");
+        Assert.Equal(new[] { "Inbound", "Outbound" }, app.Find<Picker>("cbDirection").Items);
         var rows = app.Rows("ViewTime");
         Assert.Equal(3, rows.Count);
         Assert.All(rows, r => Assert.Matches(@"^LAI CHI KOK \| \(\d+Minutes\) \d\d:\d\d", r));
@@ -49,6 +50,16 @@ public class AppTests
         app.Run("tap NLB", "pick cbRoute 2", "pick cbStop 1");
         Assert.NotEmpty(app.Rows("ViewTime"));
         Assert.All(app.Rows("ViewTime"), r => Assert.StartsWith("Tung Chung Town Centre > Ngong Ping |", r));
+    }
+
+    [Fact]
+    public void NlbKeepsItsDirectionRecordAsItsPickerIndex()
+    {
+        // The NLB page lists outbound first: its saved index 0 is outbound.
+        app.Ui.Invoke(() => HKTrafficLibs.PrefersBus.Ins.SetDirectionRecord(TrafficDataLibs.BusLibs.company_id.NLB, 0));
+        var compare = IxraTec.ForAllLibs.RunTimes.BusRecorder.CompareRoutes(TrafficDataLibs.BusLibs.company_id.NLB,
+            TrafficDataLibs.BusLibs.company_id.NLB, TrafficDataLibs.BusLibs.direction.inbound, HKTrafficLibs.PrefersBus.Ins);
+        Assert.Equal(TrafficDataLibs.BusLibs.direction.outbound, compare.Direction);
     }
 
     [Fact]
