@@ -28,8 +28,8 @@ namespace TrafficLibs.BusLibs
 
                         case company_id.CTB:
                             {
-                                // CTB's route list has no direction, so both directions map to
-                                // one file named outbound.
+                                // CityBus always uses outbound in its name, so both directions map
+                                // to one file.
                                 Filename = string.Empty + cid + a + direction.outbound + a + fileType + x;
                             }
                             break;

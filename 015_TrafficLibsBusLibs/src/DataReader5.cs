@@ -1000,7 +1000,6 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
-                case TrafficDataLibs.BusLibs.company_id.CTB:
                     await ReadStopsSearchFileV2New(
                         filenameStops,
                         Company, dir, stopDatas,
@@ -1028,7 +1027,6 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
-                case TrafficDataLibs.BusLibs.company_id.CTB:
                     var task2 = GetRouteStopsFileNew(
                     filenameRouteStops,
                     Company, dir, configAwait);
@@ -1069,7 +1067,6 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
-                case TrafficDataLibs.BusLibs.company_id.CTB:
                     await GetStopsSearchFileNew(
                         filenameStops,
                         Company, dir, stopDatas,
@@ -1103,7 +1100,6 @@ namespace TrafficLibs.BusLibs {
                     break;
                 case TrafficDataLibs.BusLibs.company_id.KMB:
                 case TrafficDataLibs.BusLibs.company_id.LWB:
-                case TrafficDataLibs.BusLibs.company_id.CTB:
                     var task2 = GetRouteStopsFileNew(
                     filenameRoutesStops,
                     Company, dir, configAwait);

@@ -1340,7 +1340,7 @@ namespace TrafficMapLibs.MapLibs
             {
                 return;
             }
-            foreach (var v in MapRT.GetLayers(mapView).ToList())
+            foreach (var v in MapRT.GetLayers(mapView))
             {
                 if (v.Tag is string tg)
                 {

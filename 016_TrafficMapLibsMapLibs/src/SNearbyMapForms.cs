@@ -203,7 +203,7 @@ namespace TrafficMapLibs.MapLibs
                 {
                     case ClearMapType.Route:
                         //清除線(Lines)，保留User標記點
-                        foreach (ILayer sub in MapRT.GetLayers(mapView).ToList())
+                        foreach (ILayer sub in MapRT.GetLayers(mapView))
                         {
                             if (sub is not TileLayer)
                             {
@@ -217,7 +217,7 @@ namespace TrafficMapLibs.MapLibs
                         break;
                     case ClearMapType.UserAndRoute:
                         //清除線(Lines)，清除User標記點
-                        foreach (ILayer sub in MapRT.GetLayers(mapView).ToList())
+                        foreach (ILayer sub in MapRT.GetLayers(mapView))
                         {
                             if (sub is not TileLayer)
                             {
@@ -299,7 +299,7 @@ namespace TrafficMapLibs.MapLibs
                     if (isUseClear)
                     {
                         //清除所有標記點
-                        foreach (ILayer sub in MapRT.GetLayers(mapView).ToList())
+                        foreach (ILayer sub in MapRT.GetLayers(mapView))
                         {
                             if (sub is not TileLayer)
                             {
@@ -310,7 +310,7 @@ namespace TrafficMapLibs.MapLibs
                     else
                     {
                         //清除線(Lines)，保留User標記點
-                        foreach (ILayer sub in MapRT.GetLayers(mapView).ToList())
+                        foreach (ILayer sub in MapRT.GetLayers(mapView))
                         {
                             if (sub is not TileLayer)
                             {

@@ -1,3 +1,4 @@
+using EvroLio.Utils;
 using STraffic.STrafficLibs.Controllers;
 
 namespace IxraTec.ForAllLibs;
@@ -13,12 +14,5 @@ public class LrtZoneHelper
     /// The zone by its member name (Zone1 ... Zone5A, or One ... Injump); None when the text names
     /// no zone.
     /// </summary>
-    public LrtZoneTypes FromName(string? name)
-    {
-        if (string.IsNullOrWhiteSpace(name))
-        {
-            return LrtZoneTypes.None;
-        }
-        return Enum.TryParse(name.Trim(), true, out LrtZoneTypes zone) && Enum.IsDefined(zone) ? zone : LrtZoneTypes.None;
-    }
+    public LrtZoneTypes FromName(string? name) => name.ToEnum(LrtZoneTypes.None);
 }

@@ -66,7 +66,7 @@ public class BusRecorder
             int dr;
             dr = PrefersBus.GetDirectionRecord(cid);
             // NLB keeps its picker index, where 0 is outbound; the others keep 0 for inbound.
-            if (cid == company_id.NLB && dr >= 0) dr = 1 - dr;
+            if (cid == company_id.NLB) dr = 1 - dr;
 
             direction drv;
             drv = PrefersBus.ConvertDirectionRecord(dr);

@@ -564,7 +564,7 @@ namespace IxraTec.ForAllLibs.ViewModels
         }
 
         /// <summary>
-        /// The text of a line: a line item's Text, or a LineFlags member's name.
+        /// The text of a line: a line item's Text.
         /// </summary>
         public static string MTRLineToString(object? line)
         {
@@ -572,8 +572,6 @@ namespace IxraTec.ForAllLibs.ViewModels
             {
                 case TextItem item:
                     return item.Text;
-                case LineFlags lf:
-                    return lf.ToString();
                 default:
                     return string.Empty;
             }
@@ -584,7 +582,6 @@ namespace IxraTec.ForAllLibs.ViewModels
         /// </summary>
         public async Task OnGotoMtrAsync(string text, Microsoft.Maui.Graphics.Color? color)
         {
-            MTRLine = GetSelectedLineFlag(text);
             await Task.WhenAny(SetItemsSource2Async(text, MethodTypeSearchFlags.All, () => { }));
         }
 

@@ -1124,8 +1124,7 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
         }
         /// <summary>
         /// Returns src whenever it differs from Title1. When src equals Title1 and title is not
-        /// blank, the result is empty. Calling TitleDefault1 twice in a row therefore leaves Title1
-        /// empty on the second call.
+        /// blank, title is kept.
         /// </summary>
         protected string SetTitle(string title, string src)
         {
