@@ -23,7 +23,7 @@ public enum SearchResultType
     Stop,
     NearbyStation,
     // Other result kinds the search names; each is its own resource key.
-    BusStop, StartingPoint, Orig, EndPoint, Dest, Nearby, All,
+    BusStop, StartingPoint, EndPoint, All,
     BasicBusData, RouteEta,
 }
 

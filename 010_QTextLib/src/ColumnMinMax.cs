@@ -3,12 +3,10 @@ using System.Collections.Generic;
 namespace QTextLib
 {
     /// <summary>
-    /// Fewest and most fields found on a line of a text; Max bounds the valid column indexes.
+    /// Most fields found on a line of a text; Max bounds the valid column indexes.
     /// </summary>
     public class ColumnMinMax
     {
-        /// <summary> Fewest fields on a line (0 when there are no lines). </summary>
-        public int Min { get; set; }
         /// <summary> Most fields on a line (0 when there are no lines). </summary>
         public int Max { get; set; }
 

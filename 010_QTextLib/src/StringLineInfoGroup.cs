@@ -9,7 +9,7 @@ namespace QTextLib
     {
         /// <summary> One entry per line that was counted. </summary>
         public List<StringLineInfo> LinesInfo { get; } = new List<StringLineInfo>();
-        /// <summary> Fewest and most fields over LinesInfo. </summary>
+        /// <summary> Most fields over LinesInfo. </summary>
         public ColumnMinMax ColumnMinMax { get; } = new ColumnMinMax();
 
         /// <summary> True when index is not a column of the widest line. </summary>

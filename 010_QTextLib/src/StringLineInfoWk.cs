@@ -19,7 +19,7 @@ namespace QTextLib
         }
         /// <summary>
         /// Records the field count of each line split on lineSplit, skipping null lines and, with
-        /// bRemoveNoTextLine, blank lines, then sets ColumnMinMax from the counts.
+        /// bRemoveNoTextLine, blank lines, and keeps the largest count in ColumnMinMax.Max.
         /// </summary>
         public static StringLineInfoGroup GetLineInfoGroup(List<string> lines, char lineSplit, bool bRemoveNoTextLine)
         {
@@ -36,10 +36,6 @@ namespace QTextLib
                 }
                 int nCount = line.Split(lineSplit).Length;
                 infoGroup.LinesInfo.Add(new StringLineInfo { ColumnCount = nCount });
-                if (infoGroup.LinesInfo.Count == 1 || nCount < infoGroup.ColumnMinMax.Min)
-                {
-                    infoGroup.ColumnMinMax.Min = nCount;
-                }
                 if (nCount > infoGroup.ColumnMinMax.Max)
                 {
                     infoGroup.ColumnMinMax.Max = nCount;

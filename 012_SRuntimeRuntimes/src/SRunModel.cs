@@ -88,9 +88,9 @@ public enum MethodTypeSearchFlags
 	FromMap,
 	// Other names the pages use: each its own value, but for Init (Normal), Search (FromSearch),
 	// Map (FromMap), and the MTR page's MTR_LineID (All) and SearchTextBox (UID).
-	None, BusV1, StationAllRoute, Button_Search, SearchItem, Params, ParamSearch, Page3_Write,
-	SearchParam, SearchNone, SearchKey, SearchAll, Runtime, RemoveThisMethoda, RailStation, NearStop,
-	IsSearchClick, IsSearchByParamClick, IsNotType, Free, ClosedLastRunInformation, ByMode,
+	None, BusV1, StationAllRoute, Params, ParamSearch, Page3_Write,
+	SearchNone, SearchAll, RailStation, NearStop,
+	IsSearchClick, IsSearchByParamClick, Free,
 	All, UID, Without, LevenshteinDistance, Default, Unknown,
 	Init = Normal, Search = FromSearch, Map = FromMap, MTR_LineID = All, SearchTextBox = UID,
 }
@@ -101,7 +101,6 @@ public enum MethodTypeSearchFlags
 /// </summary>
 public enum MethodTypeFlags
 {
-	None,
 	UIButtonClicked,
 }
 

@@ -12,7 +12,6 @@ namespace DefineLibs.EnumDefines {
         Failed,
         Error,
         GpsClosed,
-        Success = OK,
-        Succeed = OK
+        Success = OK
     }
 }

@@ -560,33 +560,6 @@ public partial class GridTextItemWinUI : ContentView
         return null;
     }
 
-    private Label? lbDescription;
-
-    /// <summary>
-    /// Shows a line of description text between the title and the cells, or hides it. The label
-    /// is made on the first call that shows it.
-    /// </summary>
-    public void ShowDescriptionHeader(bool isVisible, string description)
-    {
-        if(lbDescription is null)
-        {
-            if(!isVisible) { return; }
-            if(Content is not Layout root) { return; }
-
-            lbDescription = new Label
-            {
-                Margin = new Thickness(4),
-                HorizontalOptions = LayoutOptions.Fill,
-            };
-            lbDescription.SetBinding(Label.TextColorProperty, new Binding(nameof(TitleTextColor), source: this));
-            // Below the title, above the grid of cells.
-            root.Insert(Math.Min(1, root.Count), lbDescription);
-        }
-
-        lbDescription.Text = description;
-        lbDescription.IsVisible = isVisible;
-    }
-
     /// <summary>
     /// The cell MakeChildren puts in the grid for each TextItem: a TextItemLabelTapped whose
     /// BindingContext (and Tag) is that TextItem.

@@ -429,20 +429,6 @@ public partial class OneCollectionView : ContentView
     }
 
     /// <summary>
-    /// Clears the selection: the list's SelectedItem goes back to null and the last tapped cell to
-    /// "Normal", so tapping the same item again is seen as a new choice.
-    /// </summary>
-    public void UnSelectedItem()
-    {
-        DataView.SelectedItem = null;
-        if (LastSelected != null)
-        {
-            VisualStateManager.GoToState(LastSelected, "Normal");
-            LastSelected = null;
-        }
-    }
-
-    /// <summary>
     /// 获取点击参数，类型不符则返回默认值
     /// </summary>
     public T GetTapped<T>(EventArgs e)

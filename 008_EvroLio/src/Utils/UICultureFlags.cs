@@ -11,7 +11,7 @@ public enum UICultureFlags : int
     TC = CHT, Tc = CHT, TChi = CHT, tChi = CHT, cht = CHT, Tcu = CHT, CHT_HK = CHT, ZhChtHK = CHT,
     HongKongTraditionalChinese = CHT, TraditionalChinese = CHT, Traditional = CHT, zh_Hant = CHT,
     ZHHant = CHT, zh_HK = CHT, ZHHK = CHT, ZhHK = CHT, ZhHk = CHT, zh_Hant_HK = CHT, zh_CHT = CHT,
-    ChineseHK = CHT, HongKong = CHT, ZH = CHT, zh = CHT, TWN = CHT, zh_TW = CHT, CultureTW = CHT,
+    ChineseHK = CHT, HongKong = CHT, ZH = CHT, TWN = CHT, zh_TW = CHT, CultureTW = CHT,
     Taiwan = CHT, UICultureTaiwan = CHT, ChinaOrMacauOrTW = CHT,
     SC = CHS, Sc = CHS, SChi = CHS, sChi = CHS, chs = CHS, Chu = CHS, CHS_CN = CHS, ZhChsCN = CHS,
     ChineseSimplified_Hans_CN = CHS, SimplifiedChinese = CHS, SimpleChinese = CHS, Simplified = CHS,

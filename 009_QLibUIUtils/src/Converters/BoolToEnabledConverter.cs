@@ -1,22 +1,10 @@
-using System;
-using System.Globalization;
-using Microsoft.Maui.Controls;
-
 namespace QLibUI.Utils.Converters
 {
     /// <summary>
-    /// A bool passes through as IsEnabled; anything that is not true gives false.
+    /// A bool passes through as IsEnabled; anything that is not true gives false (as
+    /// BoolToVisibleConverter does for IsVisible).
     /// </summary>
-    public class BoolToEnabledConverter : IValueConverter
+    public class BoolToEnabledConverter : BoolToVisibleConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return value is true;
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return value is true;
-        }
     }
 }

@@ -7,6 +7,6 @@ namespace EvroLio.Utils.EnumDefs
     /// </summary>
     public enum DeviceSizeTypes { Unknown = 0, Compact = 1, Medium = 2, Expanded = 3,
         // Other names the files use for the same sizes.
-        Unknow = Unknown, None = Unknown, Phone = Compact, Small = Compact, Mobie = Compact,
-        SevenInch = Medium, SmallLarge = Medium, Pad = Medium, TenInchAndOver = Expanded, Large = Expanded, Tv = Expanded }
+        Unknow = Unknown, Phone = Compact, Small = Compact,
+        SevenInch = Medium, SmallLarge = Medium, TenInchAndOver = Expanded, Large = Expanded }
 }
