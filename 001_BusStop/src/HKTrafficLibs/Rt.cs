@@ -1,9 +1,9 @@
-using BusStop.Platforms.Android.Utils.XLibs;
 using System.Reflection;
 using System.Text;
 using BusStop.HKTrafficLibs.BusLibs;
 using BusStop.HKTrafficLibs.GmbLibs;
 using BusStop.Pages;
+using BusStop.Platforms.Android.Utils.XLibs;
 using ClassLibs.ClassLib;
 using DefineLibs.Classes;
 using DefineLibs.IFaceDefines;

@@ -7,6 +7,7 @@ using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Controls.Shapes;
 using EvroLio.Utils;
 using QLibUI.Utils.UIs;
+using BusStop.Platforms.Android.Utils.XLibs.Kits;
 
 
 

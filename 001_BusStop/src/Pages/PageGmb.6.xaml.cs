@@ -1,13 +1,27 @@
+using AsyncAwaitBestPractices;
 using Microsoft.Maui.Controls.Shapes;
 using Newtonsoft.Json.Linq;
 using STraffic.STrafficLibs;
 using STraffic.STrafficLibs.GmbLibs;
 using SNM = System.Numerics;
+using Svg.Skia;
+using QLib.Net;
+using SkiaSharp;
+using SkiaSharp.Views.Maui;
+using SkiaSharp.Views.Maui.Controls;
+using STraffic.STrafficLibs.Entitys.OpenDataEntitys;
+using IxraTec.ForAllLibs.UIContros;
 using IxraTec.ForAllLibs.ViewModels;
+using STraffic.STrafficLibs.RouteOrStops;
 using Microsoft.Maui;
 using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Graphics;
 using BusStop.HKTrafficLibs;
+using QLibDrawUI.ThirdLib;
+using STraffic.STrafficLibs.Views;
+using IxraTec.ForAllLibs.Models;
+using BusStop.HKTraffic.Pages;
+using BusStop.HKTraffic;
 using SRuntime;
 
 namespace BusStop.Pages;

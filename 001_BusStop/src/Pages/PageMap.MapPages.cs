@@ -122,19 +122,16 @@ public partial class PageMap
         }
 
         /// <summary>
-        /// The snapshot-image form of the above: pins, centre on the given image, events, the
-        /// activity indicator stopped.
+        /// The snapshot-image form of the above: PageMap.4's SentTrafficImagesToMap puts the pins,
+        /// centres on the given image, hooks the events and stops the activity indicator.
         /// </summary>
-        internal static async Task OnConstructor(PageMap page, bool isNearbyPage, IList<TrafficSnapshotImage> list, TrafficSnapshotImage tsi,
+        internal static Task OnConstructor(PageMap page, bool isNearbyPage, IList<TrafficSnapshotImage> list, TrafficSnapshotImage tsi,
             MapView mapView, ImageButton img, Label labelPin, IList<TrafficSnapshotImage> tsis, CollectionView views1)
         {
             page.TsiThis = tsi;
             page.IsTsi = true;
-            MapMasterPageBase.SNearbyMap.AddPinsToMap(mapView, page, list);
-            await MapMasterPageBase.SNearbyMap.ToCenterPointHome(mapView, page, list, tsi)
-                .ConfigureAwait(page.ConfigureAwait);
-            page.SetMapEvents();
-            page.AITimer.IsRunning = false;
+            page.SentTrafficImagesToMap(list, tsi);
+            return Task.CompletedTask;
         }
     }
 }

@@ -161,10 +161,7 @@ public partial class PageMapNbs : ContentPage
                                     false);
                         }
 
-                        if (nowPin != null)
-                        {
-                            mapView.Pins.Add(nowPin);
-                        }
+                        mapView.Pins.Add(nowPin);
 
                         //Load All Pin
                         var dups = Helper.DupLatLon(param.Datas);
@@ -213,9 +210,9 @@ public partial class PageMapNbs : ContentPage
                                             MapRun.CalloutArrowAlignmentNormal,
                                             MapRun.CalloutArrowWidthHeight,
                                             false);
-
-                                    mapView.Pins.Add(pin);
                                 }
+
+                                mapView.Pins.Add(pin);
                             }
 
                             // This runs after every pin exists, so the stop pin's callout and each

@@ -1,6 +1,7 @@
 namespace BusStop.Pages;
 
 using Microsoft.Maui.Controls;
+using UtilityLibs.Maui.FileSystemUtilitys;
 
 public partial class PageSettings : ContentPage
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using BusStop.Platforms.Android.Utils;
 using Microsoft.Maui.Controls;
 using QLibUI.Utils.UIs;
 

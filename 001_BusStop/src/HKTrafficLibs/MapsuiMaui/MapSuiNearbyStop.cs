@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using BusStop.Pages;
+using BusStop.Pages.WinUIs;
 using DefineLibs.EnumDefines;
 using GuiView.Libs.Models;
 using HKTrafficFaceLibs.FaceLibs;

@@ -8,6 +8,7 @@ using Microsoft.Maui.Platform;
 #define Desktop
 #endif
 
+using GuiView.Libs.Maps.Overlays;
 using GuiView.Libs.Models;
 using Microsoft.Maui.Controls.Shapes;
 using Mapsui.UI.Maui;
@@ -21,6 +22,7 @@ using Mapsui.Layers;
 
 using BusStop.HKTrafficLibs;
 using HKTrafficFaceLibs.FaceLibs;
+using EvroLio.Maths;
 using EvroLio.Utils;
 using QLibUI.Utils.UIs;
 using SRuntime.Runtimes;

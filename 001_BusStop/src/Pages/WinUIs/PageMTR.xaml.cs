@@ -264,7 +264,7 @@ public partial class PageMTR : PageNormalBase
 			}
 			await Rt.Ins.UIAsync(this, async delegate
 			{
-				if (sender is TextItemLabelTapped { BindingContext: not null } label)
+				if (sender is Label { BindingContext: not null } label)
 				{
 					string text = label.Text;
 					// The station string comes from the bound line object, not the label text; if
@@ -283,7 +283,7 @@ public partial class PageMTR : PageNormalBase
 					}
 					else if (!string.IsNullOrEmpty(text))
 					{
-						await ViewModel.OnGotoMtrAsync(text, label.LabelTextColor);
+						await ViewModel.OnGotoMtrAsync(text, label.TextColor);
 					}
 					else
 					{

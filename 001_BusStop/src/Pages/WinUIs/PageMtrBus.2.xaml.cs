@@ -1,3 +1,7 @@
+using Android.App;
+using Android.OS;
+using Android.Graphics;
+using BusStop.Pages.AppUnits;
 using Mapsui.Limiting;
 using Microsoft.Maui.Controls.PlatformConfiguration;
 using Microsoft.Maui.Controls.PlatformConfiguration.AndroidSpecific;
