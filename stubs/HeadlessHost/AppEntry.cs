@@ -12,12 +12,10 @@ static class AppEntry
         Essentials.Install(typeof(global::BusStop.MauiProgram).Assembly.GetName().Name!);
         var mauiApp = global::BusStop.MauiProgram.CreateMauiApp();
         var app = (Application)mauiApp.Services.GetRequiredService<IApplication>();
-        app.PageAppearing += (_, page) => page.IsPlatformEnabled = true;
         var window = (Window)((IApplication)app).CreateWindow(null);
         ((IWindow)window).Created();     // as the platform does once the window is up: App.OnStart
         ((IWindow)window).Activated();
         Screen.Window = window;
-        Dialogs.Attach(window, ui);
         return app;
     }
 }

@@ -10,15 +10,14 @@ static class Commands
         show                 print the current page
         tap NAME|TEXT        tap a button, image button, toolbar item or a view with a tap gesture
         pick NAME INDEX|TEXT choose a picker item
-        type NAME TEXT       enter text in an entry or editor (then Completed)
+        type NAME TEXT       enter text in a search bar
         search NAME TEXT     enter text in a search bar and press search
         toggle NAME          flip a switch (or check box)
-        slide NAME VALUE     set a slider (or stepper)
-        check NAME           tick or untick a check box (a radio button: choose it)
+        slide NAME VALUE     set a slider
+        check NAME           tick or untick a check box (or flip a switch)
         select NAME INDEX    tap row INDEX of a list (CollectionView, ListView, or a layout's rows)
         pin NAME INDEX       tap pin INDEX of a map;  callout NAME INDEX: tap its callout;  maptap NAME: tap the map
         back                 the device back button
-        answer TEXT          answer the next dialog with TEXT (a button, "cancel", or a prompt's text)
         wait SECONDS         let the app run, then show
         quit                 end
         """;
@@ -33,10 +32,6 @@ static class Commands
         {
             case "show":
                 return true;
-            case "answer":
-                Dialogs.QueueAnswer(rest);
-                Console.WriteLine($"(next dialog answered {Screen.Q(rest)})");
-                return false;
             case "tap":
                 Tap(Find(page, rest));
                 return true;
@@ -52,13 +47,7 @@ static class Commands
             case "type":
                 {
                     var (name, text) = SplitFirst(rest);
-                    switch (Find(page, name))
-                    {
-                        case SearchBar s: s.Text = text; break;
-                        case Entry en: Enabled(en); en.Text = text; en.SendCompleted(); break;
-                        case Editor ed: Enabled(ed); ed.Text = text; ed.SendCompleted(); break;
-                        case var other: throw new HostError($"{name} is a {other.GetType().Name}, not an entry");
-                    }
+                    Find<SearchBar>(page, name).Text = text;
                     return true;
                 }
             case "search":
@@ -71,40 +60,26 @@ static class Commands
                     return true;
                 }
             case "toggle":
+            case "check":
                 switch (Find(page, rest))
                 {
                     case Switch s: Enabled(s); s.IsToggled = !s.IsToggled; break;
                     case CheckBox c: Enabled(c); c.IsChecked = !c.IsChecked; break;
-                    case var other: throw new HostError($"{rest} is a {other.GetType().Name}, not a switch");
+                    case var other: throw new HostError($"{rest} is a {other.GetType().Name}, not a switch or check box");
                 }
                 return true;
             case "slide":
                 {
                     var (name, arg) = SplitLast(rest);
                     double value = double.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : throw new HostError($"{arg} is not a number");
-                    switch (Find(page, name))
-                    {
-                        case Slider s:
-                            // As a finger does: press, move, let go.
-                            Enabled(s);
-                            ((ISliderController)s).SendDragStarted();
-                            s.Value = value;
-                            ((ISliderController)s).SendDragCompleted();
-                            break;
-                        case Stepper s: Enabled(s); s.Value = value; break;
-                        case var other: throw new HostError($"{name} is a {other.GetType().Name}, not a slider");
-                    }
+                    var s = Find<Slider>(page, name);
+                    // As a finger does: press, move, let go.
+                    Enabled(s);
+                    ((ISliderController)s).SendDragStarted();
+                    s.Value = value;
+                    ((ISliderController)s).SendDragCompleted();
                     return true;
                 }
-            case "check":
-                switch (Find(page, rest))
-                {
-                    case CheckBox c: Enabled(c); c.IsChecked = !c.IsChecked; break;
-                    case RadioButton r: Enabled(r); r.IsChecked = true; break;
-                    case Switch s: Enabled(s); s.IsToggled = !s.IsToggled; break;
-                    case var other: throw new HostError($"{rest} is a {other.GetType().Name}, not a check box");
-                }
-                return true;
             case "select":
                 {
                     var (name, arg) = SplitLast(rest);
@@ -166,8 +141,8 @@ static class Commands
         Find(page, key) as T ?? throw new HostError($"{key} is not a {typeof(T).Name}");
 
     /// <summary>
-    /// An element of the page by x:Name (StyleId) or AutomationId; else by the text of a button,
-    /// toolbar item or radio button; else by a label's text (for tapping). Exact case first.
+    /// An element of the page by x:Name (StyleId) or AutomationId; else by the text of a button or
+    /// toolbar item; else by a label's text (for tapping). Exact case first.
     /// </summary>
     public static Element Find(Page page, string key)
     {
@@ -182,7 +157,6 @@ static class Commands
                 {
                     Button b => Is(b.Text),
                     ToolbarItem t => Is(t.Text),
-                    RadioButton r => Is(r.Content?.ToString()),
                     _ => false,
                 })
                 ?? all.FirstOrDefault(e => e is Label l && Is(Screen.LabelText(l)));
@@ -207,7 +181,6 @@ static class Commands
                 if (!t.IsEnabled) throw new HostError($"{t.Text} is disabled");
                 ((IMenuItemController)t).Activate();
                 return;
-            case RadioButton r: Enabled(r); r.IsChecked = true; return;
             case CheckBox c: Enabled(c); c.IsChecked = !c.IsChecked; return;
             case Switch s: Enabled(s); s.IsToggled = !s.IsToggled; return;
         }
@@ -236,21 +209,18 @@ static class Commands
     {
         if (list is ItemsView or ListView)
         {
-            var rows = Screen.Rows(list).Where(r => r.Index >= 0).ToList();
+            var rows = Screen.Rows(list);
             if (index < 0 || index >= rows.Count) throw new HostError($"{Screen.Name(list)} has no row {index} ({rows.Count} rows)");
             var row = rows[index];
             if (list is ListView lv)
             {
-                if (row.Group >= 0) lv.NotifyRowTapped(row.Group, row.InGroup, (Cell)row.Made);
-                else lv.NotifyRowTapped(row.InGroup, (Cell)row.Made);
+                lv.NotifyRowTapped(row.Index, (Cell)row.Made);
                 return;
             }
             bool done = false;
             if (list is SelectableItemsView s && s.SelectionMode != SelectionMode.None)
             {
-                if (s.SelectionMode == SelectionMode.Single) s.SelectedItem = row.Item;
-                else if (s.SelectedItems.Contains(row.Item)) s.SelectedItems.Remove(row.Item);
-                else s.SelectedItems.Add(row.Item);
+                s.SelectedItem = row.Item;
                 done = true;
             }
             if (row.Made is Element made && Tappable(made) is { } tappable) { SendTap(tappable); done = true; }

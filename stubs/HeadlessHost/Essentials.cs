@@ -33,13 +33,10 @@ static class Essentials
         Set(typeof(DeviceDisplay), "SetCurrent", new HostDeviceDisplay());
         Set(typeof(AppInfo), "SetCurrent", new HostAppInfo(appName));
         Set(typeof(Preferences), "SetDefault", new FilePreferences(Path.Combine(DataFolder, "preferences.json")));
-        Set(typeof(FileSystem), "SetCurrent", new HostFileSystem(DataFolder));
         Set(typeof(Connectivity), "SetCurrent", new HostConnectivity());
         Set(typeof(Geolocation), "SetDefault", new HostGeolocation());
-        Set(typeof(Launcher), "SetDefault", new HostLauncher());
         Set(typeof(Browser), "SetDefault", new HostBrowser());
         Set(typeof(Clipboard), "SetDefault", new HostClipboard());
-        Set(typeof(Share), "SetDefault", new HostShare());
     }
 
     static void Set(Type type, string setter, object implementation) =>
@@ -142,30 +139,6 @@ sealed class FilePreferences : IPreferences
     }
 }
 
-sealed class HostFileSystem : IFileSystem
-{
-    public HostFileSystem(string root)
-    {
-        AppDataDirectory = Directory.CreateDirectory(Path.Combine(root, "files")).FullName;
-        CacheDirectory = Directory.CreateDirectory(Path.Combine(root, "cache")).FullName;
-    }
-
-    public string CacheDirectory { get; }
-    public string AppDataDirectory { get; }
-
-    // Files the app ships (MauiAsset) are looked for beside the program.
-    static string PackageFile(string name) =>
-        new[] { name, Path.Combine("Resources", "Raw", name) }
-            .Select(p => Path.Combine(AppContext.BaseDirectory, p)).FirstOrDefault(File.Exists);
-
-    public Task<Stream> OpenAppPackageFileAsync(string filename) =>
-        PackageFile(filename) is { } path
-            ? Task.FromResult<Stream>(File.OpenRead(path))
-            : Task.FromException<Stream>(new FileNotFoundException("Not in the app package: " + filename));
-
-    public Task<bool> AppPackageFileExistsAsync(string filename) => Task.FromResult(PackageFile(filename) != null);
-}
-
 sealed class HostConnectivity : IConnectivity
 {
     public IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.WiFi };
@@ -204,15 +177,6 @@ sealed class HostGeolocation : IGeolocation
     public void StopListeningForeground() => IsListeningForeground = false;
 }
 
-sealed class HostLauncher : ILauncher
-{
-    static Task<bool> Open(string what) { Console.WriteLine("[launcher] open " + what); return Task.FromResult(true); }
-    public Task<bool> CanOpenAsync(Uri uri) => Task.FromResult(true);
-    public Task<bool> OpenAsync(Uri uri) => Open(uri.ToString());
-    public Task<bool> OpenAsync(OpenFileRequest request) => Open(request.File?.FullPath);
-    public Task<bool> TryOpenAsync(Uri uri) => Open(uri.ToString());
-}
-
 sealed class HostBrowser : IBrowser
 {
     public Task<bool> OpenAsync(Uri uri, BrowserLaunchOptions options)
@@ -234,27 +198,6 @@ sealed class HostClipboard : IClipboard
         text = value;
         Console.WriteLine("[clipboard] " + value);
         ClipboardContentChanged?.Invoke(this, EventArgs.Empty);
-        return Task.CompletedTask;
-    }
-}
-
-sealed class HostShare : IShare
-{
-    public Task RequestAsync(ShareTextRequest request)
-    {
-        Console.WriteLine($"[share] {request.Title} {request.Text} {request.Uri}".TrimEnd());
-        return Task.CompletedTask;
-    }
-
-    public Task RequestAsync(ShareFileRequest request)
-    {
-        Console.WriteLine($"[share] {request.Title} {request.File?.FullPath}");
-        return Task.CompletedTask;
-    }
-
-    public Task RequestAsync(ShareMultipleFilesRequest request)
-    {
-        Console.WriteLine($"[share] {request.Title} {string.Join(", ", request.Files.Select(f => f.FullPath))}");
         return Task.CompletedTask;
     }
 }

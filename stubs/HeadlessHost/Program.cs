@@ -5,11 +5,9 @@
 //     SetCustomImplementation, by reflection)                                   UiLoop.cs
 //   - the Essentials the app calls, each through its internal SetCurrent/SetDefault: device info
 //     (an Android phone, set before the first page is built), display, app info, preferences
-//     (a JSON file), file system (a temporary folder; HOST_DATA keeps one between runs),
+//     (a JSON file in a temporary folder; HOST_DATA keeps one between runs),
 //     connectivity (Internet), location (HOST_LOCATION "lat,lon", default 22.3193,114.1694),
-//     launcher, browser, clipboard and share (they print what they are given)  Essentials.cs
-//   - dialogs: DisplayAlert/DisplayActionSheet/DisplayPromptAsync printed and answered
-//     (first button / accept, or what `answer` queued)                          Dialogs.cs
+//     browser and clipboard (they print what they are given)                    Essentials.cs
 //   - the window: the app's MauiProgram.CreateMauiApp(), the App from IApplication,
 //     CreateWindow(null), then Created/Activated (App.OnStart).                 AppEntry.cs
 //   - the screen and the finger: commands read from standard input, one a line (typed or piped),

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Globalization;
-using System.Reflection;
 
 namespace HeadlessHost;
 
@@ -20,35 +19,10 @@ static class Screen
         while (true)
         {
             if (page == null) return null;
-            page.IsPlatformEnabled = true;
-            Page inner = page switch
-            {
-                NavigationPage n => n.CurrentPage,
-                Shell s => s.CurrentPage ?? ShellContentPage(s),
-                FlyoutPage f => f.IsPresented ? f.Flyout : f.Detail,
-                TabbedPage t => t.CurrentPage,
-                _ => null,
-            };
+            Page inner = (page as NavigationPage)?.CurrentPage;
             if (inner == null || inner == page) return page;
             page = inner;
         }
-    }
-
-    /// <summary>A shell's first page is made by its platform renderer: made here from its ShellContent.</summary>
-    static Page ShellContentPage(Shell shell)
-    {
-        if (shell.CurrentItem?.CurrentItem?.CurrentItem is not IShellContentController content) return null;
-        Page page;
-        try
-        {
-            page = content.GetOrCreateContent();
-        }
-        catch (ArgumentNullException e) when (e.ParamName == "provider")
-        {
-            throw new NotSupportedException("a Shell page made from a ContentTemplate type needs the platform's MauiContext; not supported here");
-        }
-        page?.SendAppearing();
-        return shell.CurrentPage ?? page;
     }
 
     /// <summary>The visible elements of a page in order, with their depth among printed lines.</summary>
@@ -76,9 +50,9 @@ static class Screen
     /// <summary>Lists and maps show their rows; controls have nothing inside worth showing.</summary>
     static bool Descends(Element e) => e switch
     {
-        ItemsView or ListView or TableView => false,
-        Label or Button or ImageButton or InputView or Picker or Switch or Slider or Stepper or CheckBox
-            or DatePicker or TimePicker or Image or ActivityIndicator or ProgressBar or WebView => false,
+        ItemsView or ListView => false,
+        Label or Button or ImageButton or SearchBar or Picker or Switch or Slider or CheckBox
+            or Image or ActivityIndicator => false,
         _ => Map.IsMap(e) is false,
     };
 
@@ -100,7 +74,6 @@ static class Screen
         null => "no image",
         FileImageSource f => f.File,
         UriImageSource u => u.Uri?.ToString(),
-        FontImageSource f => "glyph " + f.Glyph,
         _ => s.GetType().Name,
     };
 
@@ -115,19 +88,12 @@ static class Screen
             Button b => $"button{N(b)} {Q(b.Text)}",
             ImageButton b => $"imagebutton{N(b)} ({Source(b.Source)})",
             SearchBar s => $"searchbar{N(s)} {Q(s.Text)}" + (string.IsNullOrEmpty(s.Text) && s.Placeholder != null ? $" placeholder {Q(s.Placeholder)}" : ""),
-            InputView i => $"{(i is Editor ? "editor" : "entry")}{N(i)} {Q(i.Text)}" + (string.IsNullOrEmpty(i.Text) && i.Placeholder != null ? $" placeholder {Q(i.Placeholder)}" : ""),
             Picker p => $"picker{N(p)} {Q(p.Title)} [{string.Join(", ", p.Items.Select((x, i) => i == p.SelectedIndex ? "*" + x + "*" : x))}] selected {p.SelectedIndex}",
             Switch s => $"switch{N(s)} {(s.IsToggled ? "on" : "off")}",
             Slider s => $"slider{N(s)} {Num(s.Value)} ({Num(s.Minimum)}..{Num(s.Maximum)})",
-            Stepper s => $"stepper{N(s)} {Num(s.Value)} ({Num(s.Minimum)}..{Num(s.Maximum)})",
             CheckBox c => $"checkbox{N(c)} {(c.IsChecked ? "[x]" : "[ ]")}",
-            RadioButton r => $"radio{N(r)} {(r.IsChecked ? "(o)" : "( )")} {Q(r.Content?.ToString())}",
-            DatePicker d => $"datepicker{N(d)} {d.Date:yyyy-MM-dd}",
-            TimePicker t => $"timepicker{N(t)} {t.Time}",
             Image i => $"image{N(i)} ({Source(i.Source)})",
             ActivityIndicator a => a.IsRunning ? $"activity{N(a)} running" : null,
-            ProgressBar p => $"progress{N(p)} {Num(p.Progress)}",
-            WebView w => $"webview{N(w)} {(w.Source as UrlWebViewSource)?.Url}",
             ToolbarItem t => $"toolbar{N(t)} {Q(t.Text)}",
             ItemsView or ListView => $"{e.GetType().Name.ToLowerInvariant()}{N(e)}",
             _ when Map.IsMap(e) => $"map{N(e)}",
@@ -164,56 +130,27 @@ static class Screen
         _ => null,
     };
 
-    /// <summary>A list's row: the item (or group header), the text its template shows, and the cell or content made for it.</summary>
-    public record Row(int Index, object Item, string Text, object Made, int Group = -1, int InGroup = -1);
+    /// <summary>A list's row: the item, the text its template shows, and the cell or content made for it.</summary>
+    public record Row(int Index, object Item, string Text, object Made);
 
-    /// <summary>The rows of a CollectionView/CarouselView or ListView, numbered from 0 (group headers unnumbered).</summary>
+    /// <summary>The rows of a CollectionView or ListView, numbered from 0.</summary>
     public static List<Row> Rows(Element list)
     {
         var rows = new List<Row>();
         if (list is ListView lv)
         {
-            if (!lv.IsGroupingEnabled)
-            {
-                int i = 0;
-                foreach (Cell cell in lv.TemplatedItems)
-                    rows.Add(new Row(i, cell.BindingContext, Numbered(i, CellText(cell), Equals(lv.SelectedItem, cell.BindingContext)), cell, -1, i++));
-                return rows;
-            }
-            // Grouped: the list holds one header cell per group; the groups are internal lists of cells.
-            var getGroup = lv.TemplatedItems.GetType().GetMethod("GetGroup", BindingFlags.Instance | BindingFlags.NonPublic, new[] { typeof(int) });
-            int n = 0;
-            for (int g = 0; g < lv.TemplatedItems.Count; g++)
-            {
-                rows.Add(new Row(-1, null, "-- " + CellText(lv.TemplatedItems[g]), null));
-                int j = 0;
-                foreach (Cell cell in (IEnumerable)getGroup!.Invoke(lv.TemplatedItems, new object[] { g }))
-                    rows.Add(new Row(n, cell.BindingContext, Numbered(n++, CellText(cell), Equals(lv.SelectedItem, cell.BindingContext)), cell, g, j++));
-            }
+            int i = 0;
+            foreach (Cell cell in lv.TemplatedItems)
+                rows.Add(new Row(i, cell.BindingContext, Numbered(i++, CellText(cell), Equals(lv.SelectedItem, cell.BindingContext)), cell));
             return rows;
         }
         if (list is not ItemsView view || view.ItemsSource == null) return rows;
-        var selectable = view as SelectableItemsView;
-        bool Selected(object item) => selectable != null && (Equals(selectable.SelectedItem, item) || selectable.SelectedItems?.Contains(item) == true);
+        var selected = (view as SelectableItemsView)?.SelectedItem;
         int k = 0;
-        if (view is GroupableItemsView { IsGrouped: true } grouped)
-        {
-            foreach (var group in grouped.ItemsSource)
-            {
-                var header = grouped.GroupHeaderTemplate != null ? RowText(Make(grouped, grouped.GroupHeaderTemplate, group)) : group?.ToString();
-                rows.Add(new Row(-1, group, "-- " + header, null));
-                foreach (var item in group as IEnumerable ?? Array.Empty<object>())
-                {
-                    var made = Make(view, view.ItemTemplate, item);
-                    rows.Add(new Row(k, item, Numbered(k++, made != null ? RowText(made) : item?.ToString(), Selected(item)), made));
-                }
-            }
-            return rows;
-        }
         foreach (var item in view.ItemsSource)
         {
             var made = Make(view, view.ItemTemplate, item);
-            rows.Add(new Row(k, item, Numbered(k++, made != null ? RowText(made) : item?.ToString(), Selected(item)), made));
+            rows.Add(new Row(k, item, Numbered(k++, made != null ? RowText(made) : item?.ToString(), Equals(selected, item)), made));
         }
         return rows;
     }
@@ -223,7 +160,6 @@ static class Screen
     /// <summary>Creates a row's templated view (as a platform does for a visible row) and binds it to its item.</summary>
     static View Make(ItemsView view, DataTemplate template, object item)
     {
-        if (template is DataTemplateSelector selector) template = selector.SelectTemplate(item, view);
         if (template == null) return null;
         var content = template.CreateContent();
         var made = content as View ?? (content as ViewCell)?.View;
@@ -233,14 +169,7 @@ static class Screen
         return made;
     }
 
-    static string CellText(Cell cell) => cell switch
-    {
-        TextCell t => string.Join(" | ", new[] { t.Text, t.Detail }.Where(s => !string.IsNullOrEmpty(s))),
-        SwitchCell s => $"{s.Text} {(s.On ? "on" : "off")}",
-        EntryCell en => $"{en.Label} {Q(en.Text)}",
-        ViewCell v => v.View != null ? RowText(v.View) : "",
-        _ => cell?.ToString(),
-    };
+    static string CellText(Cell cell) => cell is ViewCell { View: { } v } ? RowText(v) : "";
 
     /// <summary>The text a row shows: its visible labels (and buttons), joined.</summary>
     public static string RowText(View view)

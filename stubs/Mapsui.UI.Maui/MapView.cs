@@ -1,7 +1,6 @@
 // Stand-in for the Mapsui map control (not a renderer): it draws nothing and loads no tiles.
 // Namespace Mapsui.UI.Maui: the MAUI views the XAML holds, pins, callouts and tap events.
 // A host raises what a touch would through the Raise* methods.
-using Mapsui.Layers;
 using Mapsui.Styles;
 
 namespace Mapsui.UI.Maui;
@@ -19,28 +18,6 @@ public class MapControl : ContentView
 
     /// <summary>Nothing is drawn, so there is nothing to refresh.</summary>
     public void Refresh(ChangeType changeType = ChangeType.Discrete) { }
-
-    /// <summary>
-    /// Raises Info as a tap at a screen point would: the world position comes from the
-    /// navigator's centre and resolution; the host names the layer hit, if any.
-    /// </summary>
-    public MapInfoEventArgs RaiseInfo(MPoint screenPosition, int numTaps = 1, ILayer layer = null)
-    {
-        var viewport = Map.Navigator.Viewport;
-        var args = new MapInfoEventArgs
-        {
-            NumTaps = numTaps,
-            MapInfo = new MapInfo
-            {
-                ScreenPosition = screenPosition,
-                WorldPosition = viewport.ScreenToWorld(screenPosition),
-                Resolution = viewport.Resolution,
-                Layer = layer,
-            },
-        };
-        Info?.Invoke(this, args);
-        return args;
-    }
 }
 
 public class MapView : MapControl

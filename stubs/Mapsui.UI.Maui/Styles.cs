@@ -55,23 +55,14 @@ public class SymbolStyle : IStyle
     public SymbolType SymbolType { get; set; }
 }
 
-/// <summary>Keeps registered bitmaps (streams) under increasing ids.</summary>
+/// <summary>Gives registered bitmaps increasing ids; nothing draws them, so they are not kept.</summary>
 public class BitmapRegistry
 {
-    private readonly Dictionary<int, object> bitmaps = new Dictionary<int, object>();
-    private int nextId;
+    private int nextId = -1;
 
     public static BitmapRegistry Instance { get; } = new BitmapRegistry();
 
-    public int Register(object bitmapData)
-    {
-        lock (bitmaps)
-        {
-            var id = nextId++;
-            bitmaps[id] = bitmapData;
-            return id;
-        }
-    }
+    public int Register(object bitmapData) => Interlocked.Increment(ref nextId);
 }
 
 public enum CalloutType { Detail }

@@ -33,19 +33,10 @@ app.MapGet(K + "/route-stop", () => Kmb("RouteStopList", kmb.SelectMany(KmbRoute
 app.MapGet(K + "/route-stop/{route}/{bound}/{st}", (string route, string bound, string st) =>
     Kmb("RouteStopList", kmb.Where(l => l.Route == route && l.Dir == Bound(bound) && st == "1").SelectMany(KmbRouteStops)));
 app.MapGet(K + "/stop-eta/{stop}", (string stop) => Kmb("StopETA", BusEtas(kmb, stop, null)));
-app.MapGet(K + "/eta/{stop}/{route}/{st}", (string stop, string route, string st) =>
-    Kmb("ETA", st == "1" ? BusEtas(kmb, stop, route) : []));
-app.MapGet(K + "/route-eta/{route}/{st}", (string route, string st) =>
-    Kmb("RouteETA", kmb.Where(l => l.Route == route && st == "1").SelectMany(l => l.Stops.SelectMany(s => BusEtas([l], s.Id, route)))));
 
 // ---------- Citybus: https://rt.data.gov.hk/v2/transport/citybus/ ----------
 const string C = "/rt.data.gov.hk/v2/transport/citybus";
 var ctb = data.Buses.Where(l => l.Co == "CTB").ToList();
-app.MapGet(C + "/company/{co}", (string co) => Ctb("Company", co != "CTB" ? new() : new Dictionary<string, object?>
-{
-    ["co"] = "CTB", ["name_tc"] = "城巴有限公司", ["name_en"] = "Citybus Limited", ["name_sc"] = "城巴有限公司",
-    ["url"] = "https://www.citybus.com.hk", ["data_timestamp"] = Iso(Now()),
-}));
 app.MapGet(C + "/route/{co}", (string co) => Ctb("RouteList", ctb.Where(l => co == "CTB" && l.Dir == "O").Select(CtbRoute)));
 app.MapGet(C + "/route/{co}/{route}", (string co, string route) =>
     Ctb("Route", ctb.Where(l => co == "CTB" && l.Route == route && l.Dir == "O").Select(CtbRoute).FirstOrDefault() ?? new()));
@@ -259,7 +250,7 @@ static IEnumerable<Dictionary<string, object?>> KmbRouteStops(Line l) => l.Stops
 });
 
 // Arrivals at one stop of the given routes (all routes when route is null), three per route
-// direction, soonest first: the row shape of KMB stop-eta/eta/route-eta and Citybus eta.
+// direction, soonest first: the row shape of KMB stop-eta and Citybus eta.
 static IEnumerable<Dictionary<string, object?>> BusEtas(IEnumerable<Line> lines, string stop, string? route)
 {
     var now = Now();

@@ -38,7 +38,7 @@ public sealed class AppFixture
     {
         var view = Commands.Find(Screen.CurrentPage(), name);
         var list = view is ItemsView or ListView ? view : Commands.FirstList(view);
-        return Screen.Rows(list).Where(r => r.Index >= 0).Select(r => System.Text.RegularExpressions.Regex.Replace(r.Text, @"^\[\d+\]\*? ", "")).ToList();
+        return Screen.Rows(list).Select(r => System.Text.RegularExpressions.Regex.Replace(r.Text, @"^\[\d+\]\*? ", "")).ToList();
     });
 
     /// <summary> Back to the main menu. </summary>

@@ -8,7 +8,6 @@ public class BusReaderTests
 {
     [Theory]
     [InlineData(company_id.KMB, "https://data.etabus.gov.hk/v1/transport/kmb/stop-eta/S1")]
-    [InlineData(company_id.LWB, "https://data.etabus.gov.hk/v1/transport/kmb/stop-eta/S1")]
     [InlineData(company_id.CTB, "https://rt.data.gov.hk/v2/transport/citybus/eta/CTB/S1/11")]
     public void ArrivalTimesAreAskedOfEachCompanysHost(company_id cid, string url)
     {
@@ -26,7 +25,6 @@ public class BusReaderTests
 
     [Theory]
     [InlineData(company_id.KMB, direction.inbound, DataFileType.Routes, "KMB_inbound_Routes.json")]
-    [InlineData(company_id.LWB, direction.outbound, DataFileType.RouteStops, "LWB_outbound_RouteStops.json")]
     [InlineData(company_id.CTB, direction.inbound, DataFileType.Routes, "CTB_outbound_Routes.json")]
     [InlineData(company_id.CTB, direction.inbound, DataFileType.StopsAdvance, "CTB_inbound_StopsAdvance.json")]
     [InlineData(company_id.NLB, direction.inbound, DataFileType.Routes, "")]

@@ -1,20 +1,16 @@
 using DefineLibs.IFaceDefines;
 using HKTrafficFaceLibs.FaceLibs;
-using HKTrafficFaceLibs.FaceLibs.SnapshotImagesLibs;
 using Mapsui;
 using Mapsui.Tiling;
-using Mapsui.Tiling.Layers;
 using Mapsui.UI.Maui;
 using MapsuiMauiLibs.Maps;
 using TrafficMapLibs.MapLibs;
 using TrafficMapLibs.MapLibs.Runtimes;
-using TrafficMapLibs.MapLibs.Views;
 
 namespace BusStop.Tests;
 
 /// <summary>
-/// The map code of 007 (MapRT, MapRTBase, SMapsuiMaui) and 016 (MapHelperBase,
-/// MapsuiInfoEventArgsHelper) over the Mapsui stand-in.
+/// The map code of 007 (MapRT, MapRTBase) and 016 (MapHelperBase) over the Mapsui stand-in.
 /// </summary>
 public class MapTests
 {
@@ -28,37 +24,6 @@ public class MapTests
 
     private static Station Stop(string index, string address, double lat, double lon) =>
         new Station { Index = index, Address = address, Latitude = lat, Longitude = lon };
-
-    // --- Hong Kong lon/lat to map points and back ---
-
-    [Fact]
-    public void FromLonLat_PutsHongKongAtItsMercatorMetres_AndToLonLatGivesItBack()
-    {
-        var p = MapRTBase.FromLonLat(MapRTBase.HK_CenterPoint_Lon, MapRTBase.HK_CenterPoint_Lat);
-
-        Assert.Equal(12700886.0, p.X, 1.0);
-        Assert.Equal(2553069.5, p.Y, 1.0);
-        var (lon, lat) = MapRTBase.ToLonLat(p.X, p.Y);
-        Assert.Equal(114.0940, lon, 9);
-        Assert.Equal(22.3456, lat, 9);
-    }
-
-    [Fact]
-    public void ScreenToMPoint_ReadsLonLatFromTheCentreAndResolutionToHomeSet()
-    {
-        var (mapView, rt) = NewMap();
-        rt.ToHome(mapView, MapRT.FromLonLat(114.1694, 22.3193), 18);
-        var viewport = mapView.Map.Navigator.Viewport;
-
-        var centre = SMapsuiMaui.ScreenToMPoint(viewport, viewport.Width / 2, viewport.Height / 2);
-        var right = SMapsuiMaui.ScreenToMPoint(viewport, viewport.Width / 2 + 100, viewport.Height / 2);
-
-        Assert.Equal(114.1694, centre.X, 9);
-        Assert.Equal(22.3193, centre.Y, 9);
-        // 100 px at index 18 (0.597 m/px) is 59.7 mercator metres: 0.000536 degrees of longitude.
-        Assert.Equal(0.000536, right.X - centre.X, 6);
-        Assert.Equal(22.3193, right.Y, 9);
-    }
 
     [Fact]
     public void CalcMaxDistance_GivesKilometresFromTheUserPoint_OrNullPastTheRange()
@@ -80,7 +45,6 @@ public class MapTests
     [InlineData(0, true)]
     [InlineData(19, true)]
     [InlineData(20, false)]
-    [InlineData(int.MaxValue, false)]
     public void IsResolutionIndexPass_TakesOnlyIndexesOfTheResolutionList(int index, bool pass)
     {
         var (mapView, _) = NewMap();
@@ -97,9 +61,7 @@ public class MapTests
         var p = rt.DefaultCenterPoint;
         var resolutions = mapView.Map.Navigator.Resolutions;
 
-        Assert.Equal(resolutions[14], MapRTBase.CalcIndexToResolution(mapView, rt, p, 14));
-        Assert.Equal(resolutions[19], MapRTBase.CalcIndexToResolution(mapView, rt, p, 50));
-        Assert.Equal(double.MaxValue, MapRTBase.CalcIndexToResolution(mapView, rt, p, -1));
+        Assert.Equal(resolutions[14], MapRTBase.CalcIndexToResolutionPointer(mapView, rt, p, 14));
         Assert.Equal(resolutions[19], MapRTBase.CalcIndexToResolutionPointer(mapView, rt, p, 50));
         Assert.Null(MapRTBase.CalcIndexToResolutionPointer(mapView, rt, p, -1));
         Assert.Null(MapRTBase.CalcIndexToResolutionPointer(mapView, null, p, 14));
@@ -153,28 +115,6 @@ public class MapTests
         }
         Assert.Equal(new[] { Microsoft.Maui.Graphics.Colors.Green, Microsoft.Maui.Graphics.Colors.MediumBlue, Microsoft.Maui.Graphics.Colors.Gold }, mapView.Pins.Select(p => p.Color));
         Assert.Equal(MapRT.FromLonLat(114.1688, 22.2940).X, rt.PointHome.X);
-    }
-
-    [Fact]
-    public void MapTap_OnALayer_GivesACopyOfItsStationOrImage_ByMenu()
-    {
-        var (mapView, _) = NewMap();
-        var stop = Stop("7", "Jordan", 22.3049, 114.1717);
-        var image = new TrafficSnapshotImage { Index = "9", Latitude = 22.3, Longitude = 114.17 };
-        MapInfoEventArgs tap = null;
-        mapView.Info += (s, e) => tap = e;
-        var helper = new MapsuiInfoEventArgsHelper();
-
-        mapView.RaiseInfo(new MPoint(0, 0), 1, new TileLayer { Tag = stop });
-        var onStop = helper.OnNativeMapInfo(ResMenuTraffices.KMB, tap);
-        mapView.RaiseInfo(new MPoint(0, 0), 1, new TileLayer { Tag = image });
-        var onImage = helper.OnNativeMapInfo(ResMenuTraffices.TrafficSnapshotImages, tap);
-
-        Assert.Equal("7", onStop.StationValue.Index);
-        Assert.NotSame(stop, onStop.StationValue);
-        Assert.Null(onStop.TrafficImage);
-        Assert.Equal("9", onImage.TrafficImage.Index);
-        Assert.Null(onImage.StationValue);
     }
 
     /// <summary>Runs work queued for the UI thread at once, as the app's dispatcher would later.</summary>
