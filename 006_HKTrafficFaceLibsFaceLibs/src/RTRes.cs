@@ -183,4 +183,9 @@ public class RTRes : RTResBase
             _ => s,
         };
     }
+
+    /// <summary>
+    /// Caption of a bus list being read again.
+    /// </summary>
+    public string RefreshBusesList => Get("RefreshBusesList");
 }

@@ -26,6 +26,18 @@ public class MapTests
         new Station { Index = index, Address = address, Latitude = lat, Longitude = lon };
 
     [Fact]
+    public void FromLonLat_PutsHongKongAtItsMercatorMetres_AndToLonLatGivesItBack()
+    {
+        var p = MapRTBase.FromLonLat(MapRTBase.HK_CenterPoint_Lon, MapRTBase.HK_CenterPoint_Lat);
+
+        Assert.Equal(12700886.0, p.X, 1.0);
+        Assert.Equal(2553069.5, p.Y, 1.0);
+        var (lon, lat) = MapRTBase.ToLonLat(p.X, p.Y);
+        Assert.Equal(114.0940, lon, 9);
+        Assert.Equal(22.3456, lat, 9);
+    }
+
+    [Fact]
     public void CalcMaxDistance_GivesKilometresFromTheUserPoint_OrNullPastTheRange()
     {
         var rt = NewMap().Item2;

@@ -17,6 +17,7 @@ public class OpenDataReaderTests
     }
 
     [Theory]
+    [InlineData(company_id.KMB, "6C115429CB00F8A5", "6")]
     [InlineData(company_id.CTB, "002403", "5B")]
     public async Task AStopOfABundledRouteGetsArrivalTimes(company_id cid, string stop, string route)
     {
@@ -24,5 +25,11 @@ public class OpenDataReaderTests
         Assert.NotEmpty(etas);
         Assert.Contains(etas, e => e.route == route);
         Assert.All(etas, e => Assert.True(DateTimeOffset.Parse(e.eta!) > DateTimeOffset.Now.AddMinutes(-2)));
+    }
+
+    [Fact]
+    public async Task AnUnknownStopGetsNoArrivalTimes()
+    {
+        Assert.Empty(await Etas(company_id.KMB, "0000000000000000", "6"));
     }
 }

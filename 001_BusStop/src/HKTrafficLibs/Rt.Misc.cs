@@ -73,15 +73,4 @@ namespace BusStop.HKTrafficLibs
             return OpenUrl(StorePageUrl);
         }
     }
-
-    internal static class RtResMisc
-    {
-        extension(RTRes res)
-        {
-            /// <summary>
-            /// Caption of a bus list being read again.
-            /// </summary>
-            internal string RefreshBusesList => res.Get("RefreshBusesList");
-        }
-    }
 }
