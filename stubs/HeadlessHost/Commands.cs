@@ -8,7 +8,8 @@ static class Commands
 {
     public const string Help = """
         show                 print the current page
-        tap NAME|TEXT        tap a button, image button, toolbar item or a view with a tap gesture
+        tap NAME|TEXT        tap a button, image button (also by its image file, e.g. map_icon.png),
+                             toolbar item or a view with a tap gesture
         pick NAME INDEX|TEXT choose a picker item
         type NAME TEXT       enter text in a search bar
         search NAME TEXT     enter text in a search bar and press search
@@ -142,7 +143,8 @@ static class Commands
 
     /// <summary>
     /// An element of the page by x:Name (StyleId) or AutomationId; else by the text of a button or
-    /// toolbar item; else by a label's text (for tapping). Exact case first.
+    /// toolbar item, or the image file of an image button; else by a label's text (for tapping).
+    /// Exact case first.
     /// </summary>
     public static Element Find(Page page, string key)
     {
@@ -157,6 +159,7 @@ static class Commands
                 {
                     Button b => Is(b.Text),
                     ToolbarItem t => Is(t.Text),
+                    ImageButton i => Is(Screen.Source(i.Source)),
                     _ => false,
                 })
                 ?? all.FirstOrDefault(e => e is Label l && Is(Screen.LabelText(l)));

@@ -69,7 +69,7 @@ static class Screen
 
     public static string LabelText(Label l) => l.FormattedText?.ToString() ?? l.Text;
 
-    static string Source(ImageSource s) => s switch
+    public static string Source(ImageSource s) => s switch
     {
         null => "no image",
         FileImageSource f => f.File,

@@ -857,10 +857,17 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                                                     ViewModel.IsVisibleMessage1 = true;
                                                                 }
 
-                                                                // Once the list is loaded, this re-selects the route
-                                                                // recorded for this company and direction, but only
-                                                                // when that preference is on.
-                                                                NoramSelectRoute();
+                                                                // Once the list is loaded, this selects the searched
+                                                                // route the first time; otherwise it re-selects the
+                                                                // route recorded for this company and direction, but
+                                                                // only when that preference is on.
+                                                                if (MethodType == SRuntime.Runtimes.MethodTypeSearchFlags.StationAllRoute && !IsParamSearchSelectedRoute)
+                                                                {
+                                                                    SelectRouteFromString(ParamSearch!.MakeFullRoute());
+                                                                    IsParamSearchSelectedRoute = true;
+                                                                }
+                                                                else
+                                                                    NoramSelectRoute();
                                                                 ViewModel.IsRunning = false;
                                                             }))
                                                             });

@@ -187,6 +187,10 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                         NormalSelectStop(index);
                         break;
 
+                    case MethodTypeSearchFlags.StationAllRoute:
+                        await Task.WhenAny(UIHelper.UIAsync(this, () => ViewModel.SelectedIndex4 = FindStopIndex(ParamSearch!.StopId, cbStop)));
+                        break;
+
                     case MethodTypeSearchFlags.IsSearchByParamClick:
                         await Task.WhenAny(UIHelper.UIAsync(this, () =>
                         {

@@ -310,6 +310,9 @@ namespace BusStop.Pages
 					};
 					items.Add(tt);
 				}
+				// A new list keeps the picker's index, and picking that same index again would raise
+				// no change to load stops, so the old selection is cleared first.
+				ViewModel.SelectedIndex3 = -1;
 				ViewModel.ItemsSource3 = items;
 
 				switch (MethodType)

@@ -255,10 +255,14 @@ namespace GuiView.Libs.Models
             if (comp == company_id.NWFB.ToString()) { return company_id.NWFB; }
             if (comp == company_id.LRTFeeder.ToString()) { return company_id.LRTFeeder; }
             if (comp == company_id.KMB.ToString()) { return company_id.KMB; }
+            if (comp == company_id.LWB.ToString()) { return company_id.LWB; }
+            if (comp == company_id.NLB.ToString()) { return company_id.NLB; }
             if (comp == res.Get(company_id.CTB).ToUpper()) { return company_id.CTB; }
             if (comp == res.Get(company_id.NWFB).ToUpper()) { return company_id.NWFB; }
             if (comp == res.Get(company_id.LRTFeeder).ToUpper()) { return company_id.LRTFeeder; }
             if (comp == res.Get(company_id.KMB).ToUpper()) { return company_id.KMB; }
+            if (comp == res.Get(company_id.LWB).ToUpper()) { return company_id.LWB; }
+            if (comp == res.Get(company_id.NLB).ToUpper()) { return company_id.NLB; }
             return default(company_id);
         }
 
@@ -325,14 +329,16 @@ namespace GuiView.Libs.Models
                 case SearchDataTypeFlags.CTB:
                 case SearchDataTypeFlags.NWFB:
                 case SearchDataTypeFlags.LRTFeeder:
+                case SearchDataTypeFlags.KMB:
+                case SearchDataTypeFlags.LWB:
                     {
                         var sname = $"{EvroLio.Utils.StrUtils.Trim(Route)}{BusConstants.Colon}{EvroLio.Utils.StrUtils.Trim(Orig)}{BusConstants.Hiven}{EvroLio.Utils.StrUtils.Trim(Dest)}";
                         return sname;
                     }
-                case SearchDataTypeFlags.KMB:
+                case SearchDataTypeFlags.NLB:
                     {
-                        // KMB uses a literal ">" between origin and destination where the other
-                        // operators use BusConstants.Hiven.
+                        // NLB uses a literal ">" between origin and destination, as its route
+                        // picker does, where the other operators use BusConstants.Hiven.
                         var sname = $"{EvroLio.Utils.StrUtils.Trim(Route)}{BusConstants.Colon}{EvroLio.Utils.StrUtils.Trim(Orig)}>{EvroLio.Utils.StrUtils.Trim(Dest)}";
                         return sname;
                     }
@@ -344,7 +350,7 @@ namespace GuiView.Libs.Models
         }
 
         /// <summary>
-        /// Values outside the four cases leave SearchDataType unchanged.
+        /// Values outside the listed cases leave SearchDataType unchanged.
         /// </summary>
         public void SetSearchDataType(company_id cid)
         {

@@ -185,17 +185,17 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         {
                             case company_id.CTB:
                                 dir = rtThisRunner.Res.Get(rt.RouteStop.Dir);
-                                // For CTB the displayed ends are swapped on Outbound and kept
-                                // as-is on Inbound. The comparison uses the localized resource
-                                // strings, so both sides must come from the same Res and culture.
-                                // Any other direction value keeps Orig and Dest from the
-                                // initializer above, which match the Inbound case.
-                                if (dir == rtThisRunner.Res.Get(TrafficDataLibs.BusLibs.direction.outbound))
+                                // For CTB the displayed ends are swapped on Inbound and kept
+                                // as-is on Outbound, as the route picker shows them. The comparison
+                                // uses the localized resource strings, so both sides must come from
+                                // the same Res and culture. Any other direction value keeps Orig
+                                // and Dest from the initializer above, which match the Outbound case.
+                                if (dir == rtThisRunner.Res.Get(TrafficDataLibs.BusLibs.direction.inbound))
                                 {
                                     r.Dest = rt.Route.CultureOrig;
                                     r.Orig = rt.Route.CultureDest;
                                 }
-                                else if (dir == rtThisRunner.Res.Get(TrafficDataLibs.BusLibs.direction.inbound))
+                                else if (dir == rtThisRunner.Res.Get(TrafficDataLibs.BusLibs.direction.outbound))
                                 {
                                     r.Orig = rt.Route.CultureOrig;
                                     r.Dest = rt.Route.CultureDest;

@@ -640,7 +640,7 @@ namespace IxraTec.ForAllLibs.ViewModels
                 r.StationResult is not { } st ? null :
                 new SearchRouteOrStop
                 {
-                    ResultType = GmbPage.ParamSearch.TypeResult.ToTypeResult(RtThisRunner.Res),
+                    ResultType = r.TypeResult,
                     StationResult = st
                 };
         }

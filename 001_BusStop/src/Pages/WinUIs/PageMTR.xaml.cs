@@ -66,13 +66,7 @@ public partial class PageMTR : PageNormalBase
 		{
 			Rt.Ins.UIMainThread(delegate
 			{
-				// The view model is created inside a queued UI call and OnPageLoad runs right
-				// after without awaiting, so ViewModel must already be set by the time OnPageLoad
-				// reads it.
-				Rt.Ins.UIAsync(this, delegate
-				{
-					ViewModel = new MtrViewModel(Rt.Ins, RtsCtrl);
-				});
+				ViewModel = new MtrViewModel(Rt.Ins, RtsCtrl);
 				Rt.Ins.UIAsync(this, delegate
 				{
 					Rt.Ins.SetBackButtonNavigationBar(this, watchHasNavBar: false);
@@ -141,6 +135,8 @@ public partial class PageMTR : PageNormalBase
 				// The trailing 0 is passed straight to OnGotoMtrAsync; IsRunning is cleared
 				// afterwards whether or not a text item was found.
 				await ViewModel.OnGotoMtrAsync(textItem, address, 0);
+				await MakeView2();
+				SetItemsSource3AsyncUIProc(address);
 			}
 			ViewModel.IsRunning = false;
 		}));
