@@ -172,7 +172,13 @@ public partial class PageLRT : ContentPage
     protected override void OnAppearing()
     {
         base.OnAppearing();
+        if (MethodType == MethodTypeSearchFlags.ParamSearch)
+        {
+            AppearingOverride();
+        }
     }
+
+    partial void AppearingOverride();
 
     protected override void OnDisappearing()
     {
