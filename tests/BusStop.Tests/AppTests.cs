@@ -106,6 +106,63 @@ public class AppTests
         Assert.Equal("0", Text("lbCount"));
         app.Run("search SearchBarMain 5B", "tap BtnCTB", "tap Route (2)", "select ViewSearchResult 0");
         Assert.Equal("CTB", Text("TitleViewLabel"));
+        // The inbound result runs from Causeway Bay, as the inbound picker does, and opens on it.
+        Assert.Equal("5B:Causeway Bay (Paterson Street)-Kennedy Town", Picked("cbRoute"));
+    }
+
+    private string Picked(string name) => app.Ui.Invoke(() => app.Find<Picker>(name) is var p && p.SelectedIndex >= 0 ? p.Items[p.SelectedIndex] : null);
+
+    [Fact]
+    public void ASearchedBusStopOpensOnItsRouteAndStop()
+    {
+        app.Run("tap Search", "check chkKMB", "search SearchBarMain Jordan", "tap BtnKMB", "tap Stop (2)", "select ViewSearchResult 1");
+        Assert.Equal("6:LAI CHI KOK-STAR FERRY", Picked("cbRoute"));
+        Assert.Equal("4:JORDAN", Picked("cbStop"));
+        Assert.NotEmpty(app.Rows("ViewTime"));
+    }
+
+    [Fact]
+    public void ASearchedNlbRouteOpensOnIt()
+    {
+        app.Run("tap Search", "check chkNLB", "search SearchBarMain Tung Chung", "tap BtnNLB", "tap Route (2)", "select ViewSearchResult 1");
+        Assert.Equal(new[] { "NLB" }, app.Find<Picker>("cbCompany").Items);
+        Assert.Equal("23:Ngong Ping>Tung Chung Town Centre", Picked("cbRoute"));
+        Assert.All(app.Rows("ViewTime"), r => Assert.StartsWith("Ngong Ping > Tung Chung Town Centre |", r));
+    }
+
+    [Fact]
+    public void ASearchedMinibusStopOpensWithItsTimes()
+    {
+        app.Run("tap Search", "check chkGmb", "search SearchBarMain Hung Hom", "tap BtnGMB", "tap Stop (2)", "select ViewSearchResult 0");
+        Assert.Equal("Route: 1A", Text("Title2"));
+        Assert.NotEmpty(app.Rows("Views6"));
+    }
+
+    [Fact]
+    public void ASearchedMtrStationOpensWithItsTrains()
+    {
+        app.Run("tap Search", "check chkMTR", "search SearchBarMain Sha Tin", "tap BtnMTR", "tap Stop (2)", "select ViewSearchResult 1");
+        Assert.Contains("Fo Tan", app.Ui.Invoke(() => ((IVisualTreeElement)app.Find<View>("Layout2")).GetVisualTreeDescendants().OfType<Label>().Select(l => l.Text).ToList()));
+        Assert.NotEmpty(app.Rows("Views3"));
+        Assert.NotEmpty(app.Rows("Views4"));
+    }
+
+    [Fact]
+    public void ASearchedLightRailStationOpensWithItsRoutes()
+    {
+        app.Run("tap Search", "check chkLRT", "search SearchBarMain Siu Hong", "tap BtnLRT", "tap Stop (1)", "select ViewSearchResult 0");
+        Assert.Contains("Tsing Shan Tsuen", app.Ui.Invoke(() => ((IVisualTreeElement)app.Find<View>("Views2")).GetVisualTreeDescendants().OfType<Label>().Where(l => l.IsVisible).Select(l => l.Text).ToList()));
+        Assert.All(app.Rows("Views3"), r => Assert.Matches(@"^Route \| \d+\w? \|", r));
+        Assert.NotEmpty(app.Rows("Views3"));
+    }
+
+    [Fact]
+    public void NlbReloadKeepsTheRouteAndListsItsStops()
+    {
+        app.Run("tap NLB", "pick cbRoute 2", "pick cbStop 1", "tap Reload");
+        Assert.Equal("23:Tung Chung Town Centre>Ngong Ping", Picked("cbRoute"));
+        Assert.NotEmpty(app.Find<Picker>("cbStop").Items);
+        Assert.NotEmpty(app.Rows("ViewTime"));
     }
 
     [Fact]

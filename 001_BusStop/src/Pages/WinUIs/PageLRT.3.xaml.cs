@@ -83,11 +83,11 @@ namespace BusStop.Pages.WinUIs
             Views3.DataView.HorizontalScrollBarVisibility = Microsoft.Maui.ScrollBarVisibility.Never;
 
             ViewModel.Message1 = string.Empty;
-            // InitViewModel is async void and is not awaited, so the constructor returns before
-            // the data has loaded. An exception thrown inside it is not caught here.
-            InitViewModel();
+            // InitViewModel is not awaited, so the constructor returns before the data has loaded;
+            // OnAppearing waits for Initialized before going to a searched station.
+            Initialized = InitViewModel();
 
-            async void InitViewModel()
+            async Task InitViewModel()
             {
                 // The network state is read once at start and passed in as it is. The callback
                 // clears the busy flag on the UI thread.

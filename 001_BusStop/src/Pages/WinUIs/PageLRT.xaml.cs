@@ -169,14 +169,17 @@ public partial class PageLRT : ContentPage
 
     #region Events
 
-    protected override void OnAppearing()
+    protected override async void OnAppearing()
     {
         base.OnAppearing();
         if (MethodType == MethodTypeSearchFlags.ParamSearch)
         {
+            await Initialized;
             AppearingOverride();
         }
     }
+
+    private Task Initialized { get; set; } = Task.CompletedTask;
 
     partial void AppearingOverride();
 
