@@ -858,16 +858,19 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                                                 }
 
                                                                 // Once the list is loaded, this selects the searched
-                                                                // route the first time; otherwise it re-selects the
-                                                                // route recorded for this company and direction, but
-                                                                // only when that preference is on.
+                                                                // route the first time; when there is none, it
+                                                                // re-selects the route recorded for this company and
+                                                                // direction, but only when that preference is on.
+                                                                bool searched = false;
                                                                 if (MethodType == SRuntime.Runtimes.MethodTypeSearchFlags.StationAllRoute && !IsParamSearchSelectedRoute)
                                                                 {
-                                                                    SelectRouteFromString(ParamSearch!.MakeFullRoute());
+                                                                    searched = SelectRouteFromString(ParamSearch!.MakeFullRoute());
                                                                     IsParamSearchSelectedRoute = true;
                                                                 }
-                                                                else
+                                                                if (!searched)
+                                                                {
                                                                     NoramSelectRoute();
+                                                                }
                                                                 ViewModel.IsRunning = false;
                                                             }))
                                                             });
