@@ -179,7 +179,7 @@ public partial class PageLRT : ContentPage
         }
     }
 
-    private Task Initialized { get; set; } = Task.CompletedTask;
+    private Task Initialized { get; set; }
 
     partial void AppearingOverride();
 
