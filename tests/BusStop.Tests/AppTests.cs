@@ -131,6 +131,24 @@ public class AppTests
     }
 
     [Fact]
+    public void ASearchedNlbStopOpensOnItsRouteAndStop()
+    {
+        app.Run("tap Search", "check chkNLB", "search SearchBarMain Tung Chung", "tap BtnNLB", "tap Stop (4)", "select ViewSearchResult 3");
+        Assert.Equal("23:Ngong Ping>Tung Chung Town Centre", Picked("cbRoute"));
+        Assert.Equal("4:Tung Chung Town Centre", Picked("cbStop"));
+        Assert.NotEmpty(app.Rows("ViewTime"));
+    }
+
+    [Fact]
+    public void ASearchedLwbRouteOpensOnIt()
+    {
+        app.Run("tap Search", "check chkLWB", "search SearchBarMain Tung Chung", "tap BtnLWB", "tap Route (4)", "select ViewSearchResult 3");
+        Assert.Equal("LWB", Text("TitleViewLabel"));
+        Assert.Equal("S1:TUNG CHUNG STATION-AIRPORT (GROUND TRANSPORTATION CENTRE)", Picked("cbRoute"));
+        Assert.NotEmpty(app.Rows("ViewTime"));
+    }
+
+    [Fact]
     public void ASearchedMinibusStopOpensWithItsTimes()
     {
         app.Run("tap Search", "check chkGmb", "search SearchBarMain Hung Hom", "tap BtnGMB", "tap Stop (2)", "select ViewSearchResult 0");

@@ -334,6 +334,9 @@ namespace BusStop.Pages
 									case SearchResultType.Route:
 									case SearchResultType.StartingPoint:
 									case SearchResultType.EndPoint:
+									// A stop row's type text is blank and reads as All; it carries
+									// its route as route rows do.
+									case SearchResultType.All:
 										string route_lower_upper = ParamSearch.MakeFullRoute();
 										SelectRouteFromString(route_lower_upper, cbRoute);
 										break;

@@ -130,8 +130,9 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                                 break;
 
                             case company_id.KMB:
+                            case company_id.LWB:
                             case company_id.SunFerry_:
-                                // KMB and SunFerry need route, bound and service_type to all
+                                // KMB, LWB and SunFerry need route, bound and service_type to all
                                 // match. A route-stop with no such route is silently skipped.
                                 var route3 = combineRouteDatas.FirstOrDefault(r =>
                                     r.route == routeStop.route && r.bound == routeStop.bound && r.service_type == routeStop.service_type);
@@ -143,7 +144,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                         }
 
                         // A row is produced only when both the route and the stop were found. For
-                        // any company other than CTB, KMB or SunFerry, cloneRoute stays null, so
+                        // any company other than CTB, KMB, LWB or SunFerry, cloneRoute stays null, so
                         // no rows are produced from RouteStopDatas at all.
                         if (cloneRoute != null && cloneStop != null)
                         {
@@ -202,8 +203,9 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                                 }
                                 break;
                             case company_id.KMB:
+                            case company_id.LWB:
                             case company_id.SunFerry_:
-                                // KMB and SunFerry take their direction text from Bound, while CTB
+                                // KMB, LWB and SunFerry take their direction text from Bound, while CTB
                                 // and SevenBus use Dir. Orig and Dest are never swapped for these
                                 // companies.
                                 dir = rtThisRunner.Res.Get(rt.RouteStop.Bound);
