@@ -88,7 +88,7 @@ namespace BusStop.Pages
                     {
                         // Only the back-key path detaches the map view from RootGrid before the
                         // shared map is destroyed below.
-                        MapMasterPageBase.SNearbyMap.OnBackButtonPressed(mapView, RootGrid);
+                        MapMasterPageBase.SNearbyMap?.OnBackButtonPressed(mapView, RootGrid);
                         await Task.Delay(100);
                     }
                     await Task.Delay(100);
