@@ -603,14 +603,17 @@ namespace BusStop.Pages
 		}
 
 		/// <summary>
-		/// Uses += with no matching -=, so every call adds one more subscription for each handler
-		/// on the same mapView.
+		/// Removes each handler before adding it, so every handler stays subscribed once on the
+		/// same mapView however often this is called.
 		/// </summary>
 		private void SetMapEvents()
 		{
+			mapView.Info -= OnMapInfo;
 			mapView.Info += OnMapInfo;
 
+			mapView.MapClicked -= OnMapClicked;
 			mapView.MapClicked += OnMapClicked;
+			mapView.PinClicked -= OnMapPinClicked;
 			mapView.PinClicked += OnMapPinClicked;
 		}
 
