@@ -127,7 +127,7 @@ public partial class PageSettings : ContentPage
     }
     private void SliderFontScale_ValueChanged(object sender, ValueChangedEventArgs e)
     {
-        FontScale.InitFontScale()!.SetTransitTimetableDefaultFontSize((float)e.NewValue);
+        FontScale.InitFontScale()!.SetTransitTimetableDefaultFontSize((float)(e.NewValue * FontScale.BaseFontSize));
     }
 
     /// <summary>
