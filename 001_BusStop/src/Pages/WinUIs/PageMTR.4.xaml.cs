@@ -136,7 +136,10 @@ public partial class PageMTR : PageNormalBase
                         // The view name is checked again inside the queued UI work because it may
                         // have changed since the first check.
                         if (string.IsNullOrWhiteSpace(ViewModel.StrViews2))
+                        {
+                            ViewModel.IsRunning = false;
                             return;
+                        }
                         ViewModel.IsRunning = true;
                         await Task.WhenAny(new Task[]
                         {
@@ -154,6 +157,7 @@ public partial class PageMTR : PageNormalBase
                                         });
                                     })
                                 });
+                                ViewModel.IsRunning = false;
                             })
                         });
                     })
