@@ -93,6 +93,8 @@ public partial class PageSearch
                 bool useListView = false;
                 _ = await Task.WhenAny(QLibUI.Utils.UIs.UIHelper.UIAsync(this, async () =>
                 {
+                    try
+                    {
                     await ViewSearchResult.OnTapped(sender, false, "lbText");
                     if (useListView)
                     {
@@ -120,6 +122,12 @@ public partial class PageSearch
                         {
                             GotoPage(item);
                         }
+                        AITimer.IsRunning = false;
+                    }
+                    }
+                    catch { }
+                    finally
+                    {
                         AITimer.IsRunning = false;
                     }
                 }))
