@@ -254,20 +254,20 @@ namespace BusStop.Platforms.Android.Utils.XLibs
                     return null;
                     }
 
-                string fileData = string.Empty;
+                string fileData = null;
                 // The true argument lets the reader detect the encoding from a byte order mark.
                 using(var reader = new System.IO.StreamReader(targetFilePath, true))
                     {
-                    // Each line overwrites the previous one, so only the last line is returned.
-                    // For example, a file holding "a\nb\n" gives "b". An existing empty file gives
+                    // Lines are joined with newlines and the final line break is dropped.
+                    // For example, a file holding "a\nb\n" gives "a\nb". An existing empty file gives
                     // an empty string.
                     while(await reader.ReadLineAsync() is string line)
                         {
-                        fileData = line;
+                        fileData = fileData == null ? line : fileData + "\n" + line;
                         }
                     }
 
-                return fileData;
+                return fileData ?? string.Empty;
                 }
             catch
                 {
@@ -299,8 +299,8 @@ namespace BusStop.Platforms.Android.Utils.XLibs
             // fails if the folder does not exist.
             using(var writer = System.IO.File.CreateText(targetFilePath))
                 {
-                // WriteLineAsync appends a newline, so ReadFile returns the data unchanged only
-                // when the data itself has no line breaks.
+                // WriteLineAsync appends a newline, which ReadFile drops again; line breaks inside
+                // the data come back as newlines.
                 await writer.WriteLineAsync(data);
                 }
             }
@@ -480,11 +480,16 @@ namespace BusStop.Platforms.Android.Utils.XLibs
             // Throws DirectoryNotFoundException from GetDirectories when the folder is absent.
             var dir = new System.IO.DirectoryInfo(fullDirName);
 
-            // Deletes only subfolders, each with all its contents. Files directly inside
-            // fullDirName, and fullDirName itself, remain.
+            // Deletes every subfolder with all its contents. A named directory is then removed
+            // with its files; a blank name leaves the folder root and its files in place.
             foreach(var di in dir.GetDirectories())
                 {
                 di.Delete(true);
+                }
+
+            if(!string.IsNullOrWhiteSpace(directoryName))
+                {
+                dir.Delete(true);
                 }
             }
 
@@ -540,7 +545,7 @@ namespace BusStop.Platforms.Android.Utils.XLibs
         /// <returns></returns>
         async public Task<string> ReadFile(string folder, string filename)
             {
-            // Same rules as the flag-based ReadFile: null on any failure, and only the last line
+            // Same rules as the flag-based ReadFile: null on any failure, and the joined lines
             // on success.
             try
                 {
@@ -562,16 +567,16 @@ namespace BusStop.Platforms.Android.Utils.XLibs
                     return null;
                     }
 
-                string fileData = string.Empty;
+                string fileData = null;
                 using(var reader = new System.IO.StreamReader(targetFilePath, true))
                     {
                     while(await reader.ReadLineAsync() is string line)
                         {
-                        fileData = line;
+                        fileData = fileData == null ? line : fileData + "\n" + line;
                         }
                     }
 
-                return fileData;
+                return fileData ?? string.Empty;
                 }
             catch
                 {
@@ -768,10 +773,16 @@ namespace BusStop.Platforms.Android.Utils.XLibs
 
             var dir = new System.IO.DirectoryInfo(fullDirName);
 
-            // Files at this level are kept; only subfolders and their contents are removed.
+            // Deletes every subfolder with all its contents. A named directory is then removed
+            // with its files; with both names blank the storage root and its files stay.
             foreach(var di in dir.GetDirectories())
                 {
                 di.Delete(true);
+                }
+
+            if(!string.IsNullOrWhiteSpace(directoryName))
+                {
+                dir.Delete(true);
                 }
             }
 
