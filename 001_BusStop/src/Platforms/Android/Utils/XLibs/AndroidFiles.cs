@@ -266,7 +266,7 @@ namespace BusStop.Platforms.Android.Utils.XLibs
           /// <returns></returns>
           async public Task<string> ReadFile(AndroidFolderFlags folder, string filename)
                {
-               // Null on any failure or exception; on success only the last line, and an empty
+               // Null on any failure or exception; on success the lines joined with newlines, and an empty
                // string for an empty file.
                try
                     {
@@ -288,17 +288,17 @@ namespace BusStop.Platforms.Android.Utils.XLibs
                          return null;
                          }
 
-                    string fileData = string.Empty;
+                    string fileData = null;
                     // Detects the encoding from a byte order mark if one is present.
                     using(var reader = new System.IO.StreamReader(targetFilePath, true))
                          {
                          while(await reader.ReadLineAsync() is string line)
                               {
-                              fileData = line;
+                              fileData = fileData == null ? line : fileData + "\n" + line;
                               }
                          }
 
-                    return fileData;
+                    return fileData ?? string.Empty;
                     }
                catch
                     {
@@ -493,10 +493,16 @@ namespace BusStop.Platforms.Android.Utils.XLibs
 
                var dir = new System.IO.DirectoryInfo(fullDirName);
 
-               // Throws if the folder is missing; only subfolders are deleted, and files remain.
+               // Throws if the folder is missing; subfolders are deleted, then a named directory
+               // with its files.
                foreach(var di in dir.GetDirectories())
                     {
                     di.Delete(true);
+                    }
+
+               if(!string.IsNullOrWhiteSpace(directoryName))
+                    {
+                    dir.Delete(true);
                     }
                }
 
@@ -551,7 +557,7 @@ namespace BusStop.Platforms.Android.Utils.XLibs
           /// <returns></returns>
           async public Task<string> ReadFile(string folder, string filename)
                {
-               // Null on any failure; only the last line on success.
+               // Null on any failure; the lines joined with newlines on success.
                try
                     {
                     if(string.IsNullOrWhiteSpace(filename))
@@ -572,16 +578,16 @@ namespace BusStop.Platforms.Android.Utils.XLibs
                          return null;
                          }
 
-                    string fileData = string.Empty;
+                    string fileData = null;
                     using(var reader = new System.IO.StreamReader(targetFilePath, true))
                          {
                          while(await reader.ReadLineAsync() is string line)
                               {
-                              fileData = line;
+                              fileData = fileData == null ? line : fileData + "\n" + line;
                               }
                          }
 
-                    return fileData;
+                    return fileData ?? string.Empty;
                     }
                catch
                     {
@@ -775,6 +781,11 @@ namespace BusStop.Platforms.Android.Utils.XLibs
                foreach(var di in dir.GetDirectories())
                     {
                     di.Delete(true);
+                    }
+
+               if(!string.IsNullOrWhiteSpace(directoryName))
+                    {
+                    dir.Delete(true);
                     }
                }
 
