@@ -65,7 +65,7 @@ namespace BusStop.Platforms.Android.Utils.XLibs
               if (!lm.IsProviderEnabled("gps"))
               {
 #pragma warning disable CA1416 // 이 호출 사이트는 모든 플랫폼에서 접근할 수 있습니다.
-                  ctx.StartActivity(new global::Android.Content.Intent(global::Android.Provider.Settings.ActionLocationSourceSettings));
+                  ctx.StartActivity(new global::Android.Content.Intent(global::Android.Provider.Settings.ActionLocationSourceSettings).AddFlags(global::Android.Content.ActivityFlags.NewTask));
 #pragma warning restore CA1416 // 이 호출 사이트는 모든 플랫폼에서 접근할 수 있습니다.
               }
           }
