@@ -34,6 +34,7 @@ public partial class ResizeStepper : ContentView {
     private void MinusButton_Clicked(object sender, EventArgs e) {
         try {
             OldValueMin = ValueHelper.Format(Value, Unit);
+            NewValueMin = OldValueMin;
             // Decrements only while above 1, so an integer value stops at 1.
             if (Value > 1) {
                 Value -= 1;
@@ -52,6 +53,7 @@ public partial class ResizeStepper : ContentView {
     private void PlusButton_Clicked(object sender, EventArgs e) {
         try {
             OldValueMax = ValueHelper.Format(Value, Unit);
+            NewValueMax = OldValueMax;
             // The check runs before the increment, so 1001 is the last value that can step up and
             // 1002 is the largest reachable value.
             if (Value < 1001) {
