@@ -57,8 +57,7 @@ namespace ClassLibs.ClassLib
 
         public Text5Item(Text5Item other)
         {
-            // Throws when other or any text field is null. Tag2 and Tag3 are not copied, so the
-            // copy does not equal an original that has them set.
+            // Throws when other or any text field is null. Tag2 and Tag3 are copied by reference.
             Text = other.Text.Copy();
             Text2 = other.Text2.Copy();
             Text3 = other.Text3.Copy();
@@ -67,6 +66,8 @@ namespace ClassLibs.ClassLib
             ImageLink = other.ImageLink;
 
             Tag = other.Tag;
+            Tag2 = other.Tag2;
+            Tag3 = other.Tag3;
 
             Photo = other.Photo;
         }
