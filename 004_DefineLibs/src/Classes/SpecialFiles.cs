@@ -124,11 +124,13 @@ namespace DefineLibs.Classes {
                 // The true argument turns on BOM detection; with no BOM the reader uses UTF-8.
                 using (StreamReader reader = new StreamReader(filePath, true)) {
                     string? co;
-                    // Each line overwrites the last, so only the final line is returned, without
-                    // its line break. Example: "a\nb\n" returns "b". An existing empty file
-                    // returns an empty string, not null.
+                    string sep = string.Empty;
+                    // Lines are joined with Environment.NewLine, and the final line break is
+                    // dropped. Example: "a\nb\n" returns "a", a line break, then "b". An existing
+                    // empty file returns an empty string, not null.
                     while ((co = await reader.ReadLineAsync()) != null) {
-                        fileData = co;
+                        fileData += sep + co;
+                        sep = Environment.NewLine;
                     }
                 }
                 return fileData;
@@ -162,8 +164,10 @@ namespace DefineLibs.Classes {
                 // applies only to files with no BOM.
                 using (StreamReader reader = new StreamReader(filePath, encoding, true)) {
                     string? co;
+                    string sep = string.Empty;
                     while ((co = await reader.ReadLineAsync()) != null) {
-                        fileData = co;
+                        fileData += sep + co;
+                        sep = Environment.NewLine;
                     }
                 }
                 return fileData;
@@ -237,8 +241,10 @@ namespace DefineLibs.Classes {
                 fileData = string.Empty;
                 using (StreamReader reader = new StreamReader(filePath, encoding, true)) {
                     string? co;
+                    string sep = string.Empty;
                     while ((co = await reader.ReadLineAsync()) != null) {
-                        fileData = co;
+                        fileData += sep + co;
+                        sep = Environment.NewLine;
                     }
                 }
                 return fileData;
@@ -260,8 +266,8 @@ namespace DefineLibs.Classes {
 
             // 寫檔
             using (StreamWriter writer = File.CreateText(filePath)) {
-                // WriteLineAsync appends a line break after data, so reading back with ReadFile
-                // returns data only when data holds no line breaks of its own.
+                // WriteLineAsync appends a line break after data, which ReadFile drops again; line
+                // breaks inside data come back as Environment.NewLine.
                 await writer.WriteLineAsync(data);
             }
         }
@@ -395,12 +401,14 @@ namespace DefineLibs.Classes {
 
                 // 讀取檔案
                 fileData = string.Empty;
-                // Same last-line-only rule as the folder overload; a null subPath makes Combine
+                // Same line-joining rule as the folder overload; a null subPath makes Combine
                 // throw, and the catch turns that into null.
                 using (StreamReader reader = new StreamReader(filePath, true)) {
                     string? co;
+                    string sep = string.Empty;
                     while ((co = await reader.ReadLineAsync()) != null) {
-                        fileData = co;
+                        fileData += sep + co;
+                        sep = Environment.NewLine;
                     }
                 }
                 return fileData;
@@ -465,7 +473,7 @@ namespace DefineLibs.Classes {
 
             // 讀取檔案
             await Task.Run(() => {
-                // Reads the whole file, not just the last line, unlike ReadFile.
+                // Reads the whole file with its line breaks as stored, unlike ReadFile.
                 fileData = string.Empty + ReadTextNoBom(filePath, Encoding.UTF8);
             });
             return fileData;
@@ -527,8 +535,10 @@ namespace DefineLibs.Classes {
                 fileData = string.Empty;
                 using (StreamReader reader = new StreamReader(filePath, true)) {
                     string? co;
+                    string sep = string.Empty;
                     while ((co = await reader.ReadLineAsync()) != null) {
-                        fileData = co;
+                        fileData += sep + co;
+                        sep = Environment.NewLine;
                     }
                 }
                 return fileData;
@@ -759,9 +769,8 @@ namespace DefineLibs.Classes {
         /// <param name="subPath"></param>
         /// <returns></returns>
         public async Task<List<string>> GetFilenameList(Environment.SpecialFolder root, string subPath) {
-            // The result is thrown away, so a missing folder still reaches Directory.GetFiles,
-            // which throws DirectoryNotFoundException.
-            await IsFolderExist(root, subPath);
+            // A missing folder gives an empty list instead of reaching Directory.GetFiles.
+            if (!await IsFolderExist(root, subPath)) return new List<string>();
 
             // 檢測檔案路徑
             string filePath = Combine(root, subPath);
