@@ -332,6 +332,13 @@ namespace GuiView.Libs.Runtimes
                                 {
                                     list.AddRange(views);
                                 }
+                                foreach (var child in layout2.Children)
+                                {
+                                    if (child is not Layout<View> && !(child is null))
+                                    {
+                                        list.Add(child);
+                                    }
+                                }
                             }
                             continue;
                         }
@@ -424,6 +431,13 @@ namespace GuiView.Libs.Runtimes
                             if (layout1.Children != null && layout1.Children.Count > 0)
                             {
                                 height += GetLayoutRecursiveHeight(layout2);
+                                foreach (var child in layout2.Children)
+                                {
+                                    if (child is not Layout<View> && !(child is null))
+                                    {
+                                        height += SureHeight(child.Height, Unit);
+                                    }
+                                }
                             }
                             continue;
                         }
