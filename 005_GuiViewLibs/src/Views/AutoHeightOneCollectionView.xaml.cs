@@ -92,9 +92,12 @@ public partial class AutoHeightOneCollectionView : ContentView
   {
     get
     {
-      // Reading copies ItemsSourceProperty into the inner list first, so a value that arrived by
-      // binding on this view reaches DataView even though the setter never ran.
-      DataView.ItemsSource = (IEnumerable)GetValue(ItemsSourceProperty);
+      // Reading copies ItemsSourceProperty, when it has been set, into the inner list first, so a
+      // value that arrived by binding on this view reaches DataView even though the setter never ran.
+      if (IsSet(ItemsSourceProperty))
+      {
+        DataView.ItemsSource = (IEnumerable)GetValue(ItemsSourceProperty);
+      }
       return DataView.ItemsSource;
     }
     set
