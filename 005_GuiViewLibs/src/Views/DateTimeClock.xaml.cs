@@ -56,6 +56,8 @@ namespace GuiView.Libs.Views
                 Timer.Interval = TimeSpan.FromSeconds(0.0166666666666666666666666666666666666666);
                 Timer.Tick += OnTimerTick2;
                 Timer.Start();
+                Loaded += (s, e) => Timer?.Start();
+                Unloaded += (s, e) => Timer?.Stop();
             }
             catch
             {
