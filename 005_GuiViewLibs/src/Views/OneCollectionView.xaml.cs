@@ -24,7 +24,8 @@ public partial class OneCollectionView : ContentView
         BindableProperty.Create(nameof(HeaderTextColor), typeof(Color), typeof(OneCollectionView), SRun.Ins.TitleControlColor, BindingMode.OneWay);
 
     public static readonly BindableProperty ItemsSourceProperty =
-        BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(OneCollectionView), null, BindingMode.OneWay);
+        BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(OneCollectionView), null, BindingMode.OneWay,
+            propertyChanged: (b, o, n) => ((OneCollectionView)b).DataView.ItemsSource = (IEnumerable)n);
 
     public static readonly BindableProperty ChiSpanProperty =
         BindableProperty.Create(nameof(ChiSpan), typeof(int), typeof(OneCollectionView), 1, BindingMode.OneWay);
@@ -112,10 +113,8 @@ public partial class OneCollectionView : ContentView
     {
         get
         {
-            // The getter writes the stored bindable value back into the inner CollectionView
-            // before returning it, so a value set through SetValue or a binding on
-            // ItemsSourceProperty only reaches the list once this getter is read.
-            DataView.ItemsSource = (IEnumerable)GetValue(ItemsSourceProperty);
+            // The getter returns what the inner CollectionView holds; values set through SetValue
+            // or a binding on ItemsSourceProperty reach the list through the change callback.
             return DataView.ItemsSource;
         }
         set
@@ -253,9 +252,7 @@ public partial class OneCollectionView : ContentView
 
     public void SetBindingItemsSource(string nameofObject, BindingMode mode = BindingMode.TwoWay)
     {
-        // This binds the inner CollectionView directly and bypasses ItemsSourceProperty, so the
-        // ItemsSource getter can later overwrite the bound value with the stored one, which
-        // defaults to null.
+        // This binds the inner CollectionView directly and bypasses ItemsSourceProperty.
         DataView.SetBinding(ItemsView.ItemsSourceProperty, nameofObject, mode);
     }
 
