@@ -31,7 +31,8 @@ public partial class OneListView
     public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(
         nameof(ItemsSource),
         typeof(IEnumerable),
-        SelfType);
+        SelfType,
+        propertyChanged: (b, o, n) => ((OneListView)b).DataView.ItemsSource = (IEnumerable)n);
 
     /// <summary>
     /// DataViewItemsSource. This is a bindable property.
@@ -89,7 +90,8 @@ public partial class OneListView
     public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create(
     nameof(ItemTemplate),
     typeof(DataTemplate),
-    SelfType);
+    SelfType,
+    propertyChanged: (b, o, n) => ((OneListView)b).DataView.ItemTemplate = (DataTemplate)n);
 
     /// <summary>
     /// ItemTemplate. This is a bindable property.
