@@ -560,7 +560,7 @@ public class MapRTBase
 	{
 		var fontSize = fontDefaultSize;
 
-		if (DeviceInfo.Platform == DevicePlatform.WinUI)
+		if (DeviceInfo.Platform == DevicePlatform.Android)
 		{
             fontSize = fontAndroidSize;
         }
