@@ -52,7 +52,7 @@ namespace MapsuiMauiLibs.Maps
             if( map.Map == null ) return;
             // Sets the map CRS before any layer is added, so layers added afterwards are drawn
             // against it.
-            map.Map.CRS = "EPSG:4326";
+            map.Map.CRS = "EPSG:3857";
             // Navigation is not clamped to any extent, so the user can pan and zoom past the data.
             map.Map.Navigator.Limiter = new ViewportLimiterWithoutLimits();
             #region 0.增加OpenstreetMap地图
