@@ -192,9 +192,9 @@ namespace EvroLio.Utils
                 pSource.Length,
                 out string pDest,
                 pSource.Length
-                ) == 0)
+                ) != 0)
             {
-                // Converted text is returned only when the call returns 0; any other result falls
+                // Converted text is returned only when the call returns nonzero; a zero result falls
                 // back to the unchanged input.
                 return pDest;
             }
@@ -212,15 +212,15 @@ namespace EvroLio.Utils
         /// <returns>简体中文</returns>
         public static string T2S(string pSource, uint locale)
         {
-            // Same return-value rule as the system-default overload: 0 gives pDest, otherwise the
-            // input is returned.
+            // Same return-value rule as the system-default overload: nonzero gives pDest, otherwise
+            // the input is returned.
             if (LCMapString(locale,
                 ChineseConverter.LCMAP_SIMPLIFIED_CHINESE,
                 pSource,
                 pSource.Length,
                 out string pDest,
                 pSource.Length
-                ) == 0)
+                ) != 0)
             {
                 return pDest;
             }
@@ -265,7 +265,7 @@ namespace EvroLio.Utils
                 pSource.Length,
                 out string pDest,
                 pSource.Length
-                ) == 0)
+                ) != 0)
             {
                 return pDest;
             }
@@ -289,7 +289,7 @@ namespace EvroLio.Utils
                 pSource,
                 pSource.Length,
                 out string pDest,
-                pSource.Length) == 0)
+                pSource.Length) != 0)
             {
                 return pDest;
             }
@@ -349,7 +349,7 @@ namespace EvroLio.Utils
                 IntPtr.Zero,
                 IntPtr.Zero,
                 IntPtr.Zero
-                ) == 0)
+                ) != 0)
             {
                 // Only the Ex overloads apply the fix-up table after mapping; the plain T2S and
                 // S2T return raw API output.
@@ -410,7 +410,7 @@ namespace EvroLio.Utils
                 pSource.Length,
                 IntPtr.Zero,
                 IntPtr.Zero,
-                IntPtr.Zero) == 0)
+                IntPtr.Zero) != 0)
             {
                 // Runs the S2T fix-up table over the mapped text.
                 pDest = CorrectLast(pDest, true);
