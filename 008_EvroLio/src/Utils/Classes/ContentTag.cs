@@ -42,10 +42,10 @@ namespace EvroLio.Utils.Classes
             if (other == null)
                 return false;
 
-            // The == comparison on object checks reference identity, not value equality.
+            // object.Equals compares by value, consistent with GetHashCode.
             return (
-                this.Content == other.Content &&
-                this.Tag == other.Tag
+                object.Equals(this.Content, other.Content) &&
+                object.Equals(this.Tag, other.Tag)
             );
         }
 
