@@ -47,8 +47,7 @@ namespace EvroLio.Utils.Classes
             {
                 return locker.IsLocked;
             }
-            locker.Locked();
-            return false;
+            return locker.Locked();
 
         }
 
