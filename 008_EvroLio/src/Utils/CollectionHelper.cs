@@ -422,7 +422,7 @@ namespace EvroLio.Utils
                 Pass = item;
                 if (Pass) break;
             }
-            return Pass;
+            return !Pass;
         }
 
         public static void AddRange(List<int> dst, List<int> concat)
@@ -445,7 +445,7 @@ namespace EvroLio.Utils
             }
             else
             {
-                foreach (var item in src.Cast<List<T>>())
+                foreach (var item in src)
                 {
                     foreach (var item2 in item)
                     {
