@@ -967,8 +967,11 @@ namespace EvroLio.Utils.IOs
             try
             {
                 string name = fi.Name;
-                // An empty Extension makes Replace throw, which the empty catch turns into null.
-                name = name.Replace(fi.Extension, "");
+                // An empty Extension is skipped, because Replace throws on an empty old value.
+                if (!StrUtils.IsNullOrEmpty(fi.Extension))
+                {
+                    name = name.Replace(fi.Extension, "");
+                }
                 strBase = CreateSubDir(fi, true, name);
             }
             catch
@@ -989,7 +992,10 @@ namespace EvroLio.Utils.IOs
             try
             {
                 string name = fi.Name;
-                name = name.Replace(fi.Extension, "");
+                if (!StrUtils.IsNullOrEmpty(fi.Extension))
+                {
+                    name = name.Replace(fi.Extension, "");
+                }
                 strBase = CreateSubDir(fi, false, name);
             }
             catch
@@ -1010,7 +1016,10 @@ namespace EvroLio.Utils.IOs
             try
             {
                 string name = fi.Name;
-                name = name.Replace(fi.Extension, "");
+                if (!StrUtils.IsNullOrEmpty(fi.Extension))
+                {
+                    name = name.Replace(fi.Extension, "");
+                }
                 strBase = CreateSubDir(fi, true, name + appendSubDir);
             }
             catch
@@ -1031,7 +1040,10 @@ namespace EvroLio.Utils.IOs
             try
             {
                 string name = fi.Name;
-                name = name.Replace(fi.Extension, "");
+                if (!StrUtils.IsNullOrEmpty(fi.Extension))
+                {
+                    name = name.Replace(fi.Extension, "");
+                }
                 strBase = CreateSubDir(fi, false, name + appendSubDir);
             }
             catch
