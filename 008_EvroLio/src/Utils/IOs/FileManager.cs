@@ -353,6 +353,7 @@ namespace EvroLio.Utils.IOs
         {
             try
             {
+                System.IO.Directory.CreateDirectory(destDir);
                 // Replace swaps every occurrence of srcDir inside the path, not only the prefix.
                 foreach (string dirPath in System.IO.Directory.GetDirectories(srcDir, "*", System.IO.SearchOption.AllDirectories))
                 {
