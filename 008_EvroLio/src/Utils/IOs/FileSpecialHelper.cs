@@ -27,8 +27,8 @@ namespace EvroLio.Utils.IOs
         /// <returns>分割后的文件名列表</returns>
         public static List<string> Split(string fileIn, String? fileFullNameOut, string? optAppendFileNameText, string? optFileExtensionText, int splitFileSize)
         {
-            // Writes one part per buffer read, numbered from 0; every error is swallowed and the
-            // list of parts written so far is returned.
+            // Writes one part per buffer read, numbered from 0; every error is swallowed and an
+            // empty list is returned.
             var result = new List<string>();
             bool bOperateOK = false;
 
@@ -88,6 +88,7 @@ namespace EvroLio.Utils.IOs
             catch
             {
                 bOperateOK = true;
+                result.Clear();
             }
             finally
             {
