@@ -58,6 +58,8 @@ public class RandomHelper
     {
         lock (theLock)
         {
+            if (size > 1 && size > (long)maxVal - minVal)
+                throw new ArgumentOutOfRangeException(nameof(size));
             int[] result = new int[size];
             int i, temp;
 
@@ -117,6 +119,8 @@ public class RandomHelper
     {
         lock (theLock)
         {
+            if (size > 1 && size > (long)maxVal - minVal)
+                throw new ArgumentOutOfRangeException(nameof(size));
             int[] result = new int[size];
             int i, temp;
 
