@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Text;
 using System;
@@ -326,16 +327,17 @@ namespace EvroLio.Utils
             // 中文數字
             string[] ChiNums = new string[] { "零", "一", "二", "三", "四", "五", "六", "七", "八", "九" };
             // 單位
-            string[] units = new string[] { "", "十", "百", "千", "萬", "十萬", "百萬", "千萬", "億", "十億", "百億", "千億", "兆", "十兆", "百兆", "千兆" };
+            string[] units = new string[] { "", "萬", "億", "兆", "京", "垓", "秭", "穰" };
 
             StringBuilder sb = new StringBuilder();
-            // The decimal string may contain '-' or '.', and those characters reach the ChiNums
-            // index, which then falls outside the array.
-            string numStr = number.ToString();
+            // Only the integer part without sign is walked here; the sign and the fraction are
+            // added at the end.
+            string numStr = decimal.Truncate(Math.Abs(number)).ToString(CultureInfo.InvariantCulture);
             // Each digit takes the unit for its place counted from the right; for 305, 3 takes 百,
             // 0 sets the zero flag, 5 takes "" giving 三百零五.
             int unitIndex = numStr.Length;
             bool isPrevZero = false;
+            bool isGroupNonZero = false;
             foreach (char myeach in numStr)
             {
                 unitIndex--;
@@ -348,18 +350,37 @@ namespace EvroLio.Utils
                         sb.Append(ChiNums[0]);
                         isPrevZero = false;
                     }
-                    sb.Append(ChiNums[myeach - '0'] + units[unitIndex]);
+                    sb.Append(ChiNums[myeach - '0'] + DigitsUnits[unitIndex % 4]);
+                    isGroupNonZero = true;
                 }
                 else
                 {
                     isPrevZero = true;
                 }
+                if (unitIndex % 4 == 0 && isGroupNonZero)
+                {
+                    sb.Append(units[unitIndex / 4]);
+                    isGroupNonZero = false;
+                }
             }
 
-            // Only an all-zero input leaves the builder empty, so 0 returns 零.
+            // Only an all-zero integer part leaves the builder empty, so it starts with 零.
             if (sb.Length == 0)
             {
-                return ChiNums[0];
+                sb.Append(ChiNums[0]);
+            }
+            string fracStr = (Math.Abs(number) - decimal.Truncate(Math.Abs(number))).ToString(CultureInfo.InvariantCulture).TrimEnd('0');
+            if (fracStr.Length > 2)
+            {
+                sb.Append(TChiDot);
+                foreach (char fracDigit in fracStr.Substring(2))
+                {
+                    sb.Append(ChiNums[fracDigit - '0']);
+                }
+            }
+            if (number < 0)
+            {
+                sb.Insert(0, "負");
             }
             return sb.ToString();
         }
@@ -380,6 +401,7 @@ namespace EvroLio.Utils
             string numStr = number.ToString();
             int unitIndex = numStr.Length;
             bool isPrevZero = false;
+            bool isGroupNonZero = false;
             foreach (char myeach in numStr)
             {
                 unitIndex--;
@@ -390,11 +412,17 @@ namespace EvroLio.Utils
                         sb.Append(ChiNums[0]);
                         isPrevZero = false;
                     }
-                    sb.Append(ChiNums[myeach - '0'] + units[unitIndex]);
+                    sb.Append(ChiNums[myeach - '0'] + DigitsUnits[unitIndex % 4]);
+                    isGroupNonZero = true;
                 }
                 else
                 {
                     isPrevZero = true;
+                }
+                if (unitIndex % 4 == 0 && isGroupNonZero)
+                {
+                    sb.Append(units[unitIndex]);
+                    isGroupNonZero = false;
                 }
             }
 
@@ -423,6 +451,7 @@ namespace EvroLio.Utils
             string numStr = number.ToString();
             int unitIndex = numStr.Length;
             bool isPrevZero = false;
+            bool isGroupNonZero = false;
             foreach (char myeach in numStr)
             {
                 unitIndex--;
@@ -433,11 +462,17 @@ namespace EvroLio.Utils
                         sb.Append(ChiNums[0]);
                         isPrevZero = false;
                     }
-                    sb.Append(ChiNums[myeach - '0'] + units[unitIndex]);
+                    sb.Append(ChiNums[myeach - '0'] + DigitsUnits[unitIndex % 4]);
+                    isGroupNonZero = true;
                 }
                 else
                 {
                     isPrevZero = true;
+                }
+                if (unitIndex % 4 == 0 && isGroupNonZero)
+                {
+                    sb.Append(units[unitIndex]);
+                    isGroupNonZero = false;
                 }
             }
 
@@ -525,16 +560,16 @@ namespace EvroLio.Utils
         /// <returns></returns>
         public static bool IsContainsChineseGB(string testStr)
         {
-            // Returns true only when every character is GB2312 or GBK double-byte; any ASCII
-            // character makes it false, and an empty string gives true.
+            // Returns true when any character is GB2312 or GBK double-byte; an empty string
+            // gives false.
             foreach (char word in testStr.ToCharArray())
             {
-                if ((IsGBCode(word.ToString()) == false) && (IsGBKCode(word.ToString()) == false))
+                if (IsGBCode(word.ToString()) || IsGBKCode(word.ToString()))
                 {
-                    return false;
+                    return true;
                 }
             }
-            return true;
+            return false;
         }
 
         /// <summary>
@@ -545,16 +580,16 @@ namespace EvroLio.Utils
         /// <returns></returns>
         public static bool IsContainsBig5(string testStr)
         {
-            // Like IsContainsChineseGB, this requires every character to be Big5 double-byte, and
-            // an empty string gives true.
+            // Like IsContainsChineseGB, this returns true when any character is Big5 double-byte,
+            // and an empty string gives false.
             foreach (char word in testStr.ToCharArray())
             {
-                if (IsBig5Code(word.ToString()) == false)
+                if (IsBig5Code(word.ToString()))
                 {
-                    return false;
+                    return true;
                 }
             }
-            return true;
+            return false;
         }
 
         /// <summary>
