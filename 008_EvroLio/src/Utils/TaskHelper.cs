@@ -29,11 +29,11 @@ namespace EvroLio.Utils
 			{
 				return false;
 			}
-			if (src.IsFaulted)
+			if (src.Status != TaskStatus.RanToCompletion)
 			{
 				return false;
 			}
-			// Reading Result blocks until the task finishes and throws if it was cancelled.
+			// Result is only read once the task has run to completion, so it neither blocks nor throws.
 			if (src.Result == null)
 			{
 				return false;
