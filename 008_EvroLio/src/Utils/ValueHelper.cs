@@ -64,8 +64,8 @@ namespace EvroLio.Utils
 			if (StrUtils.IsNullOrEmpty(sLongValue) == false &&
 				StrUtils.IsLongNumeric(sLongValue) == true)
 			{
-				// The value is read as a 32-bit int even though it was checked as a long number.
-				result = ToTimeSpanFrom(StrUtils.ToInt32(sLongValue), flag);
+				// The value is read as a 64-bit long, matching the long-number check.
+				result = ToTimeSpanFrom(Convert.ToInt64(sLongValue), flag);
 			}
 			return result;
 		}
@@ -450,9 +450,9 @@ namespace EvroLio.Utils
 			else
 			{
 				result.Unit = ByteUnitFlag.B;
-				// Below 1024 bytes the size is reported as 0 rather than the byte count, and the
+				// Below 1024 bytes the size is reported as the byte count, and the
 				// division is skipped.
-				result.Size = 0;
+				result.Size = i;
 				return result;
 			}
 			
