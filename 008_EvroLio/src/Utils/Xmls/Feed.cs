@@ -55,8 +55,7 @@ namespace EvroLio.Utils.Xmls
             {
                 Description = item.InnerText ?? "";
             }
-            // The episode image is the href attribute, while the channel image reads inner text
-            // instead.
+            // The episode image is the href attribute, as is the channel image.
             if (item.Name == "itunes:image" &&
                 item.Attributes != null &&
                 item.Attributes["href"] != null)
@@ -201,11 +200,10 @@ namespace EvroLio.Utils.Xmls
             {
                 Channel.Title = node.InnerText ?? "";
             }
-            // Reads inner text, so an itunes:image given only by an href attribute leaves
-            // Channel.Image empty.
+            // Reads the href attribute, falling back to inner text when the attribute is absent.
             if (node.Name == "itunes:image")
             {
-                Channel.Image = node.InnerText ?? "";
+                Channel.Image = node.Attributes?["href"]?.Value ?? node.InnerText ?? "";
             }
         }
 	}
