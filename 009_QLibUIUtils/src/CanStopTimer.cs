@@ -123,8 +123,7 @@ namespace QLibUI.Utils
                     // before Callback so no tick runs after a stop.
                     if (cts.IsCancellationRequested)
                     {
-                        Running = false;
-                        return Running;
+                        return false;
                     }
                     Callback();
                     // Returns the current Running, so a Stop made inside Callback also ends the
