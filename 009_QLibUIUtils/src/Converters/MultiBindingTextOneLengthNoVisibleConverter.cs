@@ -12,12 +12,12 @@ namespace QLibUI.Utils.Converters
     public class MultiBindingTextOneLengthNoVisibleConverter : IMultiValueConverter
     {
         /// <summary>
-        /// These fields keep their values between calls. A bool or text seen earlier still counts
-        /// when a later call leaves it out.
+        /// These fields are reset at the start of each call, so only the values passed in that
+        /// call count.
         /// </summary>
         private object ParentIsVisible { get; set; }
         /// <summary>
-        /// The starting value of 10 only matters until the first string arrives. It lets a
+        /// The starting value of 10 only matters when a call passes no string or null. It lets a
         /// bool-only binding show the element.
         /// </summary>
         private int Length { get; set; } = 10;
@@ -27,6 +27,8 @@ namespace QLibUI.Utils.Converters
             {
                 return true;
             }
+            ParentIsVisible = null;
+            Length = 10;
             // When several values share a type, the last bool and the last string win.
             foreach (var single in values)
             {
@@ -36,7 +38,7 @@ namespace QLibUI.Utils.Converters
                     ParentIsVisible = b;
                 }
 
-                var txt = single as string;
+                var txt = single == null ? string.Empty : single as string;
                 if (txt != null)
                 {
                     // This condition always holds, because a length is never negative.
