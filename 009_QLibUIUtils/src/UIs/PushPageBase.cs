@@ -42,9 +42,9 @@ namespace QLibUI.Utils.UIs
                                 return null;
                             }
 
-                            // Indexing Count - 1 throws when the stack is empty, because no count
-                            // check precedes it.
-                            return page2.Navigation.ModalStack[page2.Navigation.ModalStack.Count - 1];
+                            // Indexing Count - 1 is preceded by a count check, so an empty stack
+                            // yields null.
+                            return page2.Navigation.ModalStack.Count > 0 ? page2.Navigation.ModalStack[page2.Navigation.ModalStack.Count - 1] : null;
                         }
                     }
                     else if (Application.Current.MainPage is NavigationPage page3)
@@ -54,7 +54,7 @@ namespace QLibUI.Utils.UIs
                             return null;
                         }
 
-                        return page3.Navigation.ModalStack[page3.Navigation.ModalStack.Count - 1];
+                        return page3.Navigation.ModalStack.Count > 0 ? page3.Navigation.ModalStack[page3.Navigation.ModalStack.Count - 1] : null;
                     }
                     break;
                 case NavigationStackType.Navigation:
