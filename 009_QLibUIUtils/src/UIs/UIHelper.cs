@@ -288,13 +288,13 @@ public class UIHelper
     }
 
     /// <summary>
-    /// The check is dispatched asynchronously, so isEmpty may be returned before the lambda has
-    /// run; the result can read false even for an empty picker.
+    /// The check runs on the calling thread before isEmpty is returned, so call it from the UI
+    /// thread.
     /// </summary>
     public static bool IsItemsEmpty(Picker ctrl)
     {
         bool isEmpty = false;
-        UIThread(ctrl,()=> 
+        Action check = () =>
         {
             if (ctrl.Items == null)
             {
@@ -304,7 +304,8 @@ public class UIHelper
             {
                 isEmpty = true;
             }
-        });
+        };
+        check();
         return isEmpty;
     }
 
@@ -695,7 +696,7 @@ public class UIHelper
     }
 
     /// <summary>
-    /// Matches the exact compatibility Layout type only, so subclasses do not match. Climbs
+    /// Matches the compatibility Layout type and its subclasses. Climbs
     /// recursively and returns null at the root.
     /// </summary>
     public static Element? FindLayoutParent(Element src)
@@ -703,7 +704,7 @@ public class UIHelper
         Element? result;
         if (src.Parent != null)
         {
-            if (src.Parent.GetType() == typeof(Microsoft.Maui.Controls.Compatibility.Layout))
+            if (src.Parent is Microsoft.Maui.Controls.Compatibility.Layout)
             {
                 result = src.Parent;
             }
