@@ -459,6 +459,7 @@ namespace QLibUI.Utils.XFs
                     // closed.
                     if (userOnCloseFunc != null) { await userOnCloseFunc(); }
                     pageOnBackButtonPressed();
+                    pageBaseOnBackButtonPressed();
                     result = false;
                     if (AppHelper.Platforms.Android)
                     {
@@ -477,8 +478,6 @@ namespace QLibUI.Utils.XFs
                     }
                 }
             });
-            // Runs right away, without waiting for the dialog, whatever the user chooses.
-            pageBaseOnBackButtonPressed();
             return result;
         }
 
