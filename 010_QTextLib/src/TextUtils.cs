@@ -475,7 +475,7 @@ namespace QTextLib
                 return string.Empty;
             }
 
-            var str = src.Replace(replaceSrc, replaceDst);
+            var str = string.IsNullOrEmpty(replaceSrc) ? src : src.Replace(replaceSrc, replaceDst);
 
             return str;
         }
@@ -1278,7 +1278,7 @@ namespace QTextLib
             {
                 // Replacement happens inside each line separately, so find cannot match across a
                 // line break.
-                if (data[i].Contains(find))
+                if (!string.IsNullOrEmpty(find) && data[i].Contains(find))
                 {
                     data[i] = data[i].Replace(find, dest);
                 }
