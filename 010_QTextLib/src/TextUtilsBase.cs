@@ -677,9 +677,9 @@ namespace QTextLib
                                 }
                                 else
                                 {
-                                    if (j == nSrcColumnIndex)
+                                    if (j <= nSrcColumnIndex)
                                     {
-                                        strSrcBld.Append(arrItems[j] + charLineSplitCorrect.ToString()
+                                        strSrcBld.Append(arrItems[j] + new string(charLineSplitCorrect, nSrcColumnIndex - j + 1)
                                             + appendList[i] + "\r\n");
                                     }
                                     else
