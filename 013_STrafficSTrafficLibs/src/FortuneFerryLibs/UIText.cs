@@ -74,7 +74,7 @@ public class UIText : Text5Item, IEquatable<UIText>, IComparable<UIText>
         int x = 17;
         int y = 23;
         return (x + GetHash(Text) + GetHash(Text2) + GetHash(Text3) + GetHash(Text4) + GetHash(Text5)
-            + GetHash(ImageLink) + GetHash(Tag) + GetHash(Tag2) + GetHash(Tag2) + GetHash(Photo) + GetHash(MenuKey))
+            + GetHash(ImageLink) + GetHash(Tag) + GetHash(Photo) + GetHash(MenuKey))
             * y ^ y.GetHashCode();
     }
 }
