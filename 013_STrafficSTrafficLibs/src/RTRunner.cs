@@ -367,7 +367,7 @@ namespace STraffic.STrafficLibs
                     return origin;
                 }
 
-                return string.Empty;
+                return flag == RouteTextFlag.Route ? route : string.Empty;
             }
 
             destination = (string.Empty + stops[1]).Trim();
