@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -185,21 +186,21 @@ namespace STraffic.STrafficLibs.SnapshotImagesLibs
             {
                 return null;
             }
-            // The numbers are parsed with the current culture, so a comma-decimal culture can
-            // reject rows that use a dot.
-            if (!double.TryParse(easting, out var veasting))
+            // The numbers are parsed with the invariant culture, so a dot is always read as the
+            // decimal separator.
+            if (!double.TryParse(easting, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var veasting))
             {
                 return null;
             }
-            if (!double.TryParse(northing, out var vnorthing))
+            if (!double.TryParse(northing, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var vnorthing))
             {
                 return null;
             }
-            if (!double.TryParse(latitude, out var vlatitude))
+            if (!double.TryParse(latitude, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var vlatitude))
             {
                 return null;
             }
-            if (!double.TryParse(longitude, out var vlongitude))
+            if (!double.TryParse(longitude, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var vlongitude))
             {
                 return null;
             }
