@@ -122,8 +122,8 @@ namespace TrafficDataLibs.BusLibs
         {
             string comma = Comma;
             // The timestamp is reformatted by ToDateTimeString, so two timestamps that parse to
-            // the same short date and time compare equal here while GetHashCode still sees the raw
-            // strings.
+            // the same short date and time compare equal here, and GetHashCode hashes the same
+            // formatted value.
             return string.Empty + this.stop +
                 comma + this.route + comma + this.dir + comma + ReplaceEmpty(this.seq) +
                 comma + this.co + comma + this.bound + comma + this.service_type +
@@ -146,7 +146,7 @@ namespace TrafficDataLibs.BusLibs
         }
         public override int GetHashCode()
         {
-            return ClassLibs.ClassLib.ViewModelBase.GetHash(this.stop, this.route, this.dir, this.seq, this.co, this.bound, this.service_type, this.data_timestamp);
+            return ClassLibs.ClassLib.ViewModelBase.GetHash(this.stop, this.route, this.dir, this.seq, this.co, this.bound, this.service_type, ToDateTimeString(this.data_timestamp));
         }
 
         public bool Equals(RouteStopData? other)
