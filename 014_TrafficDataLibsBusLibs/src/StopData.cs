@@ -165,7 +165,7 @@ namespace TrafficDataLibs.BusLibs
         }
         public override int GetHashCode()
         {
-            return ClassLibs.ClassLib.ViewModelBase.GetHash(this.stop, this.name_tc, this.name_en, this.lat, this.longs, this.name_sc, this.data_timestamp);
+            return this.ToString().GetHashCode();
         }
 
         /// <summary>
