@@ -190,7 +190,7 @@ namespace TrafficDataLibs.BusLibs
         /// </summary>
         public override int GetHashCode()
         {
-            return ClassLibs.ClassLib.ViewModelBase.GetHash(this.stop, this.name_tc, this.name_en, this.lat, this.longs, this.name_sc, this.data_timestamp);
+            return ClassLibs.ClassLib.ViewModelBase.GetHash(this.stop, this.name_tc, this.name_en, this.lat, this.longs, this.name_sc, ToDateTimeString(this.data_timestamp));
         }
 
         public bool Equals(StopDataAdvance? other)
