@@ -761,14 +761,14 @@ namespace IxraTec.ForAllLibs.BusForAllLibs
                                     break;
                             }
 
-                            break;
                         }
 
                         StopData? orgStopData = stopData as StopData;
-                        if (orgStopData != null)
+                        if (orgStopData != null && stopData.StopId == routeStopData.stop)
                         {
                             StopData st = orgStopData;
                             stations.Add(new Station() { Orig = orig, Dest = dest, Latitude = st.Lat, Longitude = st.Lon, Direction = Res.Get(dir), Num = route, Address = st.StopName, Id = st.StopId, Provider = Res.Get(cid) });
+                            break;
                         }
                     }
 
@@ -957,7 +957,7 @@ namespace IxraTec.ForAllLibs.BusForAllLibs
                 if (!string.IsNullOrWhiteSpace(rn) && !string.IsNullOrWhiteSpace(ortn))
                 {
                     string rsdRouteString = rn + BusConstants.Colon + ortn;
-                    if (str == rsdRouteString)
+                    if (string.Equals(str.Replace(" ", string.Empty), rsdRouteString.Replace(" ", string.Empty), StringComparison.OrdinalIgnoreCase))
                     {
                         if (rsd.Stop != null)
                         {
@@ -971,7 +971,7 @@ namespace IxraTec.ForAllLibs.BusForAllLibs
                                     string rsdStopName = StrUtils.Trim(rsd.Stop.StopName);
                                     if (!string.IsNullOrWhiteSpace(ansIndex) && !string.IsNullOrWhiteSpace(ansStopName) && !string.IsNullOrWhiteSpace(rsdStopName))
                                     {
-                                        if (rsdStopName == ansStopName)
+                                        if (string.Equals(rsdStopName, ansStopName, StringComparison.OrdinalIgnoreCase))
                                         {
                                             // A non-numeric prefix leaves the index at -1, but the
                                             // scan still stops at the first name match.
