@@ -520,6 +520,8 @@ public abstract class BusControllerBase4: BusControllerMasterBase
                 ctrl.TextColor = Colors.Red;
                 ctrl.Text = Res.Get(BusLang.text_data_error);
             });
+
+            return;
         }
 
         if (type == BusTitleType.MessageNoNetConnect)
@@ -529,6 +531,8 @@ public abstract class BusControllerBase4: BusControllerMasterBase
                 ctrl.TextColor = Colors.Red;
                 ctrl.Text = Res.Get(BusLang.message_no_network);
             });
+
+            return;
         }
 
         if (type == BusTitleType.MessageNoResult)
@@ -538,6 +542,8 @@ public abstract class BusControllerBase4: BusControllerMasterBase
                 ctrl.TextColor = Colors.Red;
                 ctrl.Text = Res.Get(BusLang.message_no_result1);
             });
+
+            return;
         }
 
         if (type == BusTitleType.MessageReading)
@@ -580,18 +586,21 @@ public abstract class BusControllerBase4: BusControllerMasterBase
         {
             ctrl.TextColor = Colors.Red;
             ctrl.Text = Res.Get(BusLang.text_data_error);
+            return;
         }
 
         if (type == BusTitleType.MessageNoNetConnect)
         {
             ctrl.TextColor = Colors.Red;
             ctrl.Text = Res.Get(BusLang.message_no_network);
+            return;
         }
 
         if (type == BusTitleType.MessageNoResult)
         {
             ctrl.TextColor = Colors.Red;
             ctrl.Text = Res.Get(BusLang.message_no_result1);
+            return;
         }
 
         if (type == BusTitleType.MessageReading)
@@ -699,14 +708,14 @@ public abstract class BusControllerBase4: BusControllerMasterBase
 
             if (type == BusTitleType.MessageReading)
             {
-                Color PickerTitleColorFromRes = AppHelper.GetResource<Color>(ResText.titleDefault.ToString());
+                Color PickerTitleColorFromRes = AppHelper.GetResource<Color>(ResText.pickerDefault.ToString());
 
                 if (PickerTitleColorFromRes != null)
                 {
                     ctrl.TextColor = PickerTitleColorFromRes;
                 }
 
-                ctrl.Text = string.Empty;
+                ctrl.Text = Res.Get(BusLang.message_reading_database);
                 return;
             }
 
@@ -1037,10 +1046,9 @@ public abstract class BusControllerBase4: BusControllerMasterBase
                             break;
                     }
 
-                    break;
                 }
-                else
-                if (sData != null)
+
+                if (sData != null && sData.StopId == rsData.stop)
                 {
                     StopData sDataa = (StopData)sData;
                     r.Add(
@@ -1056,6 +1064,7 @@ public abstract class BusControllerBase4: BusControllerMasterBase
                             Orig = routeOrig,
                             Dest = routeDest
                         });
+                    break;
                 }
             }
 
