@@ -1,3 +1,4 @@
+using System.Globalization;
 using HKTrafficFaceLibs.FaceLibs;
 using HKTrafficFaceLibs.FaceLibs.Faces;
 using EvroLio.Utils;
@@ -246,10 +247,10 @@ namespace IxraTec.ForAllLibs.GmbForAllLibs
                         int.TryParse(stop_StopSeq, out int stop_StopSeq2) &&
                         int.TryParse(stop_RouteSeq, out int stop_RouteSeq2) &&
                         int.TryParse(stop_StopId, out int stop_StopId2) &&
-                        double.TryParse(stop_Wgs84Latitude, out double stop_Wgs84Latitude2) &&
-                        double.TryParse(stop_Wgs84Longitude, out double stop_Wgs84Longitude2) &&
-                        double.TryParse(stop_HK80Latitude, out double stop_HK80Latitude2) &&
-                        double.TryParse(stop_HK80Longitude, out double stop_HK80Longitude2)
+                        double.TryParse(stop_Wgs84Latitude, NumberStyles.Float, CultureInfo.InvariantCulture, out double stop_Wgs84Latitude2) &&
+                        double.TryParse(stop_Wgs84Longitude, NumberStyles.Float, CultureInfo.InvariantCulture, out double stop_Wgs84Longitude2) &&
+                        double.TryParse(stop_HK80Latitude, NumberStyles.Float, CultureInfo.InvariantCulture, out double stop_HK80Latitude2) &&
+                        double.TryParse(stop_HK80Longitude, NumberStyles.Float, CultureInfo.InvariantCulture, out double stop_HK80Longitude2)
                         )
                     {
                         var rs = new GmbSearchRouteStop()
