@@ -364,7 +364,7 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
 
                         var pBusLocation = bicItem["busLocation"]; //object
 
-                        if (pBusLocation != null)
+                        if (pBusLocation != null && pBusLocation.Type != JTokenType.Null)
                         {
                             var pLatitude = pBusLocation["latitude"]; //number <float>
                             var pLongitude = pBusLocation["longitude"]; //number <float>
@@ -392,7 +392,7 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
             return result;
         }
 
-        private async void SetStopList(List<BusStop> src, Direction dir)
+        private async Task SetStopList(List<BusStop> src, Direction dir)
         {
             if (dir == Direction.X)
             {
@@ -785,7 +785,7 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
             {
                 if (!CollectionHelper.IsNullOrEmpty(result.BusStopList))
                 {
-                    SetStopList(result.BusStopList, dir);
+                    await SetStopList(result.BusStopList, dir);
 
                     return true;
                 }
