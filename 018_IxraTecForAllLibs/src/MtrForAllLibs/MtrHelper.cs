@@ -48,9 +48,8 @@ public class MtrHelper : MtrLrtHelperBase
     }
 
     /// <summary>
-    /// The result parameter is a local copy of the reference, so the list created by GetMtrStations
-    /// is never seen by the caller; only the list object passed in is visible outside, and it is
-    /// not filled here.
+    /// The stations built by GetMtrStations are added to the list object passed in as result, so
+    /// the caller sees them together with the coordinates filled in afterwards.
     /// </summary>
     public async Task SearchNoAsync(bool skip, List<Station> result, bool IsLogMtr, RTRes res, IRtThisRunner rtThisRunner, string fileNameSpace, string filename, bool configAwait)
     {
@@ -61,7 +60,7 @@ public class MtrHelper : MtrLrtHelperBase
             if (lineFlags.Length <= 0) { return; }
             await Task.WhenAny(SRuntime.Runtimes.SRunBase.UIAsync(async () =>
             {
-                result = GetMtrStations(skip, lineFlags, IsLogMtr, res);
+                result.AddRange(GetMtrStations(skip, lineFlags, IsLogMtr, res));
                 await Task.WhenAny(SRuntime.Runtimes.SRunBase.UIAsync(async () =>
                 {
                     await Task.WhenAny(SetLatLonAsync(skip, result, res, rtThisRunner, fileNameSpace, filename));
