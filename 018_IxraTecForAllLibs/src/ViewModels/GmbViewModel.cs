@@ -1464,6 +1464,7 @@ namespace IxraTec.ForAllLibs.ViewModels
             // to GmbPage.Stops. Each fetched record takes the route stop's name and its 1-based
             // index, so the page's stop list lines up with the numbering in ItemsSource5. Stops
             // whose fetch returns null are left out.
+            GmbPage.Stops.Clear();
             foreach (UIRouteStop uiRouteStop in items)
             {
                 if( uiRouteStop.Tag is RouteStopDefine rsd)
