@@ -1,6 +1,7 @@
 using GuiView.Libs.Models;
 using EvroLio.Utils;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace IxraTec.ForAllLibs.ViewModels
 {
@@ -26,7 +27,7 @@ namespace IxraTec.ForAllLibs.ViewModels
                 SetProperty(ref images, value);
             }
         }
-        private IList<ImageItem> images = new List<ImageItem>();
+        private IList<ImageItem> images = new ObservableCollection<ImageItem>();
 
         /// <summary>
         /// Replaces the contents of the existing list rather than the list itself. A null or empty
