@@ -199,6 +199,7 @@ namespace IxraTec.ForAllLibs.ViewModels
         private void InitItemsSource1(Action uiAction)
         {
             // Views 1 of 3
+            LrtController.ZoneTexts.Clear();
             for (int i = 1; i <= 5; i++)
             {
                 TextItem textItem = new TextItem
@@ -225,7 +226,7 @@ namespace IxraTec.ForAllLibs.ViewModels
                 {
                     textItem.Tag = LrtZoneTypes.Five;
                 }
-                // Entries are appended to ZoneTexts, so each run adds six more.
+                // ZoneTexts is cleared first, so each run leaves exactly six entries.
                 LrtController.ZoneTexts.Add(textItem);
             }
             TextItem textItemA = new TextItem
