@@ -238,18 +238,18 @@ public class AndroidFiles2 : IAndroidFiles2
       string? filePath = Path.Combine(p, filename);
       if ((filePath is null) || !File.Exists(filePath))
         return null;
-      string fileData = string.Empty;
+      string? fileData = null;
       using var reader = new StreamReader(filePath, true);
-      // Each line overwrites fileData, so only the last line of the file is returned; an empty
+      // Lines are joined with newlines and the final line break is dropped; an empty
       // file returns an empty string.
       while (await reader.ReadLineAsync() is { } temp)
       {
 
 #pragma warning disable IDE0059
-        fileData = temp;
+        fileData = fileData is null ? temp : fileData + "\n" + temp;
 #pragma warning restore IDE0059
       }
-      return fileData;
+      return fileData ?? string.Empty;
     }
     catch
     {
@@ -371,8 +371,8 @@ public class AndroidFiles2 : IAndroidFiles2
   }
 
   /// <summary>
-  /// Deletes every subfolder recursively but keeps the folder itself and its top-level files. A
-  /// blank folderName targets dir directly.
+  /// Deletes every subfolder recursively, then a named folder with its top-level files. A
+  /// blank folderName targets dir directly and keeps it.
   /// </summary>
   public void RemoveDirectory(string? dir, string? folderName)
   {
@@ -389,6 +389,8 @@ public class AndroidFiles2 : IAndroidFiles2
     {
       dir2.Delete(true);
     }
+    if (!string.IsNullOrWhiteSpace(folderName))
+      dirInfo.Delete(true);
   }
 
   public string RenameDirectory(string? dir, string oldFolderName, string newFolderName)
