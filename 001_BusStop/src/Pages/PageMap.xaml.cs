@@ -425,8 +425,11 @@ MapPageBase
     #region 訂閱事件的函式
     private void SetMapEvents()
     {
+        ((Mapsui.UI.Maui.MapControl)mapView).Info -= OnMapInfo;
         ((Mapsui.UI.Maui.MapControl)mapView).Info += OnMapInfo;
+        mapView.MapClicked -= OnMapClicked;
         mapView.MapClicked += OnMapClicked;
+        mapView.PinClicked -= OnMapPinClicked;
         mapView.PinClicked += OnMapPinClicked;
     }
     #endregion 訂閱事件的函式
