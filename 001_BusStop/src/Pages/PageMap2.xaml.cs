@@ -388,7 +388,7 @@ namespace BusStop.Pages
 							// the shared map is kept so it can be used again after resuming.
 							if (onBackKey)
 							{
-								MapMasterPageBase.SNearbyMap.OnBackButtonPressed(mapView, RootGrid);
+								MapMasterPageBase.SNearbyMap?.OnBackButtonPressed(mapView, RootGrid);
 
 								await Task.Delay(100); //Require 
 							}
