@@ -522,7 +522,8 @@ public partial class AutoHeightOneCollectionView : ContentView
           HKTrafficFaceLibs.FaceLibs.SRun.Ins.TitleControlColor, BindingMode.OneWay);
 
   public static readonly BindableProperty ItemsSourceProperty =
-      BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), SelfType, null, BindingMode.OneWay);
+      BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), SelfType, null, BindingMode.OneWay,
+          propertyChanged: (b, o, n) => ((AutoHeightOneCollectionView)b).DataView.ItemsSource = (IEnumerable)n);
 
   public static readonly BindableProperty IsFooterVisibleProperty =
       BindableProperty.Create(nameof(IsFooterVisible), typeof(bool), SelfType, true, BindingMode.OneWay);

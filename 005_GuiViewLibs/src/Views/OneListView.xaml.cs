@@ -65,9 +65,6 @@ public partial class OneListView
     {
         get
         {
-            // Reading ItemsSource also pushes the stored value into the inner ListView, so a value
-            // set through binding reaches the list the first time the property is read.
-            DataView.ItemsSource = (IEnumerable)GetValue(ItemsSourceProperty);
             return DataView.ItemsSource;
         }
 
@@ -100,9 +97,6 @@ public partial class OneListView
     {
         get
         {
-            // Like ItemsSource, the getter copies the stored template into the inner list, so a
-            // template set only through binding applies once the property is read.
-            DataView.ItemTemplate = (DataTemplate)GetValue(ItemTemplateProperty);
             return DataView.ItemTemplate;
         }
 

@@ -27,8 +27,10 @@ namespace GuiView.Libs.Views
         public static readonly BindableProperty LabelTextProperty = BindableProperty.Create("LabelText", typeof(String), SelfType, string.Empty, BindingMode.TwoWay);
         public static readonly BindableProperty IsVisibleLabelProperty = BindableProperty.Create("IsVisibleLabel", typeof(Boolean), SelfType, true, BindingMode.TwoWay);
         public static readonly BindableProperty LabelFontAttributesProperty = BindableProperty.Create("LabelFontAttributes", typeof(FontAttributes), SelfType, FontAttributes.Bold, BindingMode.TwoWay);
-        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create("ItemsSource", typeof(IEnumerable), SelfType, defaultValue: null, BindingMode.TwoWay);
-        public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create("ItemTemplateX", typeof(DataTemplate), SelfType, defaultValue: null, BindingMode.TwoWay);
+        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create("ItemsSource", typeof(IEnumerable), SelfType, defaultValue: null, BindingMode.TwoWay,
+            propertyChanged: (b, o, n) => ((SLCollectionView)b).DataView.ItemsSource = (IEnumerable)n);
+        public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create("ItemTemplateX", typeof(DataTemplate), SelfType, defaultValue: null, BindingMode.TwoWay,
+            propertyChanged: (b, o, n) => ((SLCollectionView)b).DataView.ItemTemplate = (DataTemplate)n);
         public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create("SelectedItem", typeof(Object), SelfType, defaultValue: null, BindingMode.TwoWay);
         public static readonly BindableProperty IsBusyProperty = BindableProperty.Create("IsBusy", typeof(Boolean), SelfType, false, BindingMode.TwoWay);
 
