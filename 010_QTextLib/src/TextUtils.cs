@@ -491,7 +491,7 @@ namespace QTextLib
 
             foreach (var item in src)
             {
-                ret.Add(item.Replace(replaceSrc, replaceDst));
+                ret.Add(string.IsNullOrEmpty(replaceSrc) ? item : item.Replace(replaceSrc, replaceDst));
             }
 
             return ret;

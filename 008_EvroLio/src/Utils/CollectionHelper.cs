@@ -819,7 +819,7 @@ namespace EvroLio.Utils
             }
             for (int i = 0; i < src.Count; i++)
             {
-                result.Add(src[i].Replace(oldValue, newValue));
+                result.Add(string.IsNullOrEmpty(oldValue) ? src[i] : src[i].Replace(oldValue, newValue));
             }
 
             return result;
