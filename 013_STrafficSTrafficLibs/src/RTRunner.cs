@@ -220,13 +220,12 @@ namespace STraffic.STrafficLibs
                 return true;
             }
 
-            if (t.IsFaulted)
+            if (t.Status != TaskStatus.RanToCompletion)
             {
                 return true;
             }
 
-            // Reading Result blocks until the task is done, and it throws if the task was
-            // cancelled.
+            // Result is only read once the task has run to completion, so it neither blocks nor throws.
             if (t.Result == null)
             {
                 return true;
