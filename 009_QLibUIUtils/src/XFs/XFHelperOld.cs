@@ -385,6 +385,7 @@ namespace QLibUI.Utils.XFs
                         await userOnCloseFunc();
                     }
                     pageOnBackButtonPressed();
+                    pageBaseOnBackButtonPressed();
                     // This assignment happens after the method has usually returned, so callers do
                     // not see it through the return value.
                     resultOnBackButtonPressed = false;
@@ -416,8 +417,6 @@ namespace QLibUI.Utils.XFs
                 }
             });
 
-            // Runs at once, before the user has answered the alert.
-            pageBaseOnBackButtonPressed();
             return resultOnBackButtonPressed;
         }
 
