@@ -79,9 +79,8 @@ namespace STraffic.STrafficLibs
         public static double? ToDouble(JToken? src)
         {
             var text = Trim(src);
-            // Parsing uses the current culture, so "1.5" may fail or read differently on a device
-            // that uses a comma for decimals.
-            if (double.TryParse(text, out double result))
+            // Parsing uses the invariant culture, so "1.5" reads the same on every device.
+            if (double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double result))
             {
                 return result;
             }

@@ -78,11 +78,11 @@ public class ReaderBase
                 };
                 // A coordinate that does not parse leaves its default value, but the row is still
                 // added.
-                if (double.TryParse(dataSegments[3], out var v0))
+                if (double.TryParse(dataSegments[3], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v0))
                 {
                     res.Latitude = v0;
                 }
-                if (double.TryParse(dataSegments[4], out var v1))
+                if (double.TryParse(dataSegments[4], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v1))
                 {
                     res.Longitude = v1;
                 }
