@@ -315,13 +315,13 @@ namespace TrafficDataLibs.BusLibs
 
         /// <summary>
         /// Hashes all JSON fields separately while Equals compares ToString output; both cover the
-        /// same fields, so equal records hash alike.
+        /// same fields, the timestamp in its ToString form, so equal records hash alike.
         /// </summary>
         public override int GetHashCode()
         {
             return ClassLibs.ClassLib.ViewModelBase.GetHash(new object[] { co,
                     route, bound, service_type, orig_tc, dest_tc,
-                    orig_sc, dest_sc, orig_en, dest_en, data_timestamp
+                    orig_sc, dest_sc, orig_en, dest_en, ToDateTimeString(data_timestamp)
              });
         }
 
