@@ -746,8 +746,6 @@ namespace IxraTec.ForAllLibs.BusForAllLibs
         {
             HKTrafficFaceLibs.FaceLibs.BusLibs.SelectNLBTypeParam result = new HKTrafficFaceLibs.FaceLibs.BusLibs.SelectNLBTypeParam { SelectType = SearchSelectType.Error, SearchRouteIdStopNLB = rsd, SameIndex = false };
             int cbRouteSelectIndex = cbRoute.SelectedIndex;
-            // Picker texts are folded to the chosen case, but the RouteNo and RouteName from the
-            // search hit are not. A match then needs the hit to already be in that case.
             var itemStrCase = ToStrCase(IsSearchUpperCase);
             List<string> router = GetAllItemsText(cbRoute, itemStrCase);
             result.SelectType = SearchSelectType.Error;
@@ -762,15 +760,15 @@ namespace IxraTec.ForAllLibs.BusForAllLibs
             string strCompare;
             foreach (var rl in router)
             {
-                // Only spaces are stripped from the picker text. The compared RouteNo + colon +
-                // RouteName string is built without spaces.
+                // Spaces are stripped from both the picker text and the compared RouteNo + colon +
+                // RouteName string, and case is ignored, as the picker texts are case-folded.
                 strT = rl.Replace(' '.ToString(), string.Empty);
                 routeNo = rsd.RouteNo;
                 routeName = rsd.RouteName;
                 if (!string.IsNullOrWhiteSpace(strT) && !string.IsNullOrWhiteSpace(routeNo) && !string.IsNullOrWhiteSpace(routeName))
                 {
                     strCompare = routeNo + BusConstants.Colon + routeName;
-                    if (strT == strCompare)
+                    if (string.Equals(strT, strCompare.Replace(" ", string.Empty), StringComparison.OrdinalIgnoreCase))
                     {
                         if (cbRouteSelectIndex == jIndex)
                         {
@@ -829,9 +827,7 @@ namespace IxraTec.ForAllLibs.BusForAllLibs
                 {
                     strCompare = routeNo + BusConstants.Colon + routeName;
 
-                    // Unlike the route selection above, spaces are not removed from rl before this
-                    // comparison.
-                    if (rl == strCompare)
+                    if (string.Equals(rl.Replace(" ", string.Empty), strCompare.Replace(" ", string.Empty), StringComparison.OrdinalIgnoreCase))
                     {
                         if (rsd.Stop != null)
                         {
@@ -847,7 +843,7 @@ namespace IxraTec.ForAllLibs.BusForAllLibs
                                         string stComp = StrUtils.Trim(rsd.Stop.StopName);
                                         if (!string.IsNullOrWhiteSpace(sti) && !string.IsNullOrWhiteSpace(stj) && !string.IsNullOrWhiteSpace(stComp))
                                         {
-                                            if (stComp == stj)
+                                            if (string.Equals(stComp, stj, StringComparison.OrdinalIgnoreCase))
                                             {
                                                 // A non-numeric prefix stops the scan and leaves the
                                                 // result at -1.
