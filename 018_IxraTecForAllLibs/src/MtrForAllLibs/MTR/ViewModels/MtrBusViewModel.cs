@@ -415,7 +415,7 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
                         JToken busLocation = jb["busLocation"];
                         // Coordinates stay unset unless both latitude and longitude parse as
                         // numbers. One missing axis drops the location.
-                        if (busLocation != null)
+                        if (busLocation != null && busLocation.Type != JTokenType.Null)
                         {
                             JToken lat = busLocation["latitude"];
                             JToken lon = busLocation["longitude"];
