@@ -53,6 +53,14 @@ public class AppTests
     }
 
     [Fact]
+    public void NlbSearchChoosesTheFoundStop()
+    {
+        app.Run("tap NLB", "tap tbiSearch", "search SearchBarMain Tong Fuk", "pick cbSearchResult 0");
+        Assert.Equal("1:Mui Wo>Tai O", Picked("cbRoute"));
+        Assert.Equal("4:Tong Fuk", Picked("cbStop"));
+    }
+
+    [Fact]
     public void NlbKeepsItsDirectionRecordAsItsPickerIndex()
     {
         // The NLB page lists outbound first: its saved index 0 is outbound.
