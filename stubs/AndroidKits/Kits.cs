@@ -1,4 +1,4 @@
-// Stand-in for the app's Android platform helper (001_BusStop/src/Platforms/Android/Utils/XLibs/Kits.cs),
+// Stand-in for the app's Android platform helper (BusStop/src/Platforms/Android/Utils/XLibs/Kits.cs),
 // which needs the Android workload. It answers from the MAUI display information the host gives
 // the app, with only the members the shared code calls.
 namespace BusStop.Platforms.Android.Utils.XLibs;

@@ -1,6 +1,6 @@
 // Data of the open-data stand-in (see Program.cs). Everything listed here comes from the program
-// itself: its bundled files (001_BusStop/src/HKTrafficLibs/Files) and, for the MTR line-station
-// pairing and the Light Rail station ids, its enums in 006_HKTrafficFaceLibsFaceLibs/src. The
+// itself: its bundled files (BusStop/src/HKTrafficLibs/Files) and, for the MTR line-station
+// pairing and the Light Rail station ids, its enums in HKTrafficFaceLibs/src. The
 // stand-in adds only what the real services know and the program does not ship: headways, the
 // Light Rail routes, and the clock.
 using System.Globalization;
@@ -32,8 +32,8 @@ public class Line
 
 public class DataSet
 {
-    public const string FilesDir = "001_BusStop/src/HKTrafficLibs/Files";
-    const string EnumsDir = "006_HKTrafficFaceLibsFaceLibs/src";
+    public const string FilesDir = "BusStop/src/HKTrafficLibs/Files";
+    const string EnumsDir = "HKTrafficFaceLibs/src";
 
     /// <summary>Minutes between departures: per route, else per operator.</summary>
     static readonly Dictionary<string, int> Headways = new()
