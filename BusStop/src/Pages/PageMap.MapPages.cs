@@ -66,7 +66,7 @@ public partial class PageMap
     }
 
     /// <summary>
-    /// A row of the list tapped: the fuller handler in PageMap.4 (OnItemTapped) selects it, shows
+    /// A row of the list tapped: the fuller handler in PageMap.ItemSelection (OnItemTapped) selects it, shows
     /// its number and moves the map as the menu says.
     /// </summary>
     private Task OnListViewItemTapped(PageMap page, bool isNearbyPage, TappedEventArgs e, CollectionView views1)
@@ -107,7 +107,7 @@ public partial class PageMap
         /// <summary>
         /// Puts the stops on the map as pins with callouts, centres the map on the given stop (or
         /// the first), hooks the map's events and stops the activity indicator, in the order of
-        /// PageMap.4's SentTrafficImagesToMap. The page keeps the stop, so that TimerTick rebuilds
+        /// PageMap.ItemSelection's SentTrafficImagesToMap. The page keeps the stop, so that TimerTick rebuilds
         /// the map around the same stop.
         /// </summary>
         internal static async Task OnConstructor(PageMap page, bool isNearbyPage, IList<Station> stations, Station station,
@@ -122,7 +122,7 @@ public partial class PageMap
         }
 
         /// <summary>
-        /// The snapshot-image form of the above: PageMap.4's SentTrafficImagesToMap puts the pins,
+        /// The snapshot-image form of the above: PageMap.ItemSelection's SentTrafficImagesToMap puts the pins,
         /// centres on the given image, hooks the events and stops the activity indicator.
         /// </summary>
         internal static Task OnConstructor(PageMap page, bool isNearbyPage, IList<TrafficSnapshotImage> list, TrafficSnapshotImage tsi,
