@@ -896,11 +896,11 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                             {
                                 // Stations are grouped by address and only the first of each group
                                 // is kept, so a station served by several lines appears once. The
-                                // grouping key wraps the address in h<string> rather than using
+                                // grouping key wraps the address in Tuple<string> rather than using
                                 // the raw string. This runs through RtThisRunner.UIAsync, and
                                 // searchResultList is reassigned inside the callback, so AddItem
                                 // below only sees the grouped list once that task has completed.
-                                searchResultList = searchResultList.GroupBy(x => new h<string>(x.StationResult.Address), y => y).Select(x => x.First()).ToList();
+                                searchResultList = searchResultList.GroupBy(x => new Tuple<string>(x.StationResult.Address), y => y).Select(x => x.First()).ToList();
                             })).ConfigureAwait(ConfigAwait);
                         }
                         break;
@@ -1188,7 +1188,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                             // must not be read before this await returns.
                             await Task.WhenAny(Task.Run(() =>
                             {
-                                searchResultList = searchResultList.GroupBy(x => new h<string>(x.StationResult.Address), y => y).Select(x => x.First()).ToList();
+                                searchResultList = searchResultList.GroupBy(x => new Tuple<string>(x.StationResult.Address), y => y).Select(x => x.First()).ToList();
                             })).ConfigureAwait(ConfigAwait);
                         }
                         break;
@@ -1386,7 +1386,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                             // what replaces the list that AddItem receives.
                             await Task.WhenAny(Task.Run(() =>
                             {
-                                searchResultList = searchResultList.GroupBy(x => new h<string>(x.StationResult.Address), y => y).Select(x => x.First()).ToList();
+                                searchResultList = searchResultList.GroupBy(x => new Tuple<string>(x.StationResult.Address), y => y).Select(x => x.First()).ToList();
                             })).ConfigureAwait(ConfigAwait);
                         }
                         break;

@@ -7,7 +7,4 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
     {
         public static SearchResultType ToTypeResult(this string typeResult, RTRes Res) => SSearchAllStatic.ToTypeResult(typeResult, Res);
     }
-
-    /// <summary> 以值比較的群組鍵 </summary>
-    public readonly record struct h<T>(T Value);
 }
