@@ -14,7 +14,7 @@ namespace STraffic.STrafficLibs.ChuenKeeFerryLibs;
 public class Reader
 {
     string Url { get; } = "http://fortuneferry.com.hk/csv";
-    string CvsFile_NameSpace { get; set; }
+    string CsvFile_NameSpace { get; set; }
     /// <summary>
     /// A line must split into exactly this many comma-separated fields, or it is dropped.
     /// </summary>
@@ -22,16 +22,16 @@ public class Reader
     char SplitChar { get; } = ',';
 
     public Reader(
-       string cvsFile_NameSpace)
+       string csvFile_NameSpace)
     {
-        CvsFile_NameSpace = cvsFile_NameSpace;
+        CsvFile_NameSpace = csvFile_NameSpace;
     }
 
     private async Task<string> ReadEmbeddedFile(IRtThisRunner rtThisRunner, string fileName)
     {
         // The resource path is the namespace prefix with the file name appended directly, so the
         // prefix must carry its own trailing separator.
-        var pathName = CvsFile_NameSpace + fileName;
+        var pathName = CsvFile_NameSpace + fileName;
         return await rtThisRunner.GetEmbeddedFileText(pathName);
     }
 
@@ -41,8 +41,8 @@ public class Reader
         IRtThisRunner rtThisRunner
         , string fileName)
     {
-        var cvsText = await ReadEmbeddedFile(rtThisRunner, fileName);
-        Add(cvsText, routes, titles);
+        var csvText = await ReadEmbeddedFile(rtThisRunner, fileName);
+        Add(csvText, routes, titles);
     }
 
     public async Task ReadOnline(

@@ -9,14 +9,14 @@ using EvroLio.Utils;
 namespace STraffic.STrafficLibs.FortuneFerryLibs;
 
 [Obsolete("Maui 不再使用")]
-public class Reader : CvsFileReaderBase
+public class Reader : CsvFileReaderBase
 {
-    private string CvsFile_NameSpace { get; set; }
+    private string CsvFile_NameSpace { get; set; }
     private string Url_Base { get; } = "http://fortuneferry.com.hk/csv/";
 
-    private string CvsUrl_Timetable_CentralHH { get; } = "CentralHHTimetable.csv";
-    private string CvsUrl_Timetable_NTKT { get; } = "NTKTTimetable.csv";
-    private string CvsUrl_Timetable_TMTO { get; } = "TMTOTimetable.csv";
+    private string CsvUrl_Timetable_CentralHH { get; } = "CentralHHTimetable.csv";
+    private string CsvUrl_Timetable_NTKT { get; } = "NTKTTimetable.csv";
+    private string CsvUrl_Timetable_TMTO { get; } = "TMTOTimetable.csv";
     private int SplitDataCount { get; } = 3;
     private char SplitChar { get; } = ',';
     private char SubSplitChar { get; } = '/';
@@ -26,9 +26,9 @@ public class Reader : CvsFileReaderBase
     /// </summary>
     private bool IsLoadEmbeddedFile { get; } = true;
 
-    public Reader(string cvsFile_NameSpace)
+    public Reader(string csvFile_NameSpace)
     {
-        CvsFile_NameSpace = cvsFile_NameSpace;
+        CsvFile_NameSpace = csvFile_NameSpace;
     }
 
     /// <summary>
@@ -39,42 +39,42 @@ public class Reader : CvsFileReaderBase
     {
         if (key == FortuneFerryKey.CENTRALHH)
         {
-            return Url_Base + CvsUrl_Timetable_CentralHH;
+            return Url_Base + CsvUrl_Timetable_CentralHH;
         }
         else if (key == FortuneFerryKey.NTKT)
         {
-            return Url_Base + CvsUrl_Timetable_NTKT;
+            return Url_Base + CsvUrl_Timetable_NTKT;
         }
         else
         {
-            return Url_Base + CvsUrl_Timetable_TMTO;
+            return Url_Base + CsvUrl_Timetable_TMTO;
         }
     }
     private string GetTimetableFilename(FortuneFerryKey key)
     {
         if (key == FortuneFerryKey.CENTRALHH)
         {
-            return CvsUrl_Timetable_CentralHH;
+            return CsvUrl_Timetable_CentralHH;
         }
         else if (key == FortuneFerryKey.NTKT)
         {
-            return CvsUrl_Timetable_NTKT;
+            return CsvUrl_Timetable_NTKT;
         }
         else
         {
-            return CvsUrl_Timetable_TMTO;
+            return CsvUrl_Timetable_TMTO;
         }
     }
 
     public static string Encode(string text)
     {
-        byte[] ers = System.Text.Encoding.ASCII.GetBytes(text);
+        byte[] asciiBytes = System.Text.Encoding.ASCII.GetBytes(text);
 
-        if (ers == null)
+        if (asciiBytes == null)
             return string.Empty;
 
 
-        byte[] utf8Bytes = System.Text.Encoding.Convert(System.Text.Encoding.ASCII, System.Text.Encoding.UTF8, ers);
+        byte[] utf8Bytes = System.Text.Encoding.Convert(System.Text.Encoding.ASCII, System.Text.Encoding.UTF8, asciiBytes);
 
         if (utf8Bytes == null)
             return string.Empty;
@@ -107,7 +107,7 @@ public class Reader : CvsFileReaderBase
 
     private async Task<string> ReadEmbeddedFile(string filename, IRtThisRunner rtThisRunner)
     {
-        return await CvsFileReaderBase.ReadEmbeddedFile(CvsFile_NameSpace, filename, rtThisRunner);
+        return await CsvFileReaderBase.ReadEmbeddedFile(CsvFile_NameSpace, filename, rtThisRunner);
     }
 
 
@@ -185,13 +185,9 @@ public class Reader : CvsFileReaderBase
             case UICultureFlags.ZHHant:
             case UICultureFlags.ZHHans:
                 {
-                    string[] wsArrRaw = wsCurrent.Split(SubSplitChar);
-                    string[] hsArrRaw = hsCurrent.Split(SubSplitChar);
-                    string[] fsArrRaw = fsCurrent.Split(SubSplitChar);
-
-                    wsArr = wsArrRaw;
-                    hsArr = hsArrRaw;
-                    fsArr = fsArrRaw;
+                    wsArr = wsCurrent.Split(SubSplitChar);
+                    hsArr = hsCurrent.Split(SubSplitChar);
+                    fsArr = fsCurrent.Split(SubSplitChar);
 
                     // For the first two columns the chosen half is used only when the split yields
                     // at least 2 parts; for "Central/中環" index 1 picks the Chinese text. The third
@@ -203,13 +199,9 @@ public class Reader : CvsFileReaderBase
                 }
             default:
                 {
-                    string[] wsArrRaw = wsCurrent.Split(SubSplitChar);
-                    string[] hsArrRaw = hsCurrent.Split(SubSplitChar);
-                    string[] fsArrRaw = fsCurrent.Split(SubSplitChar);
-
-                    wsArr = wsArrRaw;
-                    hsArr = hsArrRaw;
-                    fsArr = fsArrRaw;
+                    wsArr = wsCurrent.Split(SubSplitChar);
+                    hsArr = hsCurrent.Split(SubSplitChar);
+                    fsArr = fsCurrent.Split(SubSplitChar);
 
                     text1 = GetArrayString(wsArr, enIndex, 2);
                     text2 = GetArrayString(hsArr, enIndex, 2);

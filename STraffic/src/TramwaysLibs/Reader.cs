@@ -8,7 +8,7 @@ namespace STraffic.STrafficLibs.TramwaysLibs;
 /// 電車
 /// https://data.gov.hk/tc-data/dataset/hk-emsd-tramways-main_routes
 /// </summary>
-public class Reader : CvsFileReaderBase
+public class Reader : CsvFileReaderBase
 {
     /// <summary>
     /// Maps the current UI culture to the lower-cased language suffix of the data file name; any

@@ -7,7 +7,7 @@ namespace STraffic.STrafficLibs
     /// <summary>
     /// CSV file reader base
     /// </summary>
-    public class CvsFileReaderBase
+    public class CsvFileReaderBase
     {
         /// <summary>
         /// Point
