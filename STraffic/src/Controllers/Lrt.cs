@@ -140,8 +140,7 @@ namespace STraffic.STrafficLibs.Controllers
                 {
                     string resName = Res.Get(s);
 
-                    UIMenuText aa = new UIMenuText() { Text = resName, Menu = s };
-                    zs.Add(aa);
+                    zs.Add(new UIMenuText() { Text = resName, Menu = s });
                 }
 
                 resultZoneItems.Add(zs);
@@ -153,8 +152,7 @@ namespace STraffic.STrafficLibs.Controllers
             {
                 string resName = Res.Get(s);
 
-                UIMenuText aa = new UIMenuText() { Text = resName, Menu = s };
-                zs.Add(aa);
+                zs.Add(new UIMenuText() { Text = resName, Menu = s });
             }
 
             resultZoneItems.Add(zs);
@@ -291,8 +289,7 @@ namespace STraffic.STrafficLibs.Controllers
             ThridViewItems.Clear();
 
             JsonResult? jr = null;
-            ResMenuLRTs m = e;
-            jr = await LrtReader.Get(m);
+            jr = await LrtReader.Get(e);
 
             if (jr == null)
                 return;

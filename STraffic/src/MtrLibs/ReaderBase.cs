@@ -72,17 +72,17 @@ public class ReaderBase
                 }
                 var res = new TextLatLon
                 {
-                    EN = StrUtils.Trim(dataSegments[0]),
-                    TC = StrUtils.Trim(dataSegments[1]),
-                    SC = StrUtils.Trim(dataSegments[2]),
+                    EN = StrUtils.Trim(dataSegments[TextLatLonConstants.IndexEN]),
+                    TC = StrUtils.Trim(dataSegments[TextLatLonConstants.IndexTC]),
+                    SC = StrUtils.Trim(dataSegments[TextLatLonConstants.IndexSC]),
                 };
                 // A coordinate that does not parse leaves its default value, but the row is still
                 // added.
-                if (double.TryParse(dataSegments[3], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v0))
+                if (double.TryParse(dataSegments[TextLatLonConstants.IndexLat], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v0))
                 {
                     res.Latitude = v0;
                 }
-                if (double.TryParse(dataSegments[4], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v1))
+                if (double.TryParse(dataSegments[TextLatLonConstants.IndexLon], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v1))
                 {
                     res.Longitude = v1;
                 }

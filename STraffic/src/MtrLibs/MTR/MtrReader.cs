@@ -39,7 +39,7 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
 
             // The language enum name is lower-cased for the query, so TC becomes "tc" and EN
             // becomes "en".
-            var url = UrlBase + line + AndStaEqaul + sta + AndLangEqaul + ((string)(lang.ToString())).ToLower();
+            var url = UrlBase + line + AndStaEqaul + sta + AndLangEqaul + lang.ToString().ToLower();
             return url;
         }
 
@@ -82,15 +82,15 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
             // ends up a trimmed string and never null.
             JsonResult ju = new()
             {
-                CurrTime = ((string)(string.Empty + currt)).Trim(),
-                SysTime = ((string)(string.Empty + systime)).Trim(),
-                Message = ((string)(string.Empty + message)).Trim(),
-                IsDelay = ((string)(string.Empty + isdelay)).Trim(),
-                Url = ((string)(string.Empty + urlstr)).Trim()
+                CurrTime = (string.Empty + currt).Trim(),
+                SysTime = (string.Empty + systime).Trim(),
+                Message = (string.Empty + message).Trim(),
+                IsDelay = (string.Empty + isdelay).Trim(),
+                Url = (string.Empty + urlstr).Trim()
             };
             // Status keeps its default value unless the feed's "status" text is numeric. A missing
             // or non-numeric status is therefore indistinguishable from the default.
-            var st = ((string)(string.Empty + status)).Trim();
+            var st = (string.Empty + status).Trim();
             if (StrUtils.IsNumeric(st))
             {
                 ju.Status = StrUtils.ToInt32(st);
@@ -115,9 +115,9 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
             }
             JToken? currtdetail = datameta["curr_time"];
             JToken? _systimedetail = datameta["sys_time"];
-            ju.Data.Name = ((string)(string.Empty + line_sta)).Trim();
-            ju.Data.CurrTime = ((string)(string.Empty + currtdetail)).Trim();
-            ju.Data.SysTime = ((string)(string.Empty + _systimedetail)).Trim();
+            ju.Data.Name = (string.Empty + line_sta).Trim();
+            ju.Data.CurrTime = (string.Empty + currtdetail).Trim();
+            ju.Data.SysTime = (string.Empty + _systimedetail).Trim();
 
             JToken? up = datameta["UP"];
             JToken? down = datameta["DOWN"];
@@ -130,7 +130,7 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
                 List<UpDown> items = new();
                 foreach (JToken item in jta)
                 {
-                    JToken? rohTtnt = item["ttnt"];
+                    JToken? ttnt = item["ttnt"];
                     JToken? valid = item["valid"];
                     JToken? plat = item["plat"];
                     JToken? time = item["time"];
@@ -140,13 +140,13 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
 
                     UpDown ud = new()
                     {
-                        Ttnt = ((string)(string.Empty + rohTtnt)).Trim(),
-                        Valid = ((string)(string.Empty + valid)).Trim(),
-                        Plat = ((string)(string.Empty + plat)).Trim(),
-                        Time = ((string)(string.Empty + time)).Trim(),
-                        Source = ((string)(string.Empty + source)).Trim(),
-                        Dest = ((string)(string.Empty + dest)).Trim(),
-                        Seq = ((string)(string.Empty + seq)).Trim(),
+                        Ttnt = (string.Empty + ttnt).Trim(),
+                        Valid = (string.Empty + valid).Trim(),
+                        Plat = (string.Empty + plat).Trim(),
+                        Time = (string.Empty + time).Trim(),
+                        Source = (string.Empty + source).Trim(),
+                        Dest = (string.Empty + dest).Trim(),
+                        Seq = (string.Empty + seq).Trim(),
                     };
                     items.Add(ud);
                 }
@@ -164,7 +164,7 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
                 List<UpDown> items = new();
                 foreach (JToken item in jtad)
                 {
-                    JToken? rohTtnt = item["ttnt"];
+                    JToken? ttnt = item["ttnt"];
                     JToken? valid = item["valid"];
                     JToken? plat = item["plat"];
                     JToken? time = item["time"];
@@ -174,13 +174,13 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
 
                     UpDown ud = new()
                     {
-                        Ttnt = ((string)(string.Empty + rohTtnt)).Trim(),
-                        Valid = ((string)(string.Empty + valid)).Trim(),
-                        Plat = ((string)(string.Empty + plat)).Trim(),
-                        Time = ((string)(string.Empty + time)).Trim(),
-                        Source = ((string)(string.Empty + source)).Trim(),
-                        Dest = ((string)(string.Empty + dest)).Trim(),
-                        Seq = ((string)(string.Empty + seq)).Trim(),
+                        Ttnt = (string.Empty + ttnt).Trim(),
+                        Valid = (string.Empty + valid).Trim(),
+                        Plat = (string.Empty + plat).Trim(),
+                        Time = (string.Empty + time).Trim(),
+                        Source = (string.Empty + source).Trim(),
+                        Dest = (string.Empty + dest).Trim(),
+                        Seq = (string.Empty + seq).Trim(),
                     };
                     items.Add(ud);
                 }
@@ -1196,8 +1196,7 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
                 {
                     if (item5 is T item6)
                     {
-                        T item7 = ((T)(item6));
-                        var Str1 = Res.Get(item7.ToString());
+                        var Str1 = Res.Get(item6.ToString());
                         if (string.IsNullOrWhiteSpace(Str1))
                         {
                             // The first value with no localized text stops the whole method, not
@@ -1209,7 +1208,7 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
                         items.Add(new ClassLibs.ClassLib.TextItem()
                         {
                             Text = Str1,
-                            Tag = item7
+                            Tag = item6
                         });
                     }
                 }
@@ -1220,8 +1219,7 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
                 {
                     if (item5 is T item6)
                     {
-                        T item7 = ((T)(item6));
-                        var Str1 = Res.Get(item7.ToString());
+                        var Str1 = Res.Get(item6.ToString());
                         if (string.IsNullOrWhiteSpace(Str1))
                         {
                             // As in the other branch, a blank text for one value ends this line's
@@ -1231,7 +1229,7 @@ namespace STraffic.STrafficLibs.MtrLibs.MTR
                         items.Add(new ClassLibs.ClassLib.TextItem()
                         {
                             Text = Str1,
-                            Tag = item7
+                            Tag = item6
                         });
                     }
                 }
