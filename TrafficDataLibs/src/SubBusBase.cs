@@ -61,9 +61,9 @@ namespace TrafficDataLibs.BusLibs
         /// <summary>
         /// Null becomes ""; the ETA text is only trimmed, not parsed.
         /// </summary>
-        public static string EtaToTimeString(string eeta) 
+        public static string EtaToTimeString(string eta) 
         {
-            return (string.Empty + eeta).Trim();
+            return (string.Empty + eta).Trim();
         }
     }
 }

@@ -305,8 +305,7 @@ namespace TrafficLibs.BusLibs
                     var sd = JsonConvert.DeserializeObject<StopOne>(json);
                     if (sd is StopOne)
                     {
-                       StopOne one = sd as StopOne;
-                       BusBase.Append<StopData>(result, one.data);
+                       BusBase.Append<StopData>(result, sd.data);
                     }
                     break;
 
@@ -315,8 +314,7 @@ namespace TrafficLibs.BusLibs
                     var rs = JsonConvert.DeserializeObject<RouteStop>(json);
                     if (rs is RouteStop)
                     {
-                        RouteStop usk = rs as RouteStop;
-                        BusBase.Append<RouteStopData>(result, usk.data);
+                        BusBase.Append<RouteStopData>(result, rs.data);
                     }
                     break;
 
@@ -325,8 +323,7 @@ namespace TrafficLibs.BusLibs
                     var ss = JsonConvert.DeserializeObject<StopDataAdvanceList>(json);
                     if (ss is StopDataAdvanceList)
                     {
-                        StopDataAdvanceList one = ss as StopDataAdvanceList;
-                        BusBase.Append<StopDataAdvance>(result, one.data);
+                        BusBase.Append<StopDataAdvance>(result, ss.data);
                     }
                     break;
 
@@ -378,8 +375,7 @@ namespace TrafficLibs.BusLibs
                     var ss = JsonConvert.DeserializeObject<StopOne>(json);
                     if (ss is StopOne)
                     {
-                       StopOne one = ss as StopOne;
-                       BusBase.Append<StopData>(result, one.data);
+                       BusBase.Append<StopData>(result, ss.data);
                     }
                     break;
 
@@ -388,8 +384,7 @@ namespace TrafficLibs.BusLibs
                     var rs = JsonConvert.DeserializeObject<RouteStop>(json);
                     if (rs is RouteStop)
                     {
-                        RouteStop usk = rs as RouteStop;
-                        BusBase.Append<RouteStopData>(result, usk.data);
+                        BusBase.Append<RouteStopData>(result, rs.data);
                     }
                     break;
             }

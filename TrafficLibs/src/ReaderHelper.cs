@@ -72,16 +72,16 @@ namespace TrafficLibs.BusLibs
         }
 
         /// <summary>
-        /// When notSame is true, this keeps records whose direction equals dir. When it is false,
+        /// When sameDirection is true, this keeps records whose direction equals dir. When it is false,
         /// it keeps records whose direction is known but differs from dir. Records with a blank or
         /// unknown direction are always dropped. GMB and CTB read the dir field, KMB and LWB read bound.
         /// For any other operator routeStops stays null and nothing is added.
         /// </summary>
-        static void ToPrivate(IList<RouteStopData> src, List<RouteStopData> result, company_id cid, direction dir, bool notSame)
+        static void ToPrivate(IList<RouteStopData> src, List<RouteStopData> result, company_id cid, direction dir, bool sameDirection)
         {
             IEnumerable<RouteStopData> routeStops = null;
 
-            if (notSame)
+            if (sameDirection)
             {
                 switch (cid)
                 {
@@ -144,13 +144,13 @@ namespace TrafficLibs.BusLibs
         /// <summary>
         /// Always returns a new list, which is empty when src is null or empty.
         /// </summary>
-        internal static List<RouteStopData> To(this IList<RouteStopData> src, company_id cid, direction dir, bool notSame)
+        internal static List<RouteStopData> To(this IList<RouteStopData> src, company_id cid, direction dir, bool sameDirection)
         {
             List<RouteStopData> result = new();
 
             if (!CollectionHelper.IsNullOrEmpty(src))
             {
-                ToPrivate(src, result, cid, dir, notSame);
+                ToPrivate(src, result, cid, dir, sameDirection);
             }
 
             return result;
@@ -396,7 +396,7 @@ namespace TrafficLibs.BusLibs
                             }
                             else
                             {
-                                str = ((SubBusBase)d).ToLabelString();
+                                str = d.ToLabelString();
                             }
                         }
 
@@ -420,7 +420,7 @@ namespace TrafficLibs.BusLibs
                             }
                             else
                             {
-                                str = ((SubBusBase)d).ToLabelString();
+                                str = d.ToLabelString();
                             }
                         }
 
@@ -823,7 +823,7 @@ namespace TrafficLibs.BusLibs
 
                     route.Special = temp;
 
-                    ((List<object>)result.ListResult).Add(route);
+                    result.ListResult.Add(route);
                 }
             }
 
