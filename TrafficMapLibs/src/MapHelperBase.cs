@@ -1502,8 +1502,8 @@ namespace TrafficMapLibs.MapLibs
             {
                 return null;
             }
-            var Pstion = MapRT.FromLonLat(longitude, latitude);
-            if (Pstion is null)
+            var position = MapRT.FromLonLat(longitude, latitude);
+            if (position is null)
             {
                 return null;
             }
@@ -1513,7 +1513,7 @@ namespace TrafficMapLibs.MapLibs
             }
             // Distance between projected map points divided by 1000, giving kilometres when map
             // units are metres. Example: 1234.567 becomes 1.23 after rounding.
-            var dis = (MapRt.UserPointHome.Distance(Pstion)) / 1000d;
+            var dis = (MapRt.UserPointHome.Distance(position)) / 1000d;
             // A zero distance, meaning the point sits on the user, gives null rather than 0.
             if (dis > 0)
             {

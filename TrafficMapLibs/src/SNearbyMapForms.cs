@@ -653,7 +653,7 @@ namespace TrafficMapLibs.MapLibs
                             {
                                 // FromLonLat takes longitude first.
                                 var home = MapRT.FromLonLat(TsiNearbyList[0].Longitude, TsiNearbyList[0].Latitude);
-                                MapRt.ToHome(mapView, home, 14, true);
+                                MapRt.ToHome(mapView, home, MapRT.MapResolutions, true);
                             }
                         }
                     }
@@ -1172,7 +1172,7 @@ namespace TrafficMapLibs.MapLibs
                 if (stations.Count > 0)
                 {
                     var home = MapRT.FromLonLat(stations[0].Longitude, stations[0].Latitude);
-                    MapRt.ToHome(mapView, home, 14, true);
+                    MapRt.ToHome(mapView, home, MapRT.MapResolutions, true);
                     return true;
                 }
             }

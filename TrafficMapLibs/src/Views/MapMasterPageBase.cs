@@ -366,7 +366,7 @@ public abstract class MapMasterPageBase : ContentPage
             // 選擇 ListView的項目
             else if (e.TrafficImage != null)
             {
-                if ((Views1.ItemsSource as IList<TrafficSnapshotImage>) is IList<TrafficSnapshotImage> TrafficImages)
+                if (Views1.ItemsSource is IList<TrafficSnapshotImage> TrafficImages)
                 {
                     foreach (TrafficSnapshotImage item in TrafficImages)
                     {
@@ -408,7 +408,7 @@ public abstract class MapMasterPageBase : ContentPage
             // 選擇 ListView的項目
             else if (e.TrafficImage != null)
             {
-                if ((Views1.ItemsSource as IList<TrafficSnapshotImage>) is IList<TrafficSnapshotImage> TrafficImages)
+                if (Views1.ItemsSource is IList<TrafficSnapshotImage> TrafficImages)
                 {
                     foreach (TrafficSnapshotImage item in TrafficImages)
                     {
