@@ -69,8 +69,7 @@ namespace XFGpsLibs.Utils
                 var location = await Microsoft.Maui.Devices.Sensors.Geolocation.GetLocationAsync(request, cx.Token);
                 if (location != null)
                 {
-                    var ClassLocation = new LocationLatLon() { Latitude = location.Latitude, Longitude = location.Longitude, IsFromMockProvider = location.IsFromMockProvider };
-                    result.Location = ClassLocation;
+                    result.Location = new LocationLatLon() { Latitude = location.Latitude, Longitude = location.Longitude, IsFromMockProvider = location.IsFromMockProvider };
                     IsGetFailed(result, GpsLocationResultType.Success, $"GpsXFs.GetCurrentLocationPrivate " +
                         $"Latitude: {result.Location.Latitude}," +
                         $" Longitude: {result.Location.Longitude}," +
@@ -120,8 +119,7 @@ namespace XFGpsLibs.Utils
                 var location = await Geolocation.GetLocationAsync(request, cx.Token);
                 if (location != null)
                 {
-                    var ClassLocation = new LocationLatLon() { Latitude = location.Latitude, Longitude = location.Longitude, IsFromMockProvider = location.IsFromMockProvider };
-                    result.Location = ClassLocation;
+                    result.Location = new LocationLatLon() { Latitude = location.Latitude, Longitude = location.Longitude, IsFromMockProvider = location.IsFromMockProvider };
                     IsGetFailed(result, GpsLocationResultType.Success, $"GpsXFs.GetCurrentLocationPrivate " +
                         $"Latitude: {result.Location.Latitude}," +
                         $" Longitude: {result.Location.Longitude}," +

@@ -113,8 +113,7 @@ namespace XFGpsLibs.XFs
                 var location = await Geolocation.GetLocationAsync(request, cx.Token);
                 if (location != null)
                 {
-                    var ClassLocation = new LocationLatLon() { Latitude = location.Latitude, Longitude = location.Longitude, IsFromMockProvider = location.IsFromMockProvider };
-                    result.Location = ClassLocation;
+                    result.Location = new LocationLatLon() { Latitude = location.Latitude, Longitude = location.Longitude, IsFromMockProvider = location.IsFromMockProvider };
                     IsGetFailed(result, GpsLocationResultType.Success, $"GpsXFs.GetCurrentLocationPrivate " +
                         $"Latitude: {result.Location.Latitude}," +
                         $" Longitude: {result.Location.Longitude}," +
@@ -180,8 +179,7 @@ namespace XFGpsLibs.XFs
                 var location = await Geolocation.GetLocationAsync(request,cx.Token);
                 if (location != null)
                 {
-                    var ClassLocation = new LocationLatLon() { Latitude = location.Latitude, Longitude = location.Longitude, IsFromMockProvider = location.IsFromMockProvider };
-                    result.Location = ClassLocation;
+                    result.Location = new LocationLatLon() { Latitude = location.Latitude, Longitude = location.Longitude, IsFromMockProvider = location.IsFromMockProvider };
                     IsGetFailed(result, GpsLocationResultType.Success, $"GpsXFs.GetCurrentLocationPrivate " +
                         $"Latitude: {result.Location.Latitude}," +
                         $" Longitude: {result.Location.Longitude}," +
