@@ -50,7 +50,7 @@ public class RtsControl : IRtsControl
     {
         get
         {
-            return ((RTResBase)RtThisRunner.Res).Get("CantReadTheData");
+            return RtThisRunner.Res.Get("CantReadTheData");
         }
     }
 

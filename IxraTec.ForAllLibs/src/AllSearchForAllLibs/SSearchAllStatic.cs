@@ -614,8 +614,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                                     if (add_Lrt_Res)
                                     {
-                                        var wt = src[i].Tag;
-                                        if (wt is ResMenuLRTs lrt)
+                                        if (src[i].Tag is ResMenuLRTs lrt)
                                         {
                                             if (AddUpperStop(result1, src[i], requestString, lrt.ToString()))
                                                 if (isUseContinue)
@@ -644,8 +643,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                                     if (add_Lrt_Res)
                                     {
-                                        var wt = src[i].Tag;
-                                        if (wt is ResMenuLRTs lrt)
+                                        if (src[i].Tag is ResMenuLRTs lrt)
                                         {
                                             if (AddUpperStop(result1, src[i], requestString, lrt.ToString()))
                                                 if (isUseContinue)
@@ -669,29 +667,27 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
                                     // For minibuses the text comes from the Tag, not from the
                                     // Station fields. A route tag is matched on StopNumber, Orig
                                     // and Dest, which are recorded as route hits.
-                                    var wt = src[i].Tag;
                                     // Minibus matches never use continue. A route matching on
                                     // several fields gives one result per field, whatever
                                     // isUseContinue says.
-                                    if (wt is GmbSearchRoute lrt)
+                                    if (src[i].Tag is GmbSearchRoute gmbRoute)
                                     {
-                                        if (!string.IsNullOrWhiteSpace(lrt.StopNumber))
-                                            AddUpperRoute(result1, src[i], requestString, lrt.StopNumber, BusSearchResultRouteType.Route);
+                                        if (!string.IsNullOrWhiteSpace(gmbRoute.StopNumber))
+                                            AddUpperRoute(result1, src[i], requestString, gmbRoute.StopNumber, BusSearchResultRouteType.Route);
 
-                                        if (!string.IsNullOrWhiteSpace(lrt.Orig))
-                                            AddUpperRoute(result1, src[i], requestString, lrt.Orig, BusSearchResultRouteType.StartPoint);
+                                        if (!string.IsNullOrWhiteSpace(gmbRoute.Orig))
+                                            AddUpperRoute(result1, src[i], requestString, gmbRoute.Orig, BusSearchResultRouteType.StartPoint);
 
-                                        if (!string.IsNullOrWhiteSpace(lrt.Dest))
-                                            AddUpperRoute(result1, src[i], requestString, lrt.Dest, BusSearchResultRouteType.EndPoint);
+                                        if (!string.IsNullOrWhiteSpace(gmbRoute.Dest))
+                                            AddUpperRoute(result1, src[i], requestString, gmbRoute.Dest, BusSearchResultRouteType.EndPoint);
                                     }
 
-                                    var wtrs = src[i].Tag;
                                     // Only advanced search matches minibus stop names. This is
                                     // checked separately from the route tag, so a station whose
                                     // Tag is a stop contributes its Name here.
-                                    if (wtrs is GmbSearchRouteStop lrst && !string.IsNullOrWhiteSpace(lrst.Name))
+                                    if (src[i].Tag is GmbSearchRouteStop gmbRouteStop && !string.IsNullOrWhiteSpace(gmbRouteStop.Name))
                                     {
-                                        AddUpperStop(result1, src[i], requestString, lrst.Name);
+                                        AddUpperStop(result1, src[i], requestString, gmbRouteStop.Name);
                                     }
                                 }
                             }
@@ -705,17 +701,16 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                                 if (src[i] != null)
                                 {
-                                    var wt = src[i].Tag;
-                                    if (wt is GmbSearchRoute lrt)
+                                    if (src[i].Tag is GmbSearchRoute gmbRoute)
                                     {
-                                        if (!string.IsNullOrWhiteSpace(lrt.StopNumber))
-                                            AddUpperRoute(result1, src[i], requestString, lrt.StopNumber, BusSearchResultRouteType.Route);
+                                        if (!string.IsNullOrWhiteSpace(gmbRoute.StopNumber))
+                                            AddUpperRoute(result1, src[i], requestString, gmbRoute.StopNumber, BusSearchResultRouteType.Route);
 
-                                        if (!string.IsNullOrWhiteSpace(lrt.Orig))
-                                            AddUpperRoute(result1, src[i], requestString, lrt.Orig, BusSearchResultRouteType.StartPoint);
+                                        if (!string.IsNullOrWhiteSpace(gmbRoute.Orig))
+                                            AddUpperRoute(result1, src[i], requestString, gmbRoute.Orig, BusSearchResultRouteType.StartPoint);
 
-                                        if (!string.IsNullOrWhiteSpace(lrt.Dest))
-                                            AddUpperRoute(result1, src[i], requestString, lrt.Dest, BusSearchResultRouteType.EndPoint);
+                                        if (!string.IsNullOrWhiteSpace(gmbRoute.Dest))
+                                            AddUpperRoute(result1, src[i], requestString, gmbRoute.Dest, BusSearchResultRouteType.EndPoint);
                                     }
                                 }
                             }
@@ -858,8 +853,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                                     if (add_Lrt_Res)
                                     {
-                                        var wt = src[i].Tag;
-                                        if (wt is ResMenuLRTs lrt)
+                                        if (src[i].Tag is ResMenuLRTs lrt)
                                         {
                                             if (AddLowerStop(result1, src[i], requestString, lrt.ToString()))
                                                 if (isUseContinue)
@@ -888,8 +882,7 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                                     if (add_Lrt_Res)
                                     {
-                                        var wt = src[i].Tag;
-                                        if (wt is ResMenuLRTs lrt)
+                                        if (src[i].Tag is ResMenuLRTs lrt)
                                         {
                                             if (AddLowerStop(result1, src[i], requestString, lrt.ToString()))
                                                 if (isUseContinue)
@@ -910,23 +903,21 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                                 if (src[i] != null)
                                 {
-                                    var wt = src[i].Tag;
-                                    if (wt is GmbSearchRoute lrt)
+                                    if (src[i].Tag is GmbSearchRoute gmbRoute)
                                     {
-                                        if (!string.IsNullOrWhiteSpace(lrt.StopNumber))
-                                            AddLowerRoute(result1, src[i], requestString, lrt.StopNumber, BusSearchResultRouteType.Route);
+                                        if (!string.IsNullOrWhiteSpace(gmbRoute.StopNumber))
+                                            AddLowerRoute(result1, src[i], requestString, gmbRoute.StopNumber, BusSearchResultRouteType.Route);
 
-                                        if (!string.IsNullOrWhiteSpace(lrt.Orig))
-                                            AddLowerRoute(result1, src[i], requestString, lrt.Orig, BusSearchResultRouteType.StartPoint);
+                                        if (!string.IsNullOrWhiteSpace(gmbRoute.Orig))
+                                            AddLowerRoute(result1, src[i], requestString, gmbRoute.Orig, BusSearchResultRouteType.StartPoint);
 
-                                        if (!string.IsNullOrWhiteSpace(lrt.Dest))
-                                            AddLowerRoute(result1, src[i], requestString, lrt.Dest, BusSearchResultRouteType.EndPoint);
+                                        if (!string.IsNullOrWhiteSpace(gmbRoute.Dest))
+                                            AddLowerRoute(result1, src[i], requestString, gmbRoute.Dest, BusSearchResultRouteType.EndPoint);
                                     }
 
-                                    var wtrs = src[i].Tag;
-                                    if (wtrs is GmbSearchRouteStop lrst && !string.IsNullOrWhiteSpace(lrst.Name))
+                                    if (src[i].Tag is GmbSearchRouteStop gmbRouteStop && !string.IsNullOrWhiteSpace(gmbRouteStop.Name))
                                     {
-                                        AddLowerStop(result1, src[i], requestString, lrst.Name);
+                                        AddLowerStop(result1, src[i], requestString, gmbRouteStop.Name);
                                     }
                                 }
                             }
@@ -940,17 +931,16 @@ namespace IxraTec.ForAllLibs.AllSearchForAllLibs
 
                                 if (src[i] != null)
                                 {
-                                    var wt = src[i].Tag;
-                                    if (wt is GmbSearchRoute lrt)
+                                    if (src[i].Tag is GmbSearchRoute gmbRoute)
                                     {
-                                        if (!string.IsNullOrWhiteSpace(lrt.StopNumber))
-                                            AddLowerRoute(result1, src[i], requestString, lrt.StopNumber, BusSearchResultRouteType.Route);
+                                        if (!string.IsNullOrWhiteSpace(gmbRoute.StopNumber))
+                                            AddLowerRoute(result1, src[i], requestString, gmbRoute.StopNumber, BusSearchResultRouteType.Route);
 
-                                        if (!string.IsNullOrWhiteSpace(lrt.Orig))
-                                            AddLowerRoute(result1, src[i], requestString, lrt.Orig, BusSearchResultRouteType.StartPoint);
+                                        if (!string.IsNullOrWhiteSpace(gmbRoute.Orig))
+                                            AddLowerRoute(result1, src[i], requestString, gmbRoute.Orig, BusSearchResultRouteType.StartPoint);
 
-                                        if (!string.IsNullOrWhiteSpace(lrt.Dest))
-                                            AddLowerRoute(result1, src[i], requestString, lrt.Dest, BusSearchResultRouteType.EndPoint);
+                                        if (!string.IsNullOrWhiteSpace(gmbRoute.Dest))
+                                            AddLowerRoute(result1, src[i], requestString, gmbRoute.Dest, BusSearchResultRouteType.EndPoint);
                                     }
                                 }
                             }

@@ -605,7 +605,7 @@ namespace IxraTec.ForAllLibs.BusForAllLibs
                     // station.
                     if (!string.IsNullOrWhiteSpace(route))
                     {
-                        StopData? orgStopData = stopData as StopData;
+                        StopData? orgStopData = stopData;
                         if (orgStopData != null)
                         {
                             StopData st = orgStopData;
@@ -669,7 +669,7 @@ namespace IxraTec.ForAllLibs.BusForAllLibs
 
                     if (!string.IsNullOrWhiteSpace(route))
                     {
-                        StopData? orgStopData = stopData as StopData;
+                        StopData? orgStopData = stopData;
                         if (orgStopData != null)
                         {
                             StopData st = orgStopData;
@@ -763,7 +763,7 @@ namespace IxraTec.ForAllLibs.BusForAllLibs
 
                         }
 
-                        StopData? orgStopData = stopData as StopData;
+                        StopData? orgStopData = stopData;
                         if (orgStopData != null && stopData.StopId == routeStopData.stop)
                         {
                             StopData st = orgStopData;

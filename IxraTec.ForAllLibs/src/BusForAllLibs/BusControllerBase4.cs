@@ -818,7 +818,7 @@ public abstract class BusControllerBase4: BusControllerMasterBase
             {
                 if (sData != null)
                 {
-                    StopData sData2 = (StopData)sData;
+                    StopData sData2 = sData;
 
                     r.Add(new Station
                     {
@@ -914,7 +914,7 @@ public abstract class BusControllerBase4: BusControllerMasterBase
             {
                 if (sData != null)
                 {
-                    sDataa = (StopData)sData;
+                    sDataa = sData;
 
                     r.Add(
                         new Station
@@ -1050,7 +1050,7 @@ public abstract class BusControllerBase4: BusControllerMasterBase
 
                 if (sData != null && sData.StopId == rsData.stop)
                 {
-                    StopData sDataa = (StopData)sData;
+                    StopData sDataa = sData;
                     r.Add(
                         new Station
                         {

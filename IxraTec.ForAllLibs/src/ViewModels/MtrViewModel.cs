@@ -847,7 +847,7 @@ namespace IxraTec.ForAllLibs.ViewModels
                     return;
                 }
 
-                var p = ((RTResBase)RtThisRunner.Res).Get(tml.ToString());
+                var p = RtThisRunner.Res.Get(tml.ToString());
 
                 // The second argument picks the direction: true here fills the up list, and
                 // ParseEtaDown passes false.
@@ -895,7 +895,7 @@ namespace IxraTec.ForAllLibs.ViewModels
                     return;
                 }
 
-                var p = ((RTResBase)RtThisRunner.Res).Get(tml.ToString());
+                var p = RtThisRunner.Res.Get(tml.ToString());
 
                 // Same fetch as ParseEtaUp, but false selects the down direction for this list.
                 MtrHelper.Add(

@@ -19,6 +19,6 @@ namespace IxraTec.ForAllLibs.ViewModels
         /// A null Text hashes the same as "", which matches Equals treating null differently from
         /// "" only in a way that never matters for collisions.
         /// </summary>
-        public int GetHashCode(TextItem bx) => (string.Empty + bx.Text).GetHashCode().GetHashCode();
+        public int GetHashCode(TextItem obj) => (string.Empty + obj.Text).GetHashCode().GetHashCode();
     }
 }

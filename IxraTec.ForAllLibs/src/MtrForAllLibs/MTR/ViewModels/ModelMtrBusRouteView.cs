@@ -119,7 +119,7 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
             get
             {
                 RtsControl ctrl = new RtsControl(RtThisRunner);
-                return string.Empty + ((RTResBase)RtThisRunner.Res).Get("MtrBus") + ((RTResBase)RtThisRunner.Res).Get("Message") + ctrl.ColonSpace;
+                return string.Empty + RtThisRunner.Res.Get("MtrBus") + RtThisRunner.Res.Get("Message") + ctrl.ColonSpace;
             }
         }
 
@@ -708,8 +708,8 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
 
                     var space = ' '.ToString();
                     var colonSpace = ':'.ToString() + ' '.ToString();
-                    var toText = ((RTResBase)RtThisRunner.Res).Get("To");
-                    var circularLineText = ((RTResBase)RtThisRunner.Res).Get("CircularLine");
+                    var toText = RtThisRunner.Res.Get("To");
+                    var circularLineText = RtThisRunner.Res.Get("CircularLine");
 
                     switch (RTRunner.Ins.UICulture)
                     {
@@ -831,7 +831,7 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
                     Index = cnt.ToString(),
                     ArrivalTime = item.ArrivalTimeText,
                     DepartureTime = item.DepartureTimeText,
-                    IsScheduled = ((RTResBase)RtThisRunner.Res).Get(item.ScheduledEnum.ToString()),
+                    IsScheduled = RtThisRunner.Res.Get(item.ScheduledEnum.ToString()),
                     Tag = item
                 });
 

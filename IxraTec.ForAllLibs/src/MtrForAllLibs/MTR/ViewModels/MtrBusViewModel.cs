@@ -170,8 +170,8 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
             {
                 RtsControl c = new RtsControl(RtThisRunner);
                 return string.Empty 
-                    + ((RTResBase)RtThisRunner.Res).Get("MtrBus") 
-                    + ((RTResBase)RtThisRunner.Res).Get("Message")
+                    + RtThisRunner.Res.Get("MtrBus") 
+                    + RtThisRunner.Res.Get("Message")
                     + c.ColonSpace;
             }
         }
@@ -748,8 +748,8 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
                                     TextItem ti = new TextItem { Tag = rb };
                                     string space = " ";
                                     string cs = ":" + " ";
-                                    string to = ((RTResBase)RtThisRunner.Res).Get("To");
-                                    string cline = ((RTResBase)RtThisRunner.Res).Get("CircularLine");
+                                    string to = RtThisRunner.Res.Get("To");
+                                    string cline = RtThisRunner.Res.Get("CircularLine");
                                     switch (RTRunner.Ins.UICulture)
                                     {
                                         case UICultureFlags.ZhChtHK:
@@ -860,8 +860,8 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
                                     TextItem ti = new TextItem { Tag = rb };
                                     string space = " ";
                                     string cs = ":" + " ";
-                                    string to = ((RTResBase)RtThisRunner.Res).Get("To");
-                                    string cline = ((RTResBase)RtThisRunner.Res).Get("CircularLine");
+                                    string to = RtThisRunner.Res.Get("To");
+                                    string cline = RtThisRunner.Res.Get("CircularLine");
                                     switch (RTRunner.Ins.UICulture)
                                     {
                                         case UICultureFlags.ZhChtHK:
@@ -991,7 +991,7 @@ namespace IxraTec.ForAllLibs.MtrForAllLibs.MTR.ViewModels
                     Index = index.ToString(),
                     ArrivalTime = bc.ArrivalTimeText,
                     DepartureTime = bc.DepartureTimeText,
-                    IsScheduled = ((RTResBase)RtThisRunner.Res).Get(bc.ScheduledEnum.ToString()),
+                    IsScheduled = RtThisRunner.Res.Get(bc.ScheduledEnum.ToString()),
 
                     Tag = bc//BusContent
                 });
