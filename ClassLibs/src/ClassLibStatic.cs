@@ -19,9 +19,7 @@ namespace ClassLibs.ClassLib
         public static int CompareText(string self, string other)
         {
             // Null sorts before any string, including the empty string.
-            var otherStr = other;
-
-            return string.Compare(self, otherStr, StringComparison.OrdinalIgnoreCase);
+            return string.Compare(self, other, StringComparison.OrdinalIgnoreCase);
         }
 
         #region "Text5Item"

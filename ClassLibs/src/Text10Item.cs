@@ -105,10 +105,10 @@ namespace ClassLibs.ClassLib
         {
             if (obj == null) { return false; }
 
-            Text10Item avb = obj as Text10Item;
-            if (avb == null) { return false; }
+            Text10Item other = obj as Text10Item;
+            if (other == null) { return false; }
 
-            return Equals(avb);
+            return Equals(other);
         }
 
         /// <summary>

@@ -88,10 +88,10 @@ namespace ClassLibs.ClassLib
         {
             if (obj == null) { return false; }
 
-            Text3Tag avb = obj as Text3Tag;
-            if (avb == null) { return false; }
+            Text3Tag other = obj as Text3Tag;
+            if (other == null) { return false; }
 
-            return Equals(avb);
+            return Equals(other);
         }
 
         /// <summary>

@@ -81,10 +81,10 @@ namespace ClassLibs.ClassLib
         {
             if (obj == null) { return false; }
 
-            Text5Item avb = obj as Text5Item;
-            if (avb == null) { return false; }
+            Text5Item other = obj as Text5Item;
+            if (other == null) { return false; }
 
-            return Equals(avb);
+            return Equals(other);
         }
 
         public int CompareTo(Text5Item obj)

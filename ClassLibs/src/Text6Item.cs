@@ -90,10 +90,10 @@ namespace ClassLibs.ClassLib
         {
             if (obj == null) { return false; }
 
-            Text6Item avb = obj as Text6Item;
-            if (avb == null) { return false; }
+            Text6Item other = obj as Text6Item;
+            if (other == null) { return false; }
 
-            return Equals(avb);
+            return Equals(other);
         }
 
         /// <summary>

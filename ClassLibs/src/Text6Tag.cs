@@ -112,10 +112,10 @@ namespace ClassLibs.ClassLib
         {
             if (obj == null) { return false; }
 
-            Text6Tag avb = obj as Text6Tag;
-            if (avb == null) { return false; }
+            Text6Tag other = obj as Text6Tag;
+            if (other == null) { return false; }
 
-            return Equals(avb);
+            return Equals(other);
         }
 
         public int CompareTo(Text6Tag comparePart)

@@ -85,8 +85,7 @@ namespace ClassLibs.ClassLib
             }
 
             // This joins Text and Tag only; Tag2 is left out. A null src gives "".
-            string s = string.Empty + src.Text + "," + src.Tag?.ToString();            
-            return s;
+            return string.Empty + src.Text + "," + src.Tag?.ToString();
         }
 
         /// <summary>
@@ -115,14 +114,14 @@ namespace ClassLibs.ClassLib
                 return false;
             }
 
-            TextTag objAsXmlFile = obj as TextTag;
-            if (objAsXmlFile == null)
+            TextTag other = obj as TextTag;
+            if (other == null)
             {
                 return false;
             }
             else
             {
-                return Equals(objAsXmlFile);
+                return Equals(other);
             }
         }
 
