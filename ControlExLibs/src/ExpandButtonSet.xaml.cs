@@ -130,12 +130,12 @@ public partial class ExpandButtonSet : ContentView
         // The icon swap and IsOpen change wait until the press animation has finished.
         if (IsOpen)
         {
-            ((Element)ctrl).SetDynamicResource(ImageButton.SourceProperty, "Image_ArrowDown");
+            ctrl.SetDynamicResource(ImageButton.SourceProperty, "Image_ArrowDown");
             IsOpen = false;
         }
         else
         {           
-            ((Element)ctrl).SetDynamicResource(ImageButton.SourceProperty, "Image_ArrowUp");
+            ctrl.SetDynamicResource(ImageButton.SourceProperty, "Image_ArrowUp");
             IsOpen = true;
         }
     }

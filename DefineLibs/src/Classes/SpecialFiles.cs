@@ -123,13 +123,13 @@ namespace DefineLibs.Classes {
                 fileData = string.Empty;
                 // The true argument turns on BOM detection; with no BOM the reader uses UTF-8.
                 using (StreamReader reader = new StreamReader(filePath, true)) {
-                    string? co;
+                    string? line;
                     string sep = string.Empty;
                     // Lines are joined with Environment.NewLine, and the final line break is
                     // dropped. Example: "a\nb\n" returns "a", a line break, then "b". An existing
                     // empty file returns an empty string, not null.
-                    while ((co = await reader.ReadLineAsync()) != null) {
-                        fileData += sep + co;
+                    while ((line = await reader.ReadLineAsync()) != null) {
+                        fileData += sep + line;
                         sep = Environment.NewLine;
                     }
                 }
@@ -163,10 +163,10 @@ namespace DefineLibs.Classes {
                 // A BOM at the start of the file overrides the encoding argument; the argument
                 // applies only to files with no BOM.
                 using (StreamReader reader = new StreamReader(filePath, encoding, true)) {
-                    string? co;
+                    string? line;
                     string sep = string.Empty;
-                    while ((co = await reader.ReadLineAsync()) != null) {
-                        fileData += sep + co;
+                    while ((line = await reader.ReadLineAsync()) != null) {
+                        fileData += sep + line;
                         sep = Environment.NewLine;
                     }
                 }
@@ -207,7 +207,7 @@ namespace DefineLibs.Classes {
             }
         }
 
-        #region 相同 T_2310221743 特別是 Android 部分怪怪的无法使用内部路径
+        #region 相同 特別是 Android 部分怪怪的无法使用内部路径
         /// <summary>
         /// 在預設資料夾  寫檔
         /// </summary>
@@ -240,10 +240,10 @@ namespace DefineLibs.Classes {
                 // 讀取檔案
                 fileData = string.Empty;
                 using (StreamReader reader = new StreamReader(filePath, encoding, true)) {
-                    string? co;
+                    string? line;
                     string sep = string.Empty;
-                    while ((co = await reader.ReadLineAsync()) != null) {
-                        fileData += sep + co;
+                    while ((line = await reader.ReadLineAsync()) != null) {
+                        fileData += sep + line;
                         sep = Environment.NewLine;
                     }
                 }
@@ -404,10 +404,10 @@ namespace DefineLibs.Classes {
                 // Same line-joining rule as the folder overload; a null subPath makes Combine
                 // throw, and the catch turns that into null.
                 using (StreamReader reader = new StreamReader(filePath, true)) {
-                    string? co;
+                    string? line;
                     string sep = string.Empty;
-                    while ((co = await reader.ReadLineAsync()) != null) {
-                        fileData += sep + co;
+                    while ((line = await reader.ReadLineAsync()) != null) {
+                        fileData += sep + line;
                         sep = Environment.NewLine;
                     }
                 }
@@ -534,10 +534,10 @@ namespace DefineLibs.Classes {
                 // 讀取檔案
                 fileData = string.Empty;
                 using (StreamReader reader = new StreamReader(filePath, true)) {
-                    string? co;
+                    string? line;
                     string sep = string.Empty;
-                    while ((co = await reader.ReadLineAsync()) != null) {
-                        fileData += sep + co;
+                    while ((line = await reader.ReadLineAsync()) != null) {
+                        fileData += sep + line;
                         sep = Environment.NewLine;
                     }
                 }

@@ -130,8 +130,7 @@ namespace DefineLibs.Classes {
         private static string? ReadAllBytesNoBom(string fileName, Encoding ascii_Or_Utf8) {
             byte[]? bytes = ReadAllBytes(fileName);
             if (bytes != null) {
-                byte[] data = bytes;
-                return ReadAutoNoBomString(data, ascii_Or_Utf8);
+                return ReadAutoNoBomString(bytes, ascii_Or_Utf8);
             }
             return null;
         }
