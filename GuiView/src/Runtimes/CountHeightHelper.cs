@@ -290,8 +290,7 @@ namespace GuiView.Libs.Runtimes
                         }
                         else if(item2 is not Layout<View> && !(item2 is null))
                         {
-                            View view2 = item2;
-                            list.Add(view2);
+                            list.Add(item2);
                             continue;
                         }
                     }
@@ -299,8 +298,7 @@ namespace GuiView.Libs.Runtimes
                 }
                 else if (!(item is null))
                 {
-                    View view1 = item;
-                    list.Add(view1);
+                    list.Add(item);
                     continue;
                 }
             }
@@ -344,8 +342,7 @@ namespace GuiView.Libs.Runtimes
                         }
                         else if (item2 is not Layout<View> && !(item2 is null))
                         {
-                            View view2 = item2;
-                            list.Add(view2);
+                            list.Add(item2);
                             continue;
                         }
                     }
@@ -381,8 +378,7 @@ namespace GuiView.Libs.Runtimes
                         }
                         else if (item2 is not Layout<View> && !(item2 is null))
                         {
-                            View view2 = item2;
-                            height += SureHeight(view2.Height, unit);
+                            height += SureHeight(item2.Height, unit);
                             continue;
                         }
                     }
@@ -390,8 +386,7 @@ namespace GuiView.Libs.Runtimes
                 }
                 else if (!(item is null))
                 {
-                    View view1 = item;
-                    height += SureHeight(view1.Height, unit);
+                    height += SureHeight(item.Height, unit);
                     continue;
                 }
             }
@@ -443,8 +438,7 @@ namespace GuiView.Libs.Runtimes
                         }
                         else if (item2 is not Layout<View> && !(item2 is null))
                         {
-                            View view2 = item2;
-                            height += SureHeight(view2.Height, Unit);
+                            height += SureHeight(item2.Height, Unit);
                             continue;
                         }
                     }

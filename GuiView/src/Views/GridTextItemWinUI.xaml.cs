@@ -132,16 +132,14 @@ public partial class GridTextItemWinUI : ContentView
         int
         count = src.Count;
         int
-        countx = srcMaxColumnCount;
+        mod = count % srcMaxColumnCount;
         int
-        mod = count % countx;
-        int
-        countq = count / countx;
+        rowCount = count / srcMaxColumnCount;
 
         // A partly filled last row still needs its own row, so any remainder adds one.
-        if(mod >= 1) { ++countq; }
+        if(mod >= 1) { ++rowCount; }
 
-        return countq;
+        return rowCount;
     }
 
     public Grid ChildGrid => childGrid;

@@ -51,12 +51,12 @@ public partial class ImageText : ImageTextBase
         // NaN or a non-positive width yields null, so callers must handle a missing size.
         if (double.IsNaN(W) || (W <= 0)) return null;
 
-        double kl = W - Margin;
+        double width = W - Margin;
 
         // A width of 20 or less leaves nothing after the margin and returns null.
-        if ((double.IsNaN(kl) == false) && (kl > 0))
+        if ((double.IsNaN(width) == false) && (width > 0))
         {
-            return DisplayAspect.Calc16R9(kl, true);
+            return DisplayAspect.Calc16R9(width, true);
 
         }
 

@@ -183,8 +183,7 @@ public partial class ListViewSet : ContentView
         {
             if (sender is Layout layout2)
             {
-                var aa = layout2.FindByName("LbText");
-                if (aa is Label lbView)
+                if (layout2.FindByName("LbText") is Label lbView)
                 {
                     // Dims the label to 70% opacity over 100 ms and restores it over another 100
                     // ms, so one tap costs about 200 ms of animation.
