@@ -290,9 +290,9 @@ public class Station : DistrictBase, IEquatable<Station>, IComparable<Station>
     /// </summary>
     public void TypeToShortString()
     {
-        var set = SRun.CorrectStationType(SplitType());
+        var stationType = SRun.CorrectStationType(SplitType());
 
-        ShortType = SRun.ToShortStation(set).ToString();
+        ShortType = SRun.ToShortStation(stationType).ToString();
     }
 
     /// <summary>

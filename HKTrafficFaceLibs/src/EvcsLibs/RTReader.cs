@@ -36,8 +36,8 @@ namespace HKTrafficFaceLibs.FaceLibs.EvcsLibs
         }
         private async Task<string> ReadEvcs(EVFileType type, Faces.IRtThisRunner rtThisRunner, EvroLio.Utils.UICultureFlags uiCulture)
         {
-            RTFiles.EmbeddedTextFile emF = new RTFiles.EmbeddedTextFile(Evcs_EmbeddedFile_NameSpace);
-            return await emF.ReadEvcs(type, rtThisRunner, uiCulture);
+            RTFiles.EmbeddedTextFile embeddedFile = new RTFiles.EmbeddedTextFile(Evcs_EmbeddedFile_NameSpace);
+            return await embeddedFile.ReadEvcs(type, rtThisRunner, uiCulture);
         }
 
         /// <summary>
@@ -169,8 +169,8 @@ namespace HKTrafficFaceLibs.FaceLibs.EvcsLibs
                 string sHKE = (string.Empty + hkeCsv).Trim();
                 await Task.Factory.StartNew(new Action(() => 
                 {
-                    List<string> lll = sHKE.ToListRemoveNoTextLine();
-                    if (!lll.IsNullOrEmpty() && lll.Count >= 2)
+                    List<string> lines = sHKE.ToListRemoveNoTextLine();
+                    if (!lines.IsNullOrEmpty() && lines.Count >= 2)
                     {
                         Area? tArea = null;
                         foreach (Area a in resultStation.Areas)
@@ -182,22 +182,21 @@ namespace HKTrafficFaceLibs.FaceLibs.EvcsLibs
                         }
                         if (tArea != null && tArea.DistrictNames != null)
                         {
-                            for (int i = 1; i < lll.Count; i++)
+                            for (int i = 1; i < lines.Count; i++)
                             {
                                 string[] strs;
                                 if (uiCulture == EvroLio.Utils.UICultureFlags.TC
                                     || uiCulture == EvroLio.Utils.UICultureFlags.SC)
                                 {
-                                    strs = lll[i].Split(Evcs.HKESplit);
+                                    strs = lines[i].Split(Evcs.HKESplit);
                                 }
                                 else
                                 {
-                                    strs = SmartSplit(lll[i]);
+                                    strs = SmartSplit(lines[i]);
                                 }
                                 if (!strs.IsNullOrEmpty() && strs.Length >= 8)
                                 {
-                                    string d1 = (string.Empty + strs[1]).Trim();
-                                    tArea.DistrictNames.Add(d1); 
+                                    tArea.DistrictNames.Add((string.Empty + strs[(int)HKEStationIndex.Area]).Trim());
                                 }
                             }
                             // Removes the duplicates that come from many stations sharing one
@@ -241,43 +240,43 @@ namespace HKTrafficFaceLibs.FaceLibs.EvcsLibs
                     // Unlike the district pass, this uses ToList rather than
                     // ToListRemoveNoTextLine. If blank lines are kept, the row index i still
                     // advances, which shifts the numbers given out.
-                    List<string> lll = sHKE.ToList();
-                    if (lll.IsNullOrEmpty()) return;
-                    if (lll.Count < 2) return;
+                    List<string> lines = sHKE.ToList();
+                    if (lines.IsNullOrEmpty()) return;
+                    if (lines.Count < 2) return;
                     if (resultStation.Stations == null)  return;
-                    for (int i = 1; i < lll.Count; i++)
+                    for (int i = 1; i < lines.Count; i++)
                     {
                         string[] strs;
                         if (uiCulture == EvroLio.Utils.UICultureFlags.TC
                                     || uiCulture == EvroLio.Utils.UICultureFlags.SC)
                         {
-                            strs = lll[i].Split(Evcs.HKESplit);
+                            strs = lines[i].Split(Evcs.HKESplit);
                         }
                         else
                         {
-                            strs = SmartSplit(lll[i]);
+                            strs = SmartSplit(lines[i]);
                         }
                         if (!strs.IsNullOrEmpty() && strs.Length >= 8)
                         {
                             Station t = new Station()
                             {
-                                Name = Trim(strs[0]),
-                                Area = Trim(strs[1]),
-                                Address = Trim(strs[2]) + ' ' + Trim(strs[3]),
-                                ParkingNo = Trim(strs[4]),
-                                Type = Trim(strs[5])
+                                Name = Trim(strs[(int)HKEStationIndex.Name]),
+                                Area = Trim(strs[(int)HKEStationIndex.Area]),
+                                Address = Trim(strs[(int)HKEStationIndex.Address]) + ' ' + Trim(strs[3]),
+                                ParkingNo = Trim(strs[(int)HKEStationIndex.ParkingNo]),
+                                Type = Trim(strs[(int)HKEStationIndex.Type])
                             };
-                            string str9 = Trim(strs[6]);
+                            string coordinate = Trim(strs[(int)HKEStationIndex.Latitude]);
                             // If a coordinate is not a decimal, it keeps the default value of
                             // Station.
-                            if (str9.IsDecimal())
+                            if (coordinate.IsDecimal())
                             {
-                                t.Latitude = str9.ToDouble();
+                                t.Latitude = coordinate.ToDouble();
                             }
-                            str9 = Trim(strs[7]);
-                            if (str9.IsDecimal())
+                            coordinate = Trim(strs[(int)HKEStationIndex.Longitude]);
+                            if (coordinate.IsDecimal())
                             {
-                                t.Longitude = str9.ToDouble();
+                                t.Longitude = coordinate.ToDouble();
                             }
                             t.Num = (NumCount + i).ToString();
                             t.District = hkIsland;
@@ -302,17 +301,15 @@ namespace HKTrafficFaceLibs.FaceLibs.EvcsLibs
         /// </summary>
         private async Task<XDocument?> ReadXDocument(bool onLine, IRtThisRunner rtThisRunner, EvroLio.Utils.UICultureFlags uiCulture)
         {
-            string? tDoc; string? clp;
+            string? tDoc;
             string urlCLP = Evcs.Url_CLP(uiCulture);
             if (onLine)
             {
-                clp = await GetWebStringAsync(urlCLP);
-                tDoc = clp;
+                tDoc = await GetWebStringAsync(urlCLP);
             }
             else
             {
-                clp = await ReadEvcs(EVFileType.CLP, rtThisRunner, uiCulture);
-                tDoc = clp;
+                tDoc = await ReadEvcs(EVFileType.CLP, rtThisRunner, uiCulture);
             }
 
             if (string.IsNullOrWhiteSpace(tDoc)) return null;
@@ -329,8 +326,7 @@ namespace HKTrafficFaceLibs.FaceLibs.EvcsLibs
             string clp = string.Empty;
             if (!onLine)
             {
-                string? tClp = await ReadEvcs(EVFileType.CLP, rtThisRunner, uiCulture);
-                clp = tClp; if (string.IsNullOrWhiteSpace(clp)) return doc;
+                clp = await ReadEvcs(EVFileType.CLP, rtThisRunner, uiCulture); if (string.IsNullOrWhiteSpace(clp)) return doc;
             }
             await Task.Factory.StartNew(new Action(() => {
                 if (onLine)
@@ -474,8 +470,7 @@ namespace HKTrafficFaceLibs.FaceLibs.EvcsLibs
             {
                     foreach (string d in tArea.DistrictNames)
                     {
-                        District tD = new District(d);
-                        result.Add(tD);
+                        result.Add(new District(d));
                     }
             }
             return result;
@@ -501,12 +496,11 @@ namespace HKTrafficFaceLibs.FaceLibs.EvcsLibs
             {
                 return result;
             }
-            string nextDistrict = districtType;
-            if (string.IsNullOrWhiteSpace(nextDistrict)) return result;
+            if (string.IsNullOrWhiteSpace(districtType)) return result;
             foreach (Station q in SArea.Stations)
             {
                 if(string.IsNullOrWhiteSpace(q.Area)) continue;
-                if (nextDistrict == q.Area)
+                if (districtType == q.Area)
                 {
                     Station d = new Station(q);
                     d.Provider = res.GetProviderEvcs(d.Provider); 
