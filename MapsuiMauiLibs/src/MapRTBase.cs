@@ -155,9 +155,7 @@ public class MapRTBase
             return double.MaxValue;
         }
 
-        var index = mapView.Map.Navigator.Resolutions[resolutionIndex1];
-
-        return index;
+        return mapView.Map.Navigator.Resolutions[resolutionIndex1];
     }
 
     /// <summary>
@@ -177,9 +175,7 @@ public class MapRTBase
             return default;
         }
 
-        var index = mapView.Map.Navigator.Resolutions[resolutionIndex1];
-
-        return index;
+        return mapView.Map.Navigator.Resolutions[resolutionIndex1];
     }
 
     /// <summary>
@@ -341,9 +337,9 @@ public class MapRTBase
             return;
         }
 
-        var index = mapView.Map.Navigator.Resolutions[resolutionIndex];
+        var resolution = mapView.Map.Navigator.Resolutions[resolutionIndex];
 
-        nav.ToHome(pt, index);
+        nav.ToHome(pt, resolution);
     }
 
 	/// <summary>
@@ -366,11 +362,9 @@ public class MapRTBase
             return result;
         }
 
-        var index = mapView.Map.Navigator.Resolutions[resolutionIndex1];
+        var resolution = mapView.Map.Navigator.Resolutions[resolutionIndex1];
 
-		var nav = nativeMethods;
-
-        if (nav != null)
+        if (nativeMethods != null)
 		{
 			result = true;
 
@@ -382,7 +376,7 @@ public class MapRTBase
 				// count before moving.
 				if (resolutionIndex1 >= 0 && resolutionIndex1 < resolutionsCount)		// 自動使用原生 map 的 retina 當 home point
 				{
-					nav.ToHome(pt, index);
+					nativeMethods.ToHome(pt, resolution);
 				}
 			}
         }
@@ -461,14 +455,12 @@ public class MapRTBase
             return result;
         }
 
-        var index = mapView.Map.Navigator.Resolutions[resolutionIndex1];
+        var resolution = mapView.Map.Navigator.Resolutions[resolutionIndex1];
 
 		// 有 nav 指標
 		if (useNativeMapToHome)
 		{
-			var nav = nativeMethods;
-
-			if (nav != null)
+			if (nativeMethods != null)
 			{
 				result = true;
 
@@ -480,13 +472,13 @@ public class MapRTBase
 					{
 						if (resolutionIndex1 >= 0 && resolutionIndex1 < resolutionsCount)		// 自動使用原生 map 的 retina 當 home point
 						{
-							nav.ToHome(pt, index);
+							nativeMethods.ToHome(pt, resolution);
 						}
                     }
                 }
 				else
 				{
-					nav.ToHome(pt, index);
+					nativeMethods.ToHome(pt, resolution);
 				}
             }
 		}

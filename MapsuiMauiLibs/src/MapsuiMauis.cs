@@ -8,7 +8,6 @@ using Mapsui.UI.Maui;
 using System;
 
 using Pin = Mapsui.UI.Maui.Pin;
-using Point = Mapsui.UI.Maui.Position;
 using Mapsui.Styles;
 using EvroLio.Utils;
 using System.Runtime;
@@ -71,7 +70,7 @@ public class MapsuiMauis
 
     public static Pin CreatePin(MapView mapView, PinParamValue src)
     {
-        var point = new Point(src.Latitude, src.Longitude);
+        var point = new Position(src.Latitude, src.Longitude);
 
         return CreatePin(mapView, point, src.Title, src.SubTitle, src.PinColor, src.Tag, src.Scale);
     }
@@ -79,19 +78,19 @@ public class MapsuiMauis
     public static Pin CreatePin(MapView mapView, double latitude, double longitude, string label, string address,
         Color pinColor, object tag = default, float scale = 0.8f)
     {
-        var point = new Point(latitude, longitude);
+        var point = new Position(latitude, longitude);
 
         return CreatePin(mapView, point, label, address, pinColor, tag, scale);
     }
 
-    public static Pin CreatePin(MapView mapView, Point pos, string label, string address, Color pinColor, object tag = default, float scale = 0.8f)
+    public static Pin CreatePin(MapView mapView, Position pos, string label, string address, Color pinColor, object tag = default, float scale = 0.8f)
     {
         return CreatePinPrivate(mapView, pos, label: label, address: address, pinColor,
             tag: tag, scale: scale, rotateWithMap: false);
     }
 
     static Pin CreatePinPrivate(MapView mapView,
-                                    Point point,
+                                    Position point,
                                     string label, string address, Color pinColor, 
                                     object tag,
                                     float scale = 0.60f,

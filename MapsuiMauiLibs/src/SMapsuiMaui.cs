@@ -172,10 +172,9 @@ namespace MapsuiMauiLibs.Maps
             if( resolution2 == int.MaxValue )
                 return;
 
-            // Despite the name, this holds the map units per pixel value picked from the list.
-            var latitude = mapView.Map.Navigator.Resolutions[resolution2];
+            var unitsPerPixel = mapView.Map.Navigator.Resolutions[resolution2];
 
-            MapRTBase.CenterOnAndZoomTo(mapView, p, latitude);
+            MapRTBase.CenterOnAndZoomTo(mapView, p, unitsPerPixel);
         }
 
         /// <summary>
@@ -412,8 +411,7 @@ namespace MapsuiMauiLibs.Maps
         {
             var xstatic = this.XStatic;
 
-            var resourcePath = imagePath;
-            var stream = page.Assembly.GetManifestResourceStream(resourcePath);
+            var stream = page.Assembly.GetManifestResourceStream(imagePath);
 
 
             // Throws if the resource name is not found, since the stream is null then.

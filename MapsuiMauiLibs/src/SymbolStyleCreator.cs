@@ -24,9 +24,7 @@ namespace MapsuiMauiLibs.Maps
         /// </summary>
         public static Stream LoadBitmapStream(string imgFullPath, Type mainPage)
         {
-            var resourcePath = imgFullPath;
-            var bit = mainPage.GetTypeInfo().Assembly.GetManifestResourceStream(resourcePath);
-            return bit;
+            return mainPage.GetTypeInfo().Assembly.GetManifestResourceStream(imgFullPath);
         }
 
         #endregion
