@@ -90,7 +90,7 @@ namespace EvroLio.Utils
                 list.Sort((x, y) => -expression(y).CompareTo(expression(x)));
             }
         }
-        private static List<T> Pri_Sort<T>(List<T> src, string propertypName,bool bDecrease = false)
+        private static List<T> Pri_Sort<T>(List<T> src, string propertyName,bool bDecrease = false)
         {
             var rList = new List<T>();
             if (CollectionHelper.IsNullOrEmpty(src))
@@ -99,23 +99,23 @@ namespace EvroLio.Utils
             }
             if (!bDecrease)
             {
-                rList = src.OrderBy(n => GetSortPropertyName(n, propertypName)).ToList();
+                rList = src.OrderBy(n => GetSortPropertyValue(n, propertyName)).ToList();
             }
             else
             {
-                rList = src.OrderByDescending(n => GetSortPropertyName(n, propertypName)).ToList();
+                rList = src.OrderByDescending(n => GetSortPropertyValue(n, propertyName)).ToList();
             }
             return rList;
 
         }
-        public static List<T> Sort<T>(List<T> src, string propertypName, bool bDecrease = false)
+        public static List<T> Sort<T>(List<T> src, string propertyName, bool bDecrease = false)
         {
-            return CollectionItem<T>.ToList(Pri_Sort(CollectionItem<T>.ConvertTo(src), propertypName, bDecrease));
+            return CollectionItem<T>.ToList(Pri_Sort(CollectionItem<T>.ConvertTo(src), propertyName, bDecrease));
             
         }
-        private  static object GetSortPropertyName(object item, string propertypName)
+        private  static object GetSortPropertyValue(object item, string propertyName)
         {
-            return item.GetType().GetProperty(propertypName).GetValue(item, null);
+            return item.GetType().GetProperty(propertyName).GetValue(item, null);
         }
         /// <summary>
         /// srcList中沒有出現在 compareValues 內的項目.

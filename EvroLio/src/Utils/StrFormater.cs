@@ -338,19 +338,19 @@ namespace EvroLio.Utils
             int unitIndex = numStr.Length;
             bool isPrevZero = false;
             bool isGroupNonZero = false;
-            foreach (char myeach in numStr)
+            foreach (char digit in numStr)
             {
                 unitIndex--;
                 // A zero is never written directly; it is written once before the next non-zero
                 // digit, so 1005 gives 一千零五 and trailing zeros vanish, 1000 gives 一千.
-                if (myeach > '0')
+                if (digit > '0')
                 {
                     if (isPrevZero == true)
                     {
                         sb.Append(ChiNums[0]);
                         isPrevZero = false;
                     }
-                    sb.Append(ChiNums[myeach - '0'] + DigitsUnits[unitIndex % 4]);
+                    sb.Append(ChiNums[digit - '0'] + DigitsUnits[unitIndex % 4]);
                     isGroupNonZero = true;
                 }
                 else
@@ -402,17 +402,17 @@ namespace EvroLio.Utils
             int unitIndex = numStr.Length;
             bool isPrevZero = false;
             bool isGroupNonZero = false;
-            foreach (char myeach in numStr)
+            foreach (char digit in numStr)
             {
                 unitIndex--;
-                if (myeach > '0')
+                if (digit > '0')
                 {
                     if (isPrevZero == true)
                     {
                         sb.Append(ChiNums[0]);
                         isPrevZero = false;
                     }
-                    sb.Append(ChiNums[myeach - '0'] + DigitsUnits[unitIndex % 4]);
+                    sb.Append(ChiNums[digit - '0'] + DigitsUnits[unitIndex % 4]);
                     isGroupNonZero = true;
                 }
                 else
@@ -452,17 +452,17 @@ namespace EvroLio.Utils
             int unitIndex = numStr.Length;
             bool isPrevZero = false;
             bool isGroupNonZero = false;
-            foreach (char myeach in numStr)
+            foreach (char digit in numStr)
             {
                 unitIndex--;
-                if (myeach > '0')
+                if (digit > '0')
                 {
                     if (isPrevZero == true)
                     {
                         sb.Append(ChiNums[0]);
                         isPrevZero = false;
                     }
-                    sb.Append(ChiNums[myeach - '0'] + DigitsUnits[unitIndex % 4]);
+                    sb.Append(ChiNums[digit - '0'] + DigitsUnits[unitIndex % 4]);
                     isGroupNonZero = true;
                 }
                 else

@@ -99,18 +99,18 @@ namespace EvroLio.Utils.IOs
             var bRet = false;
             try
             {
-                FileMode fModle = FileMode.Open;
+                FileMode fileMode = FileMode.Open;
                 if (!bAppend)
                 {
-                    fModle = FileMode.Create;
+                    fileMode = FileMode.Create;
                 }
                 else
                 {
-                    fModle = FileMode.Append;
+                    fileMode = FileMode.Append;
                 }
                 // Other readers may open the file while it is being written. The stream uses the
                 // shared 3 MB buffer size.
-                using (var outputStream = new FileStream(fileOut, fModle, FileAccess.Write, FileShare.Read, m_BufferSize))
+                using (var outputStream = new FileStream(fileOut, fileMode, FileAccess.Write, FileShare.Read, m_BufferSize))
                 {
                     if (outputStream == null)
                     {
