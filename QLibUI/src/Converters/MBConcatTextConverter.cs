@@ -36,8 +36,7 @@ namespace QLibUI.Utils.Converters
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
             // No real reverse conversion happens here. The target type array itself is returned.
-            object[] vals = targetTypes;
-            return vals;
+            return targetTypes;
         }
     }
 }

@@ -83,8 +83,7 @@ namespace QLibUI.Utils.Converters
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
-            object[] vals = targetTypes;
-            return vals;
+            return targetTypes;
         }
     }
 }

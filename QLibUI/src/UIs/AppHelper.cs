@@ -270,25 +270,25 @@ namespace QLibUI.Utils.UIs
             }
 
             DeviceSizeTypes deviceSizeTypes;
-            double roundData = 1;
+            double densityDivisor = 1;
             double width = -1;
             double density = AppHelper.Density;
             if (density != 0)
             {
                 if (AppHelper.Platforms.Android)
                 {
-                    roundData = androidDensity;
+                    densityDivisor = androidDensity;
                 }
                 else
                 {
-                    roundData = density;
+                    densityDivisor = density;
                 }
 
-                if (roundData != 0 && rect.HasValue)
+                if (densityDivisor != 0 && rect.HasValue)
                 {
                     // Width in physical pixels divided by density, e.g. 1080 / 2.625 ≈ 411 gives
                     // Phone.
-                    width = (rect.Value.Width / roundData);
+                    width = (rect.Value.Width / densityDivisor);
                 }
             }
 

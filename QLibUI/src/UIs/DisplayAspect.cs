@@ -56,7 +56,7 @@ namespace QLibUI.Utils.UIs
                 realCount = 1;
             }
             double aspect16r9Width = ValueHelper.Format(Aspect16r9Width * realCount, 0);
-            double aspect16r9Height = ValueHelper.Format(9.0 * realCount, 0);
+            double aspect16r9Height = ValueHelper.Format(Aspect16r9Height * realCount, 0);
             return new DisplayAspect(aspect16r9Width, aspect16r9Height);
         }
 
@@ -69,7 +69,7 @@ namespace QLibUI.Utils.UIs
                 realCount = 1;
             }
             double aspect16r9Width = ValueHelper.Format(Aspect16r9Width * realCount, 0);
-            double aspect16r9Height = ValueHelper.Format(9.0 * realCount, 0);
+            double aspect16r9Height = ValueHelper.Format(Aspect16r9Height * realCount, 0);
             return new DisplayAspect(aspect16r9Width, aspect16r9Height);
         }
 
@@ -89,12 +89,12 @@ namespace QLibUI.Utils.UIs
 
         public static DisplayAspect Calc16R9(double width, bool divide100 = false)
         {
-            return CalcAny(width, Aspect16r9Width, 9.0, divide100);
+            return CalcAny(width, Aspect16r9Width, Aspect16r9Height, divide100);
         }
 
         public static DisplayAspect Calc4R3(double width, bool divide100 = false)
         {
-            return CalcAny(width, 4.0, 3.0, divide100);
+            return CalcAny(width, Aspect4r3Width, Aspect4r3Height, divide100);
         }
 
         /// <summary>

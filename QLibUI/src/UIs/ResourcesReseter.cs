@@ -59,29 +59,19 @@ namespace QLibUI.Utils.UIs
 
         public bool CountFontSize(int large, int medium, int small)
         {
-            int L = large;
-            int M = medium;
-            int S = small;
-
             int offsetChar = 8;
             int offsetLine = 6;
             int offsetLine2 = 4;
             // Each line count is the same row value minus a fixed offset (8, 6 or 4). With 38, 75,
             // 97 this gives 30, 69, 93 lines, so an input at or below its offset gives a
             // non-positive line count.
-            int charNumL = L - offsetChar;
-            int charNumM = M - offsetLine;
-            int charNumS = S - offsetLine2;
-            int numL = charNumL;
-            int numM = charNumM;
-            int numS = charNumS;
+            int charNumL = large - offsetChar;
+            int charNumM = medium - offsetLine;
+            int charNumS = small - offsetLine2;
 
-            double nL = SetFontSize(L, numL);
-            double nM = SetFontSize(M, numM);
-            double nS = SetFontSize(S, numS);
-            Large = nL;
-            Medium = nM;
-            Small = nS;
+            Large = SetFontSize(large, charNumL);
+            Medium = SetFontSize(medium, charNumM);
+            Small = SetFontSize(small, charNumS);
 
             // A non-positive line count makes SetFontSize return Infinity or a negative number.
             // Only the negative case is caught here; Infinity still counts as success.
@@ -132,10 +122,10 @@ namespace QLibUI.Utils.UIs
         /// </summary>
         public bool SetOnIdiom(string resKey)
         {
-            OnIdiom<double> oneV = AppHelper.GetResource<OnIdiom<double>>(resKey);
-            if (oneV != null)
+            OnIdiom<double> onIdiom = AppHelper.GetResource<OnIdiom<double>>(resKey);
+            if (onIdiom != null)
             {
-                SetOnIdiom(oneV);
+                SetOnIdiom(onIdiom);
                 return true;
             }
             return false;

@@ -382,9 +382,7 @@ public class UIHelper
             UIThread(ctrl, () =>
             {
                 StringBuilder sb = new StringBuilder();
-                var osrc = ctrl!.Text;
-
-                sb.Append(osrc ?? "");
+                sb.Append(ctrl!.Text ?? "");
                 sb.Append(src ?? "");
                 ctrl!.Text = sb.ToString();
             });
@@ -399,9 +397,7 @@ public class UIHelper
             {
 
                 StringBuilder sb = new StringBuilder();
-                var osrc = ctrl!.Text;
-
-                sb.Append(osrc ?? "");
+                sb.Append(ctrl!.Text ?? "");
                 sb.Append(src ?? "");
                 ctrl!.Text = sb.ToString();
             });
@@ -480,8 +476,7 @@ public class UIHelper
     /// </summary>
     public static double SliderStep(double newValue, double step = 1)
     {
-        double kStep = Math.Round(newValue / step) * step;
-        return kStep; ;
+        return Math.Round(newValue / step) * step;
     }
     public static Element GetViewParent(Element layout)
     {
@@ -598,7 +593,7 @@ public class UIHelper
     }
     public static IEnumerable<Element?> GetViews(ItemsView views)
     {
-        List<Element?> vviews = new List<Element?>();
+        List<Element?> result = new List<Element?>();
         if (views != null)
         {
             var childrens = ((IVisualTreeElement)views).GetVisualChildren();
@@ -608,12 +603,12 @@ public class UIHelper
                 {
                     if (visualElement != null && visualElement is View view)
                     {
-                        vviews.Add(view);
+                        result.Add(view);
                     }
                 }
             }
         }
-        return vviews;
+        return result;
     }
     public static void SetTapGestureRecognizer(View view, EventHandler<TappedEventArgs> tapped, int tapsCount = 1)
     {
@@ -785,7 +780,7 @@ public class UIHelper
             Priority = priority,
             Order = order,
         };
-        (item as MenuItem).Text = text;
+        item.Text = text;
         return item;
     }
 }
