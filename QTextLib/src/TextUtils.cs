@@ -237,9 +237,7 @@ namespace QTextLib
                 return ErrorParam;
             }
 
-            int verIntlex = StrUtils.ToInt32(columnIndex.Trim());
-
-            return PriGetColumnText(src, lineSplit, verIntlex, bTrim);
+            return PriGetColumnText(src, lineSplit, StrUtils.ToInt32(columnIndex.Trim()), bTrim);
         }
 
         public string GetVertLineText(string src, string charLineSplit, string arrVertIndexes, bool trim, string splitVertIndexes = ",")
@@ -805,17 +803,17 @@ namespace QTextLib
 
             // The correction runs before conversion, so both directions work on the corrected
             // text.
-            string datact = CorrectConvertTS(src);
+            string corrected = CorrectConvertTS(src);
             string ret = string.Empty;
 
             if (bS2T == false)
             {
                 // bS2T false means Traditional to Simplified.
-                ret = string.Empty + ChineseConverter.T2SEx(datact);
+                ret = string.Empty + ChineseConverter.T2SEx(corrected);
             }
             else
             {
-                ret = string.Empty + ChineseConverter.S2TEx(datact);
+                ret = string.Empty + ChineseConverter.S2TEx(corrected);
             }
 
             return ret;
@@ -832,16 +830,16 @@ namespace QTextLib
         public string CompareLine(string src, string src2)
         {
             bool bNullorEmptySrc1 = StrUtils.IsNullOrEmpty(src);
-            bool bNullorEmptyrc2 = StrUtils.IsNullOrEmpty(src2);
+            bool bNullorEmptySrc2 = StrUtils.IsNullOrEmpty(src2);
 
             // Two null-or-empty inputs count as the same. Only one being empty counts as not the
             // same.
-            if (bNullorEmptySrc1 && bNullorEmptyrc2)
+            if (bNullorEmptySrc1 && bNullorEmptySrc2)
             {
                 return SameText;
             }
 
-            if ((bNullorEmptySrc1 && bNullorEmptyrc2 == false) || (bNullorEmptySrc1 == false && bNullorEmptyrc2))
+            if ((bNullorEmptySrc1 && bNullorEmptySrc2 == false) || (bNullorEmptySrc1 == false && bNullorEmptySrc2))
             {
                 return NotSameText;
             }
@@ -1389,14 +1387,14 @@ namespace QTextLib
                 {
                     if (flag[i] == false)
                     {
-                        string Text2 = data[i];
+                        string line = data[i];
                         // 空白行保留(輪迴很差勁)
-                        if (Text2.Length > 0)
+                        if (line.Length > 0)
                         {
                             // 該行的後方的文字行相近重覆 設定其為重覆文字行
                             for (int j = i + 1; j < data.Count; j++)
                             {
-                                if (Text2 == data[j])
+                                if (line == data[j])
                                 {
                                     if (j < flag.Count)
                                     {

@@ -38,9 +38,8 @@ namespace QUIAssembly.Utils.UIAssemblys
         /// filename must be the exact manifest resource name. Unlike the suffix lookup below, a
         /// missing resource is not checked here.
         /// </summary>
-        public static string GetEmbeddedFileText(Assembly contentPage, string filename, Encoding encoding)
+        public static string GetEmbeddedFileText(Assembly assembly, string filename, Encoding encoding)
         {
-            var assembly = contentPage;
             string output = "";
             using (var textStream = assembly.GetManifestResourceStream(filename))
             {
@@ -63,11 +62,10 @@ namespace QUIAssembly.Utils.UIAssemblys
             return extension.GetManifestResourceNames();
         }
 
-        public static string LoadProjectEmbeddedTextFile(Assembly page, string fileName, Encoding encoding)
+        public static string LoadProjectEmbeddedTextFile(Assembly assembly, string fileName, Encoding encoding)
         {
 
             string output = string.Empty;
-            var assembly = page;
             // Matches by suffix, so fileName may omit the namespace prefix. Single throws when no
             // resource name ends with fileName or when more than one does, such as "a.txt" and
             // "data.txt" for "a.txt".
