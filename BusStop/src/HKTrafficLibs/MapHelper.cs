@@ -45,9 +45,6 @@ public class MapHelper : MapHelperBase
     {
         get
         {
-            #pragma warning disable CS0219  // TV用变量已赋值，但其值从未使用过
-            var isTV = AppHelper.Idioms.Watch;
-            #pragma warning restore CS0219  // TV用变量已赋值，但其值从未使用过
             // The pin size comes only from the stored preference, whatever the device idiom.
             return Prefers.Ins.MapPinSize;
         }
@@ -56,8 +53,8 @@ public class MapHelper : MapHelperBase
     /// Callout font sizes reuse the base unit values; the watch variants return the same values as
     /// the normal ones.
     /// </summary>
-    protected override int FontSizeCallout() { var fs = FontSizeCalloutUnit; return fs; }
-    protected override int FontSizeCalloutEvcs() { var fs = FontSizeCalloutUnitEvcs; return fs; }
+    protected override int FontSizeCallout() => FontSizeCalloutUnit;
+    protected override int FontSizeCalloutEvcs() => FontSizeCalloutUnitEvcs;
     protected override int FontSizeCalloutWatch() => FontSizeCalloutUnit;
     protected override int FontSizeCalloutWatchEvcs() => FontSizeCalloutUnitEvcs;
 

@@ -39,9 +39,9 @@ namespace BusStop.HKTrafficLibs
         #endregion ** Fields **
 
         #region *** Lang ***
-        internal const string FontSize001 = "FontSize_Body3";
-        internal const string FontSize002 = "FontSize_Header";
-        internal const string FontSize003 = "FontSize_Title3";
+        internal const string FontSize_Body3 = "FontSize_Body3";
+        internal const string FontSize_Header = "FontSize_Header";
+        internal const string FontSize_Title3 = "FontSize_Title3";
         internal const string FontSize_MapNormal = "FontSize_MapNormal";
         internal const string FontSize_MapSmall = "FontSize_MapSmall";
 
@@ -118,11 +118,9 @@ namespace BusStop.HKTrafficLibs
                                                      LatLon latlon)
         { 
             // The search radius comes from the user's NearbyStationDistanceRange preference.
-            var items = await searchAll.SearchNearbyLatLonToList(
+            return await searchAll.SearchNearbyLatLonToList(
                    LrtNew(), SourceSearch, latlon,
                   Prefers.Ins.NearbyStationDistanceRange);
-
-            return items;
         }
 
         // Initialize resource strings based on culture
@@ -381,10 +379,7 @@ namespace BusStop.HKTrafficLibs
 
             if (!double.IsNaN(w) && w > 0)
             {
-                DisplayAspect da =
-                    DisplayAspect.Calc16R9(w, true);
-
-                return da;
+                return DisplayAspect.Calc16R9(w, true);
             }
 
             return null;
@@ -411,9 +406,7 @@ namespace BusStop.HKTrafficLibs
             // Forward directory
             string fileFullPath = nameSpace + filename;
 
-            string text = await GetEmbeddedFileText(fileFullPath);
-
-            return text;
+            return await GetEmbeddedFileText(fileFullPath);
         }
         #endregion ** Normal File **
 
@@ -424,7 +417,7 @@ namespace BusStop.HKTrafficLibs
         {
             bool useScaleFont = false;
 
-            var staticEnums1 = new string[]
+            var defaultFontSizeKeys = new string[]
                     {"FontSize_Picker_Default",
                "FontSize_Micro_Default",
                "FontSize_Small_Default",
@@ -444,7 +437,7 @@ namespace BusStop.HKTrafficLibs
                 "FontSize_MapNormal_Default"
                     };
 
-            var staticEnums2 = new string[]
+            var fontSizeKeys = new string[]
                 {"FontSize_Picker",
                    "FontSize_Micro",
                    "FontSize_Small",
@@ -474,9 +467,9 @@ namespace BusStop.HKTrafficLibs
                     AppHelper.GetDeviceSizeType(density);
 
                 // Restore    
-                ResourcesReseter2.Restore(staticEnums1, staticEnums2);
+                ResourcesReseter2.Restore(defaultFontSizeKeys, fontSizeKeys);
                 // Reset
-                ResourcesReseter2.Reset(staticEnums2, deviceSizeType,
+                ResourcesReseter2.Reset(fontSizeKeys, deviceSizeType,
                     fontScale, useScaleFont);
             }
         }
@@ -671,8 +664,7 @@ namespace BusStop.HKTrafficLibs
         {
             var sb = new StringBuilder("");
 
-            var chs = src;
-            foreach (var ch in chs)
+            foreach (var ch in src)
             {
                 if (ch == split)
                 {
@@ -1034,14 +1026,14 @@ namespace BusStop.HKTrafficLibs
         public List<RouteData> Dup(List<RouteData> list)
         {
             // Remove duplicate element from collection
-            var trs = list.GroupBy(m => new
+            var groups = list.GroupBy(m => new
             {
                 m.CultureOrig,
                 m.CultureDest
             });
 
 
-            return trs.Select(group => group.First()).ToList();
+            return groups.Select(group => group.First()).ToList();
         }
 
         /// <summary>
@@ -1051,7 +1043,7 @@ namespace BusStop.HKTrafficLibs
         public List<Station> DupNlb(List<Station> list)
         {
             // Remove duplicate element from collection
-            var trs2 = list.GroupBy(m => new
+            var groups = list.GroupBy(m => new
             {
                 m.Orig,
                 m.Dest,
@@ -1060,7 +1052,7 @@ namespace BusStop.HKTrafficLibs
             });
 
 
-            return trs2.Select(group => group.First()).ToList();
+            return groups.Select(group => group.First()).ToList();
         }
 
         /// <summary>
@@ -1121,13 +1113,11 @@ namespace BusStop.HKTrafficLibs
                 return null;
             }
 
-            var d = new Dictionary<string, string>()
+            return new Dictionary<string, string>()
             {
                 { keyMinute, (string.Empty + items[0]).Trim()},
                 { keySecond, (string.Empty + items[1]).Trim()}
             };
-
-            return d;
         }
 
         /// <summary>
@@ -1271,8 +1261,7 @@ namespace BusStop.HKTrafficLibs
             if (string.IsNullOrWhiteSpace(time.Hours))
                 return "(" + time.Minutes + Minutes + ")";
 
-            var minString = "(" + time.Hours + Hour + time.Minutes + Minutes + ")";
-            return minString;
+            return "(" + time.Hours + Hour + time.Minutes + Minutes + ")";
         }
 
         /// <summary>
@@ -1333,7 +1322,7 @@ namespace BusStop.HKTrafficLibs
 
             // If parsing fails, now and eta both keep DateTime.Now, but the IsNull check above
             // already returns before that can matter.
-            TimeZoneInfo eOrig = null;
+            TimeZoneInfo hongKongZone = null;
             var nowOrig = DateTime.Now;
 
             var now = nowOrig;
@@ -1353,24 +1342,24 @@ namespace BusStop.HKTrafficLibs
                 try
                 {
                     // This is a Windows-style zone ID. If the platform cannot resolve it, the
-                    // lookup throws, eOrig stays null and no conversion is done.
-                    eOrig =
+                    // lookup throws, hongKongZone stays null and no conversion is done.
+                    hongKongZone =
                         TimeZoneInfo.FindSystemTimeZoneById(
                         HongKongStandardTime);
                 }
                 catch
                 {
-                    eOrig = null;
+                    hongKongZone = null;
                 }
 
                 // Ignore error
                 try
                 {
-                    if (eOrig != null)
+                    if (hongKongZone != null)
                     {
-                        now = TimeZoneInfo.ConvertTime(now, eOrig);
+                        now = TimeZoneInfo.ConvertTime(now, hongKongZone);
 
-                        eta = TimeZoneInfo.ConvertTime(etaOrig, eOrig);
+                        eta = TimeZoneInfo.ConvertTime(etaOrig, hongKongZone);
                     }
                 }
                 catch
@@ -1385,12 +1374,10 @@ namespace BusStop.HKTrafficLibs
                     return null;
                 }
 
-                var etaP = eta;
+                var nowHour = now.Hour;
+                nowHour = Math.Abs(nowHour);
 
-                var nowP = now.Hour;
-                nowP = Math.Abs(nowP);
-
-                var etaHour = etaP.Hour;
+                var etaHour = eta.Hour;
                 etaHour = Math.Abs(etaHour);
 
 
@@ -1398,7 +1385,7 @@ namespace BusStop.HKTrafficLibs
 
                 // The difference can be negative when the ETA has already passed. The Math.Abs
                 // calls below then show the time elapsed as if it were time remaining.
-                var result = etaP - now;
+                var result = eta - now;
                 var day = result.Days;
                 var hour = result.Hours;
                 var min = result.Minutes;
@@ -1425,7 +1412,7 @@ namespace BusStop.HKTrafficLibs
                 // changes the output.
                 if (hour > 0)
                 {
-                    if (nowP == 23 && etaHour > 0 && etaHour <= 12)
+                    if (nowHour == 23 && etaHour > 0 && etaHour <= 12)
                     {
                         ts.Hours = string.Empty + hour.ToString();
                         ts.Minutes = string.Empty + min.ToString();

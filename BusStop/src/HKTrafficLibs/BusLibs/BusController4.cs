@@ -30,8 +30,8 @@ internal class BusController4 : BusControllerBase4
             return;
         }
 
-        var t = GetAllItems(cbStop);
-        if (t.IsNullOrEmpty())
+        var items = GetAllItems(cbStop);
+        if (items.IsNullOrEmpty())
         {
             return;
         }
@@ -50,7 +50,7 @@ internal class BusController4 : BusControllerBase4
                 {
                     // Items whose Tag2 is not StopDataAdvance are skipped without advancing index,
                     // so the highlight follows the map points, not the raw picker positions.
-                    foreach (var item in t)
+                    foreach (var item in items)
                     {
                         if (item.Tag2 is StopDataAdvance stopData)
                         {
@@ -78,7 +78,7 @@ internal class BusController4 : BusControllerBase4
                 }
             case TrafficDataLibs.BusLibs.company_id.NLB:
                 {
-                    foreach (var item in t)
+                    foreach (var item in items)
                     {
                         if (item.Tag2 is NLB.StopNLB stopData)
                         {
@@ -133,8 +133,8 @@ internal class BusController4 : BusControllerBase4
         rtThisRunner.UIMainThread(async () =>
         {
             var companyRes = Res.Get(Company);
-            var pmm = Rt.CreatePageMap(companyRes, menu, mapItemList, posItem);
-            await IxraTec.ForAllLibs.PushPageHelper.Ins.PushPageAsync(pmm, false);
+            var pageMap = Rt.CreatePageMap(companyRes, menu, mapItemList, posItem);
+            await IxraTec.ForAllLibs.PushPageHelper.Ins.PushPageAsync(pageMap, false);
         });
     }
 

@@ -14,8 +14,7 @@ public class BusDatasReaderRuntimeV5 : STraffic.STrafficLibs.BusLibs.BusDatasRea
     /// </summary>
     protected override async Task<string?> GetEmbeddedFileText(string fileFullPath)
     {
-        string? res = await Rt.Ins.GetEmbeddedFileText(fileFullPath);
-        return res;
+        return await Rt.Ins.GetEmbeddedFileText(fileFullPath);
     }
 
     #region bus number lwb

@@ -20,31 +20,31 @@ namespace BusStop.HKTrafficLibs.Converters
             double result = SizeDefault;
             foreach (var value in values)
             {
-                if (value is OnIdiom<double> valuex)
+                if (value is OnIdiom<double> idiomSize)
                 {
                     var density = AppHelper.Density;
 
                     double fontSize = 1;
-                    var fz2 = 1d;
+                    var fontScale = 1d;
                     if (AppHelper.Platforms.Android)
                     {
                         // Android system font scale; a value of 0 is ignored so it cannot zero the
                         // size.
-                        fz2 = XLibs.Kits.FontScale();
+                        fontScale = XLibs.Kits.FontScale();
                     }
-                    if (fz2 != 0)
+                    if (fontScale != 0)
                     {
-                        fontSize = fz2;
+                        fontSize = fontScale;
                     }
                     if (AppHelper.Platforms.Android)
                     {
-                        if (fz2 != 0)
+                        if (fontScale != 0)
                         {
-                            fontSize = fz2;
+                            fontSize = fontScale;
                         }
                         // Scaling happens only on Android, e.g. 12 × density 2 × scale 1.1 = 26.4,
                         // which a phone then caps at 26.
-                        result = ((double)valuex) * density * fontSize;
+                        result = ((double)idiomSize) * density * fontSize;
                     }
                     // Negative or NaN sizes fall back to 14 before clamping.
                     if (result < 0 || double.IsNaN(result))
@@ -82,8 +82,7 @@ namespace BusStop.HKTrafficLibs.Converters
         //上邊的反過來
         public object?[]? ConvertBack(object? value, Type[]? targetTypes, object? parameter, CultureInfo? culture)
         {
-            var v1 = targetTypes as object[];
-            return v1;
+            return targetTypes as object[];
         }
 
         private double SizeDefault { get; } = 14;

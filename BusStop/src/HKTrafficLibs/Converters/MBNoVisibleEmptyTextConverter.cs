@@ -28,8 +28,7 @@ namespace BusStop.HKTrafficLibs.Converters
             {
                 if (value is bool)
                 {
-                    var v1 = (bool)value;
-                    isSelected = v1;
+                    isSelected = (bool)value;
                     // Only the first bool counts; later ones are ignored.
                     break;
                 }
@@ -61,8 +60,7 @@ namespace BusStop.HKTrafficLibs.Converters
 
         public object?[]? ConvertBack(object? value, Type[]? targetTypes, object? parameter, CultureInfo? culture)
         {
-            var v1 = targetTypes as object[];
-            return v1;
+            return targetTypes as object[];
         }
     }
 }

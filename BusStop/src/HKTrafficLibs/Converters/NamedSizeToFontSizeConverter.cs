@@ -18,28 +18,28 @@ namespace BusStop.HKTrafficLibs.Converters
             double result = SizeDefault;
             try
             {
-                if (value is OnIdiom<double> valuex)
+                if (value is OnIdiom<double> idiomSize)
                 {
                     var density = AppHelper.Density;
                     double fontSize = 1;
-                    var fz2 = 1d;
+                    var fontScale = 1d;
                     if (AppHelper.Platforms.Android)
                     {
-                        fz2 = XLibs.Kits.FontScale();
+                        fontScale = XLibs.Kits.FontScale();
                     }
 
-                    if (fz2 != 0)
+                    if (fontScale != 0)
                     {
-                        fontSize = fz2;
+                        fontSize = fontScale;
                     }
                     if (AppHelper.Platforms.Android)
                     {
-                        if (fz2 != 0)
+                        if (fontScale != 0)
                         {
-                            fontSize = fz2;
+                            fontSize = fontScale;
                         }
                         // Off Android the result stays at the default 14 and is then clamped.
-                        result = ((double)valuex) * density * fontSize;
+                        result = ((double)idiomSize) * density * fontSize;
                     }
                     if (result < 0 || double.IsNaN(result))
                         result = SizeDefault;

@@ -59,8 +59,7 @@ namespace BusStop.HKTrafficLibs.EditDataLibs
         /// </summary>
         protected async Task<string> ReadEmbeddedFileText(string fileFullPath)
         {
-            var result = await Rt.Ins.GetEmbeddedFileText(fileFullPath);
-            return result;
+            return await Rt.Ins.GetEmbeddedFileText(fileFullPath);
         }
 
         /// <summary>

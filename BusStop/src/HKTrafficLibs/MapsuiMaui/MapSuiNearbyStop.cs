@@ -30,7 +30,6 @@ namespace BusStop.HKTrafficLibs.MapsuiMaui
         {
             get
             {
-                var x1 = AppHelper.Idioms.Watch;
                 // The pin size always comes from user preferences, whatever the device idiom.
                 return Prefers.Ins.MapPinSize;
             }

@@ -75,12 +75,12 @@ public partial class PageGmb : PageNormalBase, IGmbPage
             await Rt.Ins.UIAsync(this, async () =>
             {
                 bool same = false;
-                var t = 100;
+                var delay = 100;
                 //避免重覆按
                 ViewModel.IsRunning = true;
                 // The short 100 ms delay comes after IsRunning is set, so the busy state is in
                 // place before the real work starts.
-                await Task.Delay(t);
+                await Task.Delay(delay);
                 await Rt.Ins.UIAsync(this, async () =>
                 {
                     // All six message fields must be filled in. If any one is blank, nothing is
@@ -469,12 +469,11 @@ public partial class PageGmb : PageNormalBase, IGmbPage
         var sep = ' '.ToString();
         // Builds a four-line message: the search label and type, the district, the stop number,
         // then "origin > destination".
-        string msg =
+        return
             Rt.Ins.Res.Get("Search") + sep + Rt.Ins.Res.Get(SearchResultType.Route.ToString()) + nl +
             GmbHelper.ToResourceDistrictTypeString(src.Region, Rt.Ins.Res) + nl +
             src.StopNumber + nl +
             src.Orig + " > " + src.Dest;
-        return msg;
     }
 
     /// <summary>
@@ -487,12 +486,11 @@ public partial class PageGmb : PageNormalBase, IGmbPage
         var nl = Environment.NewLine;
         var sep = ' '.ToString();
         // Built the same way as the route message, except the last line is the stop name.
-        string msg =
+        return
             Rt.Ins.Res.Get("Search") + sep + Rt.Ins.Res.Get(SearchResultType.Stop.ToString()) + nl +
             GmbHelper.ToResourceDistrictTypeString(src.Region, Rt.Ins.Res) + nl +
             src.StopNumber + nl +
             src.Name;
-        return msg;
     }
 
     /// <summary>
@@ -578,11 +576,11 @@ public partial class PageGmb : PageNormalBase, IGmbPage
     {
         await Rt.Ins.UIAsync(() =>
         {
-            var t1 = View1ColumnCount();
+            var columnCount = View1ColumnCount();
             // Uses a 400 minimum width adjusted for the current culture.
             var size = RtsControl.GetCultureMinWidth(400d, true);
-            GridTextItemWinUI.MakeChildren(Views1, ViewModel.ItemsSource1, true, t1,
-                FontSize002, Views1_LabelTapped, size);
+            GridTextItemWinUI.MakeChildren(Views1, ViewModel.ItemsSource1, true, columnCount,
+                FontSize_Header, Views1_LabelTapped, size);
         });
     }
 
@@ -596,7 +594,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
     {
         await Rt.Ins.UIAsync(() =>
         {
-            var t1 = View2ColumnCount();
+            var columnCount = View2ColumnCount();
             // Desktop, TV and tablet use a 180 minimum width. Every other device uses 80.
             if (AppHelper.Idioms.Desktop || AppHelper.Idioms.TV || AppHelper.Idioms.Tablet)
             {
@@ -614,8 +612,8 @@ public partial class PageGmb : PageNormalBase, IGmbPage
             {
                 MinWidthView2 = RtsControl.GetCultureMinWidth(80d, false);
             }
-            GridTextItemWinUI.MakeChildren(Views2, ViewModel.ItemsSource2, true, t1,
-                FontSize002, Views2_LabelTapped, MinWidthView2);
+            GridTextItemWinUI.MakeChildren(Views2, ViewModel.ItemsSource2, true, columnCount,
+                FontSize_Header, Views2_LabelTapped, MinWidthView2);
         });
     }
 
@@ -627,7 +625,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
     {
         await Rt.Ins.UIAsync(() =>
         {
-            var t1 = 1;
+            var columnCount = 1;
             bool isEnabled = true;
             // The option list is disabled when it is empty or holds a single item, since there is
             // nothing to choose between.
@@ -642,8 +640,8 @@ public partial class PageGmb : PageNormalBase, IGmbPage
                 isEnabled = false;
             }
             // Uses a single column with a minimum width of 0.
-            GridTextItemWinUI.MakeChildren(Views3, ViewModel.ItemsSource3, isEnabled, t1,
-                FontSize002, OnViews3, 0);
+            GridTextItemWinUI.MakeChildren(Views3, ViewModel.ItemsSource3, isEnabled, columnCount,
+                FontSize_Header, OnViews3, 0);
         });
     }
 

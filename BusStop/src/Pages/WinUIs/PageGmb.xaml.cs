@@ -47,7 +47,7 @@ namespace BusStop.Pages.WinUIs
 		/// </summary>
 		private RtsControl RtsCtrl { get; } = new(Rt.Ins);
 
-		private const string FontSize002 = "FontSize_Header";
+		private const string FontSize_Header = "FontSize_Header";
 		private ICommand tbiSetting_Clicked_Command;
 		private readonly string OfflineFileFullPath = RtConstants.Ins.Gmb_AllRoutesText;
 
@@ -197,7 +197,6 @@ namespace BusStop.Pages.WinUIs
 				{
 					var lang = RTRunner.Ins.GetUICulture();
 
-					// [1005] 新增以下３行
 					Rt.Ins.TrafficeMenu = ResMenuTraffices.Gmb;
 					// BindingContext is set before any SetBinding call so that every binding
 					// resolves against this ViewModel.
@@ -210,12 +209,12 @@ namespace BusStop.Pages.WinUIs
 					Views6.LayoutHeightRequest = height;
 					ViewModel.View4Height = 0.0;
 
-					//[1005] 用於搜尋，如果此參數不為空值，PageIndex 會強制是 = 0，然後使用 rtThisRunner.SearchItem 檢查。
+					// 用於搜尋，如果此參數不為空值，PageIndex 會強制是 = 0，然後使用 rtThisRunner.SearchItem 檢查。
 					this.ParamSearch = searchItem;
 					this.MethodType = ParamSearch == null
 						? MethodTypeSearchFlags.Normal : MethodTypeSearchFlags.Search;
 
-					//[1005] ==== 隱藏資料容器 ====  ShowTitleIf() 
+					// ==== 隱藏資料容器 ====  ShowTitleIf() 
 					Views1.ShowTitleIf(); Views1.Clear(); Views1.IsVisible = false;
 					Views2.ShowTitleIf(); Views2.Clear(); Views2.IsVisible = false;
 					Views3.ShowTitleIf(); Views3.Clear(); Views3.IsVisible = false;
@@ -272,7 +271,7 @@ namespace BusStop.Pages.WinUIs
 						return GridViewSet2.CreateDataTemplate(new GmbEtaUIView(), Views6_Item_Tapped);
 					});
 
-					// [1001] 進度條
+					// 進度條
 					AITimer.SetBinding(ActivityIndicator.IsRunningProperty, nameof(ViewModel.IsRunning), BindingMode.TwoWay);
 					LbMsg1.SetBinding(Label.TextProperty, nameof(ViewModel.Message1), BindingMode.TwoWay);
 					LbMsg2.SetBinding(Label.TextProperty, nameof(ViewModel.Message2), BindingMode.TwoWay);

@@ -23,7 +23,7 @@ public partial class PageLRT : ContentPage
 {
     #region Private 字段
 
-    private const string FontSize002 = "FontSize_Header";
+    private const string FontSize_Header = "FontSize_Header";
 
     #endregion
 
@@ -420,21 +420,21 @@ public partial class PageLRT : ContentPage
                         }
                         else
                         {
-                            var aNew = CreateNewMapParam(assign!);
+                            var newMapParam = CreateNewMapParam(assign!);
 
                             if (!string.IsNullOrWhiteSpace(booster.StringParam) &&
                                 booster.Stop is not null &&
-                                aNew is not null)
+                                newMapParam is not null)
                             {
-                                if (aNew.Stop is not null)
+                                if (newMapParam.Stop is not null)
                                 {
-                                    var new_old = NearbyStopBoosterUtils.ToStopSourceTypeString(aNew.Stop);
-                                    var last_old = NearbyStopBoosterUtils.ToStopSourceTypeString(booster.Stop);
+                                    var newStopString = NearbyStopBoosterUtils.ToStopSourceTypeString(newMapParam.Stop);
+                                    var lastStopString = NearbyStopBoosterUtils.ToStopSourceTypeString(booster.Stop);
 
                                     // Reuse applies only when the saved string equals both the new
                                     // stop's string and the old stop's string. A change of station
                                     // on either side forces a new map parameter and a new search.
-                                    if (booster.StringParam == new_old && booster.StringParam == last_old)
+                                    if (booster.StringParam == newStopString && booster.StringParam == lastStopString)
                                     {
                                         same = true;
                                     }
@@ -560,7 +560,7 @@ public partial class PageLRT : ContentPage
                     Views1,
                     ViewModel.ItemsSource1,
                     true,
-                    columnCount, FontSize002,
+                    columnCount, FontSize_Header,
                     Views1_Item_Tapped, columnMinWidth);
         });
     }
@@ -579,7 +579,7 @@ public partial class PageLRT : ContentPage
                     Views2,
                     ViewModel.ItemsSource2,
                     true,
-                    columnCount, FontSize002,
+                    columnCount, FontSize_Header,
                     Views2_Item_Tapped, columnMinWidth);
         });
     }

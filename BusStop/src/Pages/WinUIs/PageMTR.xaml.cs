@@ -25,7 +25,7 @@ namespace BusStop.Pages.WinUIs;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class PageMTR : PageNormalBase
 {
-	private const string FontSize002 = "FontSize_Header";
+	private const string FontSize_Header = "FontSize_Header";
 
 	public bool UseNearbyStopIcon { get; set; } = true;
 
@@ -637,7 +637,7 @@ public partial class PageMTR : PageNormalBase
 		{
 			int columns = Views1ColumnCount(culture);
 			double cultureMinWidth = RtsControl.GetCultureMinWidth(400.0, true);
-			GuiView.Libs.Views.GridTextItemWinUI.MakeChildren(Route1, ViewModel.ItemsSource1, visible: true, columns, "FontSize_Header", Route1_Tapped, cultureMinWidth);
+			GuiView.Libs.Views.GridTextItemWinUI.MakeChildren(Route1, ViewModel.ItemsSource1, visible: true, columns, FontSize_Header, Route1_Tapped, cultureMinWidth);
 		});
 	}
 
@@ -647,7 +647,7 @@ public partial class PageMTR : PageNormalBase
 		{
 			double cultureMinWidth = RtsControl.GetCultureMinWidth(400.0, true);
 			int columns = Views2ColumnCount();
-			GuiView.Libs.Views.GridTextItemWinUI.MakeChildren(Layout2, ViewModel.ItemsSource2, visible: true, columns, "FontSize_Header", Item_Tapped, cultureMinWidth);
+			GuiView.Libs.Views.GridTextItemWinUI.MakeChildren(Layout2, ViewModel.ItemsSource2, visible: true, columns, FontSize_Header, Item_Tapped, cultureMinWidth);
 		});
 	}
 

@@ -40,7 +40,7 @@ public partial class PageMtrBus : ContentPage
     /// <summary>
     /// This is the resource key of the font size used for every grid item on this page.
     /// </summary>
-    private const string FontSize001 = "FontSize_Body3";
+    private const string FontSize_Body3 = "FontSize_Body3";
 
     /// <summary>
     /// IsRunning
@@ -889,8 +889,7 @@ public partial class PageMtrBus : ContentPage
     }
 
     /// <summary>
-    /// The station is labelled with the Schedule resource text and the bus index. Latitude and
-    /// longitude are set through the LatLonBase cast.
+    /// The station is labelled with the Schedule resource text and the bus index.
     /// </summary>
     private Station CreateStation(ModelBusesHeader hdr, double lat, double lon)
     {
@@ -899,8 +898,8 @@ public partial class PageMtrBus : ContentPage
             Index = hdr.Index,
             Address = Schedule + " " + hdr.Index
         };
-        ((LatLonBase)station).Latitude = lat;
-        ((LatLonBase)station).Longitude = lon;
+        station.Latitude = lat;
+        station.Longitude = lon;
         return station;
     }
     #endregion //Init Functions
@@ -913,8 +912,8 @@ public partial class PageMtrBus : ContentPage
         (
             () =>
             {
-                int columnRGB = 2;
-                GridTextItemWinUI.MakeChildren(this.Views1, ViewModel.Dirs, true, columnRGB, FontSize001, Views1_Item_Tapped);
+                int columnCount = 2;
+                GridTextItemWinUI.MakeChildren(this.Views1, ViewModel.Dirs, true, columnCount, FontSize_Body3, Views1_Item_Tapped);
             }
         );
     }
@@ -925,8 +924,8 @@ public partial class PageMtrBus : ContentPage
         (
            () =>
            {
-               int columnRGB = 1;
-               GridTextItemWinUI.MakeChildren(this.Views2, ViewModel.Routes, true, columnRGB, FontSize001, Views2_Item_Tapped);
+               int columnCount = 1;
+               GridTextItemWinUI.MakeChildren(this.Views2, ViewModel.Routes, true, columnCount, FontSize_Body3, Views2_Item_Tapped);
            }
         );
     }
@@ -947,12 +946,12 @@ public partial class PageMtrBus : ContentPage
             {
                 // Traditional Chinese cultures (HK and TW) lay out stops in two columns. All other
                 // cultures use one column, presumably for longer names.
-                int columnRGB = STraffic.STrafficLibs.RTRunner.Ins.GetUICulture() switch
+                int columnCount = STraffic.STrafficLibs.RTRunner.Ins.GetUICulture() switch
                 {
                     EvroLio.Utils.UICultureFlags.zh_Hant_HK or EvroLio.Utils.UICultureFlags.zh_Hant_TW => 2,
                     _ => 1
                 };
-                GridTextItemWinUI.MakeChildren(this.Views3, ViewModel.Stops, true, columnRGB, FontSize001, Views3_Item_Tapped);
+                GridTextItemWinUI.MakeChildren(this.Views3, ViewModel.Stops, true, columnCount, FontSize_Body3, Views3_Item_Tapped);
             }
         );
     }

@@ -546,7 +546,7 @@ public partial class PageSearch
 
         _ = await Task.WhenAny(QLibUI.Utils.UIs.UIHelper.UIAsync(this, () =>
         {
-            ((ItemsView)this.ViewSearchResult.DataView).ItemsSource = null;
+            this.ViewSearchResult.DataView.ItemsSource = null;
         })).ConfigureAwait(SearchAll.ConfigAwait);
 
         _ = await Task.WhenAny(QLibUI.Utils.UIs.UIHelper.UIAsync(this, async () =>
@@ -624,13 +624,13 @@ public partial class PageSearch
                     }
                     this.lbMsgSingle.Text = string.Empty;
                     this.lbSingleListCount.Text = result.Count.ToString();
-                    ((ItemsView)this.ViewSearchResult.DataView).ItemsSource = result;
+                    this.ViewSearchResult.DataView.ItemsSource = result;
                 }
                 else
                 {
                     this.lbMsgSingle.Text = NoItems();
                     this.lbSingleListCount.Text = 0.ToString();
-                    ((ItemsView)this.ViewSearchResult.DataView).ItemsSource = null;
+                    this.ViewSearchResult.DataView.ItemsSource = null;
                 }
                 return;
         }
@@ -646,14 +646,14 @@ public partial class PageSearch
             this.lbMsgSingle.Text = string.Empty;
             this.lbSingleListCount.Text = result.Count.ToString();
         }
-        ((ItemsView)this.ViewSearchResult.DataView).ItemsSource = result;
+        this.ViewSearchResult.DataView.ItemsSource = result;
     }
 
     void ClearViewSearchResult()
     {
         this.lbMsgSingle.Text = string.Empty;
         this.lbSingleListCount.Text = string.Empty;
-        ((ItemsView)this.ViewSearchResult.DataView).ItemsSource = null;
+        this.ViewSearchResult.DataView.ItemsSource = null;
     }
 
     void ClearViews2()
@@ -684,7 +684,7 @@ public partial class PageSearch
                 this.lbSingleListCount.Text = string.Empty;
                 this.BindingContext = dataItem.BindingContext;
 
-                ((ItemsView)this.ViewSearchResult.DataView).ItemsSource = dataItem.TypeItems;
+                this.ViewSearchResult.DataView.ItemsSource = dataItem.TypeItems;
                 this.lbSingleListCount.Text = dataItem.TypeItems.Count.ToString();
                 var result = dataItem.TypeItems.Count <= 0;
                 this.lbMsgSingle.Text = result ? NoItems() : string.Empty;
@@ -757,7 +757,7 @@ public partial class PageSearch
                     item2
                 };
                 // Views2 shows the two groups as two cells, tapped through Views2_Item_Tapped.
-                GridTextItemWinUI.MakeChildren(this.Views2, [.. page2], true, page2.Count, FontSize001, Views2_Item_Tapped);
+                GridTextItemWinUI.MakeChildren(this.Views2, [.. page2], true, page2.Count, FontSize_Body3, Views2_Item_Tapped);
                 this.BindingContext = this;
             }
             else
@@ -798,13 +798,13 @@ public partial class PageSearch
                         }
                         this.lbMsgSingle.Text = string.Empty;
                         this.lbSingleListCount.Text = okList.Count.ToString();
-                        ((ItemsView)this.ViewSearchResult.DataView).ItemsSource = okList;
+                        this.ViewSearchResult.DataView.ItemsSource = okList;
                     }
                     else
                     {
                         this.lbMsgSingle.Text = NoItems();
                         this.lbSingleListCount.Text = 0.ToString();
-                        ((ItemsView)this.ViewSearchResult.DataView).ItemsSource = null;
+                        this.ViewSearchResult.DataView.ItemsSource = null;
                     }
                     return;
             }
@@ -820,7 +820,7 @@ public partial class PageSearch
                 this.lbMsgSingle.Text = string.Empty;
                 this.lbSingleListCount.Text = okList.Count.ToString();
             }
-            ((ItemsView)this.ViewSearchResult.DataView).ItemsSource = okList;
+            this.ViewSearchResult.DataView.ItemsSource = okList;
         }
         ));
     }

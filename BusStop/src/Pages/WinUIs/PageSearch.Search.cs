@@ -275,7 +275,7 @@ public partial class PageSearch : ContentPage
             int useMulColumns = 5;
             var useMinWidth = RtsControl.GetCultureMinWidth(80, false);
 
-            GridTextItemWinUI.MakeChildren(Views2, src, true, useMulColumns, FontSize001, Views2_Item_Tapped, useMinWidth);
+            GridTextItemWinUI.MakeChildren(Views2, src, true, useMulColumns, FontSize_Body3, Views2_Item_Tapped, useMinWidth);
         });
     }
 

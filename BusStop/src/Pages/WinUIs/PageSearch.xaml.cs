@@ -22,7 +22,7 @@ namespace BusStop.Pages.WinUIs;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class PageSearch : ContentPage
 {
-    private const string FontSize001 = "FontSize_Body3";
+    private const string FontSize_Body3 = "FontSize_Body3";
 
     private string PN { get; } = nameof(PageSearch);
 
@@ -135,9 +135,9 @@ public partial class PageSearch : ContentPage
                         // Falls back to transparent when the dark background resource is missing,
                         // so each result row still gets a layout color.
                         Color titleColor = Microsoft.Maui.Graphics.Colors.Transparent;
-                        if (Rt.Ins.GetResource<Color>("Color_Dark_All_BackgroundColor") is { } ccc)
+                        if (Rt.Ins.GetResource<Color>("Color_Dark_All_BackgroundColor") is { } backgroundColor)
                         {
-                            titleColor = ccc;
+                            titleColor = backgroundColor;
                         }
                         ViewSearchResult.DataView.VerticalScrollBarVisibility = ScrollBarVisibility.Never;
                         ViewSearchResult.DataView.HorizontalScrollBarVisibility = ScrollBarVisibility.Never;
@@ -211,7 +211,7 @@ public partial class PageSearch : ContentPage
     /// Chinese cultures join the words with no space before Cancel, while others insert one; both
     /// end with a comma, a space and the please-wait text.
     /// </summary>
-    private string PrcessingCancelMsg
+    private string ProcessingCancelMsg
     {
         get
         {
@@ -266,13 +266,11 @@ public partial class PageSearch : ContentPage
                             // Rounds the slider to a whole number once dragging ends, so the stop
                             // count shown and stored is integral; for example 7.6 becomes 8 when
                             // Format rounds to nearest.
-                            double f = 0;
-                            double value = SdRouteStopAll.Value;
-                            f = ValueHelper.Format(value, 0);
+                            double rounded = ValueHelper.Format(SdRouteStopAll.Value, 0);
                             // Writing the rounded value back keeps the thumb position in step with
                             // the label text.
-                            SdRouteStopAll.Value = f;
-                            SetSliderRouteStopAllText(UIHelper.SliderStep(f, 1));
+                            SdRouteStopAll.Value = rounded;
+                            SetSliderRouteStopAllText(UIHelper.SliderStep(rounded, 1));
                         });
                     }
                     catch
@@ -309,7 +307,7 @@ public partial class PageSearch : ContentPage
                                     // thread.
                                     if (IsRunningSearch)
                                     {
-                                        lbMsg.Text = PrcessingCancelMsg;
+                                        lbMsg.Text = ProcessingCancelMsg;
                                     }
                                     else
                                     {
