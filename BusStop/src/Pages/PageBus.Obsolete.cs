@@ -39,7 +39,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
             {
                 case MethodTypeSearchFlags.RemoveThisMethoda:
                 case MethodTypeSearchFlags.SearchKey:
-                    NoramSelectRoute();
+                    NormalSelectRoute();
                     break;
                 case MethodTypeSearchFlags.SearchParam:
                     {
@@ -72,7 +72,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                         }
                         else
                         {
-                            NoramSelectRoute();
+                            NormalSelectRoute();
                         }
 
                         break;

@@ -128,27 +128,27 @@ public partial class PageBus : ContentPage, HKTrafficFaceLibs.FaceLibs.Faces.ISe
             };
 #pragma warning restore CS0618 // Type or member is obsolete
 
-            Stops1? tsu = null;
+            Stops1? stops = null;
 
             // On an unchanged stop, only the stored search radius is redrawn with a fixed ring
             // colour pair, and the route line is then updated in place.
             if (same)
             {
-                tsu = booster.Stop.Stop;
+                stops = booster.Stop.Stop;
 
-                if (booster.Stop.Station is NearbySearchStationStop2 saight)
+                if (booster.Stop.Station is NearbySearchStationStop2 nearbyStation)
                 {
-                    double na = saight.Config.Adapt.NearbySearchInMeter;
+                    double searchRadius = nearbyStation.Config.Adapt.NearbySearchInMeter;
                     // The last argument is false here, while the new-stop call below leaves the
                     // optional arguments at their defaults.
                     await Task.WhenAny(SearchAll.MapSearchAllNearbyStop(latlon0, BusIconBase, null, booster.Stop,
-                   adapt: () => booster.CloneAdapt(), [(na, new Pair(Color.FromRgb(18, 158, 18), SKColors.Blue))], false));
+                   adapt: () => booster.CloneAdapt(), [(searchRadius, new Pair(Color.FromRgb(18, 158, 18), SKColors.Blue))], false));
 
                     // Exceptions from UpdateLine are swallowed, so a failed line refresh leaves
                     // the map as drawn without breaking the redraw.
                     try
                     {
-                        saight?.UpdateLine(tsu);
+                        nearbyStation?.UpdateLine(stops);
                     }
                     catch (Exception)
                     {

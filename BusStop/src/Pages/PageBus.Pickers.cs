@@ -26,7 +26,7 @@ public partial class PageBus : ContentPage, HKTrafficFaceLibs.FaceLibs.Faces.ISe
     /// Shows the error message without a title, then clears the busy flag once the message has been
     /// awaited.
     /// </summary>
-    private async void azg()
+    private async void ClearMessageAndStopRunning()
     {
         await ErrorMessageAsync(HKTrafficFaceLibs.FaceLibs.BusTitleType.None);
         ViewModel.IsRunning = false;

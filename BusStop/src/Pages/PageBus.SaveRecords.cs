@@ -98,10 +98,10 @@ public partial class PageBus : ISelectBusTypeParam
                 {
                     if (UseOfflineFileData)
                     {
-                        var temp3 = await BusReader.ReadRoutes(DataFileType.Routes, Company, Direction, ConfigAwait);
-                        if (!CollectionHelper.IsNullOrEmpty(temp3))
+                        var routes = await BusReader.ReadRoutes(DataFileType.Routes, Company, Direction, ConfigAwait);
+                        if (!CollectionHelper.IsNullOrEmpty(routes))
                         {
-                            BusRecorder.SetRoutes(Company, Direction, temp3);
+                            BusRecorder.SetRoutes(Company, Direction, routes);
                         }
                     }
                     else
@@ -142,7 +142,7 @@ public partial class PageBus : ISelectBusTypeParam
                             _ = await Task.WhenAny([
                                 this.UIAsync(() =>
                                 {
-                                    NoramSelectRoute();
+                                    NormalSelectRoute();
                                 })
                             ]);
                             break;
@@ -176,7 +176,7 @@ public partial class PageBus : ISelectBusTypeParam
                                 _ = await Task.WhenAny([
                                     this.UIAsync(() =>
                                     {
-                                        NoramSelectRoute();
+                                        NormalSelectRoute();
                                     })
                                 ]);
                             }

@@ -312,8 +312,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
     {
         try
         {
-            var val = e.Value;
-            Prefers.Ins.IsAdvanceSearch = val;
+            Prefers.Ins.IsAdvanceSearch = e.Value;
         }
         catch
         {
@@ -344,7 +343,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                 await Task.Delay(task.delay);
                 await Task.WhenAny(new Task[]
                 {
-                        UIHelper.UIAsync(this, task.VmpF)
+                        UIHelper.UIAsync(this, task.SearchNearbyAndOpenMap)
                 });
             }))
             });
@@ -367,7 +366,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
         public bool same;
         public int delay;
 
-        public Action VmpF => async () =>
+        public Action SearchNearbyAndOpenMap => async () =>
         {
             var page = Page;
             var ctrlHpr = new ControlThisHelper();
@@ -621,9 +620,9 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
     {
         try
         {
-            var no = UIHelper.IsItemsEmpty(cbRoute);
+            var isEmpty = UIHelper.IsItemsEmpty(cbRoute);
 
-            if (no == false)
+            if (isEmpty == false)
             {
                 await ReadRoute();
             }
@@ -665,7 +664,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
 
     }
 
-    private void NoramSelectRoute()
+    private void NormalSelectRoute()
     {
         bool isRecorded = PrefersBus.Ins.IsAutoSelectTheRecordedRoute;
         if (isRecorded == true)
@@ -723,20 +722,20 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
     /// </summary>
     private void ErrorMessageNoThread(BusTitleType type)
     {
-        var cts = Bus.GetErrorTextNoThread(type);
-        ViewModel.Message1 = cts.Text;
-        ViewModel.ColorMessage1 = cts.Color;
+        var colorText = Bus.GetErrorTextNoThread(type);
+        ViewModel.Message1 = colorText.Text;
+        ViewModel.ColorMessage1 = colorText.Color;
     }
 
     private async Task ErrorMessageAsync(BusTitleType type)
     {
         await UIHelper.UIAsync(this, new Action(async () =>
         {
-            var cts = Bus.GetErrorTextNoThread(type);
+            var colorText = Bus.GetErrorTextNoThread(type);
             await UIHelper.UIAsync(this, new Action(() =>
             {
-                ViewModel.Message1 = cts.Text;
-                ViewModel.ColorMessage1 = cts.Color;
+                ViewModel.Message1 = colorText.Text;
+                ViewModel.ColorMessage1 = colorText.Color;
             }));
         }));
     }
@@ -826,9 +825,9 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                                         {
                                                         UIHelper.UIAsync(this, new Action(async () =>
                                                         {
-                                                            var val6 = BusReader.ParseRoutesTextTag(STraffic.STrafficLibs.RTRunner.Ins.GetUICulture(), Company, Direction, 
+                                                            var routeItems = BusReader.ParseRoutesTextTag(STraffic.STrafficLibs.RTRunner.Ins.GetUICulture(), Company, Direction, 
                                                                 BusRecorder.GetRoutes(Company, Direction), false, ConfigAwait);
-                                                            if (CollectionHelper.IsNullOrEmpty(val6) == true)
+                                                            if (CollectionHelper.IsNullOrEmpty(routeItems) == true)
                                                             {
                                                                 await ErrorMessageAsync(BusTitleType.NoBus);
                                                                 ViewModel.IsRunning = false;
@@ -838,13 +837,13 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                                             {
                                                             UIHelper.UIAsync(this, new Action(() =>
                                                             {
-                                                                // The route picker is filled before NoramSelectRoute
+                                                                // The route picker is filled before NormalSelectRoute
                                                                 // runs, because the remembered route is looked up in
                                                                 // ItemsSource3. The old selection is cleared first: a
                                                                 // new list keeps the picker's index, and picking that
                                                                 // same index again would raise no change to load stops.
                                                                 ViewModel.SelectedIndex3 = -1;
-                                                                ViewModel.ItemsSource3 = val6;
+                                                                ViewModel.ItemsSource3 = routeItems;
                                                                 ErrorMessageNoThread(BusTitleType.OK);
                                                                 var col = AppHelper.GetResource<Microsoft.Maui.Graphics.Color>(CustomStyleKey.BusNoTips);
                                                                 if (col != null)
@@ -869,7 +868,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                                                 }
                                                                 if (!searched)
                                                                 {
-                                                                    NoramSelectRoute();
+                                                                    NormalSelectRoute();
                                                                 }
                                                                 ViewModel.IsRunning = false;
                                                             }))

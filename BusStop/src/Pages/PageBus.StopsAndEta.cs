@@ -541,10 +541,10 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
         var i = ViewModel.SelectedIndex3;
         if (i >= 0 && i < cbRoute.Items.Count)
         {
-            string? bg = RouteLabel.GetBusNumber(cbRoute.Items[i]);
+            string? busNumber = RouteLabel.GetBusNumber(cbRoute.Items[i]);
             string? left = RouteLabel.GetLeft(cbRoute.Items[i]);
             string? right = RouteLabel.GetRight(cbRoute.Items[i]);
-            bg = RTRunner.Trim(bg);
+            busNumber = RTRunner.Trim(busNumber);
             left = RTRunner.Trim(left);
             right = RTRunner.Trim(right);
             bool isNoneOrigin = false;
@@ -562,20 +562,19 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                 if (item.Tag is ETAData eTAData)
                 {
                     string directionString = string.Empty;
-                    if (string.IsNullOrWhiteSpace(bg) == false)
+                    if (string.IsNullOrWhiteSpace(busNumber) == false)
                     {
-                        // This cast needs ETAData to be a RouteStopData; otherwise it throws. The
-                        // trimmed route must equal the trimmed label route exactly, so "1A" does
-                        // not match "1".
-                        string fg = RTRunner.Trim(((RouteStopData)eTAData).route);
-                        if (bg != fg)
+                        // The trimmed route must equal the trimmed label route exactly, so "1A"
+                        // does not match "1".
+                        string etaRoute = RTRunner.Trim(eTAData.route);
+                        if (busNumber != etaRoute)
                         {
                             continue;
                         }
-                        // Company K and company value 0x160 are skipped here, so no ETA rows are
-                        // ever produced for them.
+                        // Company K and NLB are skipped here, so no ETA rows are ever produced
+                        // for them.
                         if (Company != company_id.K
-                            && (int)Company != 0x160)
+                            && Company != company_id.NLB)
                         {
                             #region 方向
                             switch (Company)
@@ -585,14 +584,14 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                     switch (Direction)
                                     {
                                         case direction.outbound:
-                                            if (((RouteStopData)eTAData).Dir != direction.outbound)
+                                            if (eTAData.Dir != direction.outbound)
                                             {
                                                 continue;
                                             }
                                             directionString = Rt.Ins.Res.Get(BusLang.DirectionRight);
                                             break;
                                         case direction.inbound:
-                                            if (((RouteStopData)eTAData).Dir != direction.inbound)
+                                            if (eTAData.Dir != direction.inbound)
                                             {
                                                 continue;
                                             }
@@ -614,14 +613,14 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                     switch (Direction)
                                     {
                                         case direction.outbound:
-                                            if (((RouteStopData)eTAData).Dir != direction.outbound)
+                                            if (eTAData.Dir != direction.outbound)
                                             {
                                                 continue;
                                             }
                                             directionString = Rt.Ins.Res.Get(BusLang.DirectionRight);
                                             break;
                                         case direction.inbound:
-                                            if (((RouteStopData)eTAData).Dir != direction.inbound)
+                                            if (eTAData.Dir != direction.inbound)
                                             {
                                                 continue;
                                             }
@@ -635,11 +634,11 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                     switch (Direction)
                                     {
                                         case direction.outbound:
-                                            if (((RouteStopData)eTAData).Dir == direction.outbound)
+                                            if (eTAData.Dir == direction.outbound)
                                             {
                                                 directionString = Rt.Ins.Res.Get(BusLang.DirectionRight);
                                             }
-                                            else if (((RouteStopData)eTAData).Dir == direction.inbound)
+                                            else if (eTAData.Dir == direction.inbound)
                                             {
                                                 // Only reached for Direction O, and only when the
                                                 // route is circular.
@@ -659,11 +658,11 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                             break;
 
                                         case direction.inbound:
-                                            if (((RouteStopData)eTAData).Dir == direction.outbound)
+                                            if (eTAData.Dir == direction.outbound)
                                             {
                                                 continue;
                                             }
-                                            else if (((RouteStopData)eTAData).Dir == direction.inbound)
+                                            else if (eTAData.Dir == direction.inbound)
                                             {
                                                 directionString = Rt.Ins.Res.Get(BusLang.DirectionRight);
                                             }
@@ -705,11 +704,11 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                     }
                     EtaMsg = arrowString;
                     #endregion
-                    var by = eTAData.Rmk;
+                    var remark = eTAData.Rmk;
                     // A remark of "?" is treated as no remark, so it never shows as Text3.
-                    if (by == "?")
+                    if (remark == "?")
                     {
-                        by = string.Empty;
+                        remark = string.Empty;
                     }
                     var dt = new DataTimeTrimer(Rt.Ins, item.Text2, true, true, ' ');
                     ItemText5 ki = new ItemText5()
@@ -718,7 +717,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                         Tag2 = item.Tag2,
                         ChangeTextColor = -1
                     };
-                    if (string.IsNullOrWhiteSpace(by))
+                    if (string.IsNullOrWhiteSpace(remark))
                     {
                         if (dt.Minutes != null)
                         {
@@ -739,14 +738,14 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                         {
                             ki.Text = item.Text;
                             ki.Text2 = dt.ConcatMinutesString();
-                            ki.Text3 = by;
+                            ki.Text3 = remark;
                             ki.ChangeTextColor = 2;
                         }
                         else
                         {
                             ki.Text = item.Text;
                             ki.Text2 = dt.TrimTime;
-                            ki.Text3 = by;
+                            ki.Text3 = remark;
                             ki.ChangeTextColor = 2;
                         }
                     }

@@ -153,17 +153,17 @@ public partial class PageBus : ContentPage, HKTrafficFaceLibs.FaceLibs.Faces.ISe
                 this.ViewModel.ItemsSource1 = new List<string>() { Res.Get(this.Company) };
                 this.ViewModel.SelectedIndex1 = 0;
 
-                string s2 = string.Empty;
+                string outboundText = string.Empty;
                 switch (Company)
                 {
                     case TrafficDataLibs.BusLibs.company_id.NWFB:
                     case TrafficDataLibs.BusLibs.company_id.CTB:
                     case TrafficDataLibs.BusLibs.company_id.KMB:
                     case TrafficDataLibs.BusLibs.company_id.LWB:
-                        s2 = this.Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.outbound);
+                        outboundText = this.Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.outbound);
                         break;
                     case TrafficDataLibs.BusLibs.company_id.NLB:
-                        s2 = Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.outbound) +
+                        outboundText = Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.outbound) +
                              Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.CircularLine) +
                              this.Bus.CircularLineCulture();
                         break;
@@ -172,7 +172,7 @@ public partial class PageBus : ContentPage, HKTrafficFaceLibs.FaceLibs.Faces.ISe
                 var items = new System.Collections.ObjectModel.ObservableCollection<ClassLibs.ClassLib.TextItem>()
                 {
 					new ClassLibs.ClassLib.TextItem(){Text = Res.Get(HKTrafficFaceLibs.FaceLibs.BusLang.inbound), Tag=TrafficDataLibs.BusLibs.direction.inbound},
-					new ClassLibs.ClassLib.TextItem(){Text = s2, Tag =TrafficDataLibs.BusLibs.direction.outbound}
+					new ClassLibs.ClassLib.TextItem(){Text = outboundText, Tag =TrafficDataLibs.BusLibs.direction.outbound}
 				};
                 this.ViewModel.ItemsSource2 = items;
                 

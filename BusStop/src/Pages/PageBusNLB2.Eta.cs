@@ -56,7 +56,7 @@ public partial class PageBusNLB2 : ISelectNLBTypeParam
         {
             // Concatenating with string.Empty turns a null Text into an empty string before Trim.
             string stopName = (string.Empty + stopItem.Text).Trim();
-            string sliptItemName = GetSliptStopName(stopName);
+            string shortStopName = GetSliptStopName(stopName);
 
             //keep record.
             if (IsSetRecord)
@@ -65,12 +65,12 @@ public partial class PageBusNLB2 : ISelectNLBTypeParam
                 // visit; with it off, the stop is always remembered.
                 if (MethodType == MethodTypeSearchFlags.Normal)
                 {
-                    HKTrafficLibs.PrefersBus.Ins.SetBusStopRecord(EtaParamThis.CompanyID, sliptItemName);
+                    HKTrafficLibs.PrefersBus.Ins.SetBusStopRecord(EtaParamThis.CompanyID, shortStopName);
                 }
             }
             else
             {
-                HKTrafficLibs.PrefersBus.Ins.SetBusStopRecord(EtaParamThis.CompanyID, sliptItemName);
+                HKTrafficLibs.PrefersBus.Ins.SetBusStopRecord(EtaParamThis.CompanyID, shortStopName);
             }
         }
 
@@ -204,7 +204,7 @@ public partial class PageBusNLB2 : ISelectNLBTypeParam
         ViewModel.IsRunning = false;
     }
 
-    private void NoramSelectRoute(Picker cbRoute, direction Direction)
+    private void NormalSelectRoute(Picker cbRoute, direction Direction)
     {
         if (HKTrafficLibs.PrefersBus.Ins.IsAutoSelectTheRecordedRoute)
         {
@@ -341,9 +341,9 @@ public partial class PageBusNLB2 : ISelectNLBTypeParam
                 HKTrafficLibs.PrefersBus.Ins.SetFullStopRecord(Company, Direction, stop);
 
                 stop = (string.Empty + stop).Trim();
-                string sliptItemName = GetSliptStopName(stop);
+                string shortStopName = GetSliptStopName(stop);
 
-                HKTrafficLibs.PrefersBus.Ins.SetBusStopRecord(Company, sliptItemName);
+                HKTrafficLibs.PrefersBus.Ins.SetBusStopRecord(Company, shortStopName);
                 HKTrafficLibs.PrefersBus.Ins.SetBusNumberRecord(Company, GetBusNumber(cbRoute, HKTrafficLibs.Rt.Ins));
             }
         }

@@ -177,8 +177,7 @@ namespace BusStop.Pages
 		{
 			await UIHelper.UIAsync(this, async () =>
 			{
-				string res = await BusStop.HKTrafficLibs.Rt.Ins.GetEmbeddedFileText(filename);
-				string texts = res;
+				string texts = await BusStop.HKTrafficLibs.Rt.Ins.GetEmbeddedFileText(filename);
 				if (string.IsNullOrWhiteSpace(texts))
 				{
 					return;
@@ -319,7 +318,7 @@ namespace BusStop.Pages
 				{
 					case MethodTypeSearchFlags.Normal:
 					case MethodTypeSearchFlags.Page3_Write:
-						NoramSelectRoute(cbRoute, Direction);
+						NormalSelectRoute(cbRoute, Direction);
 						break;
 					case MethodTypeSearchFlags.Params:
 						// A search passed in as a parameter preselects its route only the first
@@ -337,8 +336,8 @@ namespace BusStop.Pages
 									// A stop row's type text is blank and reads as All; it carries
 									// its route as route rows do.
 									case SearchResultType.All:
-										string route_lower_upper = ParamSearch.MakeFullRoute();
-										SelectRouteFromString(route_lower_upper, cbRoute);
+										string fullRoute = ParamSearch.MakeFullRoute();
+										SelectRouteFromString(fullRoute, cbRoute);
 										break;
 								}
 							}
@@ -346,7 +345,7 @@ namespace BusStop.Pages
 						}
 						else
 						{
-							NoramSelectRoute(cbRoute, Direction);
+							NormalSelectRoute(cbRoute, Direction);
 						}
 						break;
 				}

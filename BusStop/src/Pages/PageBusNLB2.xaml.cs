@@ -280,7 +280,7 @@ public partial class PageBusNLB2
                 }
                
 
-                var IsWYRD = PrefersBus.Ins
+                var isShowRouteDataLabel = PrefersBus.Ins
                     .IsShowOrHideRouteDataLabel;
                 IsOnAppearingCalled = true;
             });
@@ -400,14 +400,13 @@ public partial class PageBusNLB2
                     // RouteName is expected as "origin>destination"; with fewer than two parts the
                     // labels keep their previous values. For example "A>B>C" sets origin A and
                     // destination B, and C is ignored.
-                    var f = itemInfo.RouteName.Split('>');
-                    if (!CollectionHelper.IsNullOrEmpty(f))
+                    var parts = itemInfo.RouteName.Split('>');
+                    if (!CollectionHelper.IsNullOrEmpty(parts))
                     {
-                        int k = f.Length;
-                        if (k >= 2)
+                        if (parts.Length >= 2)
                         {
-                            BusLabel.OrigName = Trim(f[0]);
-                            BusLabel.DestName = Trim(f[1]);
+                            BusLabel.OrigName = Trim(parts[0]);
+                            BusLabel.DestName = Trim(parts[1]);
                         }
                     }
                 }
@@ -475,8 +474,7 @@ public partial class PageBusNLB2
                 {
                     return;
                 }
-                var v0 = cbRoute;
-                if (UIHelper.IsItemsEmpty(v0))
+                if (UIHelper.IsItemsEmpty(cbRoute))
                 {
                     return;
                 }
