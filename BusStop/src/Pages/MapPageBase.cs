@@ -60,10 +60,10 @@ public class MapPageBase : TrafficMapLibs.MapLibs.Views.MapMasterPageBase
             // A NaN or zero height, as seen before layout, leaves Views1Height unchanged.
             if (!double.IsNaN(_Height) && _Height > 0)
             {
-                double width9 = _Height / 100;
-                if (width9 > 0)
+                double heightUnit = _Height / 100;
+                if (heightUnit > 0)
                 {
-                    Views1Height = width9 * HeightPercent;
+                    Views1Height = heightUnit * HeightPercent;
                     SetRootGrid(RootGrid, expandButtonIsOpen);
                 }
             }
@@ -81,10 +81,10 @@ public class MapPageBase : TrafficMapLibs.MapLibs.Views.MapMasterPageBase
             _Height = height;
             if (!double.IsNaN(_Height) && _Height > 0)
             {
-                double width9 = _Height / 100;
-                if (width9 > 0)
+                double heightUnit = _Height / 100;
+                if (heightUnit > 0)
                 {
-                    Views1Height = width9 * HeightPercent;
+                    Views1Height = heightUnit * HeightPercent;
                 }
             }
         }

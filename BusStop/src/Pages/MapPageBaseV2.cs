@@ -68,10 +68,10 @@ namespace BusStop.Pages
                 _Height = height;
                 if (!double.IsNaN(_Height) && _Height > 0)
                 {
-                    var uns = _Height / 100;
-                    if (uns > 0)
+                    var heightUnit = _Height / 100;
+                    if (heightUnit > 0)
                     {
-                        Views1Height = uns * HeightPercent;
+                        Views1Height = heightUnit * HeightPercent;
                     }
                 }
             }

@@ -114,13 +114,11 @@ public partial class PageMap : MapPageBase
 
         // Task.WhenAny over a single task completes when OnConstructor finishes. Awaiting the
         // WhenAny result does not rethrow a failure from OnConstructor.
-        var tasks = Task.WhenAny(
+        await Task.WhenAny(
             UIHelper.UIAsync(this, async () =>
             {
                 await OnConstructor(StationList);
-            }));
-
-        await tasks.ConfigureAwait(ConfigureAwait);
+            })).ConfigureAwait(ConfigureAwait);
     }
 
     public async Task NearbyMap(IList<Station> stations)
@@ -182,12 +180,10 @@ public partial class PageMap : MapPageBase
 
         // Completes when OnConstructor finishes. A failure in OnConstructor is not rethrown by
         // this await.
-        var tasks = Task.WhenAny(
+        await Task.WhenAny(
             UIHelper.UIAsync(this, async () =>
             {
                 await OnConstructor(TsiList);
-            }));
-
-        await tasks.ConfigureAwait(ConfigureAwait);
+            })).ConfigureAwait(ConfigureAwait);
     }
 }

@@ -55,16 +55,16 @@ namespace BusStop.Pages
             object? stationOrTsi = null;
             // The handler is reached two ways: from a tap gesture, where the item is in the event
             // parameter, or by a direct call with the item itself as the sender.
-            TappedEventArgs? apped = src as TappedEventArgs;
-            if (apped != null)
+            TappedEventArgs? tappedArgs = src as TappedEventArgs;
+            if (tappedArgs != null)
             {
-                if (apped.Parameter is Station)
+                if (tappedArgs.Parameter is Station)
                 {
-                    stationOrTsi = apped.Parameter as Station;
+                    stationOrTsi = tappedArgs.Parameter as Station;
                 }
-                else if (apped.Parameter is TrafficSnapshotImage)
+                else if (tappedArgs.Parameter is TrafficSnapshotImage)
                 {
-                    stationOrTsi = apped.Parameter as TrafficSnapshotImage;
+                    stationOrTsi = tappedArgs.Parameter as TrafficSnapshotImage;
                 }
             }
             else

@@ -11,7 +11,7 @@ using TrafficMapLibs.MapLibs;
 using TrafficMapLibs.MapLibs.Views;
 
 /// <summary>
-/// Members the other pieces of PageMap call and the first commit lacks. The map is built as
+/// Members the other pieces of PageMap call. The map is built as
 /// PageMap2 builds it: SNearbyMap.OnPageConstructor, CreateMapView, then AddLayersToMap (pins and
 /// callouts), ToCenterPointHome and SetMapEvents.
 /// </summary>
@@ -78,7 +78,7 @@ public partial class PageMap
     /// <summary>
     /// The steps of building PageMap's map.
     /// </summary>
-    private static class IMapPages
+    private static class MapPages
     {
         /// <summary>
         /// Gives the shared nearby map the page and its list (the stops, or else the snapshot

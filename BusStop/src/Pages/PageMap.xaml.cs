@@ -109,7 +109,7 @@ MapPageBase
                 // swallows it and StationList keeps its old value.
                 StationList = (List<Station>)stations;
                 OnListViewMenuSort();
-                await IMapPages.OnConstructor(KIsNearbyPage, StationList, null,
+                await MapPages.OnConstructor(KIsNearbyPage, StationList, null,
                     expandButton, mapView, Img, LabelPin, TsiList, Views1, WatchBackImageTapped);
             })).ConfigureAwait(ConfigureAwait);
         }
@@ -128,7 +128,7 @@ MapPageBase
                 // then swallows it and TsiList keeps its old value.
                 TsiList = (List<TrafficSnapshotImage>)list;
                 OnListViewMenuSort();
-                await IMapPages.OnConstructor(KIsNearbyPage, StationList, null,
+                await MapPages.OnConstructor(KIsNearbyPage, StationList, null,
                     expandButton, mapView, Img, LabelPin, TsiList, Views1, WatchBackImageTapped);
             })).ConfigureAwait(ConfigureAwait);
         }
@@ -145,14 +145,14 @@ MapPageBase
     {
         await UIHelper.UIAsync(this, new Action(async () =>
         {
-            await IMapPages.OnConstructor(THIS, KIsNearbyPage, stations, station, mapView, Img, LabelPin, TsiList, Views1);
+            await MapPages.OnConstructor(THIS, KIsNearbyPage, stations, station, mapView, Img, LabelPin, TsiList, Views1);
         })).ConfigureAwait(ConfigureAwait);
     }
     protected async Task OnConstructor(IList<TrafficSnapshotImage> list, TrafficSnapshotImage tsi)
     {
         await UIHelper.UIAsync(this, new Action(async () =>
         {
-            await IMapPages.OnConstructor(THIS, KIsNearbyPage, list, tsi, mapView, Img, LabelPin, TsiList, Views1);
+            await MapPages.OnConstructor(THIS, KIsNearbyPage, list, tsi, mapView, Img, LabelPin, TsiList, Views1);
         })).ConfigureAwait(ConfigureAwait);
     }
     #endregion 改寫父類別的函式
@@ -192,8 +192,7 @@ MapPageBase
             {
                 // Rounds the slider to 0 decimals after a drag, so the zoom index is always a
                 // whole number; for example 3.6 becomes 4.
-                double val = ValueHelper.Format(SldMapZoomSize.Value, 0);
-                SldMapZoomSize.Value = val;
+                SldMapZoomSize.Value = ValueHelper.Format(SldMapZoomSize.Value, 0);
             }));
         }
         catch
@@ -334,7 +333,7 @@ MapPageBase
                 await Task.WhenAll(
                 UIHelper.UIAsync(new Action(async () =>
                 {
-                    ((Mapsui.UI.Maui.MapControl)mapView)?.Refresh(Mapsui.ChangeType.Continuous);
+                    mapView?.Refresh(Mapsui.ChangeType.Continuous);
                     // OnResume runs after the map refresh, so the first tick sees a refreshed map
                     // view.
                     OnResume();
@@ -425,8 +424,8 @@ MapPageBase
     #region 訂閱事件的函式
     private void SetMapEvents()
     {
-        ((Mapsui.UI.Maui.MapControl)mapView).Info -= OnMapInfo;
-        ((Mapsui.UI.Maui.MapControl)mapView).Info += OnMapInfo;
+        mapView.Info -= OnMapInfo;
+        mapView.Info += OnMapInfo;
         mapView.MapClicked -= OnMapClicked;
         mapView.MapClicked += OnMapClicked;
         mapView.PinClicked -= OnMapPinClicked;
@@ -590,13 +589,13 @@ MapPageBase
             UIHelper.UIAsync(new Action(async () =>
             {
                 // Taps whose args are not TappedEventArgs are ignored.
-                TappedEventArgs? tialView = e as TappedEventArgs;
-                if (tialView == null)
+                TappedEventArgs? tappedArgs = e as TappedEventArgs;
+                if (tappedArgs == null)
                 {
                     return;
                 }
                 await Task.WhenAll(
-                OnListViewItemTapped(tialView)).ConfigureAwait(ConfigureAwait);
+                OnListViewItemTapped(tappedArgs)).ConfigureAwait(ConfigureAwait);
             }))).ConfigureAwait(ConfigureAwait);
         }
         catch
@@ -611,8 +610,8 @@ MapPageBase
             UIHelper.UIAsync(new Action(async () =>
             {
                 // Taps whose args are not TappedEventArgs are ignored.
-                TappedEventArgs? tialView = e as TappedEventArgs;
-                if (tialView == null)
+                TappedEventArgs? tappedArgs = e as TappedEventArgs;
+                if (tappedArgs == null)
                 {
                     return;
                 }
@@ -620,7 +619,7 @@ MapPageBase
                 UIHelper.UIAsync(new Action(async () =>
                 {
                     await Task.WhenAll(
-                    OnListViewItemTapped(tialView)).ConfigureAwait(ConfigureAwait);
+                    OnListViewItemTapped(tappedArgs)).ConfigureAwait(ConfigureAwait);
                 }))).ConfigureAwait(ConfigureAwait);
             }))).ConfigureAwait(ConfigureAwait);
         }

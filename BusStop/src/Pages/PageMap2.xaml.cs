@@ -686,7 +686,7 @@ namespace BusStop.Pages
 			{
 				if (e.MapInfo is null)
 				{
-					var ev1 = new MapsuiInfoEventArgs()
+					return new MapsuiInfoEventArgs()
 					{
 						TrafficeMenu = menus,
 
@@ -698,8 +698,6 @@ namespace BusStop.Pages
 						StationValue = null,
 						TrafficImage = null
 					};
-
-					return ev1;
 				}
 				else
 				{

@@ -318,14 +318,14 @@ public partial class PageMapNbs : ContentPage
                 MapRun.ClearButtonPins(mapView);
                 e.Pin.Color = MapRun.SelectedColorPin;
 
-                var latlan = mptag.Tag as LatLon;
-                if (latlan == null)
+                var latLon = mptag.Tag as LatLon;
+                if (latLon == null)
                 {
                     e.Pin.ShowCallout();
                     return;
                 }
 
-                var find = Helper.Find(Spliteds, latlan);
+                var find = Helper.Find(Spliteds, latLon);
                 if (find.IsNullOrEmpty())
                 {
                     e.Pin.ShowCallout();
@@ -411,11 +411,11 @@ public partial class PageMapNbs : ContentPage
                 if (nowtag.SubTitle != MapRun.SubTitlePinButton)
                     return;
 
-                var searching = nowtag.Tag as SearchAllDataItem;
-                if (searching == null) 
+                var searchItem = nowtag.Tag as SearchAllDataItem;
+                if (searchItem == null) 
                     return;
 
-                (MapRun as IMapSuiNearbyStop)?.GotoPage(searching);
+                (MapRun as IMapSuiNearbyStop)?.GotoPage(searchItem);
             }
 
             e.Handled = true;
