@@ -63,19 +63,19 @@ public partial class PageGmb : PageNormalBase, IGmbPage
             // sender, otherwise ViewStop.DataView with the event args.
             if (UseListViewStop)
             {
-                var x = IsTappedOKListView<UIRouteDirection>(Views5.DataView, sender);
-                if (x != null)
+                var routeDirection = IsTappedOKListView<UIRouteDirection>(Views5.DataView, sender);
+                if (routeDirection != null)
                 {
-                    await Task.WhenAny(ViewModel.Views4Proc(x));
+                    await Task.WhenAny(ViewModel.Views4Proc(routeDirection));
                     ViewStop.ShowLabelHeaderIf<UIRouteStop>();
                 }
             }
             else
             {
-                var x = IsTappedOK<UIRouteDirection>(ViewStop.DataView, e);
-                if (x != null)
+                var routeDirection = IsTappedOK<UIRouteDirection>(ViewStop.DataView, e);
+                if (routeDirection != null)
                 {
-                    await Task.WhenAny(ViewModel.Views4Proc(x));
+                    await Task.WhenAny(ViewModel.Views4Proc(routeDirection));
                     ViewStop.ShowLabelHeaderIf<UIRouteStop>();
                 }
             }

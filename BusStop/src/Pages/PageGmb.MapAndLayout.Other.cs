@@ -232,11 +232,11 @@ public partial class PageGmb : PageNormalBase, IxraTec.ForAllLibs.ViewModels.IGm
                                 {
                                     continue;
                                 }
-                                var the = ColorThemes[index];
+                                var theme = ColorThemes[index];
                                 // A null DataIndex throws here. The exception is swallowed by the
                                 // catch around the callback, so the rest of Views4 is not set up.
                                 // A duplicate DataIndex throws in the same way.
-                                dic.Add(stop.Data.DataIndex ?? throw new Exception(), the);
+                                dic.Add(stop.Data.DataIndex ?? throw new Exception(), theme);
                                 index++;
                                 if(index >= ColorThemes.Count)
                                 {

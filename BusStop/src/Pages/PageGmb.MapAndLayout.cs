@@ -75,9 +75,9 @@ public partial class PageGmb : PageNormalBase, IxraTec.ForAllLibs.ViewModels.IGm
                 bool same = false;
 
                 // The 100 ms delay lets the busy overlay draw before the search starts.
-                var t = 100;
+                var delay = 100;
                 ViewModel.IsRunning = true;
-                await Task.Delay(t);
+                await Task.Delay(delay);
                 // 這確保半透明效果之前先運行 (方便查看)
 
                 await Rt.Ins.UIAsync(this, async () =>
@@ -96,29 +96,29 @@ public partial class PageGmb : PageNormalBase, IxraTec.ForAllLibs.ViewModels.IGm
                         ViewModel.IsRunning = false;
                         return;
                     }
-                    StopDefine? streamData = null;
+                    StopDefine? findStop = null;
                     // The first stop whose Name equals Message5 is taken. If two stops share the
                     // same name, the later one is never used.
                     foreach (var s in Stops)
                     {
                         if (s is not null && s.Data is not null && s.Data.Name is not null && s.Data.Name == ViewModel.Message5)
                         {
-                            streamData = s.Data!;
+                            findStop = s.Data!;
                             break;
                         }
                     }
 
-                    if (streamData is null)
+                    if (findStop is null)
                     {
                         ViewModel.IsRunning = false;
                         return;
                     }
-                    if (streamData.Coordinates is null)
+                    if (findStop.Coordinates is null)
                     {
                         ViewModel.IsRunning = false;
                         return;
                     }
-                    if (streamData.Coordinates.Wgs84 is null)
+                    if (findStop.Coordinates.Wgs84 is null)
                     {
                         ViewModel.IsRunning = false;
                         return;
@@ -126,8 +126,8 @@ public partial class PageGmb : PageNormalBase, IxraTec.ForAllLibs.ViewModels.IGm
 
                     // Stops whose coordinates fail the range check are rejected before any map
                     // parameter is built.
-                    if (!IxraTec.ForAllLibs.AllSearchForAllLibs.Classes.SSearchHelper.Ins.IsLatLonOK(streamData.Coordinates.Wgs84.Latitude,
-                    streamData.Coordinates.Wgs84.Longitude))
+                    if (!IxraTec.ForAllLibs.AllSearchForAllLibs.Classes.SSearchHelper.Ins.IsLatLonOK(findStop.Coordinates.Wgs84.Latitude,
+                    findStop.Coordinates.Wgs84.Longitude))
                     {
                         ViewModel.IsRunning = false;
                         return;
@@ -139,12 +139,12 @@ public partial class PageGmb : PageNormalBase, IxraTec.ForAllLibs.ViewModels.IGm
                     // The first use on this booster always counts as a new search.
                     if (booster.MapParam is null)
                     {
-                        booster.MapParam = CreateNewMapParam(streamData);
+                        booster.MapParam = CreateNewMapParam(findStop);
                         same = false;
                     }
                     else
                     {
-                        var newMP = CreateNewMapParam(streamData);
+                        var newMP = CreateNewMapParam(findStop);
                         if (!string.IsNullOrWhiteSpace(booster.StringParam) &&
                 booster.Stop is not null &&
                 newMP is not null)
@@ -152,29 +152,29 @@ public partial class PageGmb : PageNormalBase, IxraTec.ForAllLibs.ViewModels.IGm
                             if (newMP.Stop is not null)
                             {
                                 var newStr = IxraTec.ForAllLibs.AllSearchForAllLibs.Classes.NearbyStopBoosterUtils.ToStopSourceTypeString(newMP.Stop);
-                                var raStr = IxraTec.ForAllLibs.AllSearchForAllLibs.Classes.NearbyStopBoosterUtils.ToStopSourceTypeString(booster.Stop);
+                                var boosterStr = IxraTec.ForAllLibs.AllSearchForAllLibs.Classes.NearbyStopBoosterUtils.ToStopSourceTypeString(booster.Stop);
                                 // The results count as the same only when the stored string
                                 // matches both the new stop and the booster's stop. Any other case
                                 // rebuilds MapParam and searches again.
-                                if (booster.StringParam == newStr && booster.StringParam == raStr)
+                                if (booster.StringParam == newStr && booster.StringParam == boosterStr)
                                 {
                                     same = true;
                                 }
                                 else
                                 {
-                                    booster.MapParam = CreateNewMapParam(streamData);
+                                    booster.MapParam = CreateNewMapParam(findStop);
                                     same = false;
                                 }
                             }
                             else
                             {
-                                booster.MapParam = CreateNewMapParam(streamData);
+                                booster.MapParam = CreateNewMapParam(findStop);
                                 same = false;
                             }
                         }
                         else
                         {
-                            booster.MapParam = CreateNewMapParam(streamData);
+                            booster.MapParam = CreateNewMapParam(findStop);
                             same = false;
                         }
 
@@ -305,11 +305,11 @@ public partial class PageGmb : PageNormalBase, IxraTec.ForAllLibs.ViewModels.IGm
                 // The map is focused on the stop whose Index matches RouteStopMapIndex, or "1"
                 // when that is blank. If no stop matches, st is null.
                 string index = !string.IsNullOrWhiteSpace(ViewModel.RouteStopMapIndex) ? ViewModel.RouteStopMapIndex : "1";
-                foreach (var star in stations)
+                foreach (var station in stations)
                 {
-                    if (star.Index == index)
+                    if (station.Index == index)
                     {
-                        st = star;
+                        st = station;
                         break;
                     }
                 }
@@ -335,13 +335,13 @@ public partial class PageGmb : PageNormalBase, IxraTec.ForAllLibs.ViewModels.IGm
 
     private TextItem? IsTappedTextItemOK(EventArgs e)
     {
-        var tapGestureRecognizer = e as Microsoft.Maui.Controls.TappedEventArgs;
+        var tappedArgs = e as Microsoft.Maui.Controls.TappedEventArgs;
 
-        if (tapGestureRecognizer is null)
+        if (tappedArgs is null)
         {
             return null;
         }
-        if (tapGestureRecognizer.Parameter is not TextItem textItem)
+        if (tappedArgs.Parameter is not TextItem textItem)
         {
             return null;
         }
@@ -354,19 +354,17 @@ public partial class PageGmb : PageNormalBase, IxraTec.ForAllLibs.ViewModels.IGm
     /// </summary>
     private T? IsTappedOK<T>(CollectionView clearView, EventArgs e)
     {
-        var tapGestureRecognizer = e as Microsoft.Maui.Controls.TappedEventArgs;
+        var tappedArgs = e as Microsoft.Maui.Controls.TappedEventArgs;
 
-        if (tapGestureRecognizer is null)
+        if (tappedArgs is null)
         {
             return default;
         }
-        if (tapGestureRecognizer.Parameter is not T)
+        if (tappedArgs.Parameter is not T)
         {
             return default;
         }
-        var item = (T)tapGestureRecognizer.Parameter;
-
-        return item;
+        return (T)tappedArgs.Parameter;
     }
     /// <summary>
     /// Returns the ViewCell's BindingContext when it is a T.

@@ -465,21 +465,20 @@ public partial class PageGmb : PageNormalBase, IGmbPage
                             Rt.Ins.UIAsync(async() =>
                             {
 
-                             var bus = ViewModel.GetSearchRouteOrStop();
+                             var searchRouteOrStop = ViewModel.GetSearchRouteOrStop();
 
                              // == null 無法使用搜尋
-                             if (bus != null)
+                             if (searchRouteOrStop != null)
                              {
 
-                                 if (bus.ResultType == SearchResultType.Route)
+                                 if (searchRouteOrStop.ResultType == SearchResultType.Route)
                                  {
 
-                                     if (bus.StationResult != null)
+                                     if (searchRouteOrStop.StationResult != null)
                                      {
-                                         var x = bus.StationResult.Tag;
                                          // A station result whose tag is not a GmbSearchRoute is
                                          // ignored without any message.
-                                         var gmbRoute = x as GmbSearchRoute; 
+                                         var gmbRoute = searchRouteOrStop.StationResult.Tag as GmbSearchRoute; 
 
                                          if (gmbRoute != null)
                                          {
@@ -556,14 +555,13 @@ public partial class PageGmb : PageNormalBase, IGmbPage
 
                                  }
 
-                                 else if (GmbViewModel.IsStopOrNearbyStation(bus))
+                                 else if (GmbViewModel.IsStopOrNearbyStation(searchRouteOrStop))
                                  {
 
 
-                                     if (bus.StationResult != null)
+                                     if (searchRouteOrStop.StationResult != null)
                                      {
-                                         var x = bus.StationResult.Tag;
-                                         var gmbRouteStop = x as GmbSearchRouteStop;
+                                         var gmbRouteStop = searchRouteOrStop.StationResult.Tag as GmbSearchRouteStop;
 
                                          if (gmbRouteStop != null)
                                          {

@@ -34,8 +34,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
         {
             // The menu is stored before loading, because the load runs after this line.
             Rt.Ins.TrafficeMenu = menu;
-            var load = OnPageLoad(null);
-            await Task.WhenAny(load);
+            await Task.WhenAny(OnPageLoad(null));
         })!;
         await Task.WhenAny(t);
     }
@@ -44,8 +43,7 @@ public partial class PageGmb : PageNormalBase, IGmbPage
         ViewModel = new GmbViewModel(Rt.Ins, this);
         var t = Rt.Ins.UIAsync(this, async () =>
         {
-            var load = OnPageLoad(searchItem);
-            await Task.WhenAny(load);
+            await Task.WhenAny(OnPageLoad(searchItem));
         })!;
         await Task.WhenAny(t);
     }
@@ -73,10 +71,8 @@ public partial class PageGmb : PageNormalBase, IGmbPage
             // then the height is set so it fits the new rows.
             var proc = ViewModel.Views1Proc(tig.Text, Rt.Ins, OfflineFileFullPath, async () =>
             {
-                var views = MakeViews2();
-                await Task.WhenAny(views);
-                var height = SetViewHeight();
-                await Task.WhenAny(height);
+                await Task.WhenAny(MakeViews2());
+                await Task.WhenAny(SetViewHeight());
             })!;
             await Task.WhenAny(proc);
         })!;

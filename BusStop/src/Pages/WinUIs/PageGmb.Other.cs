@@ -155,14 +155,14 @@ namespace BusStop.Pages.WinUIs
 							// route passed to Views3Proc. A missing parameter, a null Tag or a Tag
 							// of another type throws, and the catch resets IsRunning.
 							var releable = (e as TappedEventArgs)?.Parameter as RelableBase[] ?? throw new NullReferenceException();
-							var releableA = (GmbDistrictTag)releable[0].Tag ?? throw new NullReferenceException();
-							var releableB = (GmbDistrictTag)releable[1].Tag ?? throw new NullReferenceException();
+							var districtTag = (GmbDistrictTag)releable[0].Tag ?? throw new NullReferenceException();
+							var routeTag = (GmbDistrictTag)releable[1].Tag ?? throw new NullReferenceException();
 
 							// 異步設置 clear 列表
-							await Task.WhenAny([ViewModel.Views2Proc(releableA.Tag.EngName)]);
+							await Task.WhenAny([ViewModel.Views2Proc(districtTag.Tag.EngName)]);
 							await Task.WhenAny([SetViewHeight()]);
 							await Task.WhenAny([
-								Views3Proc(releableB.Tag)
+								Views3Proc(routeTag.Tag)
 							]);
 						})
 					]);
