@@ -42,7 +42,7 @@ public partial class PageSettings : ContentPage {
                     return;
                 }
 
-                if (ti.Tag is not UserManualFlags word) {
+                if (ti.Tag is not UserManualFlags flag) {
                     ObjectLocker.UnLocked(ClickLocker);
                     return;
                 }
@@ -62,7 +62,7 @@ public partial class PageSettings : ContentPage {
                 string lang3 = "eng";
                 string url = string.Empty;
 
-                switch (word)  {
+                switch (flag)  {
                     case UserManualFlags.UsersManual:
                         url = ss.UrlBase + ss.UrlManualHead;
                         switch (STraffic.STrafficLibs.RTRunner.Ins.GetUICulture()) {

@@ -258,9 +258,7 @@ public partial class PageSettings : ContentPage
 		{
 			if (sender != null)
 			{
-				var slider = sender;
-				var newStep = UIHelper.SliderStep(newValue, step);
-				value = newStep;
+				value = UIHelper.SliderStep(newValue, step);
 			}
 		}
 		catch (Exception)

@@ -160,12 +160,12 @@ namespace BusStop.Pages.WinUIs
                                 Rt.Ins.UIAsync(this, () => { ViewModel.IsRunning = true; })
                                 );
 
-                            IList<TextLatLon> routeCtg = await ViewModel.LrtController.Reader.ReadEmbeddedFileTo(RtConstants.Ins.MTR_LRT_FileNameSpace, RtConstants.Ins.LRT_FileName, Rt.Ins);
+                            IList<TextLatLon> latLons = await ViewModel.LrtController.Reader.ReadEmbeddedFileTo(RtConstants.Ins.MTR_LRT_FileNameSpace, RtConstants.Ins.LRT_FileName, Rt.Ins);
 
                             // Every exit after IsRunning was set to true must set it back to
                             // false, or this guard keeps the map button dead for the rest of the
                             // page's life.
-                            if (routeCtg.IsNullOrEmpty())
+                            if (latLons.IsNullOrEmpty())
                             {
                                 await Task.WhenAny(
                                     Rt.Ins.UIAsync(this, () => { ViewModel.IsRunning = false; })
@@ -173,8 +173,8 @@ namespace BusStop.Pages.WinUIs
                                 return;
                             }
 
-                            Views2StationListStation rls1r = ViewModel.CreateStations(items1, routeCtg);
-                            if (rls1r is null)
+                            Views2StationListStation stationList = ViewModel.CreateStations(items1, latLons);
+                            if (stationList is null)
                             {
                                 await Task.WhenAny(
                                     Rt.Ins.UIAsync(this, () => { ViewModel.IsRunning = false; })
@@ -185,7 +185,7 @@ namespace BusStop.Pages.WinUIs
 
                             // Each station gets the district text taken from Title1 before the map
                             // is built, so the map shows the zone currently selected on this page.
-                            foreach (Station item in rls1r.Stations)
+                            foreach (Station item in stationList.Stations)
                             {
                                 item.District = ViewModel.SplitTitle1();
                             }
@@ -193,8 +193,8 @@ namespace BusStop.Pages.WinUIs
                             PageMap page = Rt.CreatePageMap(
                                 Rt.Ins.Res.Get(ResMenuTraffices.LRT),
                                 ResMenuTraffices.LRT,
-                                rls1r.Stations,
-                                rls1r.Station
+                                stationList.Stations,
+                                stationList.Station
                                 );
 
                             // The busy flag is cleared after the push, so the button only becomes

@@ -77,9 +77,9 @@ public partial class PageMTR : PageNormalBase
                                 // The localized line name is looked up once and written into every
                                 // station's District, so the map shows each station under this
                                 // line.
-                                var pld = Rt.Ins.Res.Get(ViewModel.MTRLine);
+                                var lineName = Rt.Ins.Res.Get(ViewModel.MTRLine);
 
-                                var viewsSts = await RtsControl.GetViewsItemToStationList
+                                var stationList = await RtsControl.GetViewsItemToStationList
                                 (
                                     Rt.Ins,
                                     iList,
@@ -88,7 +88,7 @@ public partial class PageMTR : PageNormalBase
                                     ViewModel.StrViews2
                                 );
 
-                                if (viewsSts == null)
+                                if (stationList == null)
                                 {
                                     // A null result ends the run here; clearing IsRunning keeps
                                     // the button usable.
@@ -97,13 +97,13 @@ public partial class PageMTR : PageNormalBase
                                 }
 
                                 // Stations may be null, in which case nothing is tagged but the
-                                // map page is still created with whatever viewsSts.Station holds.
-                                if (viewsSts.Stations != null)
-                                    foreach (var s in viewsSts.Stations)
-                                        s.District = pld;
-                                var pgm = Rt.CreatePageMap(Rt.Ins.Res.Get(ResMenuTraffices.MTR), ResMenuTraffices.MTR,
-                                    viewsSts.Stations, viewsSts.Station);
-                                PushPageHelper.Ins.PushPage(pgm, false);
+                                // map page is still created with whatever stationList.Station holds.
+                                if (stationList.Stations != null)
+                                    foreach (var s in stationList.Stations)
+                                        s.District = lineName;
+                                var pageMap = Rt.CreatePageMap(Rt.Ins.Res.Get(ResMenuTraffices.MTR), ResMenuTraffices.MTR,
+                                    stationList.Stations, stationList.Station);
+                                PushPageHelper.Ins.PushPage(pageMap, false);
 
                                 ViewModel.IsRunning = false;
                             })

@@ -46,16 +46,16 @@ public partial class PageMtrBus : ContentPage
 
         // The list always holds exactly one station built from the bus position, and that station
         // is also the map centre.
-        var standList = new List<Station>() { CreateStation(hdr, lat, lon) };
+        var stations = new List<Station>() { CreateStation(hdr, lat, lon) };
 
-        Station center = standList[0];
+        Station center = stations[0];
 
-        if (!standList.IsNullOrEmpty())
+        if (!stations.IsNullOrEmpty())
         {
             var sPage = Rt.CreatePageMap(
                 Rt.Ins.Res.Get(ResMenuTraffices.MtrBus) + " - " + View3Text,
                 ResMenuTraffices.MtrBus,
-                standList,
+                stations,
                 center);
 
             PushPageHelper.Ins.PushPage(sPage, false);

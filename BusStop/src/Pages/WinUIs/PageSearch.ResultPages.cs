@@ -44,7 +44,7 @@ public partial class PageSearch : ContentPage
                 // matching items, not its full length.
                 foreach (var t in src)
                 {
-                    if (t.SearchDataType is SearchDataTypeFlags type2 && type2 == type)
+                    if (t.SearchDataType == type)
                     {
                         totalCount++;
                     }
