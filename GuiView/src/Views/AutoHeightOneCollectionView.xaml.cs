@@ -92,12 +92,8 @@ public partial class AutoHeightOneCollectionView : ContentView
   {
     get
     {
-      // Reading copies ItemsSourceProperty, when it has been set, into the inner list first, so a
-      // value that arrived by binding on this view reaches DataView even though the setter never ran.
-      if (IsSet(ItemsSourceProperty))
-      {
-        DataView.ItemsSource = (IEnumerable)GetValue(ItemsSourceProperty);
-      }
+      // Returns what the inner list holds; a value bound on ItemsSourceProperty reaches it through
+      // the change callback.
       return DataView.ItemsSource;
     }
     set
