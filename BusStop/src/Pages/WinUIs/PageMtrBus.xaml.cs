@@ -534,12 +534,12 @@ public partial class PageMtrBus : ContentPage
 
     private async void UpdateTime_Clicked(object? sender, EventArgs e)
     {
+        // A running load keeps its busy flag: this return is outside the finally below.
+        if (ViewModel.IsRunning == true) { return; }
         try
         {
             // A refresh needs a route (View2Text) and a stop (View3Text) already chosen. A missing
             // choice returns quietly without touching the views.
-            if (ViewModel.IsRunning == true) { return; }
-
             if (string.IsNullOrWhiteSpace(View2Text)) { return; }
             if (string.IsNullOrWhiteSpace(View3Text)) { return; }
 
