@@ -83,8 +83,8 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                             string key = STraffic.STrafficLibs.RTRunner.Trim(rsd.route);
                             if (string.IsNullOrWhiteSpace(key)) return;
 
-                            // Route texts are compared after the same case conversion that the
-                            // search used, so a route key typed in either case still matches.
+                            // Route texts come back case-converted as the search used them, so
+                            // the key is compared ignoring case and matches in either setting.
                             var strRoutes1 = ControllerStatic.GetAllItemsText(cbRoute, sc);
                             if (CollectionHelper.IsNullOrEmpty(strRoutes1)) return;
 
@@ -96,7 +96,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
                                 // never affect the match.
                                 string strText = RouteLabel.GetBusNumber(strRoutes1[i]);
                                 if (string.IsNullOrWhiteSpace(strText)) continue;
-                                if (strText == key)
+                                if (string.Equals(strText, key, StringComparison.OrdinalIgnoreCase))
                                 {
                                     found1 = i;
                                     break;
