@@ -613,8 +613,8 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
     #endregion
 
     /// <summary>
-    /// Reloads the routes only while cbRoute already has items, as its name test shows; an empty
-    /// route picker is left as it is.
+    /// Reloads the routes only while cbRoute has no items, as its name says; a filled route picker
+    /// is left as it is.
     /// </summary>
     public async Task RouteNoItemsReload()
     {
@@ -622,7 +622,7 @@ public partial class PageBus : ContentPage, ISelectBusTypeParam
         {
             var isEmpty = UIHelper.IsItemsEmpty(cbRoute);
 
-            if (isEmpty == false)
+            if (isEmpty)
             {
                 await ReadRoute();
             }

@@ -160,10 +160,10 @@ namespace BusStop.Pages
 		{
 			try
 			{
-				// Routes are reloaded only if the route picker already has items; any failure
-				// during the reload is swallowed.
+				// Routes are reloaded only if the route picker has no items; any failure during
+				// the reload is swallowed.
 				bool isEmpty = cbRoute.IsItemsEmpty();
-				if (!isEmpty)
+				if (isEmpty)
 				{
 					await ReadRoute(filename);
 				}
