@@ -305,8 +305,8 @@ namespace GuiView.Libs.Runtimes
             return list;
         }
         /// <summary>
-        /// Unlike GetLayoutViewsRecursive, direct children that are not layouts are skipped here;
-        /// only views inside nested layouts are returned.
+        /// Returns the views that are not layouts, from the layout itself and from its nested
+        /// layouts.
         /// </summary>
         public List<View> GetLayoutRecursive(Microsoft.Maui.Controls.Compatibility.Layout? layout)
         {
@@ -330,13 +330,6 @@ namespace GuiView.Libs.Runtimes
                                 {
                                     list.AddRange(views);
                                 }
-                                foreach (var child in layout2.Children)
-                                {
-                                    if (child is not Layout<View> && !(child is null))
-                                    {
-                                        list.Add(child);
-                                    }
-                                }
                             }
                             continue;
                         }
@@ -347,6 +340,10 @@ namespace GuiView.Libs.Runtimes
                         }
                     }
                     continue;
+                }
+                else if (item is View view)
+                {
+                    list.Add(view);
                 }
             }
             return list;
@@ -405,8 +402,8 @@ namespace GuiView.Libs.Runtimes
             return heightAll;
         }
         /// <summary>
-        /// Only children of nested layouts are counted, so a layout that holds plain views directly
-        /// gives 0.
+        /// Sums the heights of the views that are not layouts, in the layout itself and in its
+        /// nested layouts.
         /// </summary>
         public double GetLayoutRecursiveHeight(Microsoft.Maui.Controls.Compatibility.Layout? layout)
         {
@@ -426,13 +423,6 @@ namespace GuiView.Libs.Runtimes
                             if (layout1.Children != null && layout1.Children.Count > 0)
                             {
                                 height += GetLayoutRecursiveHeight(layout2);
-                                foreach (var child in layout2.Children)
-                                {
-                                    if (child is not Layout<View> && !(child is null))
-                                    {
-                                        height += SureHeight(child.Height, Unit);
-                                    }
-                                }
                             }
                             continue;
                         }
@@ -442,6 +432,10 @@ namespace GuiView.Libs.Runtimes
                             continue;
                         }
                     }
+                }
+                else if (item is View view)
+                {
+                    height += SureHeight(view.Height, Unit);
                 }
             }
             return SureHeight(height, 2);
