@@ -201,7 +201,6 @@ namespace DefineLibs.Classes {
                 using (StreamWriter writer = new StreamWriter(stream, encoding)) {
                     await writer.WriteAsync(data);
                 }
-            } catch {
             } finally {
                 stream?.Dispose();
             }
