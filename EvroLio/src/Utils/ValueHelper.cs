@@ -518,16 +518,12 @@ namespace EvroLio.Utils
 		}
 
 		/// <summary>
-		/// True only when both the size and the unit reach past the given pair; sizes in different
-		/// units are not converted before comparing.
+		/// True when this size is larger than the given pair; both are converted to bytes first, so
+		/// 2 GB is larger than 500 MB.
 		/// </summary>
 		public bool IsLargeThan(double size, ByteUnitFlag flag)
 		{
-			if (Size <= size)
-			{
-				return false;
-			}
-			if (Unit < flag)
+			if (Size * Math.Pow(1024, (int)Unit) <= size * Math.Pow(1024, (int)flag))
 			{
 				return false;
 			}
