@@ -246,7 +246,7 @@ namespace EvroLio.Utils.IOs
 
         /// <summary>
         /// Inserts appendNameText between the base name and the extension. For example,
-        /// "C:\a\b.txt" with "_1" becomes "C:\a\b_1.txt". The result is joined with a backslash
+        /// "C:\a\b.txt" with "_1" becomes "C:\a\b_1.txt". The result is joined with the platform's
         /// separator. Empty text returns the full path unchanged.
         /// </summary>
         public static string ModifyFileFullName(string fileFullName, string appendNameText)
@@ -262,7 +262,7 @@ namespace EvroLio.Utils.IOs
                 fileName = fileName.Replace(fileOut.Extension, "");
             }
             fileName = fileName + appendNameText;
-            return fileOut.DirectoryName + @"\" + fileName + fileOut.Extension;
+            return Path.Combine(fileOut.DirectoryName, fileName + fileOut.Extension);
         }
         /// <summary>
         /// Swaps the extension for extensionText, given without a dot. For example, "b.txt" with
@@ -279,7 +279,7 @@ namespace EvroLio.Utils.IOs
                 fileName = fileName.Replace(fileOut.Extension, "");
             }
             fileName = fileName + "." + extensionText;
-            return fileOut.DirectoryName + @"\" + fileName;
+            return Path.Combine(fileOut.DirectoryName, fileName);
         }
         [Obsolete("Maui 使用沒有 fileIn 參數的 GetSplitFilename", true)]
         public string GetSplitFilename(string fileIn, string fileFullNameOut, string optAppendFileNameText, string? optFileExtensionText, int index)
