@@ -349,6 +349,12 @@ namespace STraffic.STrafficLibs
             // Tags are compared by reference, so two tags that are equal but separate objects make
             // the items differ.
             if (x.Text == y.Text
+                && x.Text1 == y.Text1
+                && x.Text2 == y.Text2
+                && x.Text3 == y.Text3
+                && x.Text4 == y.Text4
+                && x.Text5 == y.Text5
+                && x.Text6 == y.Text6
                 && x.Tag == y.Tag
                 && x.Tag2 == y.Tag2)
             {
@@ -374,8 +380,7 @@ namespace STraffic.STrafficLibs
             var hashCode = 17;
 
             hashCode += NotifyPropertyChangedBase.GetHash(obj.Text);
-            // Text2 to Text6 and Text1 are hashed but Equals ignores them, so equal items can
-            // still hash apart and land in different buckets.
+            // Text1 to Text6 are hashed and compared by Equals alike, so equal items hash alike.
             hashCode += NotifyPropertyChangedBase.GetHash(obj.Text2);
             hashCode += NotifyPropertyChangedBase.GetHash(obj.Text3);
             hashCode += NotifyPropertyChangedBase.GetHash(obj.Text4);
