@@ -51,17 +51,17 @@ public class FFViewModel : RunTimeViewModelBase
 
     /// <summary>
     ///取得中文字
-    /// ASCII 轉UTF8
+    /// 以 UTF8 轉換
     /// </summary>
     /// <param name="text"></param>
     /// <returns></returns>
     public static string Encode(string text)
     {
-        // Non-ASCII characters come out of GetBytes as '?', and ASCII bytes are already valid
-        // UTF-8. So the conversion returns the input with those characters replaced.
-        var b1 = System.Text.Encoding.ASCII.GetBytes(text);
+        // The text is taken as UTF-8 bytes, so Chinese and other non-ASCII characters come back
+        // as they went in.
+        var b1 = System.Text.Encoding.UTF8.GetBytes(text);
         if (b1 is null) return string.Empty;
-        var b2 = System.Text.Encoding.Convert(System.Text.ASCIIEncoding.ASCII, System.Text.Encoding.UTF8, b1);
+        var b2 = System.Text.Encoding.Convert(System.Text.Encoding.UTF8, System.Text.Encoding.UTF8, b1);
         if (b2 is null) return string.Empty;
         return System.Text.Encoding.UTF8.GetString(b2);
     }
