@@ -135,8 +135,10 @@ namespace QLibUI.Utils.XFs.PermissionsXFs
             }
             else
             {
-                await CheckLocationAlways();
+                // While-in-use first, then background, as Android 10 and above requires (see the
+                // class comment below).
                 await CheckLocationWhenInUse();
+                await CheckLocationAlways();
             }
         }
 
