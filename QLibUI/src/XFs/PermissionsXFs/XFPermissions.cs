@@ -25,18 +25,18 @@ namespace QLibUI.Utils.XFs.PermissionsXFs
             {
                 if (AppHelper.Platforms.Android)
                 {
-                    // On Android below major version 10 neither permission is checked here, so the
-                    // property is false.
+                    // Background location counts on Android 10 and above only; while-in-use
+                    // location counts on every version.
                     if (DeviceInfo.Version.Major >= 10)
                     {
                         if (this.LocationAlways.IsPermissionOK)
                         {
                             return true;
                         }
-                        if (this.LocationWhenInUse.IsPermissionOK)
-                        {
-                            return true;
-                        }
+                    }
+                    if (this.LocationWhenInUse.IsPermissionOK)
+                    {
+                        return true;
                     }
                 }
                 else if (AppHelper.Platforms.WinUI)
