@@ -101,6 +101,8 @@ public partial class PageLRT : ContentPage
             ViewModel.ItemsSource3 = null;
             ViewModel.Title3 = string.Empty;
             ViewModel.IsRunning = true;
+            // The matched station's times load again; SetItemsSource3 clears IsRunning at its end.
+            await Task.WhenAny(ViewModel.SetItemsSource3(Rt.Ins.Res.Get(menu), menu, () => { }));
             await Task.WhenAny(Rt.Ins.UIAsync(() =>
             {
             }));
