@@ -213,7 +213,7 @@ namespace __XamlGeneratedCode__ {
             #line hidden
             
             #line 13 "Resources/Styles/Images.xaml"
-            __f63.Default = ((global::Microsoft.Maui.Controls.FileImageSource)(new global::Microsoft.Maui.Controls.FileImageSourceConverter().ConvertFromInvariantString("plus.png")));
+            __f63.Default = ((global::Microsoft.Maui.Controls.FileImageSource)(new global::Microsoft.Maui.Controls.FileImageSourceConverter().ConvertFromInvariantString("arrow_down.png")));
 
             #line default
             #line hidden
@@ -225,7 +225,7 @@ namespace __XamlGeneratedCode__ {
             #line hidden
             
             #line 14 "Resources/Styles/Images.xaml"
-            __f72.Default = ((global::Microsoft.Maui.Controls.FileImageSource)(new global::Microsoft.Maui.Controls.FileImageSourceConverter().ConvertFromInvariantString("dev.png")));
+            __f72.Default = ((global::Microsoft.Maui.Controls.FileImageSource)(new global::Microsoft.Maui.Controls.FileImageSourceConverter().ConvertFromInvariantString("arrow_up.png")));
 
             #line default
             #line hidden
