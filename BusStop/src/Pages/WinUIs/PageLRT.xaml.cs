@@ -517,7 +517,7 @@ public partial class PageLRT : ContentPage
     }
 
     /// <summary>
-    /// Builds a light rail station stop whose name, direction and description come from Title1 and
+    /// Builds a light rail station stop whose direction and description come from Title1 and
     /// whose address comes from StrViews2. The matched coordinate entry is kept in Tag. It never
     /// returns null, even though the return type allows it.
     /// </summary>
