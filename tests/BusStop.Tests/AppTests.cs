@@ -77,6 +77,10 @@ public class AppTests
         Assert.Equal("1A", Text("LbMsg2"));
         Assert.NotEmpty(app.Rows("ViewStop"));
         Assert.All(app.Rows("Views6"), r => Assert.Matches(@"\(\d+Minutes\) \d\d:\d\d", r));
+
+        // The direction list's arrow folds the list, and then points down.
+        app.Run("tap arrow_up.png");
+        Assert.Contains("arrow_down.png", app.Ui.Invoke(() => Screen.Elements(Screen.CurrentPage()).Select(e => e.Element).OfType<ImageButton>().Select(b => Screen.Source(b.Source)).ToList()));
     }
 
     [Fact]
